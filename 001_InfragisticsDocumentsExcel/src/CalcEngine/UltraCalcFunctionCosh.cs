@@ -1,0 +1,53 @@
+using System;
+using Infragistics.Documents.Excel.Util;
+
+namespace Infragistics.Documents.Excel.CalcEngine
+{
+	internal class UltraCalcFunctionCosh : BuiltInFunctionBase
+	{
+		#region Base class overrides
+
+		#region DoesParameterAllowIntermediateResultArray
+
+		
+		protected internal override bool DoesParameterAllowIntermediateResultArray(int parameterIndex, bool isCreatedFromRegionReference)
+		{
+			return true;
+		}
+
+		#endregion	//DoesParameterAllowIntermediateResultArray
+
+		#region Evaluate
+        
+		protected override ExcelCalcValue Evaluate(ExcelCalcNumberStack numberStack, int argumentCount)
+        {
+			ExcelCalcValue arg1 = numberStack.Pop();
+			if (arg1.IsError)
+				return new ExcelCalcValue(arg1.ToErrorValue());
+
+			double number;
+			if (!arg1.ToDouble(out number))
+				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Num));
+
+			return new ExcelCalcValue(Math.Cosh(number));
+        }
+		#endregion	//Evaluate
+
+		#endregion	//Base class overrides
+
+		#region UltraCalcFunctionCosh
+
+		public override string Name { get { return "cosh"; } }
+		/// <summary>
+		/// Minimum number of arguments function expects.
+		/// </summary>
+		public override int MinArgs { get { return 1; } }
+
+		/// <summary>
+		/// Maximum number of arguments function expects.
+		/// </summary>
+		public override int MaxArgs { get { return 1; } }
+
+		#endregion // UltraCalcFunctionCosh
+	}
+}

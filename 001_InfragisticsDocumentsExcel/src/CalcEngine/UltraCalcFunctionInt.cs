@@ -1,0 +1,46 @@
+using System;
+
+namespace Infragistics.Documents.Excel.CalcEngine
+{
+	internal class UltraCalcFunctionInt : BuiltInFunctionBase
+	{
+		#region Base class overrides
+
+		#region DoesParameterAllowIntermediateResultArray
+		
+		
+		protected internal override bool DoesParameterAllowIntermediateResultArray(int parameterIndex, bool isCreatedFromRegionReference)
+		{
+			return true;
+		}
+
+		#endregion	//DoesParameterAllowIntermediateResultArray
+
+		#region Evaluate
+		protected override ExcelCalcValue Evaluate(ExcelCalcNumberStack numberStack, int argumentCount)
+		{
+			decimal arg1 = numberStack.Pop().ToDecimal();
+
+			return new ExcelCalcValue(
+			   (int)Decimal.Floor(arg1));
+		}
+		#endregion	//Evaluate
+
+		#endregion	//Base class overrides
+
+		#region UltraCalcFunctionInt
+
+		public override string Name { get { return "int"; } }
+		/// <summary>
+		/// Minimum number of arguments function expects.
+		/// </summary>
+		public override int MinArgs { get { return 1; } }
+
+		/// <summary>
+		/// Maximum number of arguments function expects.
+		/// </summary>
+		public override int MaxArgs { get { return 1; } }
+
+		#endregion // UltraCalcFunctionInt
+	}
+}

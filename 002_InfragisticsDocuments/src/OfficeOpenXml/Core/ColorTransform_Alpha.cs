@@ -1,0 +1,13 @@
+using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+
+namespace Infragistics.Documents.OfficeOpenXml.Core {
+	internal class ColorTransform_Alpha : CT_PositiveFixedPercentage, IEG_ColorTransform {
+		/// <summary>
+		/// Reached only through IEG_ColorTransform; dispatches to the visitor's Alpha overload.
+		/// </summary>
+		TResult IEG_ColorTransform.Accept<TArg, TResult>( IEG_ColorTransformVisitor<TArg, TResult> visitor, TArg argument ) {
+			return visitor.VisitColorTransform_Alpha( this, argument );
+		}
+
+	}
+}

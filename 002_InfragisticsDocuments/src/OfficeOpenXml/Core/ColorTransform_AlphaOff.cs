@@ -1,0 +1,13 @@
+using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+
+namespace Infragistics.Documents.OfficeOpenXml.Core {
+	internal class ColorTransform_AlphaOff : CT_FixedPercentage, IEG_ColorTransform {
+		/// <summary>
+		/// Reached only through IEG_ColorTransform; dispatches to the visitor's AlphaOff overload.
+		/// </summary>
+		TResult IEG_ColorTransform.Accept<TArg, TResult>( IEG_ColorTransformVisitor<TArg, TResult> visitor, TArg argument ) {
+			return visitor.VisitColorTransform_AlphaOff( this, argument );
+		}
+
+	}
+}

@@ -1,0 +1,12 @@
+using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+
+namespace Infragistics.Documents.OfficeOpenXml.Core {
+	internal class ColorTransform_BlueMod : CT_Percentage, IEG_ColorTransform {
+		/// <summary>
+		/// Reached only through IEG_ColorTransform; dispatches to the visitor's BlueMod overload.
+		/// </summary>
+		TResult IEG_ColorTransform.Accept<TArg, TResult>( IEG_ColorTransformVisitor<TArg, TResult> visitor, TArg argument ) {
+			return visitor.VisitColorTransform_BlueMod( this, argument );
+		}
+	}
+}

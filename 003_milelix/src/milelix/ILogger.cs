@@ -1,0 +1,7 @@
+namespace milelix
+{
+    public interface ILogger
+    {
+        void Log(string message);
+    }
+}
