@@ -45,7 +45,7 @@ namespace Infragistics.Documents.Excel
 
 			
 
-			var width = _metricsProvider.MeasureText(format, cellText, renderText: true, strict1904DateSystemEmulation: count > 0).Width;
+			var width = _metricsProvider.MeasureText(format, cellText, scaleForDpi: true, forceSingleLine: count > 0).Width;
 
 			if ( count > 0 )
 			{
@@ -129,7 +129,7 @@ namespace Infragistics.Documents.Excel
 
 			if(!_singleLineSizesByFont.TryGetValue(format, out size))
 			{
-				size = _metricsProvider.MeasureText(format, "0", renderText: true, strict1904DateSystemEmulation: false);
+				size = _metricsProvider.MeasureText(format, "0", scaleForDpi: true, forceSingleLine: false);
 				
 				_singleLineSizesByFont.Add(format, size);
 			}
@@ -148,7 +148,7 @@ namespace Infragistics.Documents.Excel
 
 			Size singleLineSize = GetSingleLineSize(format);
             var textSize = _metricsProvider.MeasureText(format, text, 
-				constrainingBox: new Size(width, int.MaxValue), renderText: true, strict1904DateSystemEmulation: false);
+				proposedSize: new Size(width, int.MaxValue), scaleForDpi: true, forceSingleLine: false);
 			return RoundToIntegralLineRowHeight(textSize.Height, singleLineSize.Height, defaultHeight);
 		}
 
@@ -179,7 +179,7 @@ namespace Infragistics.Documents.Excel
 			// occurs because the width of the column is more the sufficient
 			// to hold the whole of the word.  In such a case, we return the 
 			// column with since no such wrapping will occur.
-			Size measuredTextSize = _metricsProvider.MeasureText(format, text, constrainingBox: proposedSize, renderText: true, strict1904DateSystemEmulation: false);
+			Size measuredTextSize = _metricsProvider.MeasureText(format, text, proposedSize: proposedSize, scaleForDpi: true, forceSingleLine: false);
 			// Calculate the LineCount for the measured string
 			int lineCount = measuredTextSize.Height / singleLineTextHeight;
 
@@ -210,7 +210,7 @@ namespace Infragistics.Documents.Excel
 				if (crlfCount == 0)
 				{
 					proposedSize.Width = int.MaxValue;
-					measuredTextSize = _metricsProvider.MeasureText(format, text, constrainingBox: proposedSize, renderText: true, strict1904DateSystemEmulation: false);
+					measuredTextSize = _metricsProvider.MeasureText(format, text, proposedSize: proposedSize, scaleForDpi: true, forceSingleLine: false);
 
 					// Finding the width of the column in which the text will first wrap is then a matter of
 					// iterating through the widths until the a proposed text height is greater then the workingRowHeight
@@ -222,7 +222,7 @@ namespace Infragistics.Documents.Excel
 						do
 						{
 							proposedSize.Width = workingColumnWidth;
-							measuredTextSize = _metricsProvider.MeasureText(format, text, constrainingBox: proposedSize, renderText: true, strict1904DateSystemEmulation: false);
+							measuredTextSize = _metricsProvider.MeasureText(format, text, proposedSize: proposedSize, scaleForDpi: true, forceSingleLine: false);
 							workingColumnWidth += 2;
 
 							
@@ -243,7 +243,7 @@ namespace Infragistics.Documents.Excel
 					{
 						// First set the widht constraint to be as huge a value that we can find
 						proposedSize.Width = int.MaxValue;
-						measuredTextSize = _metricsProvider.MeasureText(format, text, constrainingBox: proposedSize, renderText: true, strict1904DateSystemEmulation: false);
+						measuredTextSize = _metricsProvider.MeasureText(format, text, proposedSize: proposedSize, scaleForDpi: true, forceSingleLine: false);
 
 						// Because we know all the lines in the string that will fit, we can do
 						// a quick estimation of the width of the string and improve the running
@@ -263,7 +263,7 @@ namespace Infragistics.Documents.Excel
 								workingColumnWidth = leftBound + (rightBound - leftBound) / 2;
 								proposedSize.Width = workingColumnWidth;
 
-								measuredTextSize = _metricsProvider.MeasureText(format, text, constrainingBox: proposedSize, renderText: true, strict1904DateSystemEmulation: false);
+								measuredTextSize = _metricsProvider.MeasureText(format, text, proposedSize: proposedSize, scaleForDpi: true, forceSingleLine: false);
 
 								// Update the lineCount
 								lineCount = measuredTextSize.Height / singleLineTextHeight;
@@ -295,7 +295,7 @@ namespace Infragistics.Documents.Excel
 							for (; current > leftBound; current -= 2)
 							{
 								proposedSize.Width = current;
-								Size tempSize = _metricsProvider.MeasureText(format, text, constrainingBox: proposedSize, renderText: true, strict1904DateSystemEmulation: false);
+								Size tempSize = _metricsProvider.MeasureText(format, text, proposedSize: proposedSize, scaleForDpi: true, forceSingleLine: false);
 								lineCount = tempSize.Height / singleLineTextHeight;
 
 								// break when the number of lines in the text does not fit in,

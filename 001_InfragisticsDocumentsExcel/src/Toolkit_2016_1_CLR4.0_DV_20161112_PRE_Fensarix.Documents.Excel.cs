@@ -998,7 +998,7 @@ namespace Infragistics.Documents.Excel
             }
         }
 
-        internal static void PopulateArray<T>(T[] changeInfos, int index, T changeInfo) where T: class
+        internal static void PopulateArray<T>(this T[] changeInfos, int index, T changeInfo) where T: class
         {
             changeInfos[index] = changeInfo;
         }

@@ -194,7 +194,8 @@ namespace Infragistics.Documents.Excel
 			{
 				try
 				{
-					file = new FileStream(fileName, FileMode.Open);
+					// Only read: a read-write open fails on a read-only file or one that others hold open for reading.
+					file = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
 				}
 				catch (Exception)
 				{
@@ -1035,7 +1036,7 @@ namespace Infragistics.Documents.Excel
 
 		#region ApplyShade
 
-		public static Color ApplyShade(Color value, double shade)
+		public static Color ApplyShade(this Color value, double shade)
 		{
 			double R = RGBToLinearRGB(value.R / 255d);
 			double G = RGBToLinearRGB(value.G / 255d);
@@ -1084,7 +1085,7 @@ namespace Infragistics.Documents.Excel
 
 		#region ApplyTint
 
-		public static Color ApplyTint(Color baseColor, double tint)
+		public static Color ApplyTint(this Color baseColor, double tint)
 		{
 			if (tint == 0d)
 				return baseColor;
@@ -1236,7 +1237,7 @@ namespace Infragistics.Documents.Excel
 
 		#region CleanUri
 
-		public static Uri CleanUri(Uri uri)
+		public static Uri CleanUri(this Uri uri)
 		{
 			if (!uri.IsAbsoluteUri)
 				return uri;
@@ -1255,6 +1256,14 @@ namespace Infragistics.Documents.Excel
 		}
 
 		#endregion // CleanUri
+
+		#region PathDirectorySeparatorChar
+
+		// The separator of file system paths, and the one of paths in URIs.
+		public static readonly char PathDirectorySeparatorChar = Path.DirectorySeparatorChar;
+		public const char URIPathDirectorySeparatorChar = '/';
+
+		#endregion // PathDirectorySeparatorChar
 
 		#region Color
 

@@ -131,7 +131,7 @@ namespace Infragistics.Documents.Excel
 
 			WorkbookColorInfo IEG_ColorChoiceVisitor<Workbook, WorkbookColorInfo>.VisitCT_SysColor(CT_SysColor value, Workbook workbook)
 			{
-				if (value.Value == ST_SystemColorVal.Window && value.ColorTransforms.Count == 0)
+				if (value.Value == ST_SystemColorVal.window && value.ColorTransforms.Count == 0)
 					return WorkbookColorInfo.Automatic;
 
 				var color = new WorkbookColorInfo(value.Value.ToColor());
@@ -200,7 +200,8 @@ namespace Infragistics.Documents.Excel
 						{
 							if (Math.Abs((double)lumModTransform.Value + (double)lumOffTransform.Value - 100.0) < 0.00001) // If equal to 100 then possibly invertibility case
 							{
-								color = new WorkbookColorInfo(color.ThemeColorType.Value, (double)lumModTransform.Value / 100.0);
+								// lumMod m then lumOff o give L*m + o*HLSMAX, which is the tint o (= 1 - m): L*(1-t) + t*HLSMAX.
+								color = new WorkbookColorInfo(color.ThemeColorType.Value, (double)lumOffTransform.Value / 100.0);
 								return;
 							}
 						}

@@ -48,7 +48,7 @@ namespace Infragistics.Documents.Excel
 		/// is wrapped by another zip package.
 		/// </param>
 		public WorkbookLoadOptions(string openPassword, Core.Packaging.IPackageFactory packageFactory = null)
-			: base(packageFactory)
+			: this(packageFactory) // chained so that the documented defaults (both true) apply here too
 		{
 			this.OpenPassword = openPassword;
 		}
@@ -69,7 +69,7 @@ namespace Infragistics.Documents.Excel
 		/// <param name="verifyExcel2007Xml">Specifies whether or not the <see cref="Workbook"/> should be validated to conform to the Excel2007 (xlsx/xlsm) schemas.</param>
 		[SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1", Justification = "Null is valid for this param")]
 		public WorkbookLoadOptions(System.Security.SecureString openPasswordSecure, Core.Packaging.IPackageFactory packageFactory = null, bool verifyExcel2007Xml = true)
-			: base(packageFactory)
+			: this(packageFactory) // chained so that the documented defaults (both true) apply here too
 		{
 			this.OpenPasswordSecure = openPasswordSecure;
 		}

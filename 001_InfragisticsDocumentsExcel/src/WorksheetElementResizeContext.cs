@@ -85,7 +85,7 @@ namespace Infragistics.Documents.Excel
                     {
                         if (rangeStart == null)
                             rangeStart = row.Index;
-                        else if (rangeStart != row.Index + 1)
+                        else if (index + 1 != row.Index) // not next to the previous changed row: a new range starts
                         {
                             changedRanges.Add(new IndexRange(rangeStart.Value, index));
                             rangeStart = row.Index;
@@ -287,6 +287,8 @@ namespace Infragistics.Documents.Excel
                 if (firstIndex == _index && lastIndex == _index)
                     return GetOriginalNativeExtent(_index, false);
                 int newExtent = GetCurrentNativeExtent(firstIndex, lastIndex, false);
+                if (_index < firstIndex || lastIndex < _index) // the changed element is outside the range, which kept its extent
+                    return newExtent;
                 int changedExtent = GetCurrentNativeExtent(_index, false) - GetOriginalNativeExtent(_index, false);
                 return newExtent - changedExtent;
             }

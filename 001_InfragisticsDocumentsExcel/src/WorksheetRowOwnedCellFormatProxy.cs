@@ -1,3 +1,5 @@
+using Infragistics.Shared;
+
 namespace Infragistics.Documents.Excel
 {
 	internal sealed class WorksheetRowOwnedCellFormatProxy : WorksheetCellFormatProxy

@@ -263,7 +263,8 @@ namespace Infragistics.Documents.Excel.CalcEngine
                                         {
                                             if (checkForExceptions && chld.IsError)
                                             {
-                                                exceptionResult = val.ToErrorValue();
+                                                // the element's error, not the array's (which has none)
+                                                exceptionResult = chld.ToErrorValue();
                                                 return false;
                                             }
                                             if (!chld.ToDouble(out arg))
@@ -314,9 +315,14 @@ namespace Infragistics.Documents.Excel.CalcEngine
             }
             try
             {
+                // the arguments come off the stack last first; they are gathered in argument order so that the
+                // leftmost error is the one returned
+                ExcelCalcValue[] popped = new ExcelCalcValue[argumentCount];
+                for (int i = argumentCount - 1; i >= 0; i--)
+                    popped[i] = numberStack.Pop();
                 for (int i = 0; i < argumentCount; i++)
                 {
-                    GetArguments(argumentsListTemp, numberStack.Pop(), skipEmptyValues, skipHiddenCells);
+                    GetArguments(argumentsListTemp, popped[i], skipEmptyValues, skipHiddenCells);
                 }
 
                 return argumentsListTemp.ToArray();
@@ -590,6 +596,10 @@ namespace Infragistics.Documents.Excel.CalcEngine
                     }
                 }
             }
+
+            // with no number to average, Excel gives #DIV/0! rather than 0/0
+            if (count == 0)
+                return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Div));
 
             operand = operand / count;
 

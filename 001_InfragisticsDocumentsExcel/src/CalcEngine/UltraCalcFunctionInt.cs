@@ -21,8 +21,9 @@ namespace Infragistics.Documents.Excel.CalcEngine
 		{
 			decimal arg1 = numberStack.Pop().ToDecimal();
 
+			// kept as a number: an int cannot hold INT(1E10)
 			return new ExcelCalcValue(
-			   (int)Decimal.Floor(arg1));
+			   (double)Decimal.Floor(arg1));
 		}
 		#endregion	//Evaluate
 

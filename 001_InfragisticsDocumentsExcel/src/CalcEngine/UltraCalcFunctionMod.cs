@@ -38,8 +38,9 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 			double returnValue = number % divisor;
 			int returnSign = Math.Sign(returnValue);
+			// the result takes the divisor's sign: n - d*INT(n/d), so MOD(-1,3) is 2
 			if (returnSign != 0 && returnSign != Math.Sign(divisor))
-				returnValue *= -1;
+				returnValue += divisor;
 
 			return new ExcelCalcValue( returnValue );
         }

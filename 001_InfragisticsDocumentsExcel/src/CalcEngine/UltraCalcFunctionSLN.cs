@@ -274,17 +274,18 @@ namespace Infragistics.Documents.Excel.CalcEngine
 				tmpMonth = month - 1;
 
 				// Integer division gives the whole years contained in the month count. Only a
-				// positive result changes year and month, so months 1 to 12 pass through
+				// non-zero result changes year and month, so months 1 to 12 pass through
 				// untouched.
-				tmpYear = tmpMonth / 12;
-				if (tmpYear > 0)
+				// (floored, so that months below 1 borrow whole years: month 0 is December of the year before)
+				tmpYear = (int)Math.Floor(tmpMonth / 12.0);
+				if (tmpYear != 0)
 				{
 					year += tmpYear;
 
 					// This brings the month back into the range 1 to 12 after the years are
 					// carried. Month 25 gives tmpMonth 24, which adds two years and leaves month
 					// 1.
-					month = tmpMonth % 12 + 1;
+					month = tmpMonth - tmpYear * 12 + 1;
 				}
 
 				// This check sits inside the loop, ahead of DateTime.DaysInMonth, because that
@@ -297,6 +298,14 @@ namespace Infragistics.Documents.Excel.CalcEngine
 				// dates depending on the year reached. Day 30 of month 2 is 1 March in 2024 but 2
 				// March in 2023.
 				daysInMonth = DateTime.DaysInMonth(year, month);
+
+				// a day below 1 borrows the days of the month before: DATE(2023,1,0) is 31 December 2022
+				if (day < 1)
+				{
+					month--;
+					day += month < 1 ? 31 : DateTime.DaysInMonth(year, month);
+					continue;
+				}
 
 				if (day <= daysInMonth)
 					break;
@@ -1331,6 +1340,10 @@ namespace Infragistics.Documents.Excel.CalcEngine
 					if (arg.IsError)
 						return new ExcelCalcValue(arg.ToErrorValue());
 
+					// text is left out here too, as in the first pass
+					if (arg.IsString)
+						continue;
+
 					double val;
 					if (arg.ToDouble(out val))
 					{
@@ -1570,7 +1583,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 				if (parameter.IsError)
 					return new ExcelCalcValue(parameter.ToErrorValue());
 
-				decimalPlace = parameter.ToInt();
+				decimalPlace = parameter.ToInt32();
 			}
 			//the final parameter must always be popped
 			parameter = numberStack.Pop();
@@ -1996,11 +2009,11 @@ namespace Infragistics.Documents.Excel.CalcEngine
 			int weekType = ( 2 == argumentCount ) ? numberStack.Pop().ToInt32() : 1;// always pop one number back
 			DateTime arg = numberStack.Pop().ToDateTime();
 
-			// if the date passed is not after 3/1/1900, subtract 1 day
+			// if the date passed is before 3/1/1900, subtract 1 day
 			DateTime date = arg.Date;
-			// Dates up to and including 1 March 1900 are moved back one day before the weekday is
-			// read, in line with the class remarks about early 1900.
-			if ( date <= new DateTime( 1900, 03, 01 ) )
+			// Dates before 1 March 1900 are moved back one day before the weekday is
+			// read, in line with the class remarks about early 1900 (1 March 1900 was a Thursday).
+			if ( date < new DateTime( 1900, 03, 01 ) )
 				date = date.AddDays( -1 );
 
 			DayOfWeek dayOfWeek = date.DayOfWeek;

@@ -40,7 +40,8 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 			double powerOf10 = Math.Pow(10, numDecimals);
 
-			double returnValue = number * powerOf10;
+			// taken to the digits Excel shows first, as ROUND does: 4.35 * 100 is 434.99999999999994
+			double returnValue = MathUtilities.RoundToExcelDisplayValue(number * powerOf10);
 			returnValue = (returnValue >= 0 ? Math.Floor(returnValue) : Math.Ceiling(returnValue)) / powerOf10;
 			return new ExcelCalcValue( returnValue );
         }

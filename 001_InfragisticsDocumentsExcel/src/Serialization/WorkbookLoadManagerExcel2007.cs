@@ -342,7 +342,7 @@ namespace Infragistics.Documents.Excel.Serialization
             IsDuplicateFormulaParsingOptimized = loadOptions == null || loadOptions.IsDuplicateFormulaParsingOptimized;
             // Wraps a document manager that reads the stream. Disposing this load manager disposes
             // it.
-            _commonData = new WorkbookSerializationDataExcel2007(new ObjectModelExcelDocumentManager(this, loadOptions.PackageFactoryResolved, stream, conformance));
+            _commonData = new WorkbookSerializationDataExcel2007(new ObjectModelExcelDocumentManager(this, (loadOptions ?? new WorkbookLoadOptions()).PackageFactoryResolved, stream, conformance));
         }
         #endregion //Constructor
 

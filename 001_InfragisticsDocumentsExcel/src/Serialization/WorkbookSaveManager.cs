@@ -306,6 +306,9 @@ namespace Infragistics.Documents.Excel.Serialization
 
                     Utilities.ForEach(this.Worksheets, InitWorksheet);
 
+                    // InitShapes finds out whether the workbook has charts.
+                    this.InitShapes();
+
                     if (_workbookHasCharts)
                     {
                         foreach (Worksheet ws in this.Worksheets)
@@ -314,7 +317,6 @@ namespace Infragistics.Documents.Excel.Serialization
                         }
                     }
 
-                    this.InitShapes();
                     this.InitReferences();
                     return SaveCore();
                 }, () =>

@@ -50,7 +50,7 @@ namespace Infragistics.Documents.Core
             {
                 // External targets have no part in the package, so only internal relationships are
                 // carried over.
-                if (rel.TargetMode != PackagingRelationshipTargetMode.Internal)
+                if (rel.TargetMode != RelationshipTargetMode.Internal)
                 {
                     continue;
                 }

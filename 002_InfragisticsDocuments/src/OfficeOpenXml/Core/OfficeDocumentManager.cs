@@ -156,7 +156,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 							this._partDataByPath.Add(partPath, context);
 						});
 				},
-				finallyDo: () =>
+				@finally: () =>
 				{
 					// If there was no active part, don't try to pop the parent part stack, since we didn't push there
 					// in Try above.
@@ -508,7 +508,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 			}
 		}
 
-		private string GetHyperlinkRelationshipType()
+		internal string GetHyperlinkRelationshipType()
 		{
 			switch (this.Conformance)
 			{
@@ -652,7 +652,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 														.Then((t2) => partData = t2.GetResult());
 												});
 										},
-									finallyDo: () =>
+									@finally: () =>
 										{
 											// NOTE: We're setting the active part here because this terminates reading of the part we loaded above.
 											//
@@ -735,6 +735,10 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 
 										targetPartManagerPrototype2 = relationshipPartManagerPrototype;
 									}
+
+									// A relationship may lead to a part the package does not hold.
+									if (targetPart == null)
+										return null;
 
 									return this.LoadPart(targetPart, targetPartManagerPrototype2);
 								case RelationshipTargetMode.External:

@@ -263,16 +263,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 								if (this._partManager.ShouldLoadChildren(stackContext.ElementName.GetStrictQualifiedName(this._documentManager)))
 								{
 									if(this._elementContexts[_currentElementContextIndex].UseFastLoading) {
+										// The reader is on the element's end tag now: resume as just popped, which calls OnChildrenLoaded once,
+										// reads past the end tag and pops the element's context before the siblings are read.
 										return LoadChildElementsFast(_loadFastContextStack.Count).Then(() => {
-											if (stackContext.IsNormalElement && stackContext.ElementLoadCallbacks.OnChildrenLoaded != null)
-											{
-												this.CurrentElementName = stackContext.ElementName;
-												this.CurrentElementIndex = stackContext.CurrentChildIndex;
-												stackContext.ElementLoadCallbacks.OnChildrenLoaded(this._partManager);
-											}
-										}).Then(() => {
 											this._loadChildContextStack.Push(stackContext);
-											return WorkItem.Create(() => this.LoadChildElementsHelper(startStackDepth, stackContext.CurrentChildIndex, stackContext.AlternateContentStatus, true, justPopped), WorkItemContinuationType.NewTask);
+											return WorkItem.Create(() => this.LoadChildElementsHelper(startStackDepth, stackContext.CurrentChildIndex, stackContext.AlternateContentStatus, true, true), WorkItemContinuationType.NewTask);
 										});
 									}
 
@@ -488,7 +483,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 			bool isEmptyElement;
 			UnknownElementCache unknownElementCache = this.LoadUnknownElementCache(childElementName, out isEmptyElement);
 
-			ElementLoadCallbacks callbacks = this._partManager.GetElementLoadCallbacks(childElementName);
+			ElementLoadCallbacks callbacks = this._partManager.GetElementLoadCallbacks(childElementName.GetStrictQualifiedName(this._documentManager));
 
 			if (callbacks.OnElementLoaded != null)
 			{
@@ -809,6 +804,8 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 
 			if (!this._partManager.ShouldLoadAlternateContentChoice(requiredNamespaceName))
 			{
+				// An empty choice has no children to skip: the reader is still on the choice itself.
+				if (!isEmptyElement)
 				while (this._xmlReader.NodeType == XmlNodeType.Element)
 				{
 					this._xmlReader.Skip();
@@ -829,6 +826,9 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 
 					var loadElementsWorkItem = this.LoadChildElementsHelper(this._loadChildContextStack.Count, 0, AlternateContentStatus.NotInAlternateContent);
 
+					// The choice's elements may finish loading later (a nested alternate content, a new slice): the choice ends,
+					// and is checked, only once they have.
+					return loadElementsWorkItem.Then(() => {
 					var alternateContentChoiceContext = this._alternateContentChoiceContexts.Pop();
 
 					if (alternateContentChoiceContext.IsUnsupported)
@@ -836,8 +836,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 						this._xmlReader.Read();
 						result = false;
 					}
-
-					return loadElementsWorkItem;
+					});
 				})
 				.Then(() => result);
 		}

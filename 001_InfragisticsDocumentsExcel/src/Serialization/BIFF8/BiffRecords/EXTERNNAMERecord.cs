@@ -62,7 +62,8 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 			// this record's data comes from the NamedReferenceBase instance:
 			NamedReferenceBase namedReference = saveManager.ContextStack.Get<NamedReferenceBase>();
 
-			if (namedReference == null || namedReference.FormulaInternal == null)
+			// an OLE object name has no formula (see below)
+			if (namedReference == null || (namedReference.FormulaInternal == null && namedReference.Type != NameType.OleObject))
 				return;
 
 			OleItem oleItem = null;

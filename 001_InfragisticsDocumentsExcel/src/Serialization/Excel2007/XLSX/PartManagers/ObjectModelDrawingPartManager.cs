@@ -207,7 +207,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                         {
                             var imageUri = manager.GetRelationshipDataFromActivePart(blip.Link) as Uri;
                             if (imageUri != null)
-                                Utilities.LoadImageFromUri(manager.LoadManager.Workbook, imageUri);
+                                imageData = Utilities.LoadImageFromUri(manager.LoadManager.Workbook, imageUri);
                         }
 
                         if (imageData == null && blip.Embed != null)
@@ -995,8 +995,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                     }
                     else
                     {
-                        color.ColorTransforms.Add(new ColorTransform_LumMod { Value = (ST_Percentage)(d * 100) });
-                        color.ColorTransforms.Add(new ColorTransform_LumOff { Value = (ST_Percentage)((1.0 - d) * 100) });
+                        // A tint t lightens to L*(1-t) + t*HLSMAX: lumMod 1-t and lumOff t, as the loading side reads them.
+                        color.ColorTransforms.Add(new ColorTransform_LumMod { Value = (ST_Percentage)((1.0 - d) * 100) });
+                        color.ColorTransforms.Add(new ColorTransform_LumOff { Value = (ST_Percentage)(d * 100) });
                     }
                 }
             }
@@ -1047,7 +1048,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                     if (font != null)
                     {
                         if (font.Height > 0)
-                            r.RPr.Sz = font.Height / 20 * 100;
+                            r.RPr.Sz = font.Height * 100 / 20; // twips to hundredths of a point, keeping half points
 
                         if (font.Bold == ExcelDefaultableBoolean.True)
                             r.RPr.B = Utilities.ToBoolean(font.Bold);

@@ -13,6 +13,8 @@ using Infragistics.Documents.Core.Serialization;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
 using Infragistics.Documents.OfficeOpenXml.Core;
 using Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions;
+using NamespaceDefinitions = Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions;
+using ST_CellType = Infragistics.Documents.OfficeOpenXml.Excel.ST_CellType;
 using NamespaceDefinitions97 = Infragistics.Documents.Excel.Serialization.Excel97.BIFF8.NamespaceDefinitions;
 using GenericNamespaceDefinitions = Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 using OwpnNamespaceDefinitions = Infragistics.Documents.Excel.Serialization.OOXML.Excel2007.NamespaceDefinitions;

@@ -9,6 +9,7 @@ using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
 using Infragistics.Documents.OfficeOpenXml.Excel.PartManagers;
 using Infragistics.Documents.OfficeOpenXml.Core.Packaging;
 using Infragistics.Documents.OfficeOpenXml.Core;
+using NamespaceDefinitions = Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 {

@@ -2175,7 +2175,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
             row.HasThickBottom = thickBottom;
             row.HasThickTop = thickTop;
-            row.HiddenInternal = hidden;
+            row.SetHiddenInternal(hidden);
 			row.OutlineLevel = outline;
 
             base.ContextStack.Push(row);

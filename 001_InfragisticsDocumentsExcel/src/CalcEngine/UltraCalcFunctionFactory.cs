@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace Infragistics.Documents.Excel.CalcEngine
+{
+	/// <summary>
+	/// Maps function and operator names, without regard to case, to one instance of each built-in <see cref="ExcelCalcFunction"/>.
+	/// </summary>
+	internal class UltraCalcFunctionFactory
+	{
+		#region Member Variables
+
+		private static UltraCalcFunctionFactory _builtIn;
+
+		private readonly Dictionary<string, ExcelCalcFunction> _functions =
+			new Dictionary<string, ExcelCalcFunction>(StringComparer.OrdinalIgnoreCase);
+
+		#endregion //Member Variables
+
+		#region Constructor
+
+		internal UltraCalcFunctionFactory()
+		{
+			// one instance of every built-in function and operator class
+			ExcelCalcFunction[] functions =
+			{
+				new UltraCalcFunctionAverage(), new UltraCalcFunctionSum(), new UltraCalcFunctionUnaryPlus(),
+				new UltraCalcFunctionUnaryMinus(), new UltraCalcFunctionPercent(), new UltraCalcFunctionConcat(),
+				new UltraCalcFunctionConcatenate(), new UltraCalcFunctionEqual(), new UltraCalcFunctionNE(), new UltraCalcFunctionAbs(),
+				new UltraCalcFunctionAnd(), new UltraCalcFunctionCos(), new UltraCalcFunctionACos(), new UltraCalcFunctionCosh(),
+				new UltraCalcFunctionExp(), new UltraCalcFunctionExpon(), new UltraCalcFunctionGE(), new UltraCalcFunctionGT(),
+				new UltraCalcFunctionIf(), new UltraCalcFunctionInt(), new UltraCalcFunctionLE(), new UltraCalcFunctionLT(),
+				new UltraCalcFunctionMax(), new UltraCalcFunctionMin(), new UltraCalcFunctionMod(), new UltraCalcFunctionNot(),
+				new UltraCalcFunctionOr(), new UltraCalcFunctionProduct(), new UltraCalcFunctionRound(), new UltraCalcFunctionSLN(),
+				new UltraCalcFunctionDateValue(), new UltraCalcFunctionDate(), new UltraCalcFunctionDay(), new UltraCalcFunctionMonth(),
+				new UltraCalcFunctionYear(), new UltraCalcFunctionHour(), new UltraCalcFunctionMinute(), new UltraCalcFunctionSecond(),
+				new UltraCalcFunctionTimeValue(), new UltraCalcFunctionTime(), new UltraCalcFunctionMedian(), new UltraCalcFunctionVar(),
+				new UltraCalcFunctionStdev(), new UltraCalcFunctionFixed(), new UltraCalcFunctionASinh(), new UltraCalcFunctionATanh(),
+				new UltraCalcFunctionACosh(), new UltraCalcFunctionWeekDay(), new UltraCalcFunctionWeekNum(), new UltraCalcFunctionWorkDay(),
+				new UltraCalcFunctionSin(), new UltraCalcFunctionSinh(), new UltraCalcFunctionSqrt(), new UltraCalcFunctionTrunc()
+			};
+
+			foreach (ExcelCalcFunction function in functions)
+				_functions.Add(function.Name, function);
+
+			this.Functions = new ReadOnlyDictionary<string, ExcelCalcFunction>(_functions);
+		}
+
+		#endregion //Constructor
+
+		#region Properties
+
+		/// <summary>
+		/// Gets the factory holding the built-in functions.
+		/// </summary>
+		internal static UltraCalcFunctionFactory BuiltIn
+		{
+			get
+			{
+				if (_builtIn == null)
+					_builtIn = new UltraCalcFunctionFactory();
+
+				return _builtIn;
+			}
+		}
+
+		/// <summary>
+		/// Gets the functions by name, looked up without regard to case.
+		/// </summary>
+		internal IReadOnlyDictionary<string, ExcelCalcFunction> Functions { get; private set; }
+
+		#endregion //Properties
+
+		#region GetFunction
+
+		/// <summary>
+		/// Gets the function of a name, without regard to case, or null if there is none.
+		/// </summary>
+		internal ExcelCalcFunction GetFunction(string name)
+		{
+			ExcelCalcFunction function;
+			_functions.TryGetValue(name, out function);
+			return function;
+		}
+
+		#endregion //GetFunction
+	}
+}

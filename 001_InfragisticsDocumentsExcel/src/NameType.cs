@@ -1,0 +1,12 @@
+namespace Infragistics.Documents.Excel
+{
+	/// <summary>
+	/// What a named reference stands for.
+	/// </summary>
+	internal enum NameType
+	{
+		Normal,
+		AddInFunctionName,
+		OleObject,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Infragistics.Documents.OfficeOpenXml.Excel
+{
+	internal enum ST_DataValidationErrorStyle
+	{
+		stop,
+		warning,
+		information,
+	}
+}

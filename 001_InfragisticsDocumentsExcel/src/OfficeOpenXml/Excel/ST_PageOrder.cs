@@ -1,0 +1,8 @@
+namespace Infragistics.Documents.OfficeOpenXml.Excel
+{
+	internal enum ST_PageOrder
+	{
+		downThenOver,
+		overThenDown,
+	}
+}

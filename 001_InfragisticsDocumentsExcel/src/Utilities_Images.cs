@@ -1,0 +1,37 @@
+namespace Infragistics.Documents.Excel
+{
+	using System.Drawing;
+	using System.IO;
+	using Infragistics.Documents.Excel.Serialization;
+
+	internal static partial class Utilities
+	{
+		#region GetImageHolder
+
+		/// <summary>
+		/// The image the data holds, to be saved again as PNG.
+		/// </summary>
+		public static ImageHolder GetImageHolder(ImageData imageData)
+		{
+			// The bitmap is copied out of the stream, since a bitmap needs its stream for as long as it lives.
+			using (MemoryStream stream = new MemoryStream(imageData.Data))
+			using (Image image = Image.FromStream(stream))
+				return new ImageHolder(new Bitmap(image), System.Drawing.Imaging.ImageFormat.Png);
+		}
+
+		#endregion //GetImageHolder
+
+		#region RoundUpToMultiple
+
+		/// <summary>
+		/// The smallest multiple of <paramref name="multiple"/> that is not below <paramref name="value"/> (value >= 0).
+		/// </summary>
+		public static int RoundUpToMultiple(int value, int multiple)
+		{
+			int remainder = value % multiple;
+			return remainder == 0 ? value : value + multiple - remainder;
+		}
+
+		#endregion //RoundUpToMultiple
+	}
+}

@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+
+namespace Infragistics.Documents.Excel
+{
+	/// <summary>
+	/// Represents a row in a Microsoft Excel worksheet.
+	/// </summary>
+	public partial class WorksheetRow : RowColumnBase, IWorksheetCellFormatProxyOwner
+	{
+		#region Constants
+
+		private const int MaxHeight = 8192;
+
+		#endregion //Constants
+
+		#region Member Variables
+
+		private int index;
+		private int height = -1;
+		private bool hidden;
+		private bool wasRemoved;
+		private SortedList<short, WorksheetCellBlock> cellBlocks;
+		private WorksheetCellCollection cells;
+		private Dictionary<short, WorksheetCellFormatData> cellFormats;
+
+		#endregion //Member Variables
+
+		#region Constructor
+
+		internal WorksheetRow( Worksheet worksheet, int index )
+			: base( worksheet )
+		{
+			this.index = index;
+		}
+
+		#endregion //Constructor
+
+		#region Properties
+
+		/// <summary>
+		/// Gets the collection of cells in the row.
+		/// </summary>
+		public WorksheetCellCollection Cells
+		{
+			get
+			{
+				if ( this.cells == null )
+					this.cells = new WorksheetCellCollection( this );
+
+				return this.cells;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the height of the row in twips (1/20th of a point), or -1 to use the worksheet's default row height.
+		/// </summary>
+		/// <exception cref="ArgumentOutOfRangeException">The value is less than -1 or greater than 8192.</exception>
+		public int Height
+		{
+			get { return this.height; }
+			set
+			{
+				if ( value < -1 || value > MaxHeight )
+					throw new ArgumentOutOfRangeException( "value", value, Utilities.GetString( "LE_ArgumentOutOfRangeException_RowHeight" ) );
+
+				if ( this.height == value )
+					return;
+
+				this.height = value;
+				this.OnExtentChanged( false );
+			}
+		}
+
+		/// <summary>
+		/// Gets the 0-based index of the row in the worksheet.
+		/// </summary>
+		public override int Index
+		{
+			get { return this.index; }
+		}
+
+		internal override bool HiddenInternal
+		{
+			get { return this.hidden; }
+		}
+
+		internal bool WasRemoved
+		{
+			get { return this.wasRemoved; }
+		}
+
+		#endregion //Properties
+
+		#region Methods
+
+		#region Cell values
+
+		internal WorksheetCellBlock GetCellBlock( short columnIndex )
+		{
+			WorksheetCellBlock block = this.TryGetCellBlock( columnIndex );
+			if ( block == null )
+			{
+				short blockStart = WorksheetCellBlock.GetBlockStart( columnIndex );
+
+				if ( this.cellBlocks == null )
+					this.cellBlocks = new SortedList<short, WorksheetCellBlock>();
+
+				block = new WorksheetCellBlock( blockStart );
+				this.cellBlocks.Add( blockStart, block );
+			}
+
+			return block;
+		}
+
+		/// <summary>
+		/// The values of the cells which have one, in column order.
+		/// </summary>
+		internal IEnumerable<object> GetCellValues()
+		{
+			if ( this.cellBlocks == null )
+				yield break;
+
+			foreach ( WorksheetCellBlock block in new List<WorksheetCellBlock>( this.cellBlocks.Values ) )
+			{
+				for ( int i = 0; i < WorksheetCellBlock.BlockSize; i++ )
+				{
+					object value = block.GetCellValueRaw( this, (short)( block.FirstColumnIndex + i ) );
+					if ( value != null )
+						yield return value;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The address of a cell of the row, as <see cref="WorksheetRegion.ToString(CellReferenceMode, bool, bool, bool)"/> writes it.
+		/// </summary>
+		internal string GetCellAddressString( short columnIndex, CellReferenceMode cellReferenceMode, bool includeWorksheetName, bool useRelativeColumn, bool useRelativeRow )
+		{
+			return Utilities.CreateRegionAddress( this.Worksheet, this.Index, columnIndex, this.Index, columnIndex,
+				cellReferenceMode, includeWorksheetName, useRelativeColumn, useRelativeRow );
+		}
+
+		internal object GetCellValueInternal( short columnIndex )
+		{
+			return this.GetCellValueRaw( columnIndex );
+		}
+
+		internal object GetCellValueRaw( short columnIndex )
+		{
+			WorksheetCellBlock block = this.TryGetCellBlock( columnIndex );
+			return block != null ? block.GetCellValueRaw( this, columnIndex ) : null;
+		}
+
+		internal void SetCellValue( short columnIndex, object value )
+		{
+			if ( value == null && this.TryGetCellBlock( columnIndex ) == null )
+				return;
+
+			WorksheetCellBlock block = this.GetCellBlock( columnIndex );
+			block.SetCellValueRaw( this, columnIndex, value );
+
+			if ( block.IsEmpty )
+				this.cellBlocks.Remove( block.FirstColumnIndex );
+		}
+
+		internal WorksheetCellBlock TryGetCellBlock( short columnIndex )
+		{
+			if ( this.cellBlocks == null )
+				return null;
+
+			WorksheetCellBlock block;
+			this.cellBlocks.TryGetValue( WorksheetCellBlock.GetBlockStart( columnIndex ), out block );
+			return block;
+		}
+
+		#endregion //Cell values
+
+		#region Cell formats
+
+		/// <summary>
+		/// The format of a cell, created when the cell has none yet.
+		/// </summary>
+		internal WorksheetCellFormatData GetCellFormat( short columnIndex )
+		{
+			WorksheetCellFormatData format = this.TryGetCellFormat( columnIndex );
+			if ( format == null )
+			{
+				if ( this.cellFormats == null )
+					this.cellFormats = new Dictionary<short, WorksheetCellFormatData>();
+
+				format = new WorksheetCellFormatData( this.Worksheet != null ? this.Worksheet.Workbook : null );
+				this.cellFormats.Add( columnIndex, format );
+			}
+
+			return format;
+		}
+
+		internal WorksheetCellOwnedFormatProxy GetCellFormatInternal( short columnIndex )
+		{
+			return new WorksheetCellOwnedFormatProxy( this, columnIndex );
+		}
+
+		/// <summary>
+		/// The format of a cell, or null when the cell has none of its own.
+		/// </summary>
+		internal WorksheetCellFormatData TryGetCellFormat( short columnIndex )
+		{
+			WorksheetCellFormatData format = null;
+			if ( this.cellFormats != null )
+				this.cellFormats.TryGetValue( columnIndex, out format );
+
+			return format;
+		}
+
+		#endregion //Cell formats
+
+		#region GetResolvedHeight
+
+		/// <summary>
+		/// The height in twips: 0 when hidden (unless <paramref name="ignoreHidden"/>), or a negative value when the row
+		/// has the worksheet's default height.
+		/// </summary>
+		internal int GetResolvedHeight( bool ignoreHidden )
+		{
+			if ( ignoreHidden == false && this.HiddenInternal )
+				return 0;
+
+			return this.height;
+		}
+
+		#endregion //GetResolvedHeight
+
+		#region InitializeFrom
+
+		/// <summary>
+		/// Copies the row properties (height and hidden state) of another row.
+		/// </summary>
+		internal void InitializeFrom( WorksheetRow source )
+		{
+			this.height = source.height;
+			this.SetHiddenInternal( source.HiddenInternal );
+		}
+
+		#endregion //InitializeFrom
+
+		#region InitializeIndex
+
+		internal void InitializeIndex( int index, bool applyingChangesToTree )
+		{
+			this.index = index;
+		}
+
+		#endregion //InitializeIndex
+
+		#region OnHiddenChanged
+
+		internal override void OnHiddenChanged()
+		{
+			this.OnExtentChanged( true );
+		}
+
+		#endregion //OnHiddenChanged
+
+		#region SetHiddenInternal
+
+		internal override void SetHiddenInternal( bool value )
+		{
+			this.hidden = value;
+		}
+
+		#endregion //SetHiddenInternal
+
+		#region OnRemovedFromCollection
+
+		internal void OnRemovedFromCollection( Dictionary<WorksheetCellAddress, SingleTargetFormula> cellFormulas )
+		{
+			this.wasRemoved = true;
+		}
+
+		internal void OnBeforeReAddedToCollection( Worksheet worksheet, int changeVersion )
+		{
+			this.wasRemoved = false;
+			this.SetWorksheetInternal( worksheet );
+		}
+
+		internal void OnReAddedToCollection( Worksheet worksheet, Dictionary<WorksheetCellAddress, SingleTargetFormula> cellFormulas )
+		{
+		}
+
+		#endregion //OnRemovedFromCollection
+
+		#region Private Methods
+
+		private void OnExtentChanged( bool onlyVisibilityChanged )
+		{
+			Worksheet worksheet = this.Worksheet;
+			if ( worksheet != null && this.wasRemoved == false )
+				worksheet.Rows.ResetHeightCache( this.index, onlyVisibilityChanged );
+		}
+
+		#endregion //Private Methods
+
+		#endregion //Methods
+	}
+}

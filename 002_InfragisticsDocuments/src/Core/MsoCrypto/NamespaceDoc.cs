@@ -1,0 +1,11 @@
+namespace Infragistics.Documents.Core.MsoCrypto
+{
+	/// <summary>
+	/// Password verification and encryption helpers of the Office file formats. The verifier of protected items
+	/// is the Excel library's ProtectionValidationInfo.
+	/// </summary>
+	[System.Runtime.CompilerServices.CompilerGenerated]
+	internal static class NamespaceDoc
+	{
+	}
+}

@@ -1,0 +1,15 @@
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	/// <summary>
+	/// A DrawingML adjustable coordinate: a coordinate in EMUs or the name of a shape guide, as written.
+	/// </summary>
+	internal struct ST_AdjCoordinate
+	{
+		public readonly string Value;
+
+		public ST_AdjCoordinate(string value)
+		{
+			this.Value = value;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	/// <summary>
+	/// The conformance class of an Office Open XML document.
+	/// </summary>
+	internal enum ST_ConformanceClass
+	{
+		transitional,
+		strict,
+	}
+}

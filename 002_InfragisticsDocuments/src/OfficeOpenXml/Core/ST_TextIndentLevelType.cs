@@ -1,0 +1,15 @@
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	/// <summary>
+	/// A DrawingML paragraph level, 0 to 8.
+	/// </summary>
+	internal struct ST_TextIndentLevelType
+	{
+		public readonly int Value;
+
+		public ST_TextIndentLevelType(int value)
+		{
+			this.Value = value;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	/// <summary>
+	/// The DrawingML flipping of tiles.
+	/// </summary>
+	internal enum ST_TileFlipMode
+	{
+		none,
+		x,
+		y,
+		xy,
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for the DrawingML grpSpPr element of the XLSX part framework: it only keeps the values it is given; no XML
+// is read into it or written from it here.
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	internal class CT_GroupShapeProperties
+	{
+		public CT_GroupTransform2D Xfrm { get; set; }
+		public IEG_FillProperties Fill { get; set; }
+	}
+}

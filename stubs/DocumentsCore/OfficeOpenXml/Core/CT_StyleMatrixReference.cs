@@ -1,0 +1,10 @@
+// Stand-in for the DrawingML lnRef, fillRef and effectRef elements of the XLSX part framework: it only keeps the values it is given; no XML
+// is read into it or written from it here.
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	internal class CT_StyleMatrixReference
+	{
+		public uint Idx { get; set; }
+		public EG_ColorChoice Color { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for the DrawingML bodyPr element of the XLSX part framework: it only keeps the values it is given; no XML
+// is read into it or written from it here.
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	internal class CT_TextBodyProperties
+	{
+		public ST_TextAnchoringType? Anchor { get; set; }
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for the ST_CoordinateUnqualified type (a coordinate in EMUs) of the DrawingML model of the XLSX part framework: it only keeps its value.
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	internal struct ST_CoordinateUnqualified
+	{
+		private readonly long _value;
+
+		private ST_CoordinateUnqualified(long value)
+		{
+			_value = value;
+		}
+
+		public static explicit operator ST_CoordinateUnqualified(long value)
+		{
+			return new ST_CoordinateUnqualified(value);
+		}
+
+		public static explicit operator long(ST_CoordinateUnqualified value)
+		{
+			return value._value;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the text anchoring type values of the DrawingML model of the XLSX part framework; no XML is read into it or written
+// from it here.
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	internal enum ST_TextAnchoringType
+	{
+		t,
+		ctr,
+		b,
+		just,
+		dist,
+	}
+}

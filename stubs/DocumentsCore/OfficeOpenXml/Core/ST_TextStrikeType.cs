@@ -1,0 +1,11 @@
+// Stand-in for the text strike type values of the DrawingML model of the XLSX part framework; no XML is read into it or written
+// from it here.
+namespace Infragistics.Documents.OfficeOpenXml.Core
+{
+	internal enum ST_TextStrikeType
+	{
+		noStrike,
+		sngStrike,
+		dblStrike,
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the formula token model of the library (the formula parser builds these tokens); it holds no token data and no parser.
+namespace Infragistics.Documents.Excel.FormulaUtilities.Tokens
+{
+	internal class Area3DToken : CellReferenceToken
+	{
+		public Area3DToken(CellAddressRange cellAddressRange)
+		{
+			this.CellAddressRange = cellAddressRange;
+		}
+
+		public CellAddressRange CellAddressRange { get; private set; }
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the formula token model of the library (the formula parser builds these tokens); it holds no token data and no parser.
+namespace Infragistics.Documents.Excel.FormulaUtilities.Tokens
+{
+	internal abstract class FormulaToken
+	{
+		public Token Token { get; protected set; }
+
+		public TResult Accept<TArg, TResult>(IFormulaTokenVisitor<TArg, TResult> visitor, TArg argument)
+		{
+			return visitor.Visit(this, argument);
+		}
+	}
+}

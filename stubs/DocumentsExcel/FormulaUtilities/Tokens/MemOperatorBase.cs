@@ -1,0 +1,7 @@
+// Stand-in for the formula token model of the library (the formula parser builds these tokens); it holds no token data and no parser.
+namespace Infragistics.Documents.Excel.FormulaUtilities.Tokens
+{
+	internal abstract class MemOperatorBase : OperandToken
+	{
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for the formula token model of the library (the formula parser builds these tokens); it holds no token data and no parser.
+namespace Infragistics.Documents.Excel.FormulaUtilities.Tokens
+{
+	internal class NameXToken : NameToken
+	{
+		public NameXToken(NamedReferenceBase namedReference)
+			: base(namedReference)
+		{
+		}
+	}
+}

@@ -1,0 +1,19 @@
+// Stand-in for the cache of shared format elements: it keeps the elements it is given in a list; it does not merge equal
+// elements into one shared instance or count their references.
+using System.Collections.Generic;
+
+namespace Infragistics.Shared
+{
+	internal class GenericCachedCollection<T> where T : class
+	{
+		private readonly List<T> _items = new List<T>();
+
+		public int Count { get { return _items.Count; } }
+
+		public T Add(T item)
+		{
+			_items.Add(item);
+			return item;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for the xdr:absoluteAnchor element of the spreadsheet drawing model of the XLSX part framework: it only keeps the values it is
+// given; no XML is read into it or written from it here.
+using Infragistics.Documents.OfficeOpenXml.Core;
+
+namespace Infragistics.Documents.OfficeOpenXml.Excel
+{
+	internal class CT_AbsoluteAnchor : EG_Anchor
+	{
+		public CT_Point2D Pos { get; set; }
+		public CT_PositiveSize2D Ext { get; set; }
+
+		public override TResult Accept<TArg, TResult>(IEG_AnchorVisitor<TArg, TResult> visitor, TArg argument)
+		{
+			return visitor.VisitCT_AbsoluteAnchor(this, argument);
+		}
+	}
+}

@@ -1,0 +1,32 @@
+// Stand-in for the base of the pivot cache definition part managers of the XLSX part framework: it names the part's content type,
+// path and relationship type; it registers no element callbacks, so it reads and writes nothing itself.
+using Infragistics.Documents.OfficeOpenXml.Core;
+using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+
+namespace Infragistics.Documents.OfficeOpenXml.Excel.PartManagers
+{
+	internal abstract class PivotCacheDefinitionPartManager : XmlPartManagerBase
+	{
+		public override string ContentType
+		{
+			get { return "application/vnd.openxmlformats-officedocument.spreadsheetml.pivotCacheDefinition+xml"; }
+		}
+
+		public override bool IsNumbered
+		{
+			get { return true; }
+		}
+
+		public override string GetPartName(OfficeApplication application)
+		{
+			return "/xl/pivotCache/pivotCacheDefinition.xml";
+		}
+
+		public override string GetRelationshipType(ST_ConformanceClass conformance)
+		{
+			return (conformance == ST_ConformanceClass.strict
+				? "http://purl.oclc.org/ooxml/officeDocument/relationships/"
+				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/") + "pivotCacheDefinition";
+		}
+	}
+}

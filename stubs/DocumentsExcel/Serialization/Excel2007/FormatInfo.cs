@@ -1,0 +1,7 @@
+// Stand-in for the FormatInfo entries of the XLSX styles part: the styles part is not read or written, so no entry holds anything.
+namespace Infragistics.Documents.Excel.Serialization.Excel2007
+{
+	internal class FormatInfo
+	{
+	}
+}

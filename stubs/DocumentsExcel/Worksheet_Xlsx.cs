@@ -1,0 +1,125 @@
+// Stand-in for the worksheet members that only the .xlsx worksheet part uses. They keep what they are given; the
+// width and height members measure nothing (no font metrics): pixel sizes are 0, the default column width ignores the
+// unit and the measured row height is the default row height. Shapes by id and pivot tables are not kept (GetShapeById
+// finds nothing, GetPivotTables is empty).
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Linq;
+using Infragistics.Documents.Core;
+using Infragistics.Documents.Excel.Serialization.Excel2007.XLSX;
+using Infragistics.Documents.OfficeOpenXml.Core;
+
+namespace Infragistics.Documents.Excel
+{
+	public partial class Worksheet
+	{
+		private List<UnknownStructure> _conditionalFormattingRoundTripData;
+		private List<BinaryData> _slicers;
+
+		internal bool hasExplicitlyLoadedDefaultColumnWidth;
+
+		internal List<UnknownStructure> ConditionalFormattingRoundTripData
+		{
+			get
+			{
+				if (_conditionalFormattingRoundTripData == null)
+					_conditionalFormattingRoundTripData = new List<UnknownStructure>();
+
+				return _conditionalFormattingRoundTripData;
+			}
+		}
+
+		internal bool HasConditionalFormattingRoundTripData
+		{
+			get { return _conditionalFormattingRoundTripData != null && _conditionalFormattingRoundTripData.Count != 0; }
+		}
+
+		internal bool DefaultRowHasThickBottom { get; set; }
+
+		internal bool DefaultRowHasThickTop { get; set; }
+
+		internal bool HasCustomDefaultRowHeight
+		{
+			get { return this.DefaultRowHeight != Worksheet.DefaultRowHeightInTwips; }
+		}
+
+		internal bool HasHyperlinks
+		{
+			get { return this.hyperlinks != null && this.hyperlinks.Count != 0; }
+		}
+
+		internal bool HasLoadedSheetView { get; set; }
+
+		internal bool HasSlicers
+		{
+			get { return _slicers != null && _slicers.Count != 0; }
+		}
+
+		internal Bitmap ImageBackground { get; set; }
+
+		internal LegacyDrawingHFInfo LegacyDrawingHFInfo { get; set; }
+
+		internal int MeasuredRowHeight
+		{
+			get { return this.DefaultRowHeight; }
+		}
+
+		internal ImageFormat PreferredImageBackgroundFormat { get; set; }
+
+		internal bool ShouldSaveDefaultColumnWidths256th { get; set; }
+
+		internal bool ShowExpansionIndicatorBelowGroup { get; set; }
+
+		internal string VBAObjectName { get; set; }
+
+		internal void AddSlicer(BinaryData slicer)
+		{
+			if (_slicers == null)
+				_slicers = new List<BinaryData>();
+
+			_slicers.Add(slicer);
+		}
+
+		internal double GetColumnWidthInPixels(int columnIndex, bool ignoreHidden)
+		{
+			return 0;
+		}
+
+		internal double GetDefaultColumnWidth(WorksheetColumnWidthUnit units)
+		{
+			return this.DefaultColumnWidth / 256d;
+		}
+
+		internal IEnumerable<PivotTableInfo> GetPivotTables()
+		{
+			return Enumerable.Empty<PivotTableInfo>();
+		}
+
+		internal double GetRowHeightInPixels(int rowIndex, bool ignoreHidden)
+		{
+			return 0;
+		}
+
+		internal WorksheetShape GetShapeById(uint shapeId, out WorksheetShapeCollection parentCollection)
+		{
+			parentCollection = null;
+			return null;
+		}
+
+		internal IEnumerable<BinaryData> GetSlicers()
+		{
+			return _slicers ?? Enumerable.Empty<BinaryData>();
+		}
+
+		internal void SetDefaultColumnWidth(double value, WorksheetColumnWidthUnit units)
+		{
+			this.DefaultColumnWidth = (int)MathUtilities.MidpointRoundingAwayFromZero(value * 256);
+		}
+
+		internal void SetDefaultColumnWidth(double value, WorksheetColumnWidthUnit units, bool addPadding, bool raiseChanged)
+		{
+			this.SetDefaultColumnWidth(value, units);
+		}
+	}
+}
