@@ -7,7 +7,7 @@ namespace Infragistics.Documents.Excel
 	/// A named set of display settings (and optionally print settings and hidden rows and columns) of the
 	/// worksheets of a workbook.
 	/// </summary>
-	public partial class CustomView
+	public class CustomView
 	{
 		#region Member Variables
 
@@ -15,6 +15,7 @@ namespace Infragistics.Documents.Excel
 		private readonly Guid id;
 		private readonly Dictionary<Worksheet, CustomViewDisplayOptions> displayOptions = new Dictionary<Worksheet, CustomViewDisplayOptions>();
 		private readonly Dictionary<Worksheet, PrintOptions> printOptions = new Dictionary<Worksheet, PrintOptions>();
+		private readonly Dictionary<Worksheet, HiddenColumnCollection> hiddenColumns = new Dictionary<Worksheet, HiddenColumnCollection>();
 		private readonly Dictionary<Worksheet, HiddenRowCollection> hiddenRows = new Dictionary<Worksheet, HiddenRowCollection>();
 		private string name;
 
@@ -94,6 +95,24 @@ namespace Infragistics.Documents.Excel
 			}
 
 			return options;
+		}
+
+		/// <summary>
+		/// The columns of the worksheet the view hides, or null when the view keeps no hidden rows and columns.
+		/// </summary>
+		internal HiddenColumnCollection GetHiddenColumns( Worksheet worksheet, bool createIfNull )
+		{
+			if ( this.SaveHiddenRowsAndColumns == false )
+				return null;
+
+			HiddenColumnCollection columns;
+			if ( this.hiddenColumns.TryGetValue( worksheet, out columns ) == false && createIfNull )
+			{
+				columns = new HiddenColumnCollection( worksheet );
+				this.hiddenColumns.Add( worksheet, columns );
+			}
+
+			return columns;
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace Infragistics.Documents.Excel
 		/// <summary>
 		/// Rounds to a whole number, halves away from zero.
 		/// </summary>
-		public static double MidpointRoundingAwayFromZero(double value)
+		public static double MidpointRoundingAwayFromZero(this double value)
 		{
 			return Math.Round(value, MidpointRounding.AwayFromZero);
 		}

@@ -6,6 +6,9 @@ namespace Infragistics.Documents.Excel
 
 	internal static partial class Utilities
 	{
+		// Whether a bitmap's pixels can be copied directly; cleared after a copy fails, so later copies go through drawing.
+		private static bool _canDeepCopyBitmap = true;
+
 		#region GetImageHolder
 
 		/// <summary>

@@ -206,25 +206,6 @@ namespace Infragistics.Documents.Excel
 			return Utilities.Is2003Format( format ) ? 256 : 16384;
 		}
 
-		/// <summary>
-		/// Calls the action for each formula held as a cell value on each worksheet.
-		/// </summary>
-		internal void IterateFormulas( Action<Worksheet, Formula> action )
-		{
-			foreach ( Worksheet worksheet in this.worksheets )
-			{
-				foreach ( WorksheetRow row in worksheet.Rows )
-				{
-					foreach ( object value in row.GetCellValues() )
-					{
-						Formula formula = value as Formula;
-						if ( formula != null )
-							action( worksheet, formula );
-					}
-				}
-			}
-		}
-
 		internal static int GetMaxColumnCountInternal( WorkbookFormat format )
 		{
 			return Workbook.GetMaxColumnCount( format );

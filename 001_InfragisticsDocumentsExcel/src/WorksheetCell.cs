@@ -97,6 +97,16 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
+		/// Returns the relative address of the cell.
+		/// </summary>
+		/// <param name="cellReferenceMode">The way the address is written.</param>
+		/// <param name="includeWorksheetName">True to put the worksheet name and "!" before the address.</param>
+		public string ToString( CellReferenceMode cellReferenceMode, bool includeWorksheetName )
+		{
+			return this.ToString( cellReferenceMode, includeWorksheetName, true, true );
+		}
+
+		/// <summary>
 		/// Returns the address of the cell.
 		/// </summary>
 		/// <param name="cellReferenceMode">The way the address is written.</param>

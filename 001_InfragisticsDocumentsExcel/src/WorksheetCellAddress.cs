@@ -57,5 +57,14 @@ namespace Infragistics.Documents.Excel
 		{
 			return !a.Equals( b );
 		}
+
+		/// <summary>
+		/// Returns the address text of the cell, such as "B3" or "$B$3".
+		/// </summary>
+		internal string ToString( bool isRowAbsolute, bool isColumnAbsolute, WorkbookFormat format, CellReferenceMode cellReferenceMode )
+		{
+			return FormulaUtilities.CellAddress.GetCellReferenceString( this.rowIndex, this.columnIndex, format,
+				isRowAbsolute, isColumnAbsolute, -1, -1, false, cellReferenceMode );
+		}
 	}
 }

@@ -82,6 +82,16 @@ namespace Infragistics.Documents.Excel
 				this.valueCount++;
 		}
 
+		/// <summary>
+		/// Sets the value; a block holds values of every kind, so it is never replaced by another block. Nothing is
+		/// notified and no undo step is recorded, whatever the flags ask.
+		/// </summary>
+		internal void SetCellValueRaw( WorksheetRow row, short columnIndex, object value, out WorksheetCellBlock replacementBlock, bool shouldNotify, bool shouldRecordUndo )
+		{
+			this.SetCellValueRaw( row, columnIndex, value );
+			replacementBlock = this;
+		}
+
 		#endregion //Methods
 
 		#region Nested types

@@ -55,5 +55,17 @@ namespace Infragistics.Documents.Excel
 		{
 			return this.firstRowIndex ^ ( this.lastRowIndex << 7 ) ^ ( this.firstColumnIndex << 14 ) ^ ( this.lastColumnIndex << 21 );
 		}
+
+		/// <summary>
+		/// Returns the address text of the range, such as "A1:C4"; a single cell gives the cell's address alone.
+		/// </summary>
+		internal string ToString( bool isRowAbsolute, bool isColumnAbsolute, WorkbookFormat format, CellReferenceMode cellReferenceMode )
+		{
+			string first = new WorksheetCellAddress( this.firstRowIndex, this.firstColumnIndex ).ToString( isRowAbsolute, isColumnAbsolute, format, cellReferenceMode );
+			if ( this.firstRowIndex == this.lastRowIndex && this.firstColumnIndex == this.lastColumnIndex )
+				return first;
+
+			return first + ":" + new WorksheetCellAddress( this.lastRowIndex, this.lastColumnIndex ).ToString( isRowAbsolute, isColumnAbsolute, format, cellReferenceMode );
+		}
 	}
 }

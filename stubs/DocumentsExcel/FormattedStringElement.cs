@@ -7,6 +7,8 @@ namespace Infragistics.Documents.Excel
 	{
 		private readonly List<FormattingRunBase> _formattingRuns = new List<FormattingRunBase>();
 
+		public FormattedStringElement() : this(string.Empty) { }
+
 		public FormattedStringElement(string unformattedString) : base(unformattedString) { }
 
 		public List<FormattingRunBase> FormattingRuns { get { return _formattingRuns; } }

@@ -11,6 +11,16 @@ namespace Infragistics.Documents.Excel
 
 		public UnknownShape() { }
 
+		// Stands in for a shape of another kind; it takes nothing from that shape.
+		public UnknownShape(WorksheetShape shape) { }
+
+		// The control part and legacy drawing data of the shape, kept for the .xlsx round trip.
+		internal Infragistics.Documents.Core.RoundTripControlData ControlData2007 { get; set; }
+		internal Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.LegacyShapeData ShapeData2007 { get; set; }
+
+		// Whether the shape holds an embedded OLE object; none is recognised here.
+		internal bool IsOleShape { get { return false; } }
+
 		internal override bool HasFillAndOutlineInitially { get { return true; } }
 		internal override ShapeType? Type2003 { get { return _type2003; } }
 		internal override ST_ShapeType? Type2007 { get { return _type2007; } }

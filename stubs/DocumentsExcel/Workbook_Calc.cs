@@ -1,6 +1,6 @@
 // Stand-in for the calc network and formula members of Workbook: the workbook keeps no network of formulas, so adding or
-// removing a formula records nothing, EnsureCalculated calculates nothing and IterateFormulas visits only the formulas of the
-// named references it is given; the named and workbook references only keep what they are given.
+// removing a formula records nothing, EnsureCalculated calculates nothing and IterateFormulas visits the cell formulas of the
+// worksheets and the formulas of the named references it is given; the named and workbook references only keep what they are given.
 using System;
 using System.Collections.Generic;
 using Infragistics.Documents.Excel.CalcEngine;
@@ -88,6 +88,19 @@ namespace Infragistics.Documents.Excel
 
 		internal void IterateFormulas(Action<Worksheet, Formula> action, IEnumerable<NamedReferenceBase> namedReferences = null, IEnumerable<Worksheet> worksheets = null)
 		{
+			foreach (Worksheet worksheet in worksheets ?? this.Worksheets)
+			{
+				foreach (WorksheetRow row in worksheet.Rows)
+				{
+					foreach (object value in row.GetCellValues())
+					{
+						Formula formula = value as Formula;
+						if (formula != null)
+							action(worksheet, formula);
+					}
+				}
+			}
+
 			if (namedReferences == null)
 				return;
 

@@ -1,4 +1,5 @@
-// Stand-in for charts: a chart shape holds no series, axes or chart part; only the fonts its text uses are kept.
+// Stand-in for charts: a chart shape holds no series or axes; only its loaded chart part and the fonts its text uses
+// are kept.
 using System.Collections.Generic;
 
 namespace Infragistics.Documents.Excel
@@ -6,6 +7,8 @@ namespace Infragistics.Documents.Excel
 	public class WorksheetChart : WorksheetShape
 	{
 		internal WorksheetChart() { }
+
+		internal Infragistics.Documents.Core.BinaryData Excel2007RoundTripData { get; set; }
 
 		internal List<FontXInfo> FontXInfos { get; set; }
 

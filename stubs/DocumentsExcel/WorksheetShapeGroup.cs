@@ -1,4 +1,5 @@
-// Stand-in for shape groups: a group keeps its child shapes; it neither moves nor resizes them with itself.
+// Stand-in for shape groups: a group keeps its child shapes; it neither moves nor resizes them with itself, and
+// OnLoadComplete changes nothing.
 namespace Infragistics.Documents.Excel
 {
 	public class WorksheetShapeGroup : WorksheetShape
@@ -8,6 +9,8 @@ namespace Infragistics.Documents.Excel
 		public WorksheetShapeGroup() { }
 
 		public WorksheetShapeCollection Shapes { get { return _shapes; } }
+
+		internal void OnLoadComplete() { }
 
 		internal override bool HasFillAndOutlineInitially { get { return false; } }
 		internal override ShapeType? Type2003 { get { return null; } }

@@ -15,6 +15,7 @@ namespace Infragistics.Documents.Excel
 	public partial class Worksheet
 	{
 		private List<UnknownStructure> _conditionalFormattingRoundTripData;
+		private DataValidationRuleCollection _dataValidationRules;
 		private List<BinaryData> _slicers;
 
 		internal bool hasExplicitlyLoadedDefaultColumnWidth;
@@ -33,6 +34,17 @@ namespace Infragistics.Documents.Excel
 		internal bool HasConditionalFormattingRoundTripData
 		{
 			get { return _conditionalFormattingRoundTripData != null && _conditionalFormattingRoundTripData.Count != 0; }
+		}
+
+		internal DataValidationRuleCollection DataValidationRules
+		{
+			get
+			{
+				if (_dataValidationRules == null)
+					_dataValidationRules = new DataValidationRuleCollection();
+
+				return _dataValidationRules;
+			}
 		}
 
 		internal bool DefaultRowHasThickBottom { get; set; }

@@ -87,9 +87,10 @@ namespace Documents.Core.Tests
 			var stream = new MemoryStream();
 			using (IPackage package = new PackageFactory().Open(stream, FileMode.Create))
 			{
-				IPackagePart part = package.CreatePart(new Uri("/a/b.xml", UriKind.Relative), "application/xml");
+				// Paths made with UriKind.RelativeOrAbsolute (absolute file URIs on Mono) name parts too.
+				IPackagePart part = package.CreatePart(new Uri("/a/b.xml", UriKind.RelativeOrAbsolute), "application/xml");
 				package.CreateRelationship(PackageUtilities.GetRelativePath(new Uri("/", UriKind.Relative), part.Uri), RelationshipTargetMode.Internal, DocumentRel, "rId1");
-				part.CreateRelationship(PackageUtilities.GetRelativePath(part.Uri, new Uri("/c/d.xml", UriKind.Relative)), RelationshipTargetMode.Internal, SheetRel, "rId1");
+				part.CreateRelationship(PackageUtilities.GetRelativePath(part.Uri, new Uri("/c/d.xml", UriKind.RelativeOrAbsolute)), RelationshipTargetMode.Internal, SheetRel, "rId1");
 			}
 
 			stream.Position = 0;

@@ -161,7 +161,8 @@ namespace Infragistics.Documents.Core
 
 		public override string GetRelationshipType(ST_ConformanceClass conformance)
 		{
-			return _documentManager.GetTargetRelationshipType(conformance, this._relationType);
+			// An unmapped type is kept as recorded on load (see Save): a relationship needs a type.
+			return _documentManager.GetTargetRelationshipType(conformance, this._relationType) ?? this._relationType;
 		}
 
         public override string ContentType

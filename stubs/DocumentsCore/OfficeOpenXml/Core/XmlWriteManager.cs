@@ -17,5 +17,13 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 		{
 			this._xmlWriter.WriteAttributeString(prefix, localName, namespaceUri, value);
 		}
+
+		public void WriteAlternateContentElement(AlternateContentChoice[] choices) { }
+
+		public void WriteEndElement() { }
+
+		public void WriteNamespaceDeclaration(NamespaceDefinitions.XmlNamespaceDefinitionBase namespaceDefinition, bool isDefaultNamespace) { }
+
+		public void WriteUnknownStructure(UnknownStructure unknownStructure) { }
 	}
 }

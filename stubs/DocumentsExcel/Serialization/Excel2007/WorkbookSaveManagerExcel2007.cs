@@ -1,5 +1,5 @@
 // Stand-in for the .xlsx save manager: it writes no package (SaveCore throws NotSupportedException), assigns no
-// cell or style format indexes (0) and saves no images; GetCellValueInfo gives a cell value's type and text.
+// cell or style format indexes (0), serializes no formulas (null), puts every shared formula in group 0 and saves no images; GetCellValueInfo gives a cell value's type and text.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -19,6 +19,15 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 		public override ushort GetCellFormatIndex( WorksheetCellFormatData cellFormat ) { return 0; }
 
 		public override ushort GetStyleFormatIndex( WorkbookStyle style ) { return 0; }
+
+		public string GetSerializableFormula( Formula formula ) { return null; }
+
+		public int GetSharedGroupIndex( Worksheet worksheet, SingleTargetFormula formula, out bool isFirstInGroup, out WorksheetRegion sharedFormulaRegion )
+		{
+			isFirstInGroup = true;
+			sharedFormulaRegion = null;
+			return 0;
+		}
 
 		public override void InitializeCellFormats() { }
 

@@ -7,6 +7,7 @@ using System.IO;
 using Infragistics.Documents.Core;
 using Infragistics.Documents.Core.Packaging;
 using Infragistics.Documents.OfficeOpenXml.Core;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX
 {

@@ -1,0 +1,26 @@
+// Stand-in for the data validation rule which compares a value with one constraint (see DataValidationRule for what it
+// does not do).
+namespace Infragistics.Documents.Excel
+{
+	public sealed class OneConstraintDataValidationRule : DataValidationRule
+	{
+		private readonly OneConstraintDataValidationOperator _validationOperator;
+		private readonly DataValidationCriteria _validationCriteria;
+
+		public OneConstraintDataValidationRule(OneConstraintDataValidationOperator validationOperator, DataValidationCriteria validationCriteria)
+		{
+			_validationOperator = validationOperator;
+			_validationCriteria = validationCriteria;
+		}
+
+		internal override DataValidationOperatorType OperatorType
+		{
+			get { return (DataValidationOperatorType)_validationOperator; }
+		}
+
+		internal override DataValidationType ValidationType
+		{
+			get { return (DataValidationType)_validationCriteria; }
+		}
+	}
+}
