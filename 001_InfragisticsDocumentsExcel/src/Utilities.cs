@@ -616,7 +616,7 @@ namespace Infragistics.Documents.Excel
 					return new MemoryStream(client.DownloadData(fileName));
 			}
 			else
-				return new FileStream(fileName, FileMode.Open);
+				return new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read); // only read: read-write fails on a file others hold open for reading
 		}
 
 		#endregion //GetStream	

@@ -78,6 +78,18 @@ namespace Infragistics.Documents.Excel
 
 		#endregion //SetBit
 
+		#region ToInt
+
+		/// <summary>
+		/// The number a defaultable boolean is stored as: 0 Default, 1 True, 2 False.
+		/// </summary>
+		public static int ToInt( ExcelDefaultableBoolean value )
+		{
+			return (int)value;
+		}
+
+		#endregion //ToInt
+
 		#region ToBoolean
 
 		/// <summary>

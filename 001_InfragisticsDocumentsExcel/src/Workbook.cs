@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Infragistics.Documents.Excel
 {
@@ -11,6 +12,7 @@ namespace Infragistics.Documents.Excel
 		#region Member Variables
 
 		private CellReferenceMode cellReferenceMode;
+		private CultureInfo culture;
 		private WorkbookFormat currentFormat;
 		private WorksheetCollection worksheets;
 		private WorkbookStyleCollection styles;
@@ -60,6 +62,20 @@ namespace Infragistics.Documents.Excel
 		/// Gets or sets the date system of the workbook: whether serial dates count from 1900 or from 1904.
 		/// </summary>
 		public DateSystem DateSystem { get; set; }
+
+		/// <summary>
+		/// Gets or sets the culture used to read and write addresses and values, or null for the current culture.
+		/// </summary>
+		public CultureInfo Culture
+		{
+			get { return this.culture; }
+			set { this.culture = value; }
+		}
+
+		internal CultureInfo CultureResolved
+		{
+			get { return this.culture ?? CultureInfo.CurrentCulture; }
+		}
 
 		/// <summary>
 		/// Gets the current format of the workbook.
@@ -193,6 +209,11 @@ namespace Infragistics.Documents.Excel
 				return this.protection;
 			}
 		}
+
+		/// <summary>
+		/// Gets or sets the id the next table added to the workbook gets.
+		/// </summary>
+		internal uint NextTableId { get; set; }
 
 		#endregion //Properties
 

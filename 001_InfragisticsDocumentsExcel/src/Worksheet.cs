@@ -141,6 +141,14 @@ namespace Infragistics.Documents.Excel
 			}
 		}
 
+		/// <summary>
+		/// The culture of the workbook, used to read and write addresses and values.
+		/// </summary>
+		internal CultureInfo Culture
+		{
+			get { return this.workbook != null ? this.workbook.CultureResolved : CultureInfo.CurrentCulture; }
+		}
+
 		internal WorkbookFormat CurrentFormat
 		{
 			get { return this.workbook != null ? this.workbook.CurrentFormat : WorkbookFormat.Excel2007; }
@@ -422,6 +430,29 @@ namespace Infragistics.Documents.Excel
 
 		#endregion //Row heights
 
+		#region CleanCachedRegions
+
+		/// <summary>
+		/// Forgets the cached regions which are no longer in use.
+		/// </summary>
+		internal void CleanCachedRegions()
+		{
+			if ( this.cachedRegions == null )
+				return;
+
+			List<WorksheetRegionAddress> unused = new List<WorksheetRegionAddress>();
+			foreach ( KeyValuePair<WorksheetRegionAddress, WeakReference> pair in this.cachedRegions )
+			{
+				if ( pair.Value.IsAlive == false )
+					unused.Add( pair.Key );
+			}
+
+			foreach ( WorksheetRegionAddress address in unused )
+				this.cachedRegions.Remove( address );
+		}
+
+		#endregion //CleanCachedRegions
+
 		#region GetCachedRegion
 
 		/// <summary>
@@ -521,7 +552,7 @@ namespace Infragistics.Documents.Excel
 			short firstColumn;
 			int lastRow;
 			short lastColumn;
-			Utilities.ParseRegionAddress( address, this.CurrentFormat, cellReferenceMode, CultureInfo.CurrentCulture,
+			Utilities.ParseRegionAddress( address, this.CurrentFormat, cellReferenceMode, this.Culture,
 				originCell != null ? originCell.Row : null, originCell != null ? originCell.ColumnIndexInternal : (short)-1,
 				out firstRow, out firstColumn, out lastRow, out lastColumn );
 

@@ -89,6 +89,14 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
+		/// Gets the text the cell shows for its value.
+		/// </summary>
+		public string GetText( TextFormatMode textFormatMode )
+		{
+			return this.row.GetCellTextInternal( this.columnIndex, textFormatMode );
+		}
+
+		/// <summary>
 		/// Returns the address of the cell in A1 mode, such as "B3".
 		/// </summary>
 		public override string ToString()

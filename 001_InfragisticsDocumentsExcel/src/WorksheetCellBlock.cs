@@ -46,6 +46,14 @@ namespace Infragistics.Documents.Excel
 
 		#region Methods
 
+		/// <summary>
+		/// True for a formula, whose value comes from a calculation.
+		/// </summary>
+		internal bool DoesCellUseCalculations( DataType dataType, CellValue cellValue )
+		{
+			return dataType == DataType.Encoded && cellValue.DataTypeEncoded == DataTypeEncoded.Formula;
+		}
+
 		internal bool DoesCellHaveValue( short columnIndex )
 		{
 			return this.values[ columnIndex - this.firstColumnIndex ] != null;
@@ -54,6 +62,35 @@ namespace Infragistics.Documents.Excel
 		internal static short GetBlockStart( short columnIndex )
 		{
 			return (short)( columnIndex - ( columnIndex % BlockSize ) );
+		}
+
+		/// <summary>
+		/// The calculated value of a formula cell: the calc network is a stand-in and keeps no results, so it is null.
+		/// </summary>
+		internal object GetCalculatedValue( WorksheetRow row, short columnIndex, bool isForSaving )
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// The kind of value the cell holds: none, a formula, or any other value.
+		/// </summary>
+		internal static DataType GetDataType( object value )
+		{
+			if ( value == null )
+				return DataType.Null;
+
+			return value is Formula ? DataType.Encoded : DataType.Object;
+		}
+
+		internal object GetCellValueRaw( WorksheetRow row, short columnIndex, object owner, DataType dataType, CellValue cellValue )
+		{
+			return this.GetCellValueRaw( row, columnIndex );
+		}
+
+		internal System.Text.StringBuilder GetCellValueIfStringBuilder( WorksheetRow row, short columnIndex, DataType dataType, CellValue cellValue )
+		{
+			return this.GetCellValueRaw( row, columnIndex ) as System.Text.StringBuilder;
 		}
 
 		internal object GetCellValueRaw( WorksheetRow row, short columnIndex )
@@ -100,6 +137,7 @@ namespace Infragistics.Documents.Excel
 		{
 			Null,
 			Encoded,
+			Object,
 		}
 
 		internal enum DataTypeEncoded

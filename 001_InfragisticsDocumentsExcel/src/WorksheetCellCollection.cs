@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Infragistics.Documents.Excel
 {
@@ -8,6 +9,7 @@ namespace Infragistics.Documents.Excel
 	public sealed class WorksheetCellCollection
 	{
 		private readonly WorksheetRow row;
+		private Dictionary<short, WorksheetCell> cells;
 
 		internal WorksheetCellCollection( WorksheetRow row )
 		{
@@ -15,7 +17,12 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
-		/// Gets the cell at the specified column index.
+		/// The column of the last cell a loader read in sequence.
+		/// </summary>
+		internal int LastLoadedIndex { get; set; } = -1;
+
+		/// <summary>
+		/// Gets the cell at the specified column index; the same cell object each time.
 		/// </summary>
 		public WorksheetCell this[ int index ]
 		{
@@ -27,7 +34,17 @@ namespace Infragistics.Documents.Excel
 				else if ( index < 0 )
 					throw new ArgumentOutOfRangeException( "index" );
 
-				return new WorksheetCell( this.row, (short)index );
+				if ( this.cells == null )
+					this.cells = new Dictionary<short, WorksheetCell>();
+
+				WorksheetCell cell;
+				if ( this.cells.TryGetValue( (short)index, out cell ) == false )
+				{
+					cell = new WorksheetCell( this.row, (short)index );
+					this.cells.Add( (short)index, cell );
+				}
+
+				return cell;
 			}
 		}
 	}

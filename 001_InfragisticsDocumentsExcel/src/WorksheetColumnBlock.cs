@@ -45,7 +45,7 @@ namespace Infragistics.Documents.Excel
 
 		internal short LastColumnIndex { get; set; }
 
-		internal int OutlineLevel { get; set; }
+		internal byte OutlineLevel { get; set; }
 
 		/// <summary>
 		/// The width in 1/256ths of the default font's '0' character, or -1 for the worksheet's default width.

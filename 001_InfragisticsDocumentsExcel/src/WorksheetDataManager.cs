@@ -355,6 +355,8 @@ namespace Infragistics.Documents.Excel
         private static Size MeasureTextCore(Graphics graphics, string text, Font font, TextFormatFlags flags, Size? proposedSize = null)
         {
             Size proposed = proposedSize ?? MaxSize;
+            if (text.Length == 0) // TextRenderer gives no height for empty text: it takes the height of "0", as MeasureTextSafe does
+                return new Size(0, WinFormsTextMetricsProvider.MeasureTextCore(graphics, "0", font, flags, proposedSize).Height);
             Size proposedRounded = new Size((int)MathUtilities.MidpointRoundingAwayFromZero(proposed.Width), (int)MathUtilities.MidpointRoundingAwayFromZero(proposed.Height));
             try
             {                

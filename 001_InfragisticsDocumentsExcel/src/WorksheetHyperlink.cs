@@ -77,6 +77,8 @@ namespace Infragistics.Documents.Excel
         public WorksheetHyperlink(WorksheetCell sourceCell, object target, string displayText = null, string toolTip = null)
         {
             Utilities.VerifyNotNull(sourceCell, "sourceCell");
+            this.VerifyDisplayText(displayText, "displayText"); // the length limits apply as in the string constructor
+            this.VerifyToolTipText(toolTip, "toolTip");
 
             _displayText = displayText;
             _target = target;
@@ -98,6 +100,8 @@ namespace Infragistics.Documents.Excel
         public WorksheetHyperlink(WorksheetRegion sourceRegion, object target, string displayText = null, string toolTip = null)
         {
             Utilities.VerifyNotNull(sourceRegion, "sourceRegion");
+            this.VerifyDisplayText(displayText, "displayText"); // the length limits apply as in the string constructor
+            this.VerifyToolTipText(toolTip, "toolTip");
 
             _displayText = displayText;
             _target = target;

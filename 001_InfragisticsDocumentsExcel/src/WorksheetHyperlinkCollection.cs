@@ -93,8 +93,8 @@ namespace Infragistics.Documents.Excel
 			object scriptingContext = ci.OnBeforeChange(_worksheet.Workbook, _worksheet, ci.Name);
 
 			CollectionChangeContext context = new CollectionChangeContext(this, hyperlink, index);
+			hyperlink.SetWorksheet(_worksheet, true, !isUndo); // resolves a string source first: an address that does not parse throws before the link is listed
 			this._hyperlinks.Insert(index, hyperlink);
-			hyperlink.SetWorksheet(_worksheet, true, !isUndo);
 
 			ci.OnChangeProcessed(context, default(WorksheetHyperlink), hyperlink);
 

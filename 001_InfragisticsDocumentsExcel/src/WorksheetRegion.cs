@@ -49,6 +49,11 @@ namespace Infragistics.Documents.Excel
 
 		#region Properties
 
+		internal WorksheetRegionAddress Address
+		{
+			get { return new WorksheetRegionAddress( this.firstRow, this.lastRow, this.firstColumn, this.lastColumn ); }
+		}
+
 		/// <summary>
 		/// Gets the index of the first column of the region.
 		/// </summary>

@@ -23,6 +23,7 @@ namespace Infragistics.Documents.Excel
 		private SortedList<short, WorksheetCellBlock> cellBlocks;
 		private WorksheetCellCollection cells;
 		private Dictionary<short, WorksheetCellFormatData> cellFormats;
+		private int outlineLevel;
 
 		#endregion //Member Variables
 
@@ -80,9 +81,38 @@ namespace Infragistics.Documents.Excel
 			get { return this.index; }
 		}
 
+		/// <summary>
+		/// True when the row has settings of its own other than its hidden state.
+		/// </summary>
+		internal bool HasDataIgnoreHidden
+		{
+			get { return this.height >= 0 || this.outlineLevel != 0; }
+		}
+
 		internal override bool HiddenInternal
 		{
 			get { return this.hidden; }
+		}
+
+		/// <summary>
+		/// Gets or sets the outline (grouping) level of the row, from 0 to 7.
+		/// </summary>
+		/// <exception cref="ArgumentOutOfRangeException">The value is less than 0 or greater than 7.</exception>
+		public int OutlineLevel
+		{
+			get { return this.outlineLevel; }
+			set
+			{
+				if ( value < 0 || value > 7 )
+					throw new ArgumentOutOfRangeException( "value", value, Utilities.GetString( "LE_ArgumentOutOfRangeException_OutlineLevel" ) );
+
+				this.outlineLevel = value;
+			}
+		}
+
+		internal byte OutlineLevelInternal
+		{
+			get { return (byte)this.outlineLevel; }
 		}
 
 		internal bool WasRemoved
@@ -111,6 +141,43 @@ namespace Infragistics.Documents.Excel
 			}
 
 			return block;
+		}
+
+		/// <summary>
+		/// The cells in [firstColumnIndex, lastColumnIndex] which have a value or a format of their own, in column order.
+		/// </summary>
+		internal IEnumerable<CellDataContext> GetCellsWithData( int firstColumnIndex, int lastColumnIndex )
+		{
+			SortedSet<short> columns = new SortedSet<short>();
+
+			if ( this.cellBlocks != null )
+			{
+				foreach ( WorksheetCellBlock block in this.cellBlocks.Values )
+				{
+					for ( int i = 0; i < WorksheetCellBlock.BlockSize; i++ )
+					{
+						short column = (short)( block.FirstColumnIndex + i );
+						if ( block.DoesCellHaveValue( column ) )
+							columns.Add( column );
+					}
+				}
+			}
+
+			if ( this.cellFormats != null )
+				columns.UnionWith( this.cellFormats.Keys );
+
+			foreach ( short column in columns )
+			{
+				if ( column < firstColumnIndex || column > lastColumnIndex )
+					continue;
+
+				WorksheetCellBlock block = this.TryGetCellBlock( column );
+				object value = block != null ? block.GetCellValueRaw( this, column ) : null;
+				WorksheetCellFormatData format = this.TryGetCellFormat( column );
+
+				WorksheetCellBlock.CellValue cellValue = new WorksheetCellBlock.CellValue();
+				yield return new CellDataContext( column, block, format, format != null, WorksheetCellBlock.GetDataType( value ), cellValue );
+			}
 		}
 
 		/// <summary>
@@ -202,6 +269,14 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
+		/// The format proxy of a cell whose format data the caller already looked up (the proxy reads it from the row).
+		/// </summary>
+		internal WorksheetCellFormatProxy GetCellFormatProxyFromData( short columnIndex, WorksheetCellFormatData cellFormatData, WorksheetCellFormatData[] cellFormatBlock, bool ignored )
+		{
+			return new WorksheetCellOwnedFormatProxy( this, columnIndex );
+		}
+
+		/// <summary>
 		/// The format of a cell, or null when the cell has none of its own.
 		/// </summary>
 		internal WorksheetCellFormatData TryGetCellFormat( short columnIndex )
@@ -214,6 +289,18 @@ namespace Infragistics.Documents.Excel
 		}
 
 		#endregion //Cell formats
+
+		#region GetHeight
+
+		/// <summary>
+		/// The height in twips, or -1 when the row has the default height; 0 when hidden unless <paramref name="ignoreHidden"/>.
+		/// </summary>
+		internal int GetHeight( bool ignoreHidden )
+		{
+			return this.GetResolvedHeight( ignoreHidden );
+		}
+
+		#endregion //GetHeight
 
 		#region GetResolvedHeight
 

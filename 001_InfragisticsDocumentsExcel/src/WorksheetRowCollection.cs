@@ -663,16 +663,12 @@ namespace Infragistics.Documents.Excel
                     }
 
                     if ( height < 0 )
-                    {
-                        distanceToItem -= defaultItemExtent;
-                    }
-                    else
-                    {
-                        if ( distanceToItem < height )
-                            return i;
+                        height = defaultItemExtent; // a default-height row can hold the distance too
 
-                        distanceToItem -= height;
-                    }
+                    if ( distanceToItem < height )
+                        return i;
+
+                    distanceToItem -= height;
                 }
 
                 return 31;

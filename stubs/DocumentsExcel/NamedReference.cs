@@ -16,6 +16,11 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
+		/// Gets or sets whether the name is hidden from the user.
+		/// </summary>
+		public bool Hidden { get; set; }
+
+		/// <summary>
 		/// Gets the workbook the name belongs to.
 		/// </summary>
 		public Workbook Workbook { get; private set; }

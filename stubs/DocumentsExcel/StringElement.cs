@@ -10,6 +10,9 @@ namespace Infragistics.Documents.Excel
 
 		public string UnformattedString { get; set; }
 
+		// The number of cells using the string; nothing counts them here.
+		public int ReferenceCount { get { return 0; } }
+
 		public virtual TResult Accept<TArg, TResult>(IStringElementVisitor<TArg, TResult> visitor, TArg argument)
 		{
 			return visitor.VisitStringElement(this, argument);

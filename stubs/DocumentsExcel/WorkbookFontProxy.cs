@@ -13,6 +13,21 @@ namespace Infragistics.Documents.Excel
 
 		public WorkbookFontData Element { get { return _element; } }
 
+		// The index the font is saved at in the file's font table.
+		public ushort SaveIndex { get; set; }
+
+		public void SetFontFormatting(WorkbookFontData font)
+		{
+			_element.Bold = font.Bold;
+			_element.ColorInfo = font.ColorInfo;
+			_element.Height = font.Height;
+			_element.Italic = font.Italic;
+			_element.Name = font.Name;
+			_element.Strikeout = font.Strikeout;
+			_element.SuperscriptSubscriptStyle = font.SuperscriptSubscriptStyle;
+			_element.UnderlineStyle = font.UnderlineStyle;
+		}
+
 		public ExcelDefaultableBoolean Bold { get { return _element.Bold; } set { _element.Bold = value; } }
 		public WorkbookColorInfo ColorInfo { get { return _element.ColorInfo; } set { _element.ColorInfo = value; } }
 		public int Height { get { return _element.Height; } set { _element.Height = value; } }

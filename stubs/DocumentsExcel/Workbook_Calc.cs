@@ -1,5 +1,5 @@
 // Stand-in for the calc network and formula members of Workbook: the workbook keeps no network of formulas, so adding or
-// removing a formula records nothing, EnsureCalculated calculates nothing and IterateFormulas visits the cell formulas of the
+// removing a formula records nothing, EnsureCalculated and Recalculate calculate nothing, IterateFormulas visits the cell formulas of the
 // worksheets and the formulas of the named references it is given; the named and workbook references only keep what they are given.
 using System;
 using System.Collections.Generic;
@@ -50,6 +50,11 @@ namespace Infragistics.Documents.Excel
 			}
 		}
 
+		/// <summary>
+		/// Gets or sets whether formulas are recalculated before saving when calculations are manual.
+		/// </summary>
+		public bool RecalculateBeforeSave { get; set; }
+
 		internal bool HasHiddenNamedReferences { get { return _hiddenNamedReferences.Count > 0; } }
 		internal bool HasNamedReferences { get { return _namedReferences.Count > 0; } }
 		internal List<NamedReference> HiddenNamedReferences { get { return _hiddenNamedReferences; } }
@@ -58,6 +63,11 @@ namespace Infragistics.Documents.Excel
 		internal void AddFormula(SingleTargetFormula formula) { }
 		internal void EnsureCalculated(CellCalcReference reference) { }
 		internal void RemoveFormula(SingleTargetFormula formula) { }
+
+		/// <summary>
+		/// Recalculates the formulas of the workbook (none are in a network here, so nothing changes).
+		/// </summary>
+		public void Recalculate() { }
 
 		internal WorkbookReferenceBase GetWorkbookReference(string fileName)
 		{

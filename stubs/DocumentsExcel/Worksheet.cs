@@ -18,6 +18,11 @@ namespace Infragistics.Documents.Excel
 			}
 		}
 
+		internal bool HasMergedCellRegions
+		{
+			get { return _mergedCellsRegions != null && _mergedCellsRegions.Count != 0; }
+		}
+
 		public WorksheetTableCollection Tables
 		{
 			get

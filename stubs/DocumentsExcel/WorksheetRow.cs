@@ -27,6 +27,8 @@ namespace Infragistics.Documents.Excel
 
 		internal void DirtyThicknesses( bool horizontal, bool vertical ) { }
 
+		internal void VerifyThicknesses() { }
+
 		internal CellCalcReference GetCellCalcReference( short columnIndex )
 		{
 			if ( this.cellCalcReferences == null )

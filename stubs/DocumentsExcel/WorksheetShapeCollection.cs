@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Infragistics.Documents.Excel
 {
-	public class WorksheetShapeCollection : IEnumerable<WorksheetShape>
+	public class WorksheetShapeCollection : ICollection<WorksheetShape>
 	{
 		private readonly List<WorksheetShape> _shapes = new List<WorksheetShape>();
 
@@ -19,6 +19,23 @@ namespace Infragistics.Documents.Excel
 		{
 			_shapes.Add(shape);
 		}
+
+		public void Clear()
+		{
+			_shapes.Clear();
+		}
+
+		public bool Contains(WorksheetShape shape)
+		{
+			return _shapes.Contains(shape);
+		}
+
+		public void CopyTo(WorksheetShape[] array, int arrayIndex)
+		{
+			_shapes.CopyTo(array, arrayIndex);
+		}
+
+		bool ICollection<WorksheetShape>.IsReadOnly { get { return false; } }
 
 		public bool Remove(WorksheetShape shape)
 		{

@@ -8,6 +8,8 @@ namespace Infragistics.Documents.Excel
 
 		public WorksheetShapeGroup() { }
 
+		internal WorksheetShapeGroup(bool initializeDefaults) : base(initializeDefaults) { }
+
 		public WorksheetShapeCollection Shapes { get { return _shapes; } }
 
 		internal void OnLoadComplete() { }

@@ -1,7 +1,6 @@
 // Stand-in for the worksheet members that only the .xlsx worksheet part uses. They keep what they are given; the
-// width and height members measure nothing (no font metrics): pixel sizes are 0, the default column width ignores the
-// unit and the measured row height is the default row height. Shapes by id and pivot tables are not kept (GetShapeById
-// finds nothing, GetPivotTables is empty).
+// width and height members measure nothing (no font metrics): pixel sizes are 0 and the default column width ignores the
+// unit. Shapes by id are not kept (GetShapeById finds nothing); pivot tables are kept as loaded.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -17,6 +16,7 @@ namespace Infragistics.Documents.Excel
 		private List<UnknownStructure> _conditionalFormattingRoundTripData;
 		private DataValidationRuleCollection _dataValidationRules;
 		private List<BinaryData> _slicers;
+		private List<PivotTableInfo> _pivotTables;
 
 		internal bool hasExplicitlyLoadedDefaultColumnWidth;
 
@@ -72,11 +72,6 @@ namespace Infragistics.Documents.Excel
 
 		internal LegacyDrawingHFInfo LegacyDrawingHFInfo { get; set; }
 
-		internal int MeasuredRowHeight
-		{
-			get { return this.DefaultRowHeight; }
-		}
-
 		internal ImageFormat PreferredImageBackgroundFormat { get; set; }
 
 		internal bool ShouldSaveDefaultColumnWidths256th { get; set; }
@@ -103,9 +98,17 @@ namespace Infragistics.Documents.Excel
 			return this.DefaultColumnWidth / 256d;
 		}
 
+		internal void AddPivotTable(PivotTableInfo pivotTable)
+		{
+			if (_pivotTables == null)
+				_pivotTables = new List<PivotTableInfo>();
+
+			_pivotTables.Add(pivotTable);
+		}
+
 		internal IEnumerable<PivotTableInfo> GetPivotTables()
 		{
-			return Enumerable.Empty<PivotTableInfo>();
+			return _pivotTables ?? Enumerable.Empty<PivotTableInfo>();
 		}
 
 		internal double GetRowHeightInPixels(int rowIndex, bool ignoreHidden)

@@ -40,7 +40,9 @@ namespace Documents.Excel.Tests
 			Assert.Equal(WorkbookFormat.Excel2007Template, Workbook.GetWorkbookFormat("a.xltx"));
 			Assert.Equal(WorkbookFormat.Excel2007MacroEnabledTemplate, Workbook.GetWorkbookFormat("a.xltm"));
 
-			Assert.Equal(WorkbookFormat.Excel2007, Workbook.GetWorkbookFormat(CreatePackage(SheetMain, OfficeDocument)));
+			MemoryStream package = CreatePackage(SheetMain, OfficeDocument);
+			Assert.Equal(WorkbookFormat.Excel2007, Workbook.GetWorkbookFormat(package));
+			Assert.True(package.CanRead); // left open, to be loaded next
 			Assert.Equal(WorkbookFormat.StrictOpenXml, Workbook.GetWorkbookFormat(CreatePackage(SheetMain, StrictOfficeDocument)));
 			Assert.Equal(WorkbookFormat.Excel2007MacroEnabled, Workbook.GetWorkbookFormat(CreatePackage("application/vnd.ms-excel.sheet.macroEnabled.main+xml", OfficeDocument)));
 			Assert.Equal(WorkbookFormat.Excel2007Template, Workbook.GetWorkbookFormat(CreatePackage("application/vnd.openxmlformats-officedocument.spreadsheetml.template.main+xml", OfficeDocument)));

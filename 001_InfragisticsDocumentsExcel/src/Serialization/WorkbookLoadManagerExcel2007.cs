@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Infragistics.Documents.Core;
 using InternalOOXml = Infragistics.Documents.OfficeOpenXml.XLSX.Serialization;
 using Infragistics.Documents.Excel.Serialization.Excel2007;
 using Infragistics.Documents.Excel.Serialization.Excel2007.XLSX;

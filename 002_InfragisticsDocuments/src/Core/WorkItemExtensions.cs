@@ -88,11 +88,11 @@ namespace Infragistics.Documents.Core
 		}
 
 		/// <summary>
-		/// Computes a result, given the completed work item, after it completes successfully.
+		/// Computes a result, of this work item's type or another, given the completed work item, after it completes successfully.
 		/// </summary>
-		public static WorkItem<T> Then<T>(this WorkItem<T> @this, Func<WorkItem<T>, T> getResult)
+		public static WorkItem<TResult> Then<T, TResult>(this WorkItem<T> @this, Func<WorkItem<T>, TResult> getResult)
 		{
-			return ((WorkItem)@this).Then<T>(() => getResult(@this));
+			return ((WorkItem)@this).Then<TResult>(() => getResult(@this));
 		}
 
 		#endregion //Then

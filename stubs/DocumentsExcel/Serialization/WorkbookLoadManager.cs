@@ -1,5 +1,6 @@
-// Stand-in for the base of the workbook load managers: it runs LoadCore and keeps the names it is given; it
-// resolves no hyperlink locations and computes no shape geometry (group children keep their group's bounds).
+// Stand-in for the base of the workbook load managers: it keeps the names it is given; it resolves no hyperlink
+// locations (a path and a location are joined with '#', a location alone stays text) and computes no shape geometry
+// (group children keep their group's bounds).
 using System.Drawing;
 using Infragistics.Documents.Core;
 using Infragistics.Documents.OfficeOpenXml.Core;
@@ -10,11 +11,6 @@ namespace Infragistics.Documents.Excel.Serialization
 	{
 		protected WorkbookLoadManager( Workbook workbook, string filePath )
 			: base( workbook, filePath ) { }
-
-		public WorkItem Load()
-		{
-			return this.LoadCore();
-		}
 
 		protected abstract WorkItem LoadCore();
 

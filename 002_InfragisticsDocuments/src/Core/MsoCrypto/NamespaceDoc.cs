@@ -4,7 +4,6 @@ namespace Infragistics.Documents.Core.MsoCrypto
 	/// Password verification and encryption helpers of the Office file formats. The verifier of protected items
 	/// is the Excel library's ProtectionValidationInfo.
 	/// </summary>
-	[System.Runtime.CompilerServices.CompilerGenerated]
 	internal static class NamespaceDoc
 	{
 	}

@@ -12,9 +12,14 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 			this._value = value;
 		}
 
-		public static explicit operator double(ST_Percentage value)
+		public static implicit operator double(ST_Percentage value)
 		{
 			return value._value;
+		}
+
+		public static explicit operator ST_Percentage(double value)
+		{
+			return new ST_Percentage(value);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the cache of shared format elements: it keeps the elements it is given in a list; it does not merge equal
-// elements into one shared instance or count their references.
+// elements into one shared instance or count their references, and saving compresses nothing.
 using System.Collections.Generic;
 
 namespace Infragistics.Shared
@@ -15,5 +15,9 @@ namespace Infragistics.Shared
 			_items.Add(item);
 			return item;
 		}
+
+		public void OnSaved() { }
+
+		public void OnSaving(bool recompress) { }
 	}
 }

@@ -20,6 +20,12 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 
 		public override ushort GetStyleFormatIndex( WorkbookStyle style ) { return 0; }
 
+		// The workbooks the saved formulas refer to, with their indexes; no formula is serialized, so there are none.
+		public IEnumerable<KeyValuePair<WorkbookReferenceBase, int>> ExternalReferences
+		{
+			get { return new KeyValuePair<WorkbookReferenceBase, int>[ 0 ]; }
+		}
+
 		public string GetSerializableFormula( Formula formula ) { return null; }
 
 		public int GetSharedGroupIndex( Worksheet worksheet, SingleTargetFormula formula, out bool isFirstInGroup, out WorksheetRegion sharedFormulaRegion )

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Infragistics.Documents.Core;
+using StringUtilities = Infragistics.Documents.OfficeOpenXml.Core.StringUtilities;
 
 namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 	internal class EXTERNNAMERecord : Biff8RecordBase {

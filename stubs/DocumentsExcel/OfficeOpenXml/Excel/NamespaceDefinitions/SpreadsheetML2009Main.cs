@@ -22,6 +22,13 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			get { return "x14"; }
 		}
 
+		public const string OleItemTag = "http://schemas.microsoft.com/office/spreadsheetml/2009/9/main/oleItem";
+
+		public static void ReadOleItemElement(XmlPartManagerBase pm, out string name, out bool icon, out bool advise, out bool preferPic)
+		{
+			name = null; icon = advise = preferPic = false;
+		}
+
 		public static void ReadDataValidationElement(XmlPartManagerBase pm, out ST_DataValidationType type, out ST_DataValidationErrorStyle errorStyle, out ST_DataValidationImeMode imeMode, out ST_DataValidationOperator @operator,
 			out bool allowBlank, out bool showDropDown, out bool showInputMessage, out bool showErrorMessage, out string errorTitle, out string error, out string promptTitle, out string prompt)
 		{

@@ -26,6 +26,27 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			get { return "x"; }
 		}
 
+		#region Element Names (external links and pivot tables)
+
+		private const string StrictUri = "http://purl.oclc.org/ooxml/spreadsheetml/main/";
+		public const string CellTag = StrictUri + "cell";
+		public const string ExternalBookTag = StrictUri + "externalBook";
+		public const string ExternalLinkTag = StrictUri + "externalLink";
+		public const string FormatTag = StrictUri + "format";
+		public const string FormatsTag = StrictUri + "formats";
+		public const string OleItemTag = StrictUri + "oleItem";
+		public const string OleItemsTag = StrictUri + "oleItems";
+		public const string OleLinkTag = StrictUri + "oleLink";
+		public const string PivotTableDefinitionTag = StrictUri + "pivotTableDefinition";
+		public const string RowTag = StrictUri + "row";
+		public const string SheetDataTag = StrictUri + "sheetData";
+		public const string SheetDataSetTag = StrictUri + "sheetDataSet";
+		public const string SheetNameTag = StrictUri + "sheetName";
+		public const string SheetNamesTag = StrictUri + "sheetNames";
+		public const string VTag = StrictUri + "v";
+
+		#endregion // Element Names (external links and pivot tables)
+
 		#region Read
 
 		public static void ReadBrkElement(XmlPartManagerBase pm, out uint id, out uint min, out uint max, out bool man, out bool pt)
@@ -289,6 +310,45 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		#endregion // Read
 
+		#region Read (external links)
+
+		public static void ReadCellElement(XmlPartManagerBase pm, out string r, out ST_CellType t, out uint? s)
+		{
+			r = null; t = default(ST_CellType); s = null;
+		}
+
+		public static void ReadExternalBookElement(XmlPartManagerBase pm, out string id)
+		{
+			id = null;
+		}
+
+		public static void ReadOleItemElement(XmlPartManagerBase pm, out string name, out bool icon, out bool advise, out bool preferPic)
+		{
+			name = null; icon = advise = preferPic = false;
+		}
+
+		public static void ReadOleLinkElement(XmlPartManagerBase pm, out string id, out string progId)
+		{
+			id = progId = null;
+		}
+
+		public static void ReadRowElement(XmlPartManagerBase pm, out uint r)
+		{
+			r = 0;
+		}
+
+		public static void ReadSheetDataElement(XmlPartManagerBase pm, out uint sheetId, out bool refreshError)
+		{
+			sheetId = 0; refreshError = false;
+		}
+
+		public static void ReadSheetNameElement(XmlPartManagerBase pm, out string val)
+		{
+			val = null;
+		}
+
+		#endregion // Read (external links)
+
 		#region Write
 
 		public static void WriteBrkElement(XmlPartManagerBase pm, uint id, uint min, uint max, bool man, bool pt) { }
@@ -413,5 +473,33 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		public static void WriteWorksheetElement(XmlPartManagerBase pm) { }
 
 		#endregion // Write
+
+		#region Write (external links)
+
+		public static void WriteCellElement(XmlPartManagerBase pm, string r, ST_CellType t, int s) { }
+
+		public static void WriteExternalBookElement(XmlPartManagerBase pm, string id) { }
+
+		public static void WriteExternalLinkElement(XmlPartManagerBase pm) { }
+
+		public static void WriteOleItemElement(XmlPartManagerBase pm, string name, bool icon, bool advise, bool preferPic) { }
+
+		public static void WriteOleItemsElement(XmlPartManagerBase pm) { }
+
+		public static void WriteOleLinkElement(XmlPartManagerBase pm, string id, string progId) { }
+
+		public static void WriteRowElement(XmlPartManagerBase pm, uint r) { }
+
+		public static void WriteSheetDataElement(XmlPartManagerBase pm, uint sheetId, bool refreshError) { }
+
+		public static void WriteSheetDataSetElement(XmlPartManagerBase pm) { }
+
+		public static void WriteSheetNameElement(XmlPartManagerBase pm, string val) { }
+
+		public static void WriteSheetNamesElement(XmlPartManagerBase pm) { }
+
+		public static void WriteVElement(XmlPartManagerBase pm, string value) { }
+
+		#endregion // Write (external links)
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the base of the pivot table part managers of the XLSX part framework: it names the part's content type,
 // path and relationship type; it registers no element callbacks, so it reads and writes nothing itself.
 using Infragistics.Documents.OfficeOpenXml.Core;
+using Infragistics.Documents.Excel.Serialization.Excel2007.XLSX;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
 
 namespace Infragistics.Documents.OfficeOpenXml.Excel.PartManagers
@@ -20,6 +21,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.PartManagers
 		public override string GetPartName(OfficeApplication application)
 		{
 			return "/xl/pivotTables/pivotTable.xml";
+		}
+
+		protected static ObjectModelExcelDocumentManager GetExcelDocumentManager(PartManagerBase partManager)
+		{
+			return (ObjectModelExcelDocumentManager)partManager.DocumentManager;
 		}
 
 		public override string GetRelationshipType(ST_ConformanceClass conformance)

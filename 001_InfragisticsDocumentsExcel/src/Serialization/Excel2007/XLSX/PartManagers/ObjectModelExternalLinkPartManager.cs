@@ -185,7 +185,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			uint rowIndex;
 			NamespaceDefinitions.SpreadsheetMLMain.ReadRowElement(partManager, out rowIndex);
 
-			partManager.ContextStack.Push(worksheetReference.GetRowValues((int)rowIndex));
+			// r is 1-based in the file (it is saved as RowIndex + 1)
+			partManager.ContextStack.Push(worksheetReference.GetRowValues((int)rowIndex - 1));
 		}
 
 		#endregion // LoadRowElement

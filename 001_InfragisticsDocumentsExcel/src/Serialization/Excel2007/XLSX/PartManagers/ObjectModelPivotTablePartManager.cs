@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Infragistics.Documents.Core;
+using Infragistics.Documents.Core.Packaging;
 using Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers;
 using Infragistics.Documents.Excel.Serialization.Excel97.BIFF8;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;

@@ -3705,7 +3705,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             double? height = null;
 			// A row never has a zero height, but the use of the standard height is signaled
 			// by omitting the value altogether.
-			int calcHeight = row.GetHeight(true);
+			int calcHeight = row.GetResolvedHeight(true);
 			if ( calcHeight > -1 )
 				height = calcHeight / 20d;
 			else if (this._worksheet.HasCustomDefaultRowHeight)
