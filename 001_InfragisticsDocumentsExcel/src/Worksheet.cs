@@ -590,8 +590,9 @@ namespace Infragistics.Documents.Excel
 
 		/// <summary>
 		/// Moves the cells of <paramref name="operation"/> by its shift amount. The caller's override moves the rows
-		/// (the cell values and formats are stored in the rows, so they move with them). When cells holding data would be
-		/// pushed off the worksheet, nothing changes and the operation's Result says so.
+		/// (the cell values and formats are stored in the rows, so they move with them); inserted rows can take the cell
+		/// formats of the row above. When cells holding data would be pushed off the worksheet, nothing changes and the
+		/// operation's Result says so. Hyperlinks, merged regions and other ranges on the worksheet do not move.
 		/// </summary>
 		internal CellShiftOperation ShiftCells( CellShiftOperation operation, CellShiftInitializeFormatType initializeFormatType, ICellShiftOperationOverride shiftOverride )
 		{
@@ -623,6 +624,17 @@ namespace Infragistics.Documents.Excel
 
 				if ( shiftOverride.PerformsShift )
 					shiftOverride.PerformShift( operation );
+			}
+
+			// inserted cells take the formats of the cells above them
+			if ( operation.ShiftAmount > 0 && initializeFormatType == CellShiftInitializeFormatType.FromStationaryCellsAdjacentToInsertRegion && region.FirstRowIndex > 0 )
+			{
+				WorksheetRow template = this.Rows.GetIfCreated( region.FirstRowIndex - 1 );
+				if ( template != null && template.HasCellFormats )
+				{
+					for ( int i = region.FirstRowIndex; i < region.FirstRowIndex + operation.ShiftAmount; i++ )
+						this.Rows[ i ].InitializeCellFormatsFrom( template );
+				}
 			}
 
 			operation.Result = CellShiftResult.Success;

@@ -89,6 +89,11 @@ namespace Infragistics.Documents.Excel
 			get { return this.height >= 0 || this.outlineLevel != 0; }
 		}
 
+		internal bool HasCellFormats
+		{
+			get { return this.cellFormats != null && this.cellFormats.Count != 0; }
+		}
+
 		internal override bool HiddenInternal
 		{
 			get { return this.hidden; }
@@ -274,6 +279,23 @@ namespace Infragistics.Documents.Excel
 		internal WorksheetCellFormatProxy GetCellFormatProxyFromData( short columnIndex, WorksheetCellFormatData cellFormatData, WorksheetCellFormatData[] cellFormatBlock, bool ignored )
 		{
 			return new WorksheetCellOwnedFormatProxy( this, columnIndex );
+		}
+
+		/// <summary>
+		/// Gives the cells copies of the formats the cells of another row have.
+		/// </summary>
+		internal void InitializeCellFormatsFrom( WorksheetRow source )
+		{
+			if ( source.cellFormats == null )
+				return;
+
+			foreach ( KeyValuePair<short, WorksheetCellFormatData> pair in source.cellFormats )
+			{
+				if ( this.cellFormats == null )
+					this.cellFormats = new Dictionary<short, WorksheetCellFormatData>();
+
+				this.cellFormats[ pair.Key ] = pair.Value.CloneInternal();
+			}
 		}
 
 		/// <summary>

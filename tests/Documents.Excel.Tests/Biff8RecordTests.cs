@@ -78,11 +78,8 @@ namespace Documents.Excel.Tests
 			Assert.Equal(sheet.PrintOptions.Footer, loadedSheet.PrintOptions.Footer);
 
 			// FORMAT
-			stream = this.Save(new FORMATRecord(), new WorkbookSaveManagerExcel2003.FormatHolder(170, "0.0%"));
-			Assert.Equal(170, stream.ReadUInt16());
-			Assert.Equal("0.0%", stream.ReadFormattedString(LengthType.SixteenBit).UnformattedString);
-			stream.Position = 0;
-			this.Load(new FORMATRecord(), stream);
+			this.Load(new FORMATRecord(), this.Save(new FORMATRecord(), new WorkbookSaveManagerExcel2003.FormatHolder(170, "0.0%")));
+			Assert.Equal("0.0%", this.loaded.Formats[170]);
 
 			// FONT
 			WorkbookFontData font = (WorkbookFontData)this.saved.CreateNewWorkbookFont();
@@ -171,6 +168,14 @@ namespace Documents.Excel.Tests
 
 			Assert.Equal(0, this.loadManager.ContextStack.Count);
 			Assert.Equal(1, this.loadManager.NextWorksheetIndex);
+		}
+
+		[Fact]
+		public void ProtectionHeaderOutsideASheetIsSkipped()
+		{
+			// no worksheet in the context, as in a chart sheet's substream
+			this.loadManager.CurrentRecordStream = this.Save(new FEATHEADRRecord(), this.saved.Worksheets[0]);
+			Assert.Null(Record.Exception(() => new FEATHEADRRecord().Load(this.loadManager)));
 		}
 
 		[Fact]

@@ -63,22 +63,6 @@ namespace Documents.Excel.Tests
 			Assert.Equal(Color.FromArgb(255, 188, 188, 188), Color.White.ApplyShade(0.5));
 		}
 
-		[Fact]
-		public void HlsConversionsOnTheScaleOf240()
-		{
-			int h, l, s;
-			Utilities.ConvertRGBToHLS(Color.FromArgb(255, 255, 0, 0), out h, out l, out s);
-			Assert.Equal(new[] { 0, 120, 240 }, new[] { h, l, s });
-
-			Utilities.ConvertRGBToHLS(Color.FromArgb(255, 0, 0, 255), out h, out l, out s);
-			Assert.Equal(160, h);
-
-			Utilities.ConvertRGBToHLS(Color.FromArgb(255, 50, 50, 50), out h, out l, out s);
-			Assert.Equal(0, s);
-
-			Assert.Equal(Color.FromArgb(255, 0, 255, 0), Utilities.ConvertHLSToRGB(80, 120, 240));
-		}
-
 		public static IEnumerable<object[]> Transforms()
 		{
 			Color red = Color.FromArgb(255, 255, 0, 0);

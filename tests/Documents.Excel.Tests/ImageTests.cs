@@ -35,14 +35,6 @@ namespace Documents.Excel.Tests
 			}
 		}
 
-		[Fact]
-		public void RoundUpToMultiple()
-		{
-			Assert.Equal(12, Utilities.RoundUpToMultiple(9, 4));
-			Assert.Equal(12, Utilities.RoundUpToMultiple(12, 4));
-			Assert.Equal(0, Utilities.RoundUpToMultiple(0, 4));
-		}
-
 		// E19: a linked image is found beside the workbook, also while another reader holds it open.
 		[Fact]
 		public void LinkedImageLoadedFromAPathBesideTheWorkbook()

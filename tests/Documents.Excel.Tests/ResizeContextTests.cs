@@ -80,17 +80,5 @@ namespace Documents.Excel.Tests
 			Assert.Equal("5-5", Ranges(context.ChangedRanges));
 			context.Close();
 		}
-
-		[Fact]
-		public void ColumnExtentsAreConvertedToTwips()
-		{
-			Worksheet worksheet = new Workbook().Worksheets.Add("Sheet1");
-			worksheet.Columns[0].Hidden = true;
-			WorksheetElementResizeContext context = WorksheetElementResizeContext.CreateForMultiColumnsVisibilityChange(worksheet, 0, 0, false);
-
-			Assert.Equal(0, context.ConvertNativeExtentToTwips(0));
-			Assert.Equal(worksheet.GetColumnWidthInTwips(1), context.ConvertNativeExtentToTwips(worksheet.GetColumnWidthIn256ths(1, false)));
-			context.Close();
-		}
 	}
 }

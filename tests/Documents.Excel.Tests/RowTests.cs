@@ -84,17 +84,21 @@ namespace Documents.Excel.Tests
 		}
 
 		[Fact]
-		public void InsertedRowsCopyTheRowAbove()
+		public void InsertedRowsCopyTheRowAboveAndItsCellFormats()
 		{
 			Worksheet sheet = NewSheet();
 			sheet.Rows[2].Height = 500;
 			sheet.Rows[2].Hidden = true;
+			sheet.Hyperlinks.Add(new WorksheetHyperlink("B3", "http://b/"));
 
 			sheet.Rows.Insert(3);
 
 			Assert.Equal(500, sheet.Rows[3].Height);
 			Assert.True(sheet.Rows[3].Hidden);
 			Assert.Equal(-1, sheet.Rows[0].Height);
+			Assert.Null(sheet.Rows[3].Cells[1].Value);
+			Assert.Same(sheet.Workbook.Styles.GetBuiltInStyle(BuiltInStyleType.Hyperlink), sheet.Rows[3].GetCellFormatInternal(1).Style);
+			Assert.Same(sheet.Workbook.Styles.NormalStyle, sheet.Rows[3].GetCellFormatInternal(0).Style);
 		}
 
 		[Fact]
