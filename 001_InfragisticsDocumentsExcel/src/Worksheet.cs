@@ -592,7 +592,8 @@ namespace Infragistics.Documents.Excel
 		/// Moves the cells of <paramref name="operation"/> by its shift amount. The caller's override moves the rows
 		/// (the cell values and formats are stored in the rows, so they move with them); inserted rows can take the cell
 		/// formats of the row above. When cells holding data would be pushed off the worksheet, nothing changes and the
-		/// operation's Result says so. Hyperlinks, merged regions and other ranges on the worksheet do not move.
+		/// operation's Result says so. Hyperlink sources move with their rows; merged regions and other ranges on the worksheet
+		/// do not move.
 		/// </summary>
 		internal CellShiftOperation ShiftCells( CellShiftOperation operation, CellShiftInitializeFormatType initializeFormatType, ICellShiftOperationOverride shiftOverride )
 		{
@@ -624,6 +625,16 @@ namespace Infragistics.Documents.Excel
 
 				if ( shiftOverride.PerformsShift )
 					shiftOverride.PerformShift( operation );
+			}
+
+			if ( this.hyperlinks != null )
+			{
+				for ( int i = this.hyperlinks.Count - 1; i >= 0; i-- )
+				{
+					// the cells of a deleted source left with their rows, so there is no style to take back
+					if ( this.hyperlinks[ i ].ShiftSourceRows( operation ).IsDeleted )
+						this.hyperlinks.RemoveAtHelper( i, false );
+				}
 			}
 
 			// inserted cells take the formats of the cells above them

@@ -8,7 +8,7 @@ namespace Infragistics.Documents.Excel
     /// <summary>
     /// Represents a hyperlink on the worksheet.
     /// </summary>
-    public sealed class WorksheetHyperlink : IChangeInfoContext
+    public sealed partial class WorksheetHyperlink : IChangeInfoContext
     {
         #region Constants
 

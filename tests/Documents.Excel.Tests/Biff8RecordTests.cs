@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Infragistics.Documents.Core.MsoCrypto;
 using Infragistics.Documents.Excel;
 using Infragistics.Documents.Excel.Serialization.BIFF8;
 using Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords;

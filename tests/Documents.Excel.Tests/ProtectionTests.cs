@@ -19,8 +19,13 @@ namespace Documents.Excel.Tests
 		{
 			Worksheet sheet = NewSheet(out _);
 			Assert.False(sheet.IsProtected);
+			bool? flagSeenByCallback = null;
+			sheet.IsProtectedChanged += (s, e) => flagSeenByCallback = flagSeenByCallback ?? sheet.Protection.AllowDeletingRows;
 
 			sheet.Protect("password", allowDeletingRows: true, allowFiltering: true);
+
+			// The allowances are set before the state changes, so the callback sees them.
+			Assert.True(flagSeenByCallback);
 
 			Assert.True(sheet.IsProtected);
 			Assert.True(sheet.Protection.AllowDeletingRows);

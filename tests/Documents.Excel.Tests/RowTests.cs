@@ -102,6 +102,36 @@ namespace Documents.Excel.Tests
 		}
 
 		[Fact]
+		public void HyperlinksMoveWithTheirRows()
+		{
+			Worksheet sheet = NewSheet();
+			WorksheetHyperlink single = new WorksheetHyperlink("B5", "http://b/");
+			WorksheetHyperlink spanning = new WorksheetHyperlink(sheet.GetRegion("D2:D6"), "http://d/");
+			WorksheetHyperlink doomed = new WorksheetHyperlink("F9", "http://f/");
+			sheet.Hyperlinks.Add(single);
+			sheet.Hyperlinks.Add(spanning);
+			sheet.Hyperlinks.Add(doomed);
+
+			sheet.Rows.Insert(3, 2);
+
+			Assert.Equal("B7", single.SourceAddress);
+			Assert.Equal("http://b/", sheet.Rows[6].Cells[1].Value);
+			Assert.Equal("D2:D8", spanning.SourceAddress);
+			Assert.Equal("F11", doomed.SourceAddress);
+
+			sheet.Rows.Remove(9, 3);
+
+			Assert.Equal(new[] { single, spanning }, sheet.Hyperlinks.ToArray());
+			Assert.Null(doomed.Worksheet);
+			Assert.Equal("B7", single.SourceAddress);
+
+			sheet.Rows.Remove(0, 6);
+
+			Assert.Equal("B1", single.SourceAddress);
+			Assert.Equal("D1:D2", spanning.SourceAddress);
+		}
+
+		[Fact]
 		public void InsertAndRemoveCheckTheirArguments()
 		{
 			Worksheet sheet = NewSheet();

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Security.AccessControl;
 using System.Text;
-using Infragistics.Documents.Core.MsoCrypto;
 
 namespace Infragistics.Documents.Excel.Serialization.BIFF8
 {

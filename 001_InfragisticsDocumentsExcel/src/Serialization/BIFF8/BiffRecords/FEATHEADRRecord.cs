@@ -11,6 +11,8 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 			SharedFeatureType sharedFeatureType = (SharedFeatureType)loadManager.CurrentRecordStream.ReadUInt16();
 			if (sharedFeatureType == SharedFeatureType.Protection) {
 				Worksheet worksheet = loadManager.ContextStack.Get<Worksheet>();
+				if (worksheet == null)
+					return;
 
 				Biff8RecordStream s = loadManager.CurrentRecordStream;
 
