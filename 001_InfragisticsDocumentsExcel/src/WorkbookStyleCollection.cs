@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Infragistics.Documents.Excel
@@ -7,7 +6,7 @@ namespace Infragistics.Documents.Excel
 	/// <summary>
 	/// The collection of the cell styles of a workbook. It always holds the Normal style.
 	/// </summary>
-	public sealed class WorkbookStyleCollection : IEnumerable<WorkbookStyle>
+	public sealed class WorkbookStyleCollection
 	{
 		#region Static Members
 
@@ -40,22 +39,6 @@ namespace Infragistics.Documents.Excel
 		#endregion //Constructor
 
 		#region Properties
-
-		/// <summary>
-		/// Gets the number of styles in the collection.
-		/// </summary>
-		public int Count
-		{
-			get { return this.styles.Count; }
-		}
-
-		/// <summary>
-		/// Gets the style at the specified index.
-		/// </summary>
-		public WorkbookStyle this[ int index ]
-		{
-			get { return this.styles[ index ]; }
-		}
 
 		/// <summary>
 		/// Gets the Normal style, which cells without a style of their own have.
@@ -110,19 +93,6 @@ namespace Infragistics.Documents.Excel
 			}
 
 			return null;
-		}
-
-		/// <summary>
-		/// Gets the enumerator of the styles.
-		/// </summary>
-		public IEnumerator<WorkbookStyle> GetEnumerator()
-		{
-			return this.styles.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return this.GetEnumerator();
 		}
 
 		#endregion //Methods

@@ -34,23 +34,6 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
-		/// Gets the worksheet with the specified name (case-insensitive).
-		/// </summary>
-		public Worksheet this[ string name ]
-		{
-			get
-			{
-				foreach ( Worksheet worksheet in this.worksheets )
-				{
-					if ( String.Equals( worksheet.Name, name, StringComparison.CurrentCultureIgnoreCase ) )
-						return worksheet;
-				}
-
-				throw new InvalidOperationException( Utilities.GetString( "LE_InvalidOperationException_WorksheetNotFound", name ) );
-			}
-		}
-
-		/// <summary>
 		/// Creates a new worksheet with the specified name and adds it to the end of the collection.
 		/// </summary>
 		public Worksheet Add( string name )

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Infragistics.Documents.Excel
@@ -7,7 +6,7 @@ namespace Infragistics.Documents.Excel
 	/// <summary>
 	/// A collection of the columns of a worksheet.
 	/// </summary>
-	public sealed class WorksheetColumnCollection : IEnumerable<WorksheetColumn>
+	public sealed class WorksheetColumnCollection
 	{
 		private readonly Worksheet worksheet;
 		private readonly SortedDictionary<short, WorksheetColumn> columns = new SortedDictionary<short, WorksheetColumn>();
@@ -60,19 +59,6 @@ namespace Infragistics.Documents.Excel
 				distanceToLeftColumn += width * Math.Max( 0, Math.Min( block.LastColumnIndex + 1, leftColumnIndex ) - block.FirstColumnIndex );
 				distanceToRightColumn += width * Math.Max( 0, Math.Min( block.LastColumnIndex + 1, rightColumnIndex ) - block.FirstColumnIndex );
 			}
-		}
-
-		/// <summary>
-		/// Gets the enumerator of the created columns in index order.
-		/// </summary>
-		public IEnumerator<WorksheetColumn> GetEnumerator()
-		{
-			return this.columns.Values.GetEnumerator();
-		}
-
-		IEnumerator IEnumerable.GetEnumerator()
-		{
-			return this.GetEnumerator();
 		}
 	}
 }

@@ -343,11 +343,12 @@ namespace Infragistics.Documents.Excel
 		#region InitializeFrom
 
 		/// <summary>
-		/// Copies the row properties (height and hidden state) of another row.
+		/// Copies the row properties (height, outline level and hidden state) of another row.
 		/// </summary>
 		internal void InitializeFrom( WorksheetRow source )
 		{
 			this.height = source.height;
+			this.outlineLevel = source.outlineLevel;
 			this.SetHiddenInternal( source.HiddenInternal );
 		}
 
