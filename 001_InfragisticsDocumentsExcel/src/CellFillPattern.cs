@@ -38,11 +38,6 @@ namespace Infragistics.Documents.Excel
 		public WorkbookColorInfo BackgroundColorInfo { get { return this.backgroundColorInfo; } }
 
 		/// <summary>
-		/// Gets the pattern colour.
-		/// </summary>
-		public WorkbookColorInfo PatternColorInfo { get { return this.patternColorInfo; } }
-
-		/// <summary>
 		/// Gets the pattern.
 		/// </summary>
 		public FillPatternStyle PatternStyle { get { return this.patternStyle; } }

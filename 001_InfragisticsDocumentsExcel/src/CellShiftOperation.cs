@@ -7,12 +7,8 @@ namespace Infragistics.Documents.Excel
 	{
 		#region Member Variables
 
-		private readonly Worksheet worksheet;
-		private readonly CellShiftType shiftType;
-		private readonly object context;
 		private readonly WorksheetRegionAddress regionAddress;
 		private readonly int shiftAmount;
-		private readonly bool copyFormatFromRowOrColumn;
 
 		#endregion //Member Variables
 
@@ -22,27 +18,13 @@ namespace Infragistics.Documents.Excel
 			int firstRowIndex, int lastRowIndex, short firstColumnIndex, short lastColumnIndex,
 			int shiftAmount, bool copyFormatFromRowOrColumn )
 		{
-			this.worksheet = worksheet;
-			this.shiftType = shiftType;
-			this.context = context;
 			this.regionAddress = new WorksheetRegionAddress( firstRowIndex, lastRowIndex, firstColumnIndex, lastColumnIndex );
 			this.shiftAmount = shiftAmount;
-			this.copyFormatFromRowOrColumn = copyFormatFromRowOrColumn;
 		}
 
 		#endregion //Constructor
 
 		#region Properties
-
-		internal object Context
-		{
-			get { return this.context; }
-		}
-
-		internal bool CopyFormatFromRowOrColumn
-		{
-			get { return this.copyFormatFromRowOrColumn; }
-		}
 
 		/// <summary>
 		/// The cells which move.
@@ -63,16 +45,6 @@ namespace Infragistics.Documents.Excel
 		internal int ShiftAmount
 		{
 			get { return this.shiftAmount; }
-		}
-
-		internal CellShiftType ShiftType
-		{
-			get { return this.shiftType; }
-		}
-
-		internal Worksheet Worksheet
-		{
-			get { return this.worksheet; }
 		}
 
 		#endregion //Properties

@@ -13,51 +13,23 @@ namespace Infragistics.Documents.Excel
 		#region Member Variables
 
 		private readonly string name;
-		private readonly ExcelChangeAction changeAction;
-		private readonly bool isUndoable;
-		private readonly WorksheetPermissions permissionsRequired;
-		private readonly bool isTransactional;
 
 		#endregion //Member Variables
 
 		#region Constructor
 
-		protected ChangeInfo( string name, ExcelChangeAction changeAction, bool isUndoable, WorksheetPermissions permissionsRequired, bool isTransactional )
+		protected ChangeInfo( string name )
 		{
 			this.name = name;
-			this.changeAction = changeAction;
-			this.isUndoable = isUndoable;
-			this.permissionsRequired = permissionsRequired;
-			this.isTransactional = isTransactional;
 		}
 
 		#endregion //Constructor
 
 		#region Properties
 
-		internal ExcelChangeAction ChangeAction
-		{
-			get { return this.changeAction; }
-		}
-
-		internal bool IsTransactional
-		{
-			get { return this.isTransactional; }
-		}
-
-		internal bool IsUndoable
-		{
-			get { return this.isUndoable; }
-		}
-
 		internal string Name
 		{
 			get { return this.name; }
-		}
-
-		internal WorksheetPermissions PermissionsRequired
-		{
-			get { return this.permissionsRequired; }
 		}
 
 		#endregion //Properties

@@ -33,7 +33,7 @@ namespace Infragistics.Documents.Excel
 			bool isTransactional = false,
 			object reserved1 = null,
 			object reserved2 = null )
-			: base( name, changeAction, isUndoable, permissionsRequired, isTransactional )
+			: base( name )
 		{
 			this.getter = getter;
 			this.setter = setter;

@@ -6,7 +6,7 @@ namespace Infragistics.Documents.Excel
 {
 	/// <summary>
 	/// The Windows GDI and kernel calls the library makes. Where a platform lacks them, the calls throw
-	/// DllNotFoundException (on Mono the library's dllmap sends gdi32 and user32 to a library that does not exist) and the
+	/// DllNotFoundException (on Mono the library's dllmap sends gdi32 to a library that does not exist) and the
 	/// callers measure or enumerate in managed code instead.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]

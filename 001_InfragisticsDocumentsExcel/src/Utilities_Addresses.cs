@@ -84,82 +84,24 @@ namespace Infragistics.Documents.Excel
 
 			if ( allRows && allColumns == false )
 			{
-				AppendColumn( sb, firstColumn, r1c1, useRelativeColumns );
+				sb.Append( FormulaUtilities.CellAddress.GetColumnString( (short)firstColumn, useRelativeColumns == false, format, -1, false, cellReferenceMode ) );
 				if ( r1c1 == false || firstColumn != lastColumn )
-				{
-					sb.Append( ':' );
-					AppendColumn( sb, lastColumn, r1c1, useRelativeColumns );
-				}
+					sb.Append( ':' ).Append( FormulaUtilities.CellAddress.GetColumnString( (short)lastColumn, useRelativeColumns == false, format, -1, false, cellReferenceMode ) );
 			}
 			else if ( allColumns && allRows == false )
 			{
-				AppendRow( sb, firstRow, r1c1, useRelativeRows );
+				sb.Append( FormulaUtilities.CellAddress.GetRowString( firstRow, useRelativeRows == false, format, -1, false, cellReferenceMode ) );
 				if ( r1c1 == false || firstRow != lastRow )
-				{
-					sb.Append( ':' );
-					AppendRow( sb, lastRow, r1c1, useRelativeRows );
-				}
+					sb.Append( ':' ).Append( FormulaUtilities.CellAddress.GetRowString( lastRow, useRelativeRows == false, format, -1, false, cellReferenceMode ) );
 			}
 			else
 			{
-				AppendCell( sb, firstRow, firstColumn, r1c1, useRelativeColumns, useRelativeRows );
+				sb.Append( FormulaUtilities.CellAddress.GetCellReferenceString( firstRow, firstColumn, format, useRelativeRows == false, useRelativeColumns == false, -1, -1, false, cellReferenceMode ) );
 				if ( isSingleCell == false )
-				{
-					sb.Append( ':' );
-					AppendCell( sb, lastRow, lastColumn, r1c1, useRelativeColumns, useRelativeRows );
-				}
+					sb.Append( ':' ).Append( FormulaUtilities.CellAddress.GetCellReferenceString( lastRow, lastColumn, format, useRelativeRows == false, useRelativeColumns == false, -1, -1, false, cellReferenceMode ) );
 			}
 
 			return sb.ToString();
-		}
-
-		private static void AppendCell( StringBuilder sb, int row, int column, bool r1c1, bool useRelativeColumn, bool useRelativeRow )
-		{
-			if ( r1c1 )
-			{
-				AppendRow( sb, row, true, useRelativeRow );
-				AppendColumn( sb, column, true, useRelativeColumn );
-			}
-			else
-			{
-				AppendColumn( sb, column, false, useRelativeColumn );
-				AppendRow( sb, row, false, useRelativeRow );
-			}
-		}
-
-		private static void AppendColumn( StringBuilder sb, int column, bool r1c1, bool useRelative )
-		{
-			if ( r1c1 )
-			{
-				sb.Append( 'C' ).Append( column + 1 );
-				return;
-			}
-
-			if ( useRelative == false )
-				sb.Append( '$' );
-
-			int insertAt = sb.Length;
-			int number = column + 1;
-			while ( number > 0 )
-			{
-				int remainder = ( number - 1 ) % 26;
-				sb.Insert( insertAt, (char)( 'A' + remainder ) );
-				number = ( number - 1 ) / 26;
-			}
-		}
-
-		private static void AppendRow( StringBuilder sb, int row, bool r1c1, bool useRelative )
-		{
-			if ( r1c1 )
-			{
-				sb.Append( 'R' ).Append( row + 1 );
-				return;
-			}
-
-			if ( useRelative == false )
-				sb.Append( '$' );
-
-			sb.Append( row + 1 );
 		}
 
 		/// <summary>

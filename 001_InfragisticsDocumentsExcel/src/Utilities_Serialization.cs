@@ -68,12 +68,10 @@ namespace Infragistics.Documents.Excel
 
 		public static void SetBit( ref ushort value, bool isSet, int bitIndex )
 		{
-			ushort mask = (ushort)( 1 << bitIndex );
-
 			if ( isSet )
-				value |= mask;
+				AddBits( ref value, 1, bitIndex, bitIndex );
 			else
-				value &= (ushort)~mask;
+				ClearBits( ref value, bitIndex, bitIndex );
 		}
 
 		#endregion //SetBit

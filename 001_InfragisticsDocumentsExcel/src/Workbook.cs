@@ -85,14 +85,6 @@ namespace Infragistics.Documents.Excel
 			get { return this.currentFormat; }
 		}
 
-		/// <summary>
-		/// Gets the maximum number of columns in each worksheet of the workbook.
-		/// </summary>
-		public int MaxColumnCount
-		{
-			get { return Workbook.GetMaxColumnCount( this.currentFormat ); }
-		}
-
 		internal int MaxColumnCountInternal
 		{
 			get { return Workbook.GetMaxColumnCountInternal( this.currentFormat ); }

@@ -312,18 +312,6 @@ namespace Infragistics.Documents.Excel
 
 		#endregion //Cell formats
 
-		#region GetHeight
-
-		/// <summary>
-		/// The height in twips, or -1 when the row has the default height; 0 when hidden unless <paramref name="ignoreHidden"/>.
-		/// </summary>
-		internal int GetHeight( bool ignoreHidden )
-		{
-			return this.GetResolvedHeight( ignoreHidden );
-		}
-
-		#endregion //GetHeight
-
 		#region GetResolvedHeight
 
 		/// <summary>

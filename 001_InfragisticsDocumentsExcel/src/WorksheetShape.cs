@@ -203,8 +203,8 @@ namespace Infragistics.Documents.Excel
 			if (this.positioningMode == ShapePositioningMode.MoveAndSizeWithCells || this.bottomRightCornerCell == null)
 				return;
 
-			Rectangle original = WorksheetShape.GetOriginalBoundsInTwips(context, this);
 			Rectangle current = this.GetBoundsInTwips();
+			Rectangle original = WorksheetShape.GetOriginalBoundsInTwips(context, this, current);
 
 			if (this.positioningMode == ShapePositioningMode.MoveWithCells)
 				original.Location = current.Location;
@@ -325,8 +325,8 @@ namespace Infragistics.Documents.Excel
 			}
 		}
 
-		// The bounds the shape had before the change the context describes.
-		private static Rectangle GetOriginalBoundsInTwips(WorksheetElementResizeContext context, WorksheetShape shape)
+		// The bounds the shape had before the change the context describes; along the other axis they are its current bounds.
+		private static Rectangle GetOriginalBoundsInTwips(WorksheetElementResizeContext context, WorksheetShape shape, Rectangle bounds)
 		{
 			int first = context.IsVertical ? shape.topLeftCornerCell.RowIndex : shape.topLeftCornerCell.ColumnIndex;
 			int last = context.IsVertical ? shape.bottomRightCornerCell.RowIndex : shape.bottomRightCornerCell.ColumnIndex;
@@ -338,7 +338,6 @@ namespace Infragistics.Documents.Excel
 			int upToLast = last == 0 ? 0 : context.ConvertNativeExtentToTwips(context.GetOriginalNativeExtent(0, last - 1));
 			int end = upToLast + (int)Math.Round(context.ConvertNativeExtentToTwips(context.GetOriginalNativeExtent(last)) * lastPosition / 100d);
 
-			Rectangle bounds = shape.GetBoundsInTwips();
 			if (context.IsVertical)
 				return Rectangle.FromLTRB(bounds.Left, start, bounds.Right, end);
 

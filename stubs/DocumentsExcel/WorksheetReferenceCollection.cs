@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Infragistics.Documents.Excel.FormulaUtilities;
 
 namespace Infragistics.Documents.Excel
 {
@@ -48,21 +47,13 @@ namespace Infragistics.Documents.Excel
 
 		public string ToString(CellReferenceMode cellReferenceMode)
 		{
-			return ToStringHelper(cellReferenceMode, _worksheet, _regions.Select(r =>
-				new WorksheetRegionAddress(r.FirstRow, r.LastRow, (short)r.FirstColumn, (short)r.LastColumn)));
+			return ToStringHelper(cellReferenceMode, _worksheet, _regions.Select(r => r.Address));
 		}
 
 		public static string ToStringHelper(CellReferenceMode cellReferenceMode, Worksheet worksheet, IEnumerable<WorksheetRegionAddress> regions)
 		{
 			WorkbookFormat format = worksheet.Workbook == null ? WorkbookFormat.Excel2007 : worksheet.Workbook.CurrentFormat;
-			return string.Join(" ", regions.Select(r =>
-			{
-				string first = CellAddress.GetCellReferenceString(r.FirstRowIndex, r.FirstColumnIndex, format, false, false, -1, -1, false, cellReferenceMode);
-				if (r.FirstRowIndex == r.LastRowIndex && r.FirstColumnIndex == r.LastColumnIndex)
-					return first;
-
-				return first + ":" + CellAddress.GetCellReferenceString(r.LastRowIndex, r.LastColumnIndex, format, false, false, -1, -1, false, cellReferenceMode);
-			}));
+			return string.Join(" ", regions.Select(r => r.ToString(false, false, format, cellReferenceMode)));
 		}
 	}
 }

@@ -13,14 +13,7 @@ namespace Infragistics.Documents.Excel
 		{
 		}
 
-		public IEnumerable<object> CachedRowValues
-		{
-			get
-			{
-				foreach (RowValues row in _rows.Values)
-					yield return row;
-			}
-		}
+		public IEnumerable<object> CachedRowValues { get { return _rows.Values; } }
 
 		public RowValues GetRowValues(int rowIndex)
 		{

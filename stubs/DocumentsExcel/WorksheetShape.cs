@@ -10,8 +10,6 @@ namespace Infragistics.Documents.Excel
 {
 	public abstract partial class WorksheetShape
 	{
-		private bool _visible = true;
-
 		public string Name { get; set; }
 
 		public float Rotation { get; set; }
@@ -20,11 +18,7 @@ namespace Infragistics.Documents.Excel
 
 		public bool FlippedVertically { get; set; }
 
-		public bool Visible
-		{
-			get { return _visible; }
-			set { _visible = value; }
-		}
+		public bool Visible { get; set; } = true;
 
 		internal IGraphicalObjectContent Excel2007GraphicalObjectContent { get; set; }
 		internal bool FLocksText { get; set; }

@@ -6,29 +6,11 @@ using System.Text;
 using Infragistics.Documents.Core;
 using Infragistics.Documents.Core.Packaging;
 using Infragistics.Documents.OfficeOpenXml.Core;
-using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
 using Xunit;
 
 namespace Documents.Core.Tests
 {
-	internal sealed class SavingDocumentManager : OfficeDocumentManager
-	{
-		public Func<OfficeDocumentManager, WorkItem> SaveAction;
-
-		public SavingDocumentManager(Stream stream, bool isLoading) : base(new PackageFactory(), stream, isLoading, null) { }
-
-		public override OfficeApplication Application { get { return OfficeApplication.Excel; } }
-
-		public override DrawingNamespaceDefinitionBase DrawingPropertiesNamespace { get { return null; } }
-
-		protected override ST_ConformanceClass GetConformance() { return ST_ConformanceClass.transitional; }
-
-		protected override WorkItem SaveCore() { return this.SaveAction(this); }
-
-		public void Register(PartManagerBase partManager) { this.RegisterPartManagerPrototype(partManager); }
-	}
-
 	/// <summary>
 	/// Loads a part as BinaryData, or keeps a control part's XML and binary parts to write them back.
 	/// </summary>
@@ -131,7 +113,7 @@ namespace Documents.Core.Tests
 
 			stream.Position = 0;
 			object data;
-			using (var loading = new SavingDocumentManager(stream, true))
+			using (var loading = new TestDocumentManager(new PackageFactory(), stream))
 			{
 				loading.Register(new RawPartManager("application/control"));
 				loading.Register(new RawPartManager("application/bin"));
@@ -140,7 +122,7 @@ namespace Documents.Core.Tests
 			}
 
 			var output = new MemoryStream();
-			using (var saving = new SavingDocumentManager(output, false))
+			using (var saving = new TestDocumentManager(new PackageFactory(), output, false))
 			{
 				saving.SaveAction = m => m.CreatePart(new RawPartManager("application/control"), data);
 				saving.Save().Wait();

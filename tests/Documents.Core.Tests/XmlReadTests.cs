@@ -14,6 +14,8 @@ namespace Documents.Core.Tests
 {
 	internal sealed class TestDocumentManager : OfficeDocumentManager
 	{
+		public Func<OfficeDocumentManager, WorkItem> SaveAction;
+
 		public TestDocumentManager(IPackageFactory factory = null, Stream stream = null, bool isLoading = true)
 			: base(factory, stream, isLoading, null)
 		{
@@ -25,7 +27,7 @@ namespace Documents.Core.Tests
 
 		protected override ST_ConformanceClass GetConformance() { return ST_ConformanceClass.transitional; }
 
-		protected override WorkItem SaveCore() { return null; }
+		protected override WorkItem SaveCore() { return this.SaveAction(this); }
 
 		public void Register(PartManagerBase partManager) { this.RegisterPartManagerPrototype(partManager); }
 	}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Infragistics.Documents.Excel.FormulaUtilities.CalcEngine;
 
 namespace Infragistics.Documents.Excel.CalcEngine
 {
@@ -53,11 +52,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 		internal Workbook Workbook
 		{
-			get
-			{
-				RefBase owner = _formulaOwner as RefBase;
-				return owner == null ? null : owner.Workbook;
-			}
+			get { return ExcelCalcFunction.GetWorkbook(this); }
 		}
 
 		#endregion //Properties

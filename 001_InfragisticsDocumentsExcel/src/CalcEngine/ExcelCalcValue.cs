@@ -353,14 +353,10 @@ namespace Infragistics.Documents.Excel.CalcEngine
 		/// out of range (#NUM!).</exception>
 		public DateTime ToDateTime()
 		{
-			object value = this.GetResolvedValue();
-			this.ThrowIfError(value);
-
-			if (value is DateTime)
-				return (DateTime)value;
+			this.ThrowIfError(this.GetResolvedValue());
 
 			DateTime dateTime;
-			if (value is string && this.ToDateTimeHelper(this.Culture, out dateTime))
+			if (this.ToDateTimeHelper(this.Culture, out dateTime))
 				return dateTime;
 
 			return ExcelDateToDateTime(this.ToDouble(), this.Is1904DateSystem);

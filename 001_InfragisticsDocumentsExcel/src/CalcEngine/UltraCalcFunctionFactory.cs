@@ -11,10 +11,10 @@ namespace Infragistics.Documents.Excel.CalcEngine
 	{
 		#region Member Variables
 
-		private static UltraCalcFunctionFactory _builtIn;
-
-		private readonly Dictionary<string, ExcelCalcFunction> _functions =
-			new Dictionary<string, ExcelCalcFunction>(StringComparer.OrdinalIgnoreCase);
+		/// <summary>
+		/// The factory holding the built-in functions.
+		/// </summary>
+		internal static readonly UltraCalcFunctionFactory BuiltIn = new UltraCalcFunctionFactory();
 
 		#endregion //Member Variables
 
@@ -41,10 +41,11 @@ namespace Infragistics.Documents.Excel.CalcEngine
 				new UltraCalcFunctionSin(), new UltraCalcFunctionSinh(), new UltraCalcFunctionSqrt(), new UltraCalcFunctionTrunc()
 			};
 
+			Dictionary<string, ExcelCalcFunction> byName = new Dictionary<string, ExcelCalcFunction>(StringComparer.OrdinalIgnoreCase);
 			foreach (ExcelCalcFunction function in functions)
-				_functions.Add(function.Name, function);
+				byName.Add(function.Name, function);
 
-			this.Functions = new ReadOnlyDictionary<string, ExcelCalcFunction>(_functions);
+			this.Functions = new ReadOnlyDictionary<string, ExcelCalcFunction>(byName);
 		}
 
 		#endregion //Constructor
@@ -52,38 +53,10 @@ namespace Infragistics.Documents.Excel.CalcEngine
 		#region Properties
 
 		/// <summary>
-		/// Gets the factory holding the built-in functions.
-		/// </summary>
-		internal static UltraCalcFunctionFactory BuiltIn
-		{
-			get
-			{
-				if (_builtIn == null)
-					_builtIn = new UltraCalcFunctionFactory();
-
-				return _builtIn;
-			}
-		}
-
-		/// <summary>
 		/// Gets the functions by name, looked up without regard to case.
 		/// </summary>
 		internal IReadOnlyDictionary<string, ExcelCalcFunction> Functions { get; private set; }
 
 		#endregion //Properties
-
-		#region GetFunction
-
-		/// <summary>
-		/// Gets the function of a name, without regard to case, or null if there is none.
-		/// </summary>
-		internal ExcelCalcFunction GetFunction(string name)
-		{
-			ExcelCalcFunction function;
-			_functions.TryGetValue(name, out function);
-			return function;
-		}
-
-		#endregion //GetFunction
 	}
 }

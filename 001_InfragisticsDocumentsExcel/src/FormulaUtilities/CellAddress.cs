@@ -3,28 +3,10 @@ using System.Text;
 namespace Infragistics.Documents.Excel.FormulaUtilities
 {
 	/// <summary>
-	/// The address of a cell in a formula, and the text of cell, row and column addresses in the A1 and R1C1 reference modes.
+	/// The address of a cell in a formula: the text of cell, row and column addresses in the A1 and R1C1 reference modes.
 	/// </summary>
 	internal class CellAddress
 	{
-		#region Constructor
-
-		public CellAddress(int row, short column)
-		{
-			this.Row = row;
-			this.Column = column;
-		}
-
-		#endregion //Constructor
-
-		#region Properties
-
-		public short Column { get; private set; }
-
-		public int Row { get; private set; }
-
-		#endregion //Properties
-
 		#region GetCellReferenceString
 
 		/// <summary>

@@ -20,8 +20,7 @@ namespace Infragistics.Documents.Core
 	{
 		#region Member variables
 
-		private Action _continuation;
-		private List<Action> _moreContinuations;
+		private List<Action> _continuations;
 		private Exception _exception;
 		private bool _isCompleted;
 
@@ -81,17 +80,12 @@ namespace Infragistics.Documents.Core
 			this._exception = exception;
 			this._isCompleted = true;
 
-			var continuation = this._continuation;
-			var moreContinuations = this._moreContinuations;
-			this._continuation = null;
-			this._moreContinuations = null;
+			var continuations = this._continuations;
+			this._continuations = null;
 
-			if (continuation != null)
-				Scheduler.Run(continuation);
-
-			if (moreContinuations != null)
+			if (continuations != null)
 			{
-				foreach (var action in moreContinuations)
+				foreach (var action in continuations)
 					Scheduler.Run(action);
 			}
 		}
@@ -138,16 +132,12 @@ namespace Infragistics.Documents.Core
 			{
 				Scheduler.Run(action);
 			}
-			else if (this._continuation == null)
-			{
-				this._continuation = action;
-			}
 			else
 			{
-				if (this._moreContinuations == null)
-					this._moreContinuations = new List<Action>();
+				if (this._continuations == null)
+					this._continuations = new List<Action>();
 
-				this._moreContinuations.Add(action);
+				this._continuations.Add(action);
 			}
 		}
 

@@ -6,7 +6,5 @@ namespace Infragistics.Documents.Excel.FormulaUtilities.CalcEngine
 	internal enum NodeState : byte
 	{
 		NotVisited = 0,
-		Visiting = 1,
-		Visited = 2,
 	}
 }

@@ -7,6 +7,5 @@ namespace Infragistics.Documents.Excel.FormulaUtilities.Tokens
 	{
 		Reference,
 		Value,
-		Array,
 	}
 }

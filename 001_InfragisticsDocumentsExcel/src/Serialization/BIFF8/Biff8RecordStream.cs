@@ -79,18 +79,11 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8
 		}
 
 		/// <summary>
-		/// Gets or sets the position in the record's payload.
+		/// Gets the position in the record's payload.
 		/// </summary>
 		public long Position
 		{
 			get { return this.position; }
-			set
-			{
-				if ( value < 0 || value > this.length )
-					throw new ArgumentOutOfRangeException( "value" );
-
-				this.position = (int)value;
-			}
 		}
 
 		/// <summary>

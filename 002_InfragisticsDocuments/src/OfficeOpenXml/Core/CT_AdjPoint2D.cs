@@ -5,8 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal class CT_AdjPoint2D
 	{
-		public ST_AdjCoordinate X { get; set; }
-
-		public ST_AdjCoordinate Y { get; set; }
 	}
 }

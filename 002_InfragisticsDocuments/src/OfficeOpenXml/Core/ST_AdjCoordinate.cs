@@ -5,11 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal struct ST_AdjCoordinate
 	{
-		public readonly string Value;
-
-		public ST_AdjCoordinate(string value)
-		{
-			this.Value = value;
-		}
 	}
 }

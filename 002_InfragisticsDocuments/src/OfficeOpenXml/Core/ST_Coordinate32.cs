@@ -5,11 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal struct ST_Coordinate32
 	{
-		public readonly int Value;
-
-		public ST_Coordinate32(int value)
-		{
-			this.Value = value;
-		}
 	}
 }

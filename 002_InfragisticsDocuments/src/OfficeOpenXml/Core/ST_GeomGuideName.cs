@@ -5,11 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal struct ST_GeomGuideName
 	{
-		public readonly string Value;
-
-		public ST_GeomGuideName(string value)
-		{
-			this.Value = value;
-		}
 	}
 }

@@ -5,14 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal enum ST_RectAlignment
 	{
-		tl,
-		t,
-		tr,
-		l,
-		ctr,
-		r,
-		bl,
-		b,
-		br,
 	}
 }

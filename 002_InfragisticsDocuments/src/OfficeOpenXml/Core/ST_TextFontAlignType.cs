@@ -5,10 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal enum ST_TextFontAlignType
 	{
-		auto,
-		t,
-		ctr,
-		@base,
-		b,
 	}
 }

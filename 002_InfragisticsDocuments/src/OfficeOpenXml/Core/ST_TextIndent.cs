@@ -5,11 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal struct ST_TextIndent
 	{
-		public readonly int Value;
-
-		public ST_TextIndent(int value)
-		{
-			this.Value = value;
-		}
 	}
 }

@@ -5,11 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal struct ST_TextIndentLevelType
 	{
-		public readonly int Value;
-
-		public ST_TextIndentLevelType(int value)
-		{
-			this.Value = value;
-		}
 	}
 }

@@ -5,11 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal struct ST_TextMargin
 	{
-		public readonly int Value;
-
-		public ST_TextMargin(int value)
-		{
-			this.Value = value;
-		}
 	}
 }

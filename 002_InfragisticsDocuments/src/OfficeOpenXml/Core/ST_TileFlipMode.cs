@@ -5,9 +5,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 	/// </summary>
 	internal enum ST_TileFlipMode
 	{
-		none,
-		x,
-		y,
-		xy,
 	}
 }

@@ -7,20 +7,13 @@ namespace Infragistics.Documents.Excel.FormulaUtilities.CalcEngine
 {
 	internal sealed class FormulaEvaluator : FormulaTokenVisitor
 	{
-		private RefBase _formulaOwner;
-		private ExcelCalcNumberStack _numberStack;
-
 		private FormulaEvaluator()
 		{
 		}
 
 		public static FormulaEvaluator Initialize(FormulaContext context, RefBase formulaOwner, ExcelCalcNumberStack numberStack)
 		{
-			FormulaEvaluator evaluator = new FormulaEvaluator();
-			evaluator.Context = context;
-			evaluator._formulaOwner = formulaOwner;
-			evaluator._numberStack = numberStack;
-			return evaluator;
+			return new FormulaEvaluator { Context = context };
 		}
 	}
 }
