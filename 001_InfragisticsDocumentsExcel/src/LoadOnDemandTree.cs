@@ -23,7 +23,6 @@ namespace Infragistics.Documents.Excel
 		#region Member Variables
 
 		private readonly SortedList<int, BinaryTreeNode> nodes = new SortedList<int, BinaryTreeNode>();
-		private List<ChangeAdjustmentPoint> changeAdjustments;
 
 		#endregion //Member Variables
 
@@ -34,7 +33,7 @@ namespace Infragistics.Documents.Excel
 		/// </summary>
 		internal IList<ChangeAdjustmentPoint> ChangeAdjustments
 		{
-			get { return this.changeAdjustments; }
+			get { return null; }
 		}
 
 		/// <summary>

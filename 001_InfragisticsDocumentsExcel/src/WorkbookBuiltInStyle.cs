@@ -14,14 +14,6 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
-		/// Gets the value indicating that the style is built in (always true).
-		/// </summary>
-		public override bool IsBuiltIn
-		{
-			get { return true; }
-		}
-
-		/// <summary>
 		/// Gets the type of the built-in style.
 		/// </summary>
 		public BuiltInStyleType Type

@@ -27,11 +27,6 @@ namespace Infragistics.Documents.Excel
 		#region Properties
 
 		/// <summary>
-		/// Gets the value indicating whether the style is one of the built-in styles.
-		/// </summary>
-		public abstract bool IsBuiltIn { get; }
-
-		/// <summary>
 		/// Gets the name of the style.
 		/// </summary>
 		public string Name
