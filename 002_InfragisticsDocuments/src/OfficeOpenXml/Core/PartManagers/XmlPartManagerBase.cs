@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
 using System.Xml;
 using Infragistics.Documents.Core;
 
 namespace Infragistics.Documents.OfficeOpenXml.Core.PartManagers
 {
 	/// <summary>
-	/// A part manager for XML parts: loads the part by calling the callbacks registered for the elements it holds.
+	/// A part manager for XML parts: loads the part by calling the callbacks registered for the elements it holds, and saves
+	/// it through an <see cref="XmlWriteManager"/>.
 	/// </summary>
 	internal abstract partial class XmlPartManagerBase : PartManagerBase
 	{
@@ -15,6 +17,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Core.PartManagers
 		private ContextStack _contextStack = new ContextStack();
 		private Dictionary<string, ElementLoadCallbacks> _elementLoadCallbacks = new Dictionary<string, ElementLoadCallbacks>();
 		private XmlReadManager _xmlReadManager;
+		private XmlWriteManager _xmlWriteManager;
 
 		#endregion //Member variables
 
@@ -53,6 +56,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Core.PartManagers
 			base.InitializeForSerialization();
 			this._contextStack = new ContextStack();
 			this._xmlReadManager = null;
+			this._xmlWriteManager = null;
 		}
 
 		#endregion //InitializeForSerialization
@@ -128,6 +132,27 @@ namespace Infragistics.Documents.OfficeOpenXml.Core.PartManagers
 
 		#endregion //Register...Callback
 
+		#region Save
+
+		/// <summary>
+		/// Writes the part's XML document: <see cref="PartManagerBase.SaveCore"/> writes its root element through <see cref="XmlWriteManager"/>.
+		/// </summary>
+		public override WorkItem Save(object context)
+		{
+			var settings = new XmlWriterSettings();
+			settings.CloseOutput = false;
+			settings.Encoding = new UTF8Encoding(false);
+
+			return Async.Using(XmlWriter.Create(this.PartStream, settings), writer =>
+			{
+				writer.WriteStartDocument(true);
+				this._xmlWriteManager = new XmlWriteManager(this, writer);
+				return base.Save(context).Then(() => writer.WriteEndDocument());
+			});
+		}
+
+		#endregion //Save
+
 		#region ShouldLoadAlternateContentChoice
 
 		/// <summary>
@@ -152,6 +177,18 @@ namespace Infragistics.Documents.OfficeOpenXml.Core.PartManagers
 
 		#endregion //ShouldLoadChildren
 
+		#region TryOverwriteRoundTripData
+
+		/// <summary>
+		/// Called before each element of a kept structure is written, so the part manager can change it first.
+		/// </summary>
+		public virtual OverwriteRoundTripDataResult TryOverwriteRoundTripData(UnknownElementCache elementData, Stack<UnknownElementCache> ancestorStack)
+		{
+			return OverwriteRoundTripDataResult.NotOverwritten;
+		}
+
+		#endregion //TryOverwriteRoundTripData
+
 		#endregion //Methods
 
 		#region Properties
@@ -167,6 +204,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Core.PartManagers
 		public XmlReadManager XmlReadManager
 		{
 			get { return this._xmlReadManager; }
+		}
+
+		public XmlWriteManager XmlWriteManager
+		{
+			get { return this._xmlWriteManager; }
 		}
 
 		#endregion //Properties

@@ -8,7 +8,7 @@ using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
 
 namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 {
-	internal sealed class SpreadsheetMLMain : XmlNamespaceDefinitionBase
+	internal sealed partial class SpreadsheetMLMain : XmlNamespaceDefinitionBase
 	{
 		public static readonly SpreadsheetMLMain Instance = new SpreadsheetMLMain();
 

@@ -1,6 +1,8 @@
-// Stand-in for the results a part manager gives when it may change round-trip XML before it is written.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// What a part manager did with a round-trip element before it is written.
+	/// </summary>
 	internal enum OverwriteRoundTripDataResult
 	{
 		NotOverwritten,

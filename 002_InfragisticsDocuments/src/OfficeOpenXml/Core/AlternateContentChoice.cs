@@ -1,10 +1,11 @@
-// Stand-in for a markup-compatibility Choice of the XLSX part framework's writer: it only keeps the namespace the
-// choice requires and the action that writes its content.
 using System;
 using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// A markup compatibility Choice: the namespace it requires and the action which writes its content.
+	/// </summary>
 	internal sealed class AlternateContentChoice
 	{
 		public readonly XmlNamespaceDefinitionBase RequiredNamespace;
