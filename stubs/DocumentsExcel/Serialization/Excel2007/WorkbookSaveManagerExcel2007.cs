@@ -1,5 +1,5 @@
-// Stand-in for the .xlsx save manager: it writes no package (SaveCore throws NotSupportedException), assigns no
-// cell or style format indexes (0), serializes no formulas (null), puts every shared formula in group 0 and saves no images; GetCellValueInfo gives a cell value's type and text.
+// Stand-in for the .xlsx save manager: it writes no package (SaveCore throws NotSupportedException), serializes no
+// formulas (null) and puts every shared formula in group 0; GetCellValueInfo gives a cell value's type and text.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -9,16 +9,12 @@ using Infragistics.Documents.OfficeOpenXml.Excel;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007
 {
-	internal class WorkbookSaveManagerExcel2007 : WorkbookSaveManager
+	internal partial class WorkbookSaveManagerExcel2007 : WorkbookSaveManager
 	{
 		public WorkbookSaveManagerExcel2007( Workbook workbook, string filePath, WorkbookSaveOptions saveOptions = null )
 			: base( workbook, filePath, saveOptions ) { }
 
 		protected override bool OnlyAssignShapeIdsToCommentShapes { get { return true; } }
-
-		public override ushort GetCellFormatIndex( WorksheetCellFormatData cellFormat ) { return 0; }
-
-		public override ushort GetStyleFormatIndex( WorkbookStyle style ) { return 0; }
 
 		// The workbooks the saved formulas refer to, with their indexes; no formula is serialized, so there are none.
 		public IEnumerable<KeyValuePair<WorkbookReferenceBase, int>> ExternalReferences
@@ -33,13 +29,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 			isFirstInGroup = true;
 			sharedFormulaRegion = null;
 			return 0;
-		}
-
-		public override void InitializeCellFormats() { }
-
-		public WorkItem SaveAllImages( WorksheetShapeCollection shapes, Dictionary<Image, string> relationshipIdsByImage )
-		{
-			return null;
 		}
 
 		protected override WorkItem SaveCore()

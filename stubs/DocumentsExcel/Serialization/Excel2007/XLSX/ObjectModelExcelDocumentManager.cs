@@ -1,6 +1,5 @@
 // Stand-in for the Excel document manager of the XLSX part framework: it opens the package through its base and
-// registers no part managers, so loading reads no workbook part and SaveCore writes nothing; CreateImagePart
-// creates no part and gives an empty reference.
+// registers no part managers, so loading reads no workbook part and SaveCore writes nothing.
 using System;
 using System.Drawing.Imaging;
 using System.IO;
@@ -11,7 +10,7 @@ using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX
 {
-	internal class ObjectModelExcelDocumentManager : OfficeDocumentManager
+	internal partial class ObjectModelExcelDocumentManager : OfficeDocumentManager
 	{
 		private readonly WorkbookLoadManagerExcel2007 loadManager;
 		private readonly WorkbookSaveManagerExcel2007 saveManager;
@@ -39,16 +38,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX
 		public Workbook Workbook
 		{
 			get { return this.loadManager != null ? this.loadManager.Workbook : this.saveManager.Workbook; }
-		}
-
-		public WorkItem<Tuple<Uri, string>> CreateImagePart( ImageData image, ImageFormat preferredFormat, string preferredRelationshipId = null )
-		{
-			return WorkItem.FromResult( Tuple.Create( (Uri)null, (string)null ) );
-		}
-
-		public WorkItem<Tuple<Uri, string>> CreateImagePart( System.Drawing.Image image, ImageFormat preferredFormat, string preferredRelationshipId = null )
-		{
-			return WorkItem.FromResult( Tuple.Create( (Uri)null, (string)null ) );
 		}
 
 		public string GetExternalLinkPathRelationshipType()
