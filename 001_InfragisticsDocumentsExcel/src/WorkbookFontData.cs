@@ -39,5 +39,32 @@ namespace Infragistics.Documents.Excel
 		public FontUnderlineStyle UnderlineStyle { get; set; }
 
 		#endregion //Properties
+
+		#region Base Class Overrides
+
+		/// <summary>
+		/// Two fonts are equal when all their settings are.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			WorkbookFontData other = obj as WorkbookFontData;
+			return other != null &&
+				other.Bold == this.Bold &&
+				other.ColorInfo == this.ColorInfo &&
+				other.Height == this.Height &&
+				other.Italic == this.Italic &&
+				other.Name == this.Name &&
+				other.Strikeout == this.Strikeout &&
+				other.SuperscriptSubscriptStyle == this.SuperscriptSubscriptStyle &&
+				other.UnderlineStyle == this.UnderlineStyle;
+		}
+
+		public override int GetHashCode()
+		{
+			return this.Height ^ (this.Name == null ? 0 : this.Name.GetHashCode()) ^ ((int)this.Bold << 20) ^ ((int)this.Italic << 24) ^
+				((int)this.UnderlineStyle << 12);
+		}
+
+		#endregion //Base Class Overrides
 	}
 }

@@ -83,9 +83,20 @@ namespace Infragistics.Documents.Excel
 			return value is Formula ? DataType.Encoded : DataType.Object;
 		}
 
+		/// <summary>
+		/// The cell's value; when a save manager asks (the owner), a string is given as its index in the workbook's shared
+		/// string table, which the save manager gathered before.
+		/// </summary>
 		internal object GetCellValueRaw( WorksheetRow row, short columnIndex, object owner, DataType dataType, CellValue cellValue )
 		{
-			return this.GetCellValueRaw( row, columnIndex );
+			object value = this.GetCellValueRaw( row, columnIndex );
+
+			Serialization.WorkbookSaveManager saveManager = owner as Serialization.WorkbookSaveManager;
+			if ( saveManager == null )
+				return value;
+
+			int index = saveManager.Workbook.SharedStringTable.FindStringIndex( SharedStringTable.GetStringElement( value ) );
+			return index < 0 ? value : new Serialization.SharedStringIndex( index );
 		}
 
 		internal System.Text.StringBuilder GetCellValueIfStringBuilder( WorksheetRow row, short columnIndex, DataType dataType, CellValue cellValue )

@@ -1,7 +1,7 @@
 namespace Infragistics.Documents.Excel
 {
 	/// <summary>
-	/// The format of a cell: its font, wrapping and fill. Each setting left at its default is resolved from the workbook's
+	/// The format of a cell: its font, wrapping, fill and number format. Each setting left at its default is resolved from the workbook's
 	/// defaults (the Calibri 11 point font, no wrapping, no fill).
 	/// </summary>
 	internal sealed partial class WorksheetCellFormatData
@@ -37,6 +37,11 @@ namespace Infragistics.Documents.Excel
 		{
 			get { return this.font; }
 		}
+
+		/// <summary>
+		/// The number format, as a format code such as "0.00" or "m/d/yyyy", or null for the General format.
+		/// </summary>
+		public string FormatString { get; set; }
 
 		public WorkbookStyle Style { get; set; }
 

@@ -10,8 +10,8 @@ namespace Infragistics.Documents.Excel
 
 		public string UnformattedString { get; set; }
 
-		// The number of cells using the string; nothing counts them here.
-		public int ReferenceCount { get { return 0; } }
+		// The number of cells using the string, as the shared string table counted them when saving.
+		public int ReferenceCount { get; set; }
 
 		public virtual TResult Accept<TArg, TResult>(IStringElementVisitor<TArg, TResult> visitor, TArg argument)
 		{

@@ -49,7 +49,7 @@ namespace Infragistics.Documents.Excel
 			get
 			{
 				if (_sharedStringTable == null)
-					_sharedStringTable = new SharedStringTable();
+					_sharedStringTable = new SharedStringTable(this);
 
 				return _sharedStringTable;
 			}

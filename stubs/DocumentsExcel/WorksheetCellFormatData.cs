@@ -21,7 +21,7 @@ namespace Infragistics.Documents.Excel
 		{
 			get
 			{
-				return _values.Count == 0 && this.Fill == null && this.WrapText == ExcelDefaultableBoolean.Default &&
+				return _values.Count == 0 && this.Fill == null && this.FormatString == null && this.WrapText == ExcelDefaultableBoolean.Default &&
 					this.Font.Name == null && this.Font.Height < 0 && this.Font.ColorInfo == null &&
 					this.Font.Bold == ExcelDefaultableBoolean.Default && this.Font.Italic == ExcelDefaultableBoolean.Default &&
 					this.Font.Strikeout == ExcelDefaultableBoolean.Default && this.Font.UnderlineStyle == FontUnderlineStyle.Default;
