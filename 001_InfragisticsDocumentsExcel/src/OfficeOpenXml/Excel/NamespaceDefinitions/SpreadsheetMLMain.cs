@@ -1,5 +1,6 @@
-// The still unwritten members of this file read and write nothing: every Read* member gives empty values (nulls, zeros, false)
-// and the Write* members of the controls, custom sheet views, data validations and external links write nothing.
+// The members of the controls, custom sheet views, data validations and external links still read and write nothing
+// (their Read* members give empty values: nulls, zeros, false).
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
@@ -173,29 +174,470 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			WriteAttribute(pm, "selectUnlockedCells", selectUnlockedCells, false);
 		}
 
+		// Reading: the current element's attribute in no namespace, or the schema's default when it is missing.
+
+		private static string ReadAttribute(XmlPartManagerBase pm, string localName)
+		{
+			foreach (AttributeValue attribute in pm.XmlReadManager.CurrentElementAttributes)
+			{
+				if (attribute.AttributeName.LocalName == localName && string.IsNullOrEmpty(attribute.AttributeName.NamespaceUri))
+					return attribute.Value;
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// Reads the r:id attribute of the current element (in the relationships namespace of either conformance class).
+		/// </summary>
+		private static string ReadRelationshipId(XmlPartManagerBase pm)
+		{
+			foreach (AttributeValue attribute in pm.XmlReadManager.CurrentElementAttributes)
+			{
+				string namespaceUri = attribute.AttributeName.NamespaceUri;
+				if (attribute.AttributeName.LocalName == "id" &&
+					(namespaceUri == OfficeDocumentRelationships.Instance.GetNamespaceUri(ST_ConformanceClass.transitional) ||
+					namespaceUri == OfficeDocumentRelationships.Instance.GetNamespaceUri(ST_ConformanceClass.strict)))
+					return attribute.Value;
+			}
+
+			return null;
+		}
+
+		private static bool ReadBoolean(XmlPartManagerBase pm, string localName, bool defaultValue)
+		{
+			string value = ReadAttribute(pm, localName);
+			return value == null ? defaultValue : XmlConvert.ToBoolean(value);
+		}
+
+		private static uint ReadUInt(XmlPartManagerBase pm, string localName, uint defaultValue)
+		{
+			return ReadNullableUInt(pm, localName) ?? defaultValue;
+		}
+
+		private static uint? ReadNullableUInt(XmlPartManagerBase pm, string localName)
+		{
+			string value = ReadAttribute(pm, localName);
+			return value == null ? (uint?)null : XmlConvert.ToUInt32(value);
+		}
+
+		private static double ReadDouble(XmlPartManagerBase pm, string localName, double defaultValue)
+		{
+			return ReadNullableDouble(pm, localName) ?? defaultValue;
+		}
+
+		private static double? ReadNullableDouble(XmlPartManagerBase pm, string localName)
+		{
+			string value = ReadAttribute(pm, localName);
+			return value == null ? (double?)null : XmlConvert.ToDouble(value);
+		}
+
+		/// <summary>
+		/// Reads an enumerated value; a member named for a C# keyword carries two trailing underscores (default__).
+		/// </summary>
+		private static T ReadEnum<T>(XmlPartManagerBase pm, string localName, T defaultValue) where T : struct
+		{
+			string value = ReadAttribute(pm, localName);
+			T result;
+			if (value == null)
+				return defaultValue;
+
+			if (Enum.TryParse(value, out result) || Enum.TryParse(value + "__", out result))
+				return result;
+
+			return defaultValue;
+		}
+
+		private static List<string> ReadList(XmlPartManagerBase pm, string localName)
+		{
+			string value = ReadAttribute(pm, localName);
+			return value == null ? null : new List<string>(value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+		}
+
+		private static ST_UnsignedShortHex? ReadPasswordAttribute(XmlPartManagerBase pm)
+		{
+			string value = ReadAttribute(pm, "password");
+			return value == null ? (ST_UnsignedShortHex?)null : (ST_UnsignedShortHex)ushort.Parse(value, NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+		}
+
+		private static void ReadHashAttributes(XmlPartManagerBase pm, out string algorithmName, out string hashValue, out string saltValue, out uint? spinCount)
+		{
+			algorithmName = ReadAttribute(pm, "algorithmName");
+			hashValue = ReadAttribute(pm, "hashValue");
+			saltValue = ReadAttribute(pm, "saltValue");
+			spinCount = ReadNullableUInt(pm, "spinCount");
+		}
+
+		private static void ReadPageBreakElement(XmlPartManagerBase pm, out uint count, out uint manualBreakCount)
+		{
+			count = ReadUInt(pm, "count", 0);
+			manualBreakCount = ReadUInt(pm, "manualBreakCount", 0);
+		}
+
+		private static void ReadProtectedRangeAttributes(XmlPartManagerBase pm, out string securityDescriptor, out string sqref, out string name)
+		{
+			securityDescriptor = ReadAttribute(pm, "securityDescriptor");
+			sqref = ReadAttribute(pm, "sqref");
+			name = ReadAttribute(pm, "name");
+		}
+
 		#endregion // Attribute and value helpers
 
 		#region Read
 
 		public static void ReadBrkElement(XmlPartManagerBase pm, out uint id, out uint min, out uint max, out bool man, out bool pt)
 		{
-			id = min = max = 0; man = pt = false;
+			id = ReadUInt(pm, "id", 0);
+			min = ReadUInt(pm, "min", 0);
+			max = ReadUInt(pm, "max", 0);
+			man = ReadBoolean(pm, "man", false);
+			pt = ReadBoolean(pm, "pt", false);
 		}
 
 		public static void ReadCElement(XmlPartManagerBase pm, out string r, out uint s, out ST_CellType t, out uint cm, out uint vm, out bool ph)
 		{
-			r = null; s = cm = vm = 0; t = default(ST_CellType); ph = false;
+			r = ReadAttribute(pm, "r");
+			s = ReadUInt(pm, "s", 0);
+			t = ReadEnum(pm, "t", ST_CellType.n);
+			cm = ReadUInt(pm, "cm", 0);
+			vm = ReadUInt(pm, "vm", 0);
+			ph = ReadBoolean(pm, "ph", false);
 		}
 
 		public static void ReadColBreaksElement(XmlPartManagerBase pm, out uint count, out uint manualBreakCount)
 		{
-			count = manualBreakCount = 0;
+			ReadPageBreakElement(pm, out count, out manualBreakCount);
 		}
 
 		public static void ReadColElement(XmlPartManagerBase pm, out uint min, out uint max, out double? width, out uint style, out bool hidden, out bool bestFit, out bool customWidth, out bool phonetic, out byte outlineLevel, out bool collapsed)
 		{
-			min = max = style = 0; width = null; hidden = bestFit = customWidth = phonetic = collapsed = false; outlineLevel = 0;
+			min = ReadUInt(pm, "min", 0);
+			max = ReadUInt(pm, "max", 0);
+			width = ReadNullableDouble(pm, "width");
+			style = ReadUInt(pm, "style", 0);
+			hidden = ReadBoolean(pm, "hidden", false);
+			bestFit = ReadBoolean(pm, "bestFit", false);
+			customWidth = ReadBoolean(pm, "customWidth", false);
+			phonetic = ReadBoolean(pm, "phonetic", false);
+			outlineLevel = (byte)ReadUInt(pm, "outlineLevel", 0);
+			collapsed = ReadBoolean(pm, "collapsed", false);
 		}
+
+		public static void ReadDimensionElement(XmlPartManagerBase pm, out string @ref)
+		{
+			@ref = ReadAttribute(pm, "ref");
+		}
+
+		public static void ReadDrawingElement(XmlPartManagerBase pm, out string id)
+		{
+			id = ReadRelationshipId(pm);
+		}
+
+		public static void ReadExtElement(XmlPartManagerBase pm, out string uri)
+		{
+			uri = ReadAttribute(pm, "uri");
+		}
+
+		public static void ReadFElement(XmlPartManagerBase pm, ref ST_CellFormulaType t, out bool aca, out string @ref, out bool dt2D, out bool dtr, out bool del1, out bool del2, out string r1, out string r2, out bool ca, out uint? si, out bool bx, out string value)
+		{
+			t = ReadEnum(pm, "t", t);
+			aca = ReadBoolean(pm, "aca", false);
+			@ref = ReadAttribute(pm, "ref");
+			dt2D = ReadBoolean(pm, "dt2D", false);
+			dtr = ReadBoolean(pm, "dtr", false);
+			del1 = ReadBoolean(pm, "del1", false);
+			del2 = ReadBoolean(pm, "del2", false);
+			r1 = ReadAttribute(pm, "r1");
+			r2 = ReadAttribute(pm, "r2");
+			ca = ReadBoolean(pm, "ca", false);
+			si = ReadNullableUInt(pm, "si");
+			bx = ReadBoolean(pm, "bx", false);
+			value = pm.XmlReadManager.CurrentElementValue;
+		}
+
+		public static void ReadHeaderFooterElement(XmlPartManagerBase pm, out bool differentOddEven, out bool differentFirst, out bool scaleWithDoc, out bool alignWithMargins)
+		{
+			differentOddEven = ReadBoolean(pm, "differentOddEven", false);
+			differentFirst = ReadBoolean(pm, "differentFirst", false);
+			scaleWithDoc = ReadBoolean(pm, "scaleWithDoc", true);
+			alignWithMargins = ReadBoolean(pm, "alignWithMargins", true);
+		}
+
+		public static void ReadHyperlinkElement(XmlPartManagerBase pm, out string @ref, out string id, out string location, out string tooltip, out string display)
+		{
+			@ref = ReadAttribute(pm, "ref");
+			id = ReadRelationshipId(pm);
+			location = ReadAttribute(pm, "location");
+			tooltip = ReadAttribute(pm, "tooltip");
+			display = ReadAttribute(pm, "display");
+		}
+
+		public static void ReadLegacyDrawingElement(XmlPartManagerBase pm, out string id)
+		{
+			id = ReadRelationshipId(pm);
+		}
+
+		public static void ReadLegacyDrawingHFElement(XmlPartManagerBase pm, out string id)
+		{
+			id = ReadRelationshipId(pm);
+		}
+
+		public static void ReadMergeCellElement(XmlPartManagerBase pm, out string @ref)
+		{
+			@ref = ReadAttribute(pm, "ref");
+		}
+
+		public static void ReadMergeCellsElement(XmlPartManagerBase pm, out uint? count)
+		{
+			count = ReadNullableUInt(pm, "count");
+		}
+
+		public static void ReadOddFooterElement(XmlPartManagerBase pm, out string value)
+		{
+			value = pm.XmlReadManager.CurrentElementValue;
+		}
+
+		public static void ReadOddHeaderElement(XmlPartManagerBase pm, out string value)
+		{
+			value = pm.XmlReadManager.CurrentElementValue;
+		}
+
+		public static void ReadOutlinePrElement(XmlPartManagerBase pm, out bool applyStyles, out bool summaryBelow, out bool summaryRight, out bool showOutlineSymbols)
+		{
+			applyStyles = ReadBoolean(pm, "applyStyles", false);
+			summaryBelow = ReadBoolean(pm, "summaryBelow", true);
+			summaryRight = ReadBoolean(pm, "summaryRight", true);
+			showOutlineSymbols = ReadBoolean(pm, "showOutlineSymbols", true);
+		}
+
+		public static void ReadPageMarginsElement(XmlPartManagerBase pm, out double left, out double right, out double top, out double bottom, out double header, out double footer)
+		{
+			left = ReadDouble(pm, "left", 0);
+			right = ReadDouble(pm, "right", 0);
+			top = ReadDouble(pm, "top", 0);
+			bottom = ReadDouble(pm, "bottom", 0);
+			header = ReadDouble(pm, "header", 0);
+			footer = ReadDouble(pm, "footer", 0);
+		}
+
+		public static void ReadPageSetupElement(XmlPartManagerBase pm, out uint paperSize, out string paperHeight, out string paperWidth, out uint scale, out uint firstPageNumber, out uint fitToWidth, out uint fitToHeight,
+			out ST_PageOrder pageOrder, out ST_Orientation orientation, out bool usePrinterDefaults, out bool blackAndWhite, out bool draft, out ST_CellComments cellComments, out bool useFirstPageNumber,
+			out ST_PrintError errors, out uint horizontalDpi, out uint verticalDpi, out uint copies, out string id)
+		{
+			paperSize = ReadUInt(pm, "paperSize", 1);
+			paperHeight = ReadAttribute(pm, "paperHeight");
+			paperWidth = ReadAttribute(pm, "paperWidth");
+			scale = ReadUInt(pm, "scale", 100);
+			firstPageNumber = ReadUInt(pm, "firstPageNumber", 1);
+			fitToWidth = ReadUInt(pm, "fitToWidth", 1);
+			fitToHeight = ReadUInt(pm, "fitToHeight", 1);
+			pageOrder = ReadEnum(pm, "pageOrder", ST_PageOrder.downThenOver);
+			orientation = ReadEnum(pm, "orientation", ST_Orientation.default__);
+			usePrinterDefaults = ReadBoolean(pm, "usePrinterDefaults", true);
+			blackAndWhite = ReadBoolean(pm, "blackAndWhite", false);
+			draft = ReadBoolean(pm, "draft", false);
+			cellComments = ReadEnum(pm, "cellComments", ST_CellComments.none);
+			useFirstPageNumber = ReadBoolean(pm, "useFirstPageNumber", false);
+			errors = ReadEnum(pm, "errors", ST_PrintError.displayed);
+			horizontalDpi = ReadUInt(pm, "horizontalDpi", 600);
+			verticalDpi = ReadUInt(pm, "verticalDpi", 600);
+			copies = ReadUInt(pm, "copies", 1);
+			id = ReadRelationshipId(pm);
+		}
+
+		public static void ReadPageSetUpPrElement(XmlPartManagerBase pm, out bool autoPageBreaks, out bool fitToPage)
+		{
+			autoPageBreaks = ReadBoolean(pm, "autoPageBreaks", true);
+			fitToPage = ReadBoolean(pm, "fitToPage", false);
+		}
+
+		public static void ReadPaneElement(XmlPartManagerBase pm, out double xSplit, out double ySplit, out string topLeftCell, out ST_Pane activePane, out ST_PaneState state)
+		{
+			xSplit = ReadDouble(pm, "xSplit", 0);
+			ySplit = ReadDouble(pm, "ySplit", 0);
+			topLeftCell = ReadAttribute(pm, "topLeftCell");
+			activePane = ReadEnum(pm, "activePane", ST_Pane.topLeft);
+			state = ReadEnum(pm, "state", ST_PaneState.split);
+		}
+
+		public static void ReadPictureElement(XmlPartManagerBase pm, out string id)
+		{
+			id = ReadRelationshipId(pm);
+		}
+
+		public static void ReadPrintOptionsElement(XmlPartManagerBase pm, out bool horizontalCentered, out bool verticalCentered, out bool headings, out bool gridLines, out bool gridLinesSet)
+		{
+			horizontalCentered = ReadBoolean(pm, "horizontalCentered", false);
+			verticalCentered = ReadBoolean(pm, "verticalCentered", false);
+			headings = ReadBoolean(pm, "headings", false);
+			gridLines = ReadBoolean(pm, "gridLines", false);
+			gridLinesSet = ReadBoolean(pm, "gridLinesSet", true);
+		}
+
+		public static void ReadProtectedRangeElement(XmlPartManagerBase pm, out string securityDescriptor, out string sqref, out string name, out string algorithmName, out string hashValue, out string saltValue, out uint? spinCount)
+		{
+			ReadProtectedRangeAttributes(pm, out securityDescriptor, out sqref, out name);
+			ReadHashAttributes(pm, out algorithmName, out hashValue, out saltValue, out spinCount);
+		}
+
+		public static void ReadProtectedRangeElement(XmlPartManagerBase pm, out string securityDescriptor, out string sqref, out string name, out ST_UnsignedShortHex? password)
+		{
+			ReadProtectedRangeAttributes(pm, out securityDescriptor, out sqref, out name);
+			password = ReadPasswordAttribute(pm);
+		}
+
+		public static void ReadRowBreaksElement(XmlPartManagerBase pm, out uint count, out uint manualBreakCount)
+		{
+			ReadPageBreakElement(pm, out count, out manualBreakCount);
+		}
+
+		public static void ReadRowElement(XmlPartManagerBase pm, out uint? r, out List<string> spans, out uint s, out bool customFormat, out double? ht, out bool hidden, out bool customHeight,
+			out byte outlineLevel, out bool collapsed, out bool thickTop, out bool thickBot, out bool ph, bool readSpans)
+		{
+			r = ReadNullableUInt(pm, "r");
+			spans = readSpans ? ReadList(pm, "spans") : null;
+			s = ReadUInt(pm, "s", 0);
+			customFormat = ReadBoolean(pm, "customFormat", false);
+			ht = ReadNullableDouble(pm, "ht");
+			hidden = ReadBoolean(pm, "hidden", false);
+			customHeight = ReadBoolean(pm, "customHeight", false);
+			outlineLevel = (byte)ReadUInt(pm, "outlineLevel", 0);
+			collapsed = ReadBoolean(pm, "collapsed", false);
+			thickTop = ReadBoolean(pm, "thickTop", false);
+			thickBot = ReadBoolean(pm, "thickBot", false);
+			ph = ReadBoolean(pm, "ph", false);
+		}
+
+		public static void ReadSelectionElement(XmlPartManagerBase pm, out ST_Pane pane, out string activeCell, out uint activeCellId, out List<string> sqref)
+		{
+			pane = ReadEnum(pm, "pane", ST_Pane.topLeft);
+			activeCell = ReadAttribute(pm, "activeCell");
+			activeCellId = ReadUInt(pm, "activeCellId", 0);
+			sqref = ReadList(pm, "sqref");
+		}
+
+		public static void ReadSheetCalcPrElement(XmlPartManagerBase pm, out bool fullCalcOnLoad)
+		{
+			fullCalcOnLoad = ReadBoolean(pm, "fullCalcOnLoad", false);
+		}
+
+		public static void ReadSheetFormatPrElement(XmlPartManagerBase pm, out double defaultRowHeight, out uint baseColWidth, out double? defaultColWidth, out bool customHeight, out bool zeroHeight,
+			out bool thickTop, out bool thickBottom, out byte outlineLevelRow, out byte outlineLevelCol)
+		{
+			defaultRowHeight = ReadDouble(pm, "defaultRowHeight", 0);
+			baseColWidth = ReadUInt(pm, "baseColWidth", 8);
+			defaultColWidth = ReadNullableDouble(pm, "defaultColWidth");
+			customHeight = ReadBoolean(pm, "customHeight", false);
+			zeroHeight = ReadBoolean(pm, "zeroHeight", false);
+			thickTop = ReadBoolean(pm, "thickTop", false);
+			thickBottom = ReadBoolean(pm, "thickBottom", false);
+			outlineLevelRow = (byte)ReadUInt(pm, "outlineLevelRow", 0);
+			outlineLevelCol = (byte)ReadUInt(pm, "outlineLevelCol", 0);
+		}
+
+		public static void ReadSheetPrElement(XmlPartManagerBase pm, out bool syncHorizontal, out bool syncVertical, out string syncRef, out bool transitionEvaluation, out bool transitionEntry, out bool published,
+			out string codeName, out bool filterMode, out bool enableFormatConditionsCalculation)
+		{
+			syncHorizontal = ReadBoolean(pm, "syncHorizontal", false);
+			syncVertical = ReadBoolean(pm, "syncVertical", false);
+			syncRef = ReadAttribute(pm, "syncRef");
+			transitionEvaluation = ReadBoolean(pm, "transitionEvaluation", false);
+			transitionEntry = ReadBoolean(pm, "transitionEntry", false);
+			published = ReadBoolean(pm, "published", true);
+			codeName = ReadAttribute(pm, "codeName");
+			filterMode = ReadBoolean(pm, "filterMode", false);
+			enableFormatConditionsCalculation = ReadBoolean(pm, "enableFormatConditionsCalculation", true);
+		}
+
+		/// <summary>
+		/// True when the current sheetProtection or protectedRange element has no legacy password, so its hash attributes are read.
+		/// </summary>
+		public static bool ShouldReadStrictSheetProtectionElement(XmlPartManagerBase pm)
+		{
+			return ReadAttribute(pm, "password") == null;
+		}
+
+		public static void ReadSheetProtectionElement(XmlPartManagerBase pm, out string algorithmName, out string hashValue, out string saltValue, out uint? spinCount, out bool sheet,
+			out bool objects, out bool scenarios, out bool formatCells, out bool formatColumns, out bool formatRows, out bool insertColumns, out bool insertRows, out bool insertHyperlinks,
+			out bool deleteColumns, out bool deleteRows, out bool selectLockedCells, out bool sort, out bool autoFilter, out bool pivotTables, out bool selectUnlockedCells)
+		{
+			ReadHashAttributes(pm, out algorithmName, out hashValue, out saltValue, out spinCount);
+			ST_UnsignedShortHex? password;
+			ReadSheetProtectionElement(pm, out password, out sheet, out objects, out scenarios, out formatCells, out formatColumns, out formatRows, out insertColumns, out insertRows,
+				out insertHyperlinks, out deleteColumns, out deleteRows, out selectLockedCells, out sort, out autoFilter, out pivotTables, out selectUnlockedCells);
+		}
+
+		public static void ReadSheetProtectionElement(XmlPartManagerBase pm, out ST_UnsignedShortHex? password, out bool sheet,
+			out bool objects, out bool scenarios, out bool formatCells, out bool formatColumns, out bool formatRows, out bool insertColumns, out bool insertRows, out bool insertHyperlinks,
+			out bool deleteColumns, out bool deleteRows, out bool selectLockedCells, out bool sort, out bool autoFilter, out bool pivotTables, out bool selectUnlockedCells)
+		{
+			password = ReadPasswordAttribute(pm);
+			sheet = ReadBoolean(pm, "sheet", false);
+			objects = ReadBoolean(pm, "objects", false);
+			scenarios = ReadBoolean(pm, "scenarios", false);
+			formatCells = ReadBoolean(pm, "formatCells", true);
+			formatColumns = ReadBoolean(pm, "formatColumns", true);
+			formatRows = ReadBoolean(pm, "formatRows", true);
+			insertColumns = ReadBoolean(pm, "insertColumns", true);
+			insertRows = ReadBoolean(pm, "insertRows", true);
+			insertHyperlinks = ReadBoolean(pm, "insertHyperlinks", true);
+			deleteColumns = ReadBoolean(pm, "deleteColumns", true);
+			deleteRows = ReadBoolean(pm, "deleteRows", true);
+			selectLockedCells = ReadBoolean(pm, "selectLockedCells", false);
+			sort = ReadBoolean(pm, "sort", true);
+			autoFilter = ReadBoolean(pm, "autoFilter", true);
+			pivotTables = ReadBoolean(pm, "pivotTables", true);
+			selectUnlockedCells = ReadBoolean(pm, "selectUnlockedCells", false);
+		}
+
+		public static void ReadSheetViewElement(XmlPartManagerBase pm, out uint workbookViewId, out bool windowProtection, out bool showFormulas, out bool showGridLines, out bool showRowColHeaders,
+			out bool showZeros, out bool rightToLeft, out bool tabSelected, out bool showRuler, out bool showOutlineSymbols, out bool defaultGridColor, out bool showWhiteSpace,
+			out ST_SheetViewType view, out string topLeftCell, out uint colorId, out uint zoomScale, out uint zoomScaleNormal, out uint zoomScalePageBreakView, out uint zoomScalePageLayoutView)
+		{
+			workbookViewId = ReadUInt(pm, "workbookViewId", 0);
+			windowProtection = ReadBoolean(pm, "windowProtection", false);
+			showFormulas = ReadBoolean(pm, "showFormulas", false);
+			showGridLines = ReadBoolean(pm, "showGridLines", true);
+			showRowColHeaders = ReadBoolean(pm, "showRowColHeaders", true);
+			showZeros = ReadBoolean(pm, "showZeros", true);
+			rightToLeft = ReadBoolean(pm, "rightToLeft", false);
+			tabSelected = ReadBoolean(pm, "tabSelected", false);
+			showRuler = ReadBoolean(pm, "showRuler", true);
+			showOutlineSymbols = ReadBoolean(pm, "showOutlineSymbols", true);
+			defaultGridColor = ReadBoolean(pm, "defaultGridColor", true);
+			showWhiteSpace = ReadBoolean(pm, "showWhiteSpace", true);
+			view = ReadEnum(pm, "view", ST_SheetViewType.normal);
+			topLeftCell = ReadAttribute(pm, "topLeftCell");
+			colorId = ReadUInt(pm, "colorId", 64);
+			zoomScale = ReadUInt(pm, "zoomScale", 100);
+			zoomScaleNormal = ReadUInt(pm, "zoomScaleNormal", 0);
+			zoomScalePageBreakView = ReadUInt(pm, "zoomScaleSheetLayoutView", 0);
+			zoomScalePageLayoutView = ReadUInt(pm, "zoomScalePageLayoutView", 0);
+		}
+
+		public static void ReadTabColorElement(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
+		{
+			string autoValue = ReadAttribute(pm, "auto");
+			auto = autoValue == null ? (bool?)null : XmlConvert.ToBoolean(autoValue);
+			indexed = ReadNullableUInt(pm, "indexed");
+			rgb = ReadAttribute(pm, "rgb");
+			theme = ReadNullableUInt(pm, "theme");
+			tint = ReadDouble(pm, "tint", 0);
+		}
+
+		public static void ReadTablePartElement(XmlPartManagerBase pm, out string id)
+		{
+			id = ReadRelationshipId(pm);
+		}
+
+		public static void ReadTablePartsElement(XmlPartManagerBase pm, out uint? count)
+		{
+			count = ReadNullableUInt(pm, "count");
+		}
+
+		#endregion // Read
+
+		#region Read (stand-ins: controls, custom sheet views, data validations)
 
 		public static void ReadControlElement(XmlPartManagerBase pm, out uint shapeId, out string id, out string name)
 		{
@@ -232,26 +674,6 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			disablePrompts = false; xWindow = yWindow = count = null;
 		}
 
-		public static void ReadDimensionElement(XmlPartManagerBase pm, out string @ref)
-		{
-			@ref = null;
-		}
-
-		public static void ReadDrawingElement(XmlPartManagerBase pm, out string id)
-		{
-			id = null;
-		}
-
-		public static void ReadExtElement(XmlPartManagerBase pm, out string uri)
-		{
-			uri = null;
-		}
-
-		public static void ReadFElement(XmlPartManagerBase pm, ref ST_CellFormulaType t, out bool aca, out string @ref, out bool dt2D, out bool dtr, out bool del1, out bool del2, out string r1, out string r2, out bool ca, out uint? si, out bool bx, out string value)
-		{
-			aca = dt2D = dtr = del1 = del2 = ca = bx = false; @ref = r1 = r2 = value = null; si = null;
-		}
-
 		public static void ReadFormula1Element(XmlPartManagerBase pm, out string value)
 		{
 			value = null;
@@ -262,181 +684,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			value = null;
 		}
 
-		public static void ReadHeaderFooterElement(XmlPartManagerBase pm, out bool differentOddEven, out bool differentFirst, out bool scaleWithDoc, out bool alignWithMargins)
-		{
-			differentOddEven = differentFirst = scaleWithDoc = alignWithMargins = false;
-		}
-
-		public static void ReadHyperlinkElement(XmlPartManagerBase pm, out string @ref, out string id, out string location, out string tooltip, out string display)
-		{
-			@ref = id = location = tooltip = display = null;
-		}
-
-		public static void ReadLegacyDrawingElement(XmlPartManagerBase pm, out string id)
-		{
-			id = null;
-		}
-
-		public static void ReadLegacyDrawingHFElement(XmlPartManagerBase pm, out string id)
-		{
-			id = null;
-		}
-
-		public static void ReadMergeCellElement(XmlPartManagerBase pm, out string @ref)
-		{
-			@ref = null;
-		}
-
-		public static void ReadMergeCellsElement(XmlPartManagerBase pm, out uint? count)
-		{
-			count = null;
-		}
-
-		public static void ReadOddFooterElement(XmlPartManagerBase pm, out string value)
-		{
-			value = null;
-		}
-
-		public static void ReadOddHeaderElement(XmlPartManagerBase pm, out string value)
-		{
-			value = null;
-		}
-
-		public static void ReadOutlinePrElement(XmlPartManagerBase pm, out bool applyStyles, out bool summaryBelow, out bool summaryRight, out bool showOutlineSymbols)
-		{
-			applyStyles = summaryBelow = summaryRight = showOutlineSymbols = false;
-		}
-
-		public static void ReadPageMarginsElement(XmlPartManagerBase pm, out double left, out double right, out double top, out double bottom, out double header, out double footer)
-		{
-			left = right = top = bottom = header = footer = 0;
-		}
-
-		public static void ReadPageSetupElement(XmlPartManagerBase pm, out uint paperSize, out string paperHeight, out string paperWidth, out uint scale, out uint firstPageNumber, out uint fitToWidth, out uint fitToHeight,
-			out ST_PageOrder pageOrder, out ST_Orientation orientation, out bool usePrinterDefaults, out bool blackAndWhite, out bool draft, out ST_CellComments cellComments, out bool useFirstPageNumber,
-			out ST_PrintError errors, out uint horizontalDpi, out uint verticalDpi, out uint copies, out string id)
-		{
-			paperSize = scale = firstPageNumber = fitToWidth = fitToHeight = horizontalDpi = verticalDpi = copies = 0;
-			paperHeight = paperWidth = id = null;
-			pageOrder = default(ST_PageOrder); orientation = default(ST_Orientation); cellComments = default(ST_CellComments); errors = default(ST_PrintError);
-			usePrinterDefaults = blackAndWhite = draft = useFirstPageNumber = false;
-		}
-
-		public static void ReadPageSetUpPrElement(XmlPartManagerBase pm, out bool autoPageBreaks, out bool fitToPage)
-		{
-			autoPageBreaks = fitToPage = false;
-		}
-
-		public static void ReadPaneElement(XmlPartManagerBase pm, out double xSplit, out double ySplit, out string topLeftCell, out ST_Pane activePane, out ST_PaneState state)
-		{
-			xSplit = ySplit = 0; topLeftCell = null; activePane = default(ST_Pane); state = default(ST_PaneState);
-		}
-
-		public static void ReadPictureElement(XmlPartManagerBase pm, out string id)
-		{
-			id = null;
-		}
-
-		public static void ReadPrintOptionsElement(XmlPartManagerBase pm, out bool horizontalCentered, out bool verticalCentered, out bool headings, out bool gridLines, out bool gridLinesSet)
-		{
-			horizontalCentered = verticalCentered = headings = gridLines = gridLinesSet = false;
-		}
-
-		public static void ReadProtectedRangeElement(XmlPartManagerBase pm, out string securityDescriptor, out string sqref, out string name, out string algorithmName, out string hashValue, out string saltValue, out uint? spinCount)
-		{
-			securityDescriptor = sqref = name = algorithmName = hashValue = saltValue = null; spinCount = null;
-		}
-
-		public static void ReadProtectedRangeElement(XmlPartManagerBase pm, out string securityDescriptor, out string sqref, out string name, out ST_UnsignedShortHex? password)
-		{
-			securityDescriptor = sqref = name = null; password = null;
-		}
-
-		public static void ReadRowBreaksElement(XmlPartManagerBase pm, out uint count, out uint manualBreakCount)
-		{
-			count = manualBreakCount = 0;
-		}
-
-		public static void ReadRowElement(XmlPartManagerBase pm, out uint? r, out List<string> spans, out uint s, out bool customFormat, out double? ht, out bool hidden, out bool customHeight,
-			out byte outlineLevel, out bool collapsed, out bool thickTop, out bool thickBot, out bool ph, bool readSpans)
-		{
-			r = null; spans = null; s = 0; ht = null; outlineLevel = 0;
-			customFormat = hidden = customHeight = collapsed = thickTop = thickBot = ph = false;
-		}
-
-		public static void ReadSelectionElement(XmlPartManagerBase pm, out ST_Pane pane, out string activeCell, out uint activeCellId, out List<string> sqref)
-		{
-			pane = default(ST_Pane); activeCell = null; activeCellId = 0; sqref = null;
-		}
-
-		public static void ReadSheetCalcPrElement(XmlPartManagerBase pm, out bool fullCalcOnLoad)
-		{
-			fullCalcOnLoad = false;
-		}
-
-		public static void ReadSheetFormatPrElement(XmlPartManagerBase pm, out double defaultRowHeight, out uint baseColWidth, out double? defaultColWidth, out bool customHeight, out bool zeroHeight,
-			out bool thickTop, out bool thickBottom, out byte outlineLevelRow, out byte outlineLevelCol)
-		{
-			defaultRowHeight = 0; baseColWidth = 0; defaultColWidth = null;
-			customHeight = zeroHeight = thickTop = thickBottom = false; outlineLevelRow = outlineLevelCol = 0;
-		}
-
-		public static void ReadSheetPrElement(XmlPartManagerBase pm, out bool syncHorizontal, out bool syncVertical, out string syncRef, out bool transitionEvaluation, out bool transitionEntry, out bool published,
-			out string codeName, out bool filterMode, out bool enableFormatConditionsCalculation)
-		{
-			syncHorizontal = syncVertical = transitionEvaluation = transitionEntry = published = filterMode = enableFormatConditionsCalculation = false;
-			syncRef = codeName = null;
-		}
-
-		public static bool ShouldReadStrictSheetProtectionElement(XmlPartManagerBase pm)
-		{
-			return false;
-		}
-
-		public static void ReadSheetProtectionElement(XmlPartManagerBase pm, out string algorithmName, out string hashValue, out string saltValue, out uint? spinCount, out bool sheet,
-			out bool objects, out bool scenarios, out bool formatCells, out bool formatColumns, out bool formatRows, out bool insertColumns, out bool insertRows, out bool insertHyperlinks,
-			out bool deleteColumns, out bool deleteRows, out bool selectLockedCells, out bool sort, out bool autoFilter, out bool pivotTables, out bool selectUnlockedCells)
-		{
-			algorithmName = hashValue = saltValue = null; spinCount = null;
-			ST_UnsignedShortHex? password;
-			ReadSheetProtectionElement(pm, out password, out sheet, out objects, out scenarios, out formatCells, out formatColumns, out formatRows, out insertColumns, out insertRows,
-				out insertHyperlinks, out deleteColumns, out deleteRows, out selectLockedCells, out sort, out autoFilter, out pivotTables, out selectUnlockedCells);
-		}
-
-		public static void ReadSheetProtectionElement(XmlPartManagerBase pm, out ST_UnsignedShortHex? password, out bool sheet,
-			out bool objects, out bool scenarios, out bool formatCells, out bool formatColumns, out bool formatRows, out bool insertColumns, out bool insertRows, out bool insertHyperlinks,
-			out bool deleteColumns, out bool deleteRows, out bool selectLockedCells, out bool sort, out bool autoFilter, out bool pivotTables, out bool selectUnlockedCells)
-		{
-			password = null;
-			sheet = objects = scenarios = formatCells = formatColumns = formatRows = insertColumns = insertRows = insertHyperlinks = false;
-			deleteColumns = deleteRows = selectLockedCells = sort = autoFilter = pivotTables = selectUnlockedCells = false;
-		}
-
-		public static void ReadSheetViewElement(XmlPartManagerBase pm, out uint workbookViewId, out bool windowProtection, out bool showFormulas, out bool showGridLines, out bool showRowColHeaders,
-			out bool showZeros, out bool rightToLeft, out bool tabSelected, out bool showRuler, out bool showOutlineSymbols, out bool defaultGridColor, out bool showWhiteSpace,
-			out ST_SheetViewType view, out string topLeftCell, out uint colorId, out uint zoomScale, out uint zoomScaleNormal, out uint zoomScalePageBreakView, out uint zoomScalePageLayoutView)
-		{
-			workbookViewId = colorId = zoomScale = zoomScaleNormal = zoomScalePageBreakView = zoomScalePageLayoutView = 0;
-			windowProtection = showFormulas = showGridLines = showRowColHeaders = showZeros = rightToLeft = tabSelected = showRuler = showOutlineSymbols = defaultGridColor = showWhiteSpace = false;
-			view = default(ST_SheetViewType); topLeftCell = null;
-		}
-
-		public static void ReadTabColorElement(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
-		{
-			auto = null; indexed = theme = null; rgb = null; tint = 0;
-		}
-
-		public static void ReadTablePartElement(XmlPartManagerBase pm, out string id)
-		{
-			id = null;
-		}
-
-		public static void ReadTablePartsElement(XmlPartManagerBase pm, out uint? count)
-		{
-			count = null;
-		}
-
-		#endregion // Read
+		#endregion // Read (stand-ins: controls, custom sheet views, data validations)
 
 		#region Read (external links)
 
