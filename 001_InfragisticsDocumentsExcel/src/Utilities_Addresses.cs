@@ -84,21 +84,21 @@ namespace Infragistics.Documents.Excel
 
 			if ( allRows && allColumns == false )
 			{
-				sb.Append( FormulaUtilities.CellAddress.GetColumnString( (short)firstColumn, useRelativeColumns == false, format, -1, false, cellReferenceMode ) );
+				sb.Append( FormulaUtilities.CellAddress.GetColumnString( (short)firstColumn, useRelativeColumns, format, -1, false, cellReferenceMode ) );
 				if ( r1c1 == false || firstColumn != lastColumn )
-					sb.Append( ':' ).Append( FormulaUtilities.CellAddress.GetColumnString( (short)lastColumn, useRelativeColumns == false, format, -1, false, cellReferenceMode ) );
+					sb.Append( ':' ).Append( FormulaUtilities.CellAddress.GetColumnString( (short)lastColumn, useRelativeColumns, format, -1, false, cellReferenceMode ) );
 			}
 			else if ( allColumns && allRows == false )
 			{
-				sb.Append( FormulaUtilities.CellAddress.GetRowString( firstRow, useRelativeRows == false, format, -1, false, cellReferenceMode ) );
+				sb.Append( FormulaUtilities.CellAddress.GetRowString( firstRow, useRelativeRows, format, -1, false, cellReferenceMode ) );
 				if ( r1c1 == false || firstRow != lastRow )
-					sb.Append( ':' ).Append( FormulaUtilities.CellAddress.GetRowString( lastRow, useRelativeRows == false, format, -1, false, cellReferenceMode ) );
+					sb.Append( ':' ).Append( FormulaUtilities.CellAddress.GetRowString( lastRow, useRelativeRows, format, -1, false, cellReferenceMode ) );
 			}
 			else
 			{
-				sb.Append( FormulaUtilities.CellAddress.GetCellReferenceString( firstRow, firstColumn, format, useRelativeRows == false, useRelativeColumns == false, -1, -1, false, cellReferenceMode ) );
+				sb.Append( FormulaUtilities.CellAddress.GetCellReferenceString( firstRow, firstColumn, format, useRelativeRows, useRelativeColumns, -1, -1, false, cellReferenceMode ) );
 				if ( isSingleCell == false )
-					sb.Append( ':' ).Append( FormulaUtilities.CellAddress.GetCellReferenceString( lastRow, lastColumn, format, useRelativeRows == false, useRelativeColumns == false, -1, -1, false, cellReferenceMode ) );
+					sb.Append( ':' ).Append( FormulaUtilities.CellAddress.GetCellReferenceString( lastRow, lastColumn, format, useRelativeRows, useRelativeColumns, -1, -1, false, cellReferenceMode ) );
 			}
 
 			return sb.ToString();

@@ -68,7 +68,7 @@ namespace Infragistics.Documents.Excel
 				if ( this.columnBlocks == null )
 				{
 					this.columnBlocks = new List<WorksheetColumnBlock>();
-					this.columnBlocks.Add( new WorksheetColumnBlock( 0, (short)( Workbook.GetMaxColumnCount( this.CurrentFormat ) - 1 ), null ) );
+					this.columnBlocks.Add( new WorksheetColumnBlock( 0, (short)( Workbook.GetMaxColumnCount( this.CurrentFormat ) - 1 ), this.workbook.CellFormats.DefaultElement ) );
 				}
 
 				return this.columnBlocks;

@@ -64,7 +64,7 @@ namespace Infragistics.Documents.Excel
 		internal string ToString( bool isRowAbsolute, bool isColumnAbsolute, WorkbookFormat format, CellReferenceMode cellReferenceMode )
 		{
 			return FormulaUtilities.CellAddress.GetCellReferenceString( this.rowIndex, this.columnIndex, format,
-				isRowAbsolute, isColumnAbsolute, -1, -1, false, cellReferenceMode );
+				isRowAbsolute == false, isColumnAbsolute == false, -1, -1, false, cellReferenceMode );
 		}
 	}
 }

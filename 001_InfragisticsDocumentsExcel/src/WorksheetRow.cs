@@ -65,9 +65,29 @@ namespace Infragistics.Documents.Excel
 				if ( value < -1 || value > MaxHeight )
 					throw new ArgumentOutOfRangeException( "value", value, Utilities.GetString( "LE_ArgumentOutOfRangeException_RowHeight" ) );
 
+				this.HasCustomHeight = value >= 0;
+
 				if ( this.height == value )
 					return;
 
+				this.height = value;
+				this.OnExtentChanged( false );
+			}
+		}
+
+		/// <summary>
+		/// True when the height was set for the row (through <see cref="Height"/>) rather than measured or loaded as measured.
+		/// </summary>
+		internal bool HasCustomHeight { get; set; }
+
+		/// <summary>
+		/// The height in twips, set without making it a custom height (a height measured from the row's contents).
+		/// </summary>
+		internal short HeightInternal
+		{
+			get { return (short)this.height; }
+			set
+			{
 				this.height = value;
 				this.OnExtentChanged( false );
 			}

@@ -91,6 +91,49 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
+		/// The width of a column in pixels: 0 when hidden (unless <paramref name="ignoreHidden"/>).
+		/// </summary>
+		internal double GetColumnWidthInPixels(int columnIndex, bool ignoreHidden)
+		{
+			return this.ConvertFromCharacter256thsIntHorizontal(this.GetColumnWidthIn256ths(columnIndex, ignoreHidden), WorksheetColumnWidthUnit.Pixel, true);
+		}
+
+		/// <summary>
+		/// The width of the columns which have no width of their own (the standard width while none is set), in the units.
+		/// </summary>
+		internal double GetDefaultColumnWidth(WorksheetColumnWidthUnit units)
+		{
+			return this.ConvertFromCharacter256thsIntHorizontal(this.defaultColumnWidth > 0 ? this.defaultColumnWidth : StandardColumnWidth, units, false);
+		}
+
+		/// <summary>
+		/// The height of a row in pixels: 0 when hidden (unless <paramref name="ignoreHidden"/>).
+		/// </summary>
+		internal double GetRowHeightInPixels(int rowIndex, bool ignoreHidden)
+		{
+			return Workbook.ConvertTwipsToPixels(this.Workbook, this.GetRowHeightInTwips(rowIndex, ignoreHidden), true, true);
+		}
+
+		/// <summary>
+		/// Sets the default column width given in characters, with or without the padding a column adds around its text.
+		/// </summary>
+		internal void SetDefaultColumnWidth(double value, WorksheetColumnWidthUnit units)
+		{
+			if (units == WorksheetColumnWidthUnit.CharacterPaddingExcluded)
+				value += (double)ColumnPaddingInPixels / DefaultFontDigitWidth;
+
+			this.DefaultColumnWidth = (int)MathUtilities.MidpointRoundingAwayFromZero(value * 256);
+		}
+
+		internal void SetDefaultColumnWidth(double value, WorksheetColumnWidthUnit units, bool addPadding, bool raiseChanged)
+		{
+			if (addPadding == false && units == WorksheetColumnWidthUnit.CharacterPaddingExcluded)
+				units = WorksheetColumnWidthUnit.Character;
+
+			this.SetDefaultColumnWidth(value, units);
+		}
+
+		/// <summary>
 		/// The width of a column in twips: 0 when hidden (unless <paramref name="treatAllAsVisible"/>).
 		/// </summary>
 		internal int GetColumnWidthInTwips(int columnIndex, bool treatAllAsVisible = false)

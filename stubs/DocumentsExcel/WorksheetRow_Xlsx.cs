@@ -1,7 +1,6 @@
 // Stand-in for the row members that only the .xlsx worksheet part uses. They keep what loading gives them: the row's own
-// format (a proxy holding the loaded format, outside any format collection), the custom height flag, the height and the
-// formats of loaded cells. Cached calculated values and cell comments are not kept (the calc network and comments are
-// stand-ins too).
+// format (a proxy holding the loaded format, outside any format collection) and the formats of loaded cells. Cached
+// calculated values and cell comments are not kept (the calc network and comments are stand-ins too).
 using Infragistics.Documents.Excel.CalcEngine;
 
 namespace Infragistics.Documents.Excel
@@ -29,14 +28,6 @@ namespace Infragistics.Documents.Excel
 		internal bool HasCellFormat
 		{
 			get { return _cellFormatInternal != null; }
-		}
-
-		internal bool HasCustomHeight { get; set; }
-
-		internal short HeightInternal
-		{
-			get { return (short)this.height; }
-			set { this.height = value; }
 		}
 
 		internal Formula GetCellFormulaInternal(short columnIndex)

@@ -1,6 +1,5 @@
-// Stand-in for the worksheet members that only the .xlsx worksheet part uses. They keep what they are given; the
-// width and height members measure nothing (no font metrics): pixel sizes are 0 and the default column width ignores the
-// unit. Shapes by id are not kept (GetShapeById finds nothing); pivot tables are kept as loaded.
+// Stand-in for the worksheet members that only the .xlsx worksheet part uses. They keep what they are given. Shapes by id
+// are not kept (GetShapeById finds nothing); pivot tables are kept as loaded.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -88,16 +87,6 @@ namespace Infragistics.Documents.Excel
 			_slicers.Add(slicer);
 		}
 
-		internal double GetColumnWidthInPixels(int columnIndex, bool ignoreHidden)
-		{
-			return 0;
-		}
-
-		internal double GetDefaultColumnWidth(WorksheetColumnWidthUnit units)
-		{
-			return this.DefaultColumnWidth / 256d;
-		}
-
 		internal void AddPivotTable(PivotTableInfo pivotTable)
 		{
 			if (_pivotTables == null)
@@ -111,11 +100,6 @@ namespace Infragistics.Documents.Excel
 			return _pivotTables ?? Enumerable.Empty<PivotTableInfo>();
 		}
 
-		internal double GetRowHeightInPixels(int rowIndex, bool ignoreHidden)
-		{
-			return 0;
-		}
-
 		internal WorksheetShape GetShapeById(uint shapeId, out WorksheetShapeCollection parentCollection)
 		{
 			parentCollection = null;
@@ -125,16 +109,6 @@ namespace Infragistics.Documents.Excel
 		internal IEnumerable<BinaryData> GetSlicers()
 		{
 			return _slicers ?? Enumerable.Empty<BinaryData>();
-		}
-
-		internal void SetDefaultColumnWidth(double value, WorksheetColumnWidthUnit units)
-		{
-			this.DefaultColumnWidth = (int)MathUtilities.MidpointRoundingAwayFromZero(value * 256);
-		}
-
-		internal void SetDefaultColumnWidth(double value, WorksheetColumnWidthUnit units, bool addPadding, bool raiseChanged)
-		{
-			this.SetDefaultColumnWidth(value, units);
 		}
 	}
 }

@@ -2867,7 +2867,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             else
             {
                 // a negative width signifies the default width of the worksheet
-                width = (double)_worksheet.DefaultColumnWidth / (double)256;
+                width = _worksheet.GetDefaultColumnWidth(WorksheetColumnWidthUnit.Character);
             }
 
             // convert this because they are writen as 1 based, not zero based
@@ -3894,6 +3894,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
         private void SaveSheetProtectionElement()
         {
+            if (!this._worksheet.IsProtected)
+                return;
+
             var protection = this._worksheet.Protection;
 
             bool writeLegacyPassword = base.DocumentManager.Conformance == OfficeOpenXmlCore.ST_ConformanceClass.transitional;
