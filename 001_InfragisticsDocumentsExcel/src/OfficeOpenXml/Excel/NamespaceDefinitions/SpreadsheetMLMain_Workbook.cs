@@ -1,0 +1,174 @@
+using System.Globalization;
+using Infragistics.Documents.OfficeOpenXml.Core;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
+using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+
+namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
+{
+	// The elements of the workbook part (workbook.xml). Each Write* member starts its element and writes its attributes
+	// (attributes at their schema default are left out); the caller writes the children and ends the element. Each Read*
+	// member reads the current element's attributes, giving the schema default for a missing one.
+	internal sealed partial class SpreadsheetMLMain
+	{
+		#region Read (workbook)
+
+		public static void ReadCalcPrElement(XmlPartManagerBase pm, out string calcMode)
+		{
+			calcMode = GetWorkbookAttribute(pm, "calcMode") ?? "auto";
+		}
+
+		public static void ReadDefinedNameElement(XmlPartManagerBase pm, out string name, out uint? localSheetId, out bool hidden, out string value)
+		{
+			name = GetWorkbookAttribute(pm, "name");
+			localSheetId = GetWorkbookUIntAttribute(pm, "localSheetId");
+			hidden = GetWorkbookBoolAttribute(pm, "hidden", false);
+			value = pm.XmlReadManager.CurrentElementValue;
+		}
+
+		public static void ReadSheetElement(XmlPartManagerBase pm, out string name, out uint sheetId, out ST_SheetState state, out string id)
+		{
+			name = GetWorkbookAttribute(pm, "name");
+			sheetId = GetWorkbookUIntAttribute(pm, "sheetId").GetValueOrDefault();
+			string stateValue = GetWorkbookAttribute(pm, "state");
+			state = stateValue == "hidden" ? ST_SheetState.hidden : stateValue == "veryHidden" ? ST_SheetState.veryHidden : ST_SheetState.visible;
+			id = GetWorkbookAttribute(pm, "id", OfficeDocumentRelationships.Instance);
+		}
+
+		public static void ReadWorkbookPrElement(XmlPartManagerBase pm, out bool date1904)
+		{
+			date1904 = GetWorkbookBoolAttribute(pm, "date1904", false);
+		}
+
+		public static void ReadWorkbookProtectionElement(XmlPartManagerBase pm, out ST_UnsignedShortHex? workbookPassword, out string workbookAlgorithmName,
+			out string workbookHashValue, out string workbookSaltValue, out uint? workbookSpinCount, out bool lockStructure, out bool lockWindows)
+		{
+			string password = GetWorkbookAttribute(pm, "workbookPassword");
+			ushort passwordValue;
+			workbookPassword = password != null && ushort.TryParse(password, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out passwordValue)
+				? (ST_UnsignedShortHex)passwordValue
+				: (ST_UnsignedShortHex?)null;
+			workbookAlgorithmName = GetWorkbookAttribute(pm, "workbookAlgorithmName");
+			workbookHashValue = GetWorkbookAttribute(pm, "workbookHashValue");
+			workbookSaltValue = GetWorkbookAttribute(pm, "workbookSaltValue");
+			workbookSpinCount = GetWorkbookUIntAttribute(pm, "workbookSpinCount");
+			lockStructure = GetWorkbookBoolAttribute(pm, "lockStructure", false);
+			lockWindows = GetWorkbookBoolAttribute(pm, "lockWindows", false);
+		}
+
+		public static void ReadWorkbookViewElement(XmlPartManagerBase pm, out uint activeTab)
+		{
+			activeTab = GetWorkbookUIntAttribute(pm, "activeTab").GetValueOrDefault();
+		}
+
+		#endregion // Read (workbook)
+
+		#region Write (workbook)
+
+		public static void WriteBookViewsElement(XmlPartManagerBase pm)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "bookViews");
+		}
+
+		public static void WriteCalcPrElement(XmlPartManagerBase pm, string calcMode)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "calcPr");
+			pm.XmlWriteManager.WriteAttribute("calcMode", calcMode == "auto" ? null : calcMode);
+		}
+
+		public static void WriteDefinedNameElement(XmlPartManagerBase pm, string name, uint? localSheetId, bool hidden)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "definedName");
+			pm.XmlWriteManager.WriteAttribute("name", name);
+			pm.XmlWriteManager.WriteAttribute("localSheetId", localSheetId == null ? null : localSheetId.Value.ToString(CultureInfo.InvariantCulture));
+			pm.XmlWriteManager.WriteAttribute("hidden", hidden ? "1" : null);
+		}
+
+		public static void WriteDefinedNamesElement(XmlPartManagerBase pm)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "definedNames");
+		}
+
+		public static void WriteSheetElement(XmlPartManagerBase pm, string name, uint sheetId, ST_SheetState state, string id)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "sheet");
+			pm.XmlWriteManager.WriteAttribute("name", name);
+			pm.XmlWriteManager.WriteAttribute("sheetId", sheetId.ToString(CultureInfo.InvariantCulture));
+			pm.XmlWriteManager.WriteAttribute("state", state == ST_SheetState.visible ? null : state.ToString());
+			pm.XmlWriteManager.WriteAttribute(OfficeDocumentRelationships.Instance, "id", id);
+		}
+
+		public static void WriteSheetsElement(XmlPartManagerBase pm)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "sheets");
+		}
+
+		public static void WriteWorkbookElement(XmlPartManagerBase pm)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "workbook", true);
+			pm.XmlWriteManager.WriteNamespaceDeclaration(OfficeDocumentRelationships.Instance, false);
+		}
+
+		public static void WriteWorkbookPrElement(XmlPartManagerBase pm, bool date1904)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "workbookPr");
+			pm.XmlWriteManager.WriteAttribute("date1904", date1904 ? "1" : null);
+		}
+
+		public static void WriteWorkbookProtectionElement(XmlPartManagerBase pm, ST_UnsignedShortHex? workbookPassword, string workbookAlgorithmName,
+			string workbookHashValue, string workbookSaltValue, uint? workbookSpinCount, bool lockStructure, bool lockWindows)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "workbookProtection");
+			pm.XmlWriteManager.WriteAttribute("workbookPassword", workbookPassword == null ? null : ((ushort)workbookPassword.Value).ToString("X4", CultureInfo.InvariantCulture));
+			pm.XmlWriteManager.WriteAttribute("lockStructure", lockStructure ? "1" : null);
+			pm.XmlWriteManager.WriteAttribute("lockWindows", lockWindows ? "1" : null);
+			pm.XmlWriteManager.WriteAttribute("workbookAlgorithmName", workbookAlgorithmName);
+			pm.XmlWriteManager.WriteAttribute("workbookHashValue", workbookHashValue);
+			pm.XmlWriteManager.WriteAttribute("workbookSaltValue", workbookSaltValue);
+			pm.XmlWriteManager.WriteAttribute("workbookSpinCount", workbookSpinCount == null ? null : workbookSpinCount.Value.ToString(CultureInfo.InvariantCulture));
+		}
+
+		public static void WriteWorkbookViewElement(XmlPartManagerBase pm, uint activeTab)
+		{
+			pm.XmlWriteManager.WriteStartElement(Instance, "workbookView");
+			pm.XmlWriteManager.WriteAttribute("activeTab", activeTab == 0 ? null : activeTab.ToString(CultureInfo.InvariantCulture));
+		}
+
+		#endregion // Write (workbook)
+
+		#region Attribute helpers (workbook)
+
+		// The value of an attribute of the current element in no namespace (or in the namespace given), or null.
+		private static string GetWorkbookAttribute(XmlPartManagerBase pm, string localName, XmlNamespaceDefinitionBase ns = null)
+		{
+			foreach (AttributeValue attribute in pm.XmlReadManager.CurrentElementAttributes)
+			{
+				QualifiedNameInfo attributeName = attribute.AttributeName;
+				if (attributeName.LocalName != localName)
+					continue;
+
+				bool inNamespace = ns == null
+					? string.IsNullOrEmpty(attributeName.NamespaceUri)
+					: attributeName.NamespaceUri == ns.GetNamespaceUri(ST_ConformanceClass.strict) || attributeName.NamespaceUri == ns.GetNamespaceUri(ST_ConformanceClass.transitional);
+				if (inNamespace)
+					return attribute.Value;
+			}
+
+			return null;
+		}
+
+		private static bool GetWorkbookBoolAttribute(XmlPartManagerBase pm, string localName, bool defaultValue)
+		{
+			string value = GetWorkbookAttribute(pm, localName);
+			return value == null ? defaultValue : value == "1" || value == "true";
+		}
+
+		private static uint? GetWorkbookUIntAttribute(XmlPartManagerBase pm, string localName)
+		{
+			uint result;
+			string value = GetWorkbookAttribute(pm, localName);
+			return value != null && uint.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : (uint?)null;
+		}
+
+		#endregion // Attribute helpers (workbook)
+	}
+}

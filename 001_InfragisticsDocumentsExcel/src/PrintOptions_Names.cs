@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Globalization;
+using Infragistics.Documents.Excel.FormulaUtilities;
+
+namespace Infragistics.Documents.Excel
+{
+	// The hidden name which carries the print titles of a worksheet into a saved file, and the print titles read back
+	// from such a name.
+	public partial class PrintOptions
+	{
+		#region Methods
+
+		#region ApplyPrintTitlesFormula
+
+		/// <summary>
+		/// Sets the print titles from the formula of a print titles name, such as "'Sheet1'!$A:$B,'Sheet1'!$1:$2": whole
+		/// rows repeat at the top, whole columns at the left. Parts of another form are ignored.
+		/// </summary>
+		internal void ApplyPrintTitlesFormula( string formula )
+		{
+			if ( string.IsNullOrEmpty( formula ) )
+				return;
+
+			foreach ( string part in formula.TrimStart( '=' ).Split( ',' ) )
+			{
+				string range = part.Substring( part.LastIndexOf( '!' ) + 1 ).Replace( "$", string.Empty );
+				string[] ends = range.Split( ':' );
+				if ( ends.Length != 2 )
+					continue;
+
+				int startRow, endRow;
+				if ( int.TryParse( ends[ 0 ], NumberStyles.None, CultureInfo.InvariantCulture, out startRow ) &&
+					int.TryParse( ends[ 1 ], NumberStyles.None, CultureInfo.InvariantCulture, out endRow ) )
+				{
+					if ( startRow > 0 && endRow > 0 )
+						this.RowsToRepeatAtTop = new RepeatTitleRange( startRow - 1, endRow - 1 );
+
+					continue;
+				}
+
+				int startColumn = PrintOptions.GetColumnIndex( ends[ 0 ] );
+				int endColumn = PrintOptions.GetColumnIndex( ends[ 1 ] );
+				if ( startColumn >= 0 && endColumn >= 0 )
+					this.ColumnsToRepeatAtLeft = new RepeatTitleRange( startColumn, endColumn );
+			}
+		}
+
+		// The index of a column given by its letters ("A" is 0), or -1 for text of another form.
+		private static int GetColumnIndex( string letters )
+		{
+			int number = 0;
+			foreach ( char c in letters.ToUpperInvariant() )
+			{
+				if ( c < 'A' || 'Z' < c )
+					return -1;
+
+				number = number * 26 + ( c - 'A' + 1 );
+			}
+
+			return number - 1;
+		}
+
+		#endregion //ApplyPrintTitlesFormula
+
+		#region GetPrintTitlesFormula
+
+		/// <summary>
+		/// The formula of the print titles: the repeated columns and then the repeated rows, each a whole range on the
+		/// worksheet, such as "='Sheet1'!$A:$B,'Sheet1'!$1:$2"; null when there are no print titles.
+		/// </summary>
+		internal string GetPrintTitlesFormula()
+		{
+			string sheet = "'" + this.worksheet.Name.Replace( "'", "''" ) + "'!";
+			WorkbookFormat format = this.worksheet.CurrentFormat;
+
+			List<string> ranges = new List<string>();
+			if ( this.ColumnsToRepeatAtLeft != null )
+			{
+				ranges.Add( sheet +
+					CellAddress.GetColumnString( (short)this.ColumnsToRepeatAtLeft.StartIndex, true, format, 0, false, CellReferenceMode.A1 ) + ":" +
+					CellAddress.GetColumnString( (short)this.ColumnsToRepeatAtLeft.EndIndex, true, format, 0, false, CellReferenceMode.A1 ) );
+			}
+
+			if ( this.RowsToRepeatAtTop != null )
+			{
+				ranges.Add( sheet +
+					CellAddress.GetRowString( this.RowsToRepeatAtTop.StartIndex, true, format, 0, false, CellReferenceMode.A1 ) + ":" +
+					CellAddress.GetRowString( this.RowsToRepeatAtTop.EndIndex, true, format, 0, false, CellReferenceMode.A1 ) );
+			}
+
+			return ranges.Count == 0 ? null : "=" + string.Join( ",", ranges );
+		}
+
+		#endregion //GetPrintTitlesFormula
+
+		#region UpdatePrintTitlesNamedReference
+
+		/// <summary>
+		/// Makes the hidden name, scoped to the worksheet, whose formula gives the print titles (see
+		/// <see cref="GetPrintTitlesFormula"/>); an existing name is given the formula. The formula names its worksheet,
+		/// so it needs no worksheet index to be restored. The name is saved with its worksheet (sheetSave is true).
+		/// </summary>
+		internal void UpdatePrintTitlesNamedReference( Workbook workbook, string name, bool restoreSheetIndexes, ref NamedReference reference, out bool sheetSave )
+		{
+			if ( reference == null )
+				reference = new NamedReference( workbook, name, this.worksheet );
+
+			reference.Hidden = true;
+			reference.SetFormulaInternal( Formula.Parse( this.GetPrintTitlesFormula(), CellReferenceMode.A1, FormulaType.NamedReferenceFormula,
+				workbook.CurrentFormat, CultureInfo.InvariantCulture, null ), false );
+			sheetSave = true;
+		}
+
+		#endregion //UpdatePrintTitlesNamedReference
+
+		#endregion //Methods
+	}
+}

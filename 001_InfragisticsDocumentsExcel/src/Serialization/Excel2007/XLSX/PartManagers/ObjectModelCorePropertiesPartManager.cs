@@ -1,0 +1,126 @@
+using System;
+using Infragistics.Documents.Core;
+using Infragistics.Documents.OfficeOpenXml.Core;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
+using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+using CorePropertiesNamespace = Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions.CoreProperties;
+
+namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
+{
+	/// <summary>
+	/// Loads and saves the core properties part (docProps/core.xml) of a package: the title, subject, author, keywords,
+	/// comments, category and status of the workbook's <see cref="DocumentProperties"/>.
+	/// </summary>
+	internal sealed class ObjectModelCorePropertiesPartManager : XmlPartManagerBase
+	{
+		#region Constants
+
+		private const string ContentTypeValue = "application/vnd.openxmlformats-package.core-properties+xml";
+		private const string RelationshipTypeValue = "http://schemas.openxmlformats.org/package/2006/relationships/metadata/core-properties";
+
+		#endregion //Constants
+
+		#region Static Members
+
+		public static readonly ObjectModelCorePropertiesPartManager Instance = new ObjectModelCorePropertiesPartManager();
+
+		#endregion //Static Members
+
+		#region Constructor
+
+		private ObjectModelCorePropertiesPartManager()
+		{
+			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "title" ), pm => Properties( pm ).Title = pm.XmlReadManager.CurrentElementValue );
+			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "subject" ), pm => Properties( pm ).Subject = pm.XmlReadManager.CurrentElementValue );
+			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "creator" ), pm => Properties( pm ).Author = pm.XmlReadManager.CurrentElementValue );
+			this.RegisterOnElementLoadedCallback( GetStrictName( CorePropertiesNamespace.Instance, "keywords" ), pm => Properties( pm ).Keywords = pm.XmlReadManager.CurrentElementValue );
+			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "description" ), pm => Properties( pm ).Comments = pm.XmlReadManager.CurrentElementValue );
+			this.RegisterOnElementLoadedCallback( GetStrictName( CorePropertiesNamespace.Instance, "category" ), pm => Properties( pm ).Category = pm.XmlReadManager.CurrentElementValue );
+			this.RegisterOnElementLoadedCallback( GetStrictName( CorePropertiesNamespace.Instance, "contentStatus" ), pm => Properties( pm ).Status = pm.XmlReadManager.CurrentElementValue );
+		}
+
+		#endregion //Constructor
+
+		#region Base Class Overrides
+
+		public override string ContentType
+		{
+			get { return ContentTypeValue; }
+		}
+
+		public override string GetPartName( OfficeApplication application )
+		{
+			return "/docProps/core.xml";
+		}
+
+		public override string GetRelationshipType( ST_ConformanceClass conformance )
+		{
+			return RelationshipTypeValue;
+		}
+
+		#region SaveCore
+
+		protected override WorkItem SaveCore( object context )
+		{
+			DocumentProperties properties = (DocumentProperties)context;
+			XmlWriteManager writer = this.XmlWriteManager;
+
+			writer.WriteStartElement( CorePropertiesNamespace.Instance, "coreProperties" );
+			writer.WriteNamespaceDeclaration( DcElements.Instance, false );
+			writer.WriteNamespaceDeclaration( DcTerms.Instance, false );
+			writer.WriteNamespaceDeclaration( DcDcmiType.Instance, false );
+			writer.WriteNamespaceDeclaration( XmlSchemaInstance.Instance, false );
+
+			WriteProperty( this, DcElements.Instance, "title", properties.Title );
+			WriteProperty( this, DcElements.Instance, "subject", properties.Subject );
+			WriteProperty( this, DcElements.Instance, "creator", properties.Author );
+			WriteProperty( this, CorePropertiesNamespace.Instance, "keywords", properties.Keywords );
+			WriteProperty( this, DcElements.Instance, "description", properties.Comments );
+
+			writer.WriteStartElement( DcTerms.Instance, "created" );
+			writer.WriteAttribute( XmlSchemaInstance.Instance, "type", "dcterms:W3CDTF" );
+			writer.WriteString( DateTime.UtcNow.ToString( "yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture ) );
+			writer.WriteEndElement();
+
+			WriteProperty( this, CorePropertiesNamespace.Instance, "category", properties.Category );
+			WriteProperty( this, CorePropertiesNamespace.Instance, "contentStatus", properties.Status );
+
+			writer.WriteEndElement();
+			return null;
+		}
+
+		#endregion //SaveCore
+
+		#endregion //Base Class Overrides
+
+		#region Methods
+
+		/// <summary>
+		/// The strict name of an element, as the element load callbacks are keyed.
+		/// </summary>
+		internal static string GetStrictName( XmlNamespaceDefinitionBase namespaceDefinition, string localName )
+		{
+			return namespaceDefinition.GetNamespaceUri( ST_ConformanceClass.strict ) + "/" + localName;
+		}
+
+		internal static DocumentProperties Properties( XmlPartManagerBase partManager )
+		{
+			return ( (ObjectModelExcelDocumentManager)partManager.DocumentManager ).Workbook.DocumentProperties;
+		}
+
+		/// <summary>
+		/// Writes an element holding the value of a property which is set.
+		/// </summary>
+		internal static void WriteProperty( XmlPartManagerBase partManager, XmlNamespaceDefinitionBase namespaceDefinition, string localName, string value )
+		{
+			if ( string.IsNullOrEmpty( value ) )
+				return;
+
+			partManager.XmlWriteManager.WriteStartElement( namespaceDefinition, localName );
+			partManager.XmlWriteManager.WriteString( value );
+			partManager.XmlWriteManager.WriteEndElement();
+		}
+
+		#endregion //Methods
+	}
+}
