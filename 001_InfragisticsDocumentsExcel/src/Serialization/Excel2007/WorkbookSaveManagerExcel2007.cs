@@ -108,6 +108,11 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 				type = ST_CellType.e;
 				text = value.ToString();
 			}
+			else if ( value is SharedStringIndex )
+			{
+				type = ST_CellType.s;
+				text = ( (SharedStringIndex)value ).Index.ToString( CultureInfo.InvariantCulture );
+			}
 			else if ( value is string || value is StringElement )
 			{
 				type = ST_CellType.str;
