@@ -62,5 +62,37 @@ namespace Documents.Excel.Tests
 				Assert.Equal("0", cell.InnerText);
 			}
 		}
+
+		[Fact]
+		public void AFormatUsedByManyCellsIsIndexedOnceAndHyperlinkCellsGetTheHyperlinkStyle()
+		{
+			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet sheet = workbook.Worksheets.Add("Sheet1");
+			for (int i = 0; i < 2; i++)
+			{
+				sheet.Rows[i].Cells[0].Value = i;
+				sheet.Rows[i].GetCellFormat(0).Font.Bold = ExcelDefaultableBoolean.True;
+				sheet.Hyperlinks.Add(new WorksheetHyperlink(sheet.Rows[i].Cells[1], "http://example.com/" + i, "link"));
+			}
+
+			byte[] package = Save(workbook);
+
+			XmlDocument sheetPart = ReadPart(package, "/xl/worksheets/sheet1.xml");
+			Func<string, string> styleOf = address => ((XmlElement)Select(sheetPart, "//x:c[@r='" + address + "']")[0]).GetAttribute("s");
+			Assert.Equal(styleOf("A1"), styleOf("A2"));
+			Assert.Equal(styleOf("B1"), styleOf("B2"));
+
+			XmlDocument styles = ReadPart(package, "/xl/styles.xml");
+			XmlNodeList cellXfs = Select(styles, "/x:styleSheet/x:cellXfs/x:xf");
+			Assert.Equal(3, cellXfs.Count);
+
+			XmlElement boldXf = (XmlElement)cellXfs[int.Parse(styleOf("A1"))];
+			Assert.Equal(1, Select(styles, "/x:styleSheet/x:fonts/x:font")[int.Parse(boldXf.GetAttribute("fontId"))].SelectNodes("*[local-name()='b']").Count);
+
+			XmlElement linkXf = (XmlElement)cellXfs[int.Parse(styleOf("B1"))];
+			XmlElement linkStyle = (XmlElement)Select(styles, "/x:styleSheet/x:cellStyles/x:cellStyle[@xfId='" + linkXf.GetAttribute("xfId") + "']")[0];
+			Assert.Equal("Hyperlink", linkStyle.GetAttribute("name"));
+			Assert.Equal("8", linkStyle.GetAttribute("builtinId"));
+		}
 	}
 }
