@@ -65,11 +65,16 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
-		/// The calculated value of a formula cell: the calc network is a stand-in and keeps no results, so it is null.
+		/// The calculated value of a formula cell: the value its formula keeps (the cached value it was loaded with; the calc
+		/// network is a stand-in and calculates nothing), or null.
 		/// </summary>
 		internal object GetCalculatedValue( WorksheetRow row, short columnIndex, bool isForSaving )
 		{
-			return null;
+			SingleTargetFormula formula = this.GetCellValueRaw( row, columnIndex ) as SingleTargetFormula;
+			if ( formula == null || formula.CalculatedValue == null )
+				return null;
+
+			return formula.CalculatedValue.GetResolvedValue();
 		}
 
 		/// <summary>

@@ -1,7 +1,7 @@
 // Stand-in for the formula object of the library (parsing, postfix tokens, shared and array formula sharing, reference
 // connection): Parse keeps the text it is given, which ToString gives back, but no tokens, so a formula has nothing to
-// evaluate; ApplyTo does not place the formula in cells (an array formula only keeps its region) and references are never
-// connected.
+// evaluate; ApplyTo puts a formula in one cell as its value but in no other cells (an array formula only keeps its region,
+// a shared formula is not copied) and references are never connected.
 using System.Collections.Generic;
 using System.Globalization;
 using Infragistics.Documents.Excel.FormulaUtilities;
@@ -79,7 +79,10 @@ namespace Infragistics.Documents.Excel
 				arrayFormula.CellRange = region;
 		}
 
-		internal void ApplyTo(WorksheetRow row, short columnIndex) { }
+		internal void ApplyTo(WorksheetRow row, short columnIndex)
+		{
+			row.SetCellValue(columnIndex, this);
+		}
 		internal void ApplyTo(WorksheetRow sourceRow, short sourceColumnIndex, WorksheetRow targetRow, short targetColumnIndex) { }
 		internal void DisconnectReferences() { }
 		internal void ReconnectReferences(FormulaContext context) { }

@@ -1,6 +1,6 @@
 // Stand-in for the row members that only the .xlsx worksheet part uses. They keep what loading gives them: the row's own
-// format (a proxy holding the loaded format, outside any format collection) and the formats of loaded cells. Cached
-// calculated values and cell comments are not kept (the calc network and comments are stand-ins too).
+// format (a proxy holding the loaded format, outside any format collection), the formats of loaded cells and the cached
+// value of a formula cell (kept on its formula). Cell comments are not kept (comments are stand-ins too).
 using Infragistics.Documents.Excel.CalcEngine;
 
 namespace Infragistics.Documents.Excel
@@ -37,6 +37,9 @@ namespace Infragistics.Documents.Excel
 
 		internal void SetCachedCalculatedValue(short columnIndex, ExcelCalcValue value)
 		{
+			SingleTargetFormula formula = this.GetCellValueRaw(columnIndex) as SingleTargetFormula;
+			if (formula != null)
+				formula.CalculatedValue = value;
 		}
 
 		internal void SetCellCommentInternal(short columnIndex, WorksheetCellComment comment)

@@ -649,6 +649,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             {
                 int rowIndex;
                 Utilities.ParseA1CellAddress(reference, WorkbookFormat.Excel2007, System.Globalization.CultureInfo.InvariantCulture, out thisAsPartManager._currentColumnIndex, out rowIndex);
+                currentRow.Cells.LastLoadedIndex = thisAsPartManager._currentColumnIndex;
             }
             else
             {
@@ -2133,6 +2134,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             if (rowId.HasValue)
             {
                 row = rows[(int)(rowId.Value - 1)];
+                rows.LastLoadedIndex = row.Index;
             }
             else
             {
@@ -3598,7 +3600,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                 var settings = displayOptions.UnfrozenPaneSettings;
                 string topLeftCell = null;
 
-                if (settings.FirstColumnInRightPane > 0 && settings.FirstRowInBottomPane > 0)
+                if (settings.FirstColumnInRightPane > 0 || settings.FirstRowInBottomPane > 0)
                     topLeftCell = Infragistics.Documents.Excel.FormulaUtilities.CellAddress.GetCellReferenceString(
                         settings.FirstRowInBottomPane, settings.FirstColumnInRightPane, wb.CurrentFormat, true, true, -1, -1, false, CellReferenceMode.A1);
 
