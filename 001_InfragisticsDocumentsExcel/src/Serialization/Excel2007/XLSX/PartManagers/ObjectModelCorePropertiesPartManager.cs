@@ -48,6 +48,17 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			get { return ContentTypeValue; }
 		}
 
+		/// <summary>
+		/// The properties inside the root element are loaded.
+		/// </summary>
+		public override UnknownElementAction GetUnknownElementAction( string strictElementName )
+		{
+			if ( strictElementName == GetStrictName( CorePropertiesNamespace.Instance, "coreProperties" ) )
+				return UnknownElementAction.LoadChildrenNormally;
+
+			return base.GetUnknownElementAction( strictElementName );
+		}
+
 		public override string GetPartName( OfficeApplication application )
 		{
 			return "/docProps/core.xml";

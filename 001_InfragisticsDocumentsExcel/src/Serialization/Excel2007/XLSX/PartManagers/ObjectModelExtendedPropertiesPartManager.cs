@@ -36,6 +36,17 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			get { return "application/vnd.openxmlformats-officedocument.extended-properties+xml"; }
 		}
 
+		/// <summary>
+		/// The properties inside the root element are loaded.
+		/// </summary>
+		public override UnknownElementAction GetUnknownElementAction( string strictElementName )
+		{
+			if ( strictElementName == ObjectModelCorePropertiesPartManager.GetStrictName( OfficeDocumentExtendedProperties.Instance, "Properties" ) )
+				return UnknownElementAction.LoadChildrenNormally;
+
+			return base.GetUnknownElementAction( strictElementName );
+		}
+
 		public override string GetPartName( OfficeApplication application )
 		{
 			return "/docProps/app.xml";

@@ -70,6 +70,24 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/" ) + "officeDocument";
 		}
 
+		/// <summary>
+		/// The children of the lists of views, worksheets and names are loaded, though the lists themselves hold nothing
+		/// to load.
+		/// </summary>
+		public override UnknownElementAction GetUnknownElementAction( string strictElementName )
+		{
+			switch ( strictElementName )
+			{
+				case "http://purl.oclc.org/ooxml/spreadsheetml/main/bookViews":
+				case "http://purl.oclc.org/ooxml/spreadsheetml/main/definedNames":
+				case "http://purl.oclc.org/ooxml/spreadsheetml/main/sheets":
+					return UnknownElementAction.LoadChildrenNormally;
+
+				default:
+					return base.GetUnknownElementAction( strictElementName );
+			}
+		}
+
 		protected override void InitializeForSerialization()
 		{
 			base.InitializeForSerialization();
