@@ -24,6 +24,27 @@ namespace Infragistics.Documents.Excel
 
 		#endregion //GetImageHolder
 
+		#region SaveImage
+
+		/// <summary>
+		/// Writes the image to the stream in the preferred format when there is an encoder for it, else as PNG; returns the
+		/// format it was written in.
+		/// </summary>
+		public static System.Drawing.Imaging.ImageFormat SaveImage(Image image, System.Drawing.Imaging.ImageFormat preferredFormat, Stream stream)
+		{
+			bool isSaved = false;
+			if (preferredFormat != null)
+				SaveImageHelper(image, preferredFormat, stream, ref isSaved);
+
+			if (isSaved)
+				return preferredFormat;
+
+			SaveImageHelper(image, System.Drawing.Imaging.ImageFormat.Png, stream, ref isSaved);
+			return System.Drawing.Imaging.ImageFormat.Png;
+		}
+
+		#endregion //SaveImage
+
 		#region RoundUpToMultiple
 
 		/// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for the conversions between shapes and the DrawingML elements of the XLSX part framework: the anchors and
-// the text settings are mapped value for value; a shape's transform carries only its rotation flips, not its offset and
-// size (the transform element keeps no more), and a cell format value is copied by name.
+// the text settings are mapped value for value; a group's transform carries only its flips, not its offset and size,
+// and a cell format value is copied by name.
 using System;
 using System.Drawing;
 using Infragistics.Documents.OfficeOpenXml.Core;
@@ -18,11 +18,6 @@ namespace Infragistics.Documents.Excel
 		public static CT_GroupTransform2D GetCT_GroupTransform2D(WorksheetShapeGroup group)
 		{
 			return new CT_GroupTransform2D { HorizontalFlip = group.FlippedHorizontally, VerticalFlip = group.FlippedVertically };
-		}
-
-		public static CT_Transform2D GetCT_Transform2D(WorksheetShape shape)
-		{
-			return new CT_Transform2D { HorizontalFlip = shape.FlippedHorizontally, VerticalFlip = shape.FlippedVertically };
 		}
 
 		public static FontUnderlineStyle ToFontUnderlineStyle(ST_TextUnderlineType value)

@@ -22,8 +22,8 @@ namespace Infragistics.Documents.Excel
 
 		internal IGraphicalObjectContent Excel2007GraphicalObjectContent { get; set; }
 		internal bool FLocksText { get; set; }
-		internal bool FLocksWithSheet { get; set; }
-		internal bool FPrintsWithSheet { get; set; }
+		internal bool FLocksWithSheet { get; set; } = true;
+		internal bool FPrintsWithSheet { get; set; } = true;
 		internal bool FPublished { get; set; }
 		internal string Macro { get; set; }
 		internal ShapeObjData Obj { get; private set; }

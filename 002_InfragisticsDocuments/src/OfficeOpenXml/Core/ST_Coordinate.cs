@@ -19,6 +19,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 			return new ST_Coordinate((ST_CoordinateUnqualified)emus);
 		}
 
+		public static explicit operator long(ST_Coordinate value)
+		{
+			return value._emus;
+		}
+
 		public double GetTwips()
 		{
 			return this._emus / EmusPerTwip;

@@ -118,13 +118,13 @@ namespace Infragistics.Documents.OfficeOpenXml.Core.PartManagers
 
 		#region Register...Callback
 
-		protected void RegisterOnElementLoadedCallback(string strictElementName, Action<XmlPartManagerBase> callback)
+		protected internal void RegisterOnElementLoadedCallback(string strictElementName, Action<XmlPartManagerBase> callback)
 		{
 			var callbacks = this.GetElementLoadCallbacks(strictElementName);
 			this._elementLoadCallbacks[strictElementName] = new ElementLoadCallbacks(callback, callbacks.OnChildrenLoaded);
 		}
 
-		protected void RegisterOnChildrenLoadedCallback(string strictElementName, Action<XmlPartManagerBase> callback)
+		protected internal void RegisterOnChildrenLoadedCallback(string strictElementName, Action<XmlPartManagerBase> callback)
 		{
 			var callbacks = this.GetElementLoadCallbacks(strictElementName);
 			this._elementLoadCallbacks[strictElementName] = new ElementLoadCallbacks(callbacks.OnElementLoaded, callback);

@@ -898,6 +898,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                     },
 
                     Xfrm = Utilities.GetCT_Transform2D(image),
+                    Fill = image.Fill == null ? null : image.Fill.ToIEG_FillProperties(ExcelDocumentManager),
+                    Ln = image.Outline == null ? null : image.Outline.ToCT_LineProperties(),
                 },
             };
         }
@@ -1266,10 +1268,10 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             Worksheet worksheet = partManager.ContextStack.Get<Worksheet>();
             Infragistics.Documents.OfficeOpenXml.Excel.EG_Anchor anchor = partManager.ContextStack.Get<Infragistics.Documents.OfficeOpenXml.Excel.EG_Anchor>();
 
+            --_currentObjectNestingLevel;
             if (content == null || worksheet == null || anchor == null)
                 return;
 
-            --_currentObjectNestingLevel;
             if (0 < _currentObjectNestingLevel) // Not actually the end element of our root level graphical object
                 return;
 

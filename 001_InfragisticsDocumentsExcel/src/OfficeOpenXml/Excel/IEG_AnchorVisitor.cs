@@ -1,7 +1,8 @@
-// Stand-in for the visitor of the anchor choices of the spreadsheet drawing model of the XLSX part framework: it only keeps the values it is
-// given; no XML is read into it or written from it here.
 namespace Infragistics.Documents.OfficeOpenXml.Excel
 {
+	/// <summary>
+	/// Visits the kinds of anchor.
+	/// </summary>
 	internal interface IEG_AnchorVisitor<TArg, TResult>
 	{
 		TResult VisitCT_AbsoluteAnchor(CT_AbsoluteAnchor value, TArg argument);

@@ -1,7 +1,8 @@
-// Stand-in for the DrawingML a:stretch element of the XLSX part framework: it only keeps the values it is given; no XML
-// is read into it or written from it here.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// a:stretch: the image is stretched to fill the rectangle FillRect gives.
+	/// </summary>
 	internal class CT_StretchInfoProperties : IEG_FillModeProperties
 	{
 		public CT_RelativeRect FillRect { get; set; }

@@ -1,7 +1,8 @@
-// Stand-in for the DrawingML cNvPr element of the XLSX part framework: it only keeps the values it is given; no XML
-// is read into it or written from it here.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// cNvPr: the id, name, description and visibility of a drawing object.
+	/// </summary>
 	internal class CT_NonVisualDrawingProps
 	{
 		public ST_DrawingElementId Id { get; set; }

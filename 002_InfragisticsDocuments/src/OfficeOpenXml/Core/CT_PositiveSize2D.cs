@@ -1,7 +1,8 @@
-// Stand-in for the DrawingML a:ext element (a size in EMUs) of the XLSX part framework: it only keeps the values it is given; no XML
-// is read into it or written from it here.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// A size in EMUs: a:ext, or xdr:ext of an anchor.
+	/// </summary>
 	internal class CT_PositiveSize2D
 	{
 		public ST_PositiveCoordinate CX { get; set; }

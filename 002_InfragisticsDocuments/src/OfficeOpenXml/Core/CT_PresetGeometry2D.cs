@@ -1,7 +1,8 @@
-// Stand-in for the DrawingML prstGeom element of the XLSX part framework: it only keeps the values it is given; no XML
-// is read into it or written from it here.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// a:prstGeom, a preset geometry and its adjust values.
+	/// </summary>
 	internal class CT_PresetGeometry2D : IEG_Geometry
 	{
 		public ST_ShapeType Prst { get; set; }

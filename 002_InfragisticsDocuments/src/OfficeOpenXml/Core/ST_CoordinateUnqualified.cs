@@ -1,6 +1,8 @@
-// Stand-in for the ST_CoordinateUnqualified type (a coordinate in EMUs) of the DrawingML model of the XLSX part framework: it only keeps its value.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// A coordinate in EMUs.
+	/// </summary>
 	internal struct ST_CoordinateUnqualified
 	{
 		private readonly long _value;

@@ -1,7 +1,8 @@
-// Stand-in for the DrawingML pic element of the XLSX part framework: it only keeps the values it is given; no XML
-// is read into it or written from it here.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// xdr:pic, a picture: its identity, the image it shows (blipFill) and its shape properties.
+	/// </summary>
 	internal class CT_Picture : IGraphicalObjectContent
 	{
 		public string Macro { get; set; }

@@ -1,7 +1,8 @@
-// Stand-in for the choice of anchors (xdr:absoluteAnchor, oneCellAnchor, twoCellAnchor) of the spreadsheet drawing model of the XLSX part framework: it only keeps the values it is
-// given; no XML is read into it or written from it here.
 namespace Infragistics.Documents.OfficeOpenXml.Excel
 {
+	/// <summary>
+	/// An anchor of a drawing object (absolute, one-cell or two-cell) and its client data.
+	/// </summary>
 	internal abstract class EG_Anchor
 	{
 		public CT_AnchorClientData ClientData { get; set; }

@@ -1,6 +1,8 @@
-// Stand-in for the ST_Angle type (an angle in 60000ths of a degree) of the DrawingML model of the XLSX part framework: it only keeps its value.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// An angle in 60000ths of a degree.
+	/// </summary>
 	internal struct ST_Angle
 	{
 		private readonly int _value;
@@ -8,6 +10,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 		public ST_Angle(int value)
 		{
 			_value = value;
+		}
+
+		public static explicit operator int(ST_Angle value)
+		{
+			return value._value;
 		}
 
 		public float ToDegrees()

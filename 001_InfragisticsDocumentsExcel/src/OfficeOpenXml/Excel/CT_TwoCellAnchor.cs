@@ -1,7 +1,8 @@
-// Stand-in for the xdr:twoCellAnchor element of the spreadsheet drawing model of the XLSX part framework: it only keeps the values it is
-// given; no XML is read into it or written from it here.
 namespace Infragistics.Documents.OfficeOpenXml.Excel
 {
+	/// <summary>
+	/// xdr:twoCellAnchor: an object whose corners are tied to two cells; EditAs tells how it follows them.
+	/// </summary>
 	internal class CT_TwoCellAnchor : EG_Anchor
 	{
 		public ST_EditAs? EditAs { get; set; }

@@ -1,6 +1,8 @@
-// Stand-in for the ST_DrawingElementId type (the id of a drawing element) of the DrawingML model of the XLSX part framework: it only keeps its value.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// The id of a drawing element, unique in its drawing part.
+	/// </summary>
 	internal struct ST_DrawingElementId
 	{
 		private readonly uint _value;

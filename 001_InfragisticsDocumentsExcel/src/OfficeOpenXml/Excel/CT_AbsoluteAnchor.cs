@@ -1,9 +1,10 @@
-// Stand-in for the xdr:absoluteAnchor element of the spreadsheet drawing model of the XLSX part framework: it only keeps the values it is
-// given; no XML is read into it or written from it here.
 using Infragistics.Documents.OfficeOpenXml.Core;
 
 namespace Infragistics.Documents.OfficeOpenXml.Excel
 {
+	/// <summary>
+	/// xdr:absoluteAnchor: an object placed at a position and size in EMUs, not moving with the cells.
+	/// </summary>
 	internal class CT_AbsoluteAnchor : EG_Anchor
 	{
 		public CT_Point2D Pos { get; set; }

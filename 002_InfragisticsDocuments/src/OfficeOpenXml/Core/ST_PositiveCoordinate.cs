@@ -1,6 +1,8 @@
-// Stand-in for the ST_PositiveCoordinate type (a length in EMUs) of the DrawingML model of the XLSX part framework: it only keeps its value.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// A length in EMUs (914400 to the inch), not negative.
+	/// </summary>
 	internal struct ST_PositiveCoordinate
 	{
 		private const double EmusPerTwip = 635.0;
@@ -9,6 +11,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 		public ST_PositiveCoordinate(long value)
 		{
 			_value = value;
+		}
+
+		public static explicit operator long(ST_PositiveCoordinate value)
+		{
+			return value._value;
 		}
 
 		public double GetTwips()

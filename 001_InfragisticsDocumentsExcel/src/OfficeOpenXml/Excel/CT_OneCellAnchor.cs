@@ -1,9 +1,10 @@
-// Stand-in for the xdr:oneCellAnchor element of the spreadsheet drawing model of the XLSX part framework: it only keeps the values it is
-// given; no XML is read into it or written from it here.
 using Infragistics.Documents.OfficeOpenXml.Core;
 
 namespace Infragistics.Documents.OfficeOpenXml.Excel
 {
+	/// <summary>
+	/// xdr:oneCellAnchor: an object whose top-left corner is tied to a cell, with its size in EMUs.
+	/// </summary>
 	internal class CT_OneCellAnchor : EG_Anchor
 	{
 		public CT_Marker From { get; set; }

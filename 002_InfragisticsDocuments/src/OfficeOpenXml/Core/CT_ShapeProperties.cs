@@ -1,7 +1,8 @@
-// Stand-in for the DrawingML spPr element of the XLSX part framework: it only keeps the values it is given; no XML
-// is read into it or written from it here.
 namespace Infragistics.Documents.OfficeOpenXml.Core
 {
+	/// <summary>
+	/// spPr: the transform, geometry, fill and line of a shape or picture; each is null when the element leaves it out.
+	/// </summary>
 	internal class CT_ShapeProperties
 	{
 		public CT_Transform2D Xfrm { get; set; }

@@ -1,9 +1,0 @@
-// Stand-in for the DrawingML picLocks element of the XLSX part framework: it only keeps the values it is given; no XML
-// is read into it or written from it here.
-namespace Infragistics.Documents.OfficeOpenXml.Core
-{
-	internal class CT_PictureLocking
-	{
-		public bool NoChangeAspect { get; set; }
-	}
-}
