@@ -69,6 +69,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 		{
 			IPackageFactory packageFactory = ( _saveOptions ?? new WorkbookSaveOptions() ).PackageFactoryResolved;
 			ObjectModelExcelDocumentManager documentManager = new ObjectModelExcelDocumentManager( this, packageFactory, _stream, null );
+			this.DocumentManager = documentManager;
 			return Async.Using( documentManager, dm => dm.Save() );
 		}
 
