@@ -123,6 +123,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX
 			this.RegisterNamespace( SpreadsheetMLMain.Instance );
 			this.RegisterNamespace( SpreadsheetML2009Main.Instance );
 			this.RegisterNamespace( Excel2006Main.Instance );
+			this.RegisterNamespace( DrawingMLSpreadsheetDrawing.Instance );
 
 			this.RegisterPartManagerPrototype( ObjectModelWorkbookPartManager.Instance );
 			this.RegisterPartManagerPrototype( ObjectModelTemplatePartManager.Instance );
@@ -134,6 +135,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX
 			this.RegisterPartManagerPrototype( ObjectModelCorePropertiesPartManager.Instance );
 			this.RegisterPartManagerPrototype( ObjectModelExtendedPropertiesPartManager.Instance );
 			this.RegisterPartManagerPrototype( ObjectModelDrawingPartManager.Instance );
+			foreach ( ObjectModelImagePartManager imagePartManager in ObjectModelImagePartManager.Prototypes ) this.RegisterPartManagerPrototype( imagePartManager );
 		}
 
 		#endregion //Initialize
