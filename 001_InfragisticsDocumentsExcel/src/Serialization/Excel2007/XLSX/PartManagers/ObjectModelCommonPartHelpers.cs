@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Globalization;
+using Infragistics.Documents.OfficeOpenXml.Core;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
 using Infragistics.Documents.OfficeOpenXml.Excel;
 using Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions;
@@ -118,21 +119,23 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		public static void RegisterFormattedStringElementCallbacks( XmlPartManagerBase partManager )
 		{
 			partManager.RegisterOnElementLoadedCallback( MainNamespace + "r", LoadRElement );
+			partManager.RegisterOnElementLoadedCallback( MainNamespace + "rPh", LoadRPhElement );
 			partManager.RegisterOnElementLoadedCallback( MainNamespace + "t", LoadTElement );
 		}
 
 		// A run has no settings of its own to load; registering it lets its t element load.
 		private static void LoadRElement( XmlPartManagerBase partManager ) { }
 
+		// The text of a phonetic run is no part of the string: the marker hides the string element from its t element.
+		private static void LoadRPhElement( XmlPartManagerBase partManager )
+		{
+			partManager.ContextStack.Push( IgnoreChildrenMarker.Instance );
+		}
+
 		private static void LoadTElement( XmlPartManagerBase partManager )
 		{
-			FormattedStringElement element = partManager.ContextStack.Get<FormattedStringElement>();
+			FormattedStringElement element = partManager.ContextStack.Current as FormattedStringElement;
 			if ( element == null )
-				return;
-
-			if ( !partManager.XmlReadManager.HasParent( MainNamespace + "si" ) &&
-				!partManager.XmlReadManager.HasParent( MainNamespace + "is" ) &&
-				!partManager.XmlReadManager.HasParent( MainNamespace + "r" ) )
 				return;
 
 			string text;
