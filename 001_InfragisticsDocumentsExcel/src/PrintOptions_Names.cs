@@ -77,15 +77,15 @@ namespace Infragistics.Documents.Excel
 			if ( this.ColumnsToRepeatAtLeft != null )
 			{
 				ranges.Add( sheet +
-					CellAddress.GetColumnString( (short)this.ColumnsToRepeatAtLeft.StartIndex, true, format, 0, false, CellReferenceMode.A1 ) + ":" +
-					CellAddress.GetColumnString( (short)this.ColumnsToRepeatAtLeft.EndIndex, true, format, 0, false, CellReferenceMode.A1 ) );
+					CellAddress.GetColumnString( (short)this.ColumnsToRepeatAtLeft.StartIndex, false, format, 0, false, CellReferenceMode.A1 ) + ":" +
+					CellAddress.GetColumnString( (short)this.ColumnsToRepeatAtLeft.EndIndex, false, format, 0, false, CellReferenceMode.A1 ) );
 			}
 
 			if ( this.RowsToRepeatAtTop != null )
 			{
 				ranges.Add( sheet +
-					CellAddress.GetRowString( this.RowsToRepeatAtTop.StartIndex, true, format, 0, false, CellReferenceMode.A1 ) + ":" +
-					CellAddress.GetRowString( this.RowsToRepeatAtTop.EndIndex, true, format, 0, false, CellReferenceMode.A1 ) );
+					CellAddress.GetRowString( this.RowsToRepeatAtTop.StartIndex, false, format, 0, false, CellReferenceMode.A1 ) + ":" +
+					CellAddress.GetRowString( this.RowsToRepeatAtTop.EndIndex, false, format, 0, false, CellReferenceMode.A1 ) );
 			}
 
 			return ranges.Count == 0 ? null : "=" + string.Join( ",", ranges );

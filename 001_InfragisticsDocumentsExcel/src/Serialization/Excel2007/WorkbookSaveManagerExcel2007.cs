@@ -95,11 +95,17 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 		#region GetCellValueInfo
 
 		/// <summary>
-		/// Gives the type of a cell's value as written in a c element and the text of its v element (null for none).
+		/// Gives the type of a cell's value as written in a c element and the text of its v element (null for none): a
+		/// string the shared string table holds is written as its index.
 		/// </summary>
 		public static void GetCellValueInfo( object value, out ST_CellType type, out string text )
 		{
-			if ( value is bool )
+			if ( value is SharedStringIndex )
+			{
+				type = ST_CellType.s;
+				text = ( (SharedStringIndex)value ).Index.ToString( CultureInfo.InvariantCulture );
+			}
+			else if ( value is bool )
 			{
 				type = ST_CellType.b;
 				text = (bool)value ? "1" : "0";

@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.IO.Packaging;
+using System.Linq;
+using System.Xml;
+using Infragistics.Documents.Excel;
+using Xunit;
+
+namespace Documents.Excel.Tests
+{
+	public class XlsxSaveTests
+	{
+		private const string Main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+
+		// The workbook of job X1, built through the public members (the selection has none).
+		internal static Workbook CreateJobWorkbook()
+		{
+			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet data = workbook.Worksheets.Add("Data");
+			Worksheet other = workbook.Worksheets.Add("Other Sheet");
+
+			data.GetCell("A1").Value = 1.5;
+			data.GetCell("B1").Value = "twice";
+			data.GetCell("C1").Value = "twice";
+			data.GetCell("D1").Value = true;
+			data.GetCell("E1").Value = ErrorValue.DivisionByZero;
+			data.GetCell("F1").Value = new DateTime(2024, 3, 1);
+			data.Rows[2].Height = 600;
+			data.Rows[3].Hidden = true;
+			data.Columns[1].Width = 5000;
+			data.Columns[2].Hidden = true;
+
+			data.DisplayOptions.PanesAreFrozen = true;
+			data.DisplayOptions.FrozenPaneSettings.FrozenRows = 1;
+			WorksheetPaneSelection selection = new WorksheetPaneSelection { Location = PaneLocation.BottomLeft, ActiveCell = new WorksheetCellAddress(4, 1) };
+			selection.Ranges.Add(new WorksheetRegionAddress(4, 4, 1, 1));
+			data.DisplayOptions.Selection.PaneSelections.Add(selection);
+
+			WorksheetProtectedRange inputs = new WorksheetProtectedRange("Inputs");
+			inputs.Ranges.Add(data.GetRegion("B2:B10"));
+			data.Protection.AllowedEditRanges.Add(inputs);
+			data.Protect("sheet-password");
+			workbook.Protect("book-password", allowEditStructure: false);
+
+			data.Hyperlinks.Add(new WorksheetHyperlink(data.GetCell("A5"), "https://example.com/figures", "Figures"));
+			data.Hyperlinks.Add(new WorksheetHyperlink(data.GetCell("A6"), other.GetCell("B3"), "To B3"));
+			other.GetCell("B3").Value = 42.0;
+			other.DisplayOptions.Visibility = WorksheetVisibility.Hidden;
+
+			workbook.DocumentProperties.Title = "Quarterly figures";
+			workbook.DocumentProperties.Author = "A. Writer";
+			workbook.DocumentProperties.Company = "Example Ltd";
+			data.PrintOptions.RowsToRepeatAtTop = new RepeatTitleRange(0, 1);
+			workbook.WindowOptions.SelectedWorksheet = data;
+			return workbook;
+		}
+
+		internal static MemoryStream Save(Workbook workbook)
+		{
+			MemoryStream stream = new MemoryStream();
+			workbook.Save(stream);
+			stream.Position = 0;
+			return stream;
+		}
+
+		private static XmlDocument Part(Package package, string partName)
+		{
+			XmlDocument document = new XmlDocument();
+			using (Stream stream = package.GetPart(new Uri(partName, UriKind.Relative)).GetStream())
+				document.Load(stream);
+
+			return document;
+		}
+
+		private static string Value(XmlDocument document, string xpath)
+		{
+			XmlNamespaceManager ns = new XmlNamespaceManager(document.NameTable);
+			ns.AddNamespace("x", Main);
+			ns.AddNamespace("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
+			ns.AddNamespace("dc", "http://purl.org/dc/elements/1.1/");
+			ns.AddNamespace("ap", "http://schemas.openxmlformats.org/officeDocument/2006/extended-properties");
+			XmlNode node = document.SelectSingleNode(xpath, ns);
+			return node == null ? null : node.Value ?? node.InnerText;
+		}
+
+		private static string SharedString(Package package, XmlDocument sheet, string cell)
+		{
+			int index = int.Parse(Value(sheet, "//x:c[@r='" + cell + "']/x:v"));
+			return Value(Part(package, "/xl/sharedStrings.xml"), "/x:sst/x:si[" + (index + 1) + "]/x:t");
+		}
+
+		[Fact]
+		public void ASavedWorkbookHoldsItsValuesAndSettingsInThePartsOfItsPackage()
+		{
+			using (MemoryStream stream = Save(CreateJobWorkbook()))
+			using (Package package = Package.Open(stream, FileMode.Open, FileAccess.Read))
+			{
+				XmlDocument workbook = Part(package, "/xl/workbook.xml");
+				Assert.Equal("Data", Value(workbook, "//x:sheet[1]/@name"));
+				Assert.Equal("Other Sheet", Value(workbook, "//x:sheet[2]/@name"));
+				Assert.Equal("hidden", Value(workbook, "//x:sheet[2]/@state"));
+				Assert.Equal("1", Value(workbook, "//x:workbookProtection/@lockStructure"));
+				Assert.NotNull(Value(workbook, "//x:workbookProtection/@workbookPassword"));
+				Assert.Equal("'Data'!$1:$2", Value(workbook, "//x:definedName[@name='_xlnm.Print_Titles' and @localSheetId='0']"));
+
+				PackageRelationship sheetRelationship = package.GetPart(new Uri("/xl/workbook.xml", UriKind.Relative))
+					.GetRelationship(Value(workbook, "//x:sheet[1]/@r:id"));
+				string sheetPath = PackUriHelper.ResolvePartUri(new Uri("/xl/workbook.xml", UriKind.Relative), sheetRelationship.TargetUri).ToString();
+				XmlDocument sheet = Part(package, sheetPath);
+
+				Assert.Equal("1.5", Value(sheet, "//x:c[@r='A1']/x:v"));
+				Assert.Equal("s", Value(sheet, "//x:c[@r='B1']/@t"));
+				Assert.Equal("twice", SharedString(package, sheet, "C1"));
+				Assert.Equal("1", Value(sheet, "//x:c[@r='D1' and @t='b']/x:v"));
+				Assert.Equal("#DIV/0!", Value(sheet, "//x:c[@r='E1' and @t='e']/x:v"));
+				Assert.Equal("45352", Value(sheet, "//x:c[@r='F1']/x:v"));
+				Assert.Equal("30", Value(sheet, "//x:row[@r='3']/@ht"));
+				Assert.Equal("1", Value(sheet, "//x:row[@r='4']/@hidden"));
+				Assert.NotNull(Value(sheet, "//x:col[@min='2' and @max='2']/@width"));
+				Assert.Equal("1", Value(sheet, "//x:col[@min='3' and @max='3']/@hidden"));
+				Assert.Equal("frozen", Value(sheet, "//x:pane/@state"));
+				Assert.Equal("1", Value(sheet, "//x:pane/@ySplit"));
+				Assert.Equal("B5", Value(sheet, "//x:selection[@pane='bottomLeft']/@activeCell"));
+				Assert.Equal("1", Value(sheet, "//x:sheetProtection/@sheet"));
+				Assert.NotNull(Value(sheet, "//x:sheetProtection/@password"));
+				Assert.Equal("B2:B10", Value(sheet, "//x:protectedRange[@name='Inputs']/@sqref"));
+
+				PackageRelationship link = package.GetPart(new Uri(sheetPath, UriKind.Relative)).GetRelationship(Value(sheet, "//x:hyperlink[@ref='A5']/@r:id"));
+				Assert.Equal(TargetMode.External, link.TargetMode);
+				Assert.Equal("https://example.com/figures", link.TargetUri.OriginalString);
+				Assert.Equal("'Other Sheet'!B3", Value(sheet, "//x:hyperlink[@ref='A6']/@location"));
+
+				Assert.Equal("Quarterly figures", Value(Part(package, "/docProps/core.xml"), "//dc:title"));
+				Assert.Equal("A. Writer", Value(Part(package, "/docProps/core.xml"), "//dc:creator"));
+				Assert.Equal("Example Ltd", Value(Part(package, "/docProps/app.xml"), "//ap:Company"));
+			}
+		}
+
+		[Fact]
+		public void ATextUsedTwiceIsSharedOnceAndAnEmptySheetHasNoRows()
+		{
+			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet sheet = workbook.Worksheets.Add("Texts");
+			workbook.Worksheets.Add("Empty");
+			sheet.GetCell("A1").Value = "same";
+			sheet.GetCell("A2").Value = "same";
+			sheet.GetCell("A3").Value = "other";
+
+			using (MemoryStream stream = Save(workbook))
+			using (Package package = Package.Open(stream, FileMode.Open, FileAccess.Read))
+			{
+				XmlDocument sst = Part(package, "/xl/sharedStrings.xml");
+				Assert.Equal("3", Value(sst, "/x:sst/@count"));
+				Assert.Equal("2", Value(sst, "/x:sst/@uniqueCount"));
+
+				XmlDocument texts = Part(package, "/xl/worksheets/sheet1.xml");
+				Assert.Equal(Value(texts, "//x:c[@r='A1']/x:v"), Value(texts, "//x:c[@r='A2']/x:v"));
+
+				XmlDocument empty = Part(package, "/xl/worksheets/sheet2.xml");
+				Assert.NotNull(empty.SelectSingleNode("//*[local-name()='sheetData']"));
+				Assert.Null(empty.SelectSingleNode("//*[local-name()='row']"));
+			}
+		}
+	}
+}
