@@ -73,6 +73,7 @@ namespace Documents.Excel.Tests
 			{
 				sheet.Rows[i].Cells[0].Value = i;
 				sheet.Rows[i].GetCellFormat(0).Font.Bold = ExcelDefaultableBoolean.True;
+				sheet.Rows[i].GetCellFormat(0).FormatString = "0.000";
 				sheet.Hyperlinks.Add(new WorksheetHyperlink(sheet.Rows[i].Cells[1], "http://example.com/" + i, "link"));
 			}
 
@@ -89,6 +90,8 @@ namespace Documents.Excel.Tests
 
 			XmlElement boldXf = (XmlElement)cellXfs[int.Parse(styleOf("A1"))];
 			Assert.Equal(1, Select(styles, "/x:styleSheet/x:fonts/x:font")[int.Parse(boldXf.GetAttribute("fontId"))].SelectNodes("*[local-name()='b']").Count);
+			XmlElement numberFormat = (XmlElement)Select(styles, "/x:styleSheet/x:numFmts/x:numFmt")[0];
+			Assert.Equal(new[] { "164", "164", "0.000" }, new[] { boldXf.GetAttribute("numFmtId"), numberFormat.GetAttribute("numFmtId"), numberFormat.GetAttribute("formatCode") });
 
 			XmlElement linkXf = (XmlElement)cellXfs[int.Parse(styleOf("B1"))];
 			XmlElement linkStyle = (XmlElement)Select(styles, "/x:styleSheet/x:cellStyles/x:cellStyle[@xfId='" + linkXf.GetAttribute("xfId") + "']")[0];
