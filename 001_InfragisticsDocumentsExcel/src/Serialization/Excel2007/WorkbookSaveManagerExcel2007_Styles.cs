@@ -132,13 +132,15 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 
 		/// <summary>
 		/// The styles-part entry of a cell format (or of a cell style, when the format is null): the indexes of its font (the
-		/// style's font with the format's own settings over it), fill and number format, and its wrapping.
+		/// workbook's default font, then the style's settings, then the format's own settings over it), fill and number format,
+		/// and its wrapping.
 		/// </summary>
 		private FormatInfo CreateFormatInfo(WorksheetCellFormatData cellFormat, WorkbookStyle style)
 		{
 			WorkbookFontData font = new WorkbookFontData();
 			font.Name = WorksheetCellFormatData.DefaultFontName;
 			font.Height = WorksheetCellFormatData.DefaultFontHeight;
+			CopyFontSettings(this.Workbook.Fonts.DefaultElement, font);
 
 			WorkbookBuiltInStyle builtInStyle = style as WorkbookBuiltInStyle;
 			if (builtInStyle != null && builtInStyle.Type != BuiltInStyleType.Normal)

@@ -490,8 +490,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		}
 
 		/// <summary>
-		/// Once the whole part is read: the built-in cell styles join the workbook, and every cell format gets its cell format
-		/// data, which sets what differs from its cell style's format.
+		/// Once the whole part is read: the built-in cell styles join the workbook, every cell format gets its cell format
+		/// data, which sets what differs from its cell style's format, and the first font becomes the workbook's default font.
 		/// </summary>
 		private static void LoadStyleSheetEndElement(XmlPartManagerBase partManager)
 		{
@@ -518,6 +518,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 			foreach (FormatInfo formatInfo in loadManager.CellXfs)
 				formatInfo.FormatDataObject = CreateFormatData(loadManager, formatInfo);
+
+			if (loadManager.Fonts.Count > 0)
+				workbook.Fonts.DefaultElement = loadManager.Fonts[0];
 		}
 
 		#endregion //Load callbacks
