@@ -537,7 +537,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			if (style != workbook.Styles.NormalStyle)
 				formatData.Style = style;
 
-			FormatInfo styleFormatInfo = formatInfo.XfId.Value < loadManager.CellStyleXfs.Count ? loadManager.CellStyleXfs[(int)formatInfo.XfId.Value] : null;
+			// A cell style the object model does not know leaves the cell with the Normal style (the first cell style format),
+			// so the cell's font settings are those that differ from the Normal style's font.
+			FormatInfo styleFormatInfo = GetItem(loadManager.CellStyleXfs, style != null ? formatInfo.XfId.Value : 0);
 			WorkbookFontData styleFont = GetItem(loadManager.Fonts, styleFormatInfo != null ? styleFormatInfo.FontId : 0);
 			WorkbookFontData font = GetItem(loadManager.Fonts, formatInfo.FontId);
 			if (font != null && styleFont != null)
