@@ -33,8 +33,10 @@ namespace Infragistics.Documents.Excel
 				if ( this.HiddenInternal == value )
 					return;
 
+				WorksheetElementResizeContext context = WorksheetElementResizeContext.Create( this );
 				this.SetHiddenInternal( value );
 				this.OnHiddenChanged();
+				context.Close();
 			}
 		}
 

@@ -82,12 +82,12 @@ namespace Infragistics.Documents.Excel
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_HueMod(ColorTransform_HueMod value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.H, h => h * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelHSL.H, h => h * ((double)value.Value / 100) % 240);
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_HueOff(ColorTransform_HueOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.H, h => h + (double)value.Value * 240 / 360);
+				return UpdateChannel(color, ColorChannelHSL.H, h => (h + (double)value.Value * 240 / 360 % 240 + 240) % 240);
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Sat(ColorTransform_Sat value, Color color)

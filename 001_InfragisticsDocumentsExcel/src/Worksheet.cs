@@ -136,8 +136,10 @@ namespace Infragistics.Documents.Excel
 				if ( this.defaultRowHidden == value )
 					return;
 
+				WorksheetElementResizeContext context = WorksheetElementResizeContext.CreateForMultiRowsVisibilityChange( this, 0, this.Rows.MaxCount - 1, null, true );
 				this.defaultRowHidden = value;
 				this.Rows.ResetHeightCache( true );
+				context.Close();
 			}
 		}
 

@@ -59,10 +59,12 @@ namespace Infragistics.Documents.Excel
 				if ( this.Width == value )
 					return;
 
+				WorksheetElementResizeContext context = WorksheetElementResizeContext.Create( this );
 				WorksheetColumnBlock block = this.OnBeforeColumnChange();
 				block.Width = value;
 				block.IsCustomWidth = value >= 0;
 				this.OnAfterColumnChange();
+				context.Close();
 			}
 		}
 

@@ -68,8 +68,10 @@ namespace Infragistics.Documents.Excel
 				if ( this.height == value )
 					return;
 
+				WorksheetElementResizeContext context = WorksheetElementResizeContext.Create( this );
 				this.height = value;
 				this.OnExtentChanged( false );
+				context.Close();
 			}
 		}
 

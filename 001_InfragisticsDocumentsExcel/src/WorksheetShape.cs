@@ -268,19 +268,18 @@ namespace Infragistics.Documents.Excel
 		// The distance in twips from the sheet's left edge to a position (percent) in a column.
 		private static int GetColumnEdgeInTwips(Worksheet worksheet, int columnIndex, float position)
 		{
-			long left = 0;
-			for (int i = 0; i < columnIndex; i++)
-				left += worksheet.GetColumnWidthInTwips(i);
+			int left, ignored;
+			worksheet.Columns.GetDistanceToLeftOfColumnsIn256ths(columnIndex, columnIndex, out left, out ignored);
 
-			return (int)(left + (long)Math.Round(worksheet.GetColumnWidthInTwips(columnIndex) * position / 100d));
+			return (int)(MathUtilities.MidpointRoundingAwayFromZero(worksheet.ConvertFromCharacter256thsIntHorizontal(left, WorksheetColumnWidthUnit.Twip, false))
+				+ (long)Math.Round(worksheet.GetColumnWidthInTwips(columnIndex) * position / 100d));
 		}
 
 		// The distance in twips from the sheet's top edge to a position (percent) in a row.
 		private static int GetRowEdgeInTwips(Worksheet worksheet, int rowIndex, float position)
 		{
-			long top = 0;
-			for (int i = 0; i < rowIndex; i++)
-				top += worksheet.GetRowHeightInTwips(i, false);
+			long top, ignored;
+			worksheet.Rows.GetDistanceToTopOfRows(rowIndex, rowIndex, out top, out ignored);
 
 			return (int)(top + (long)Math.Round(worksheet.GetRowHeightInTwips(rowIndex, false) * position / 100d));
 		}
@@ -293,13 +292,14 @@ namespace Infragistics.Documents.Excel
 			for (int i = 0; ; i++)
 			{
 				int width = worksheet.GetColumnWidthInTwips(i);
-				if (twips < left + width || (i == maxColumnIndex && twips == left + width))
+				int right = GetColumnEdgeInTwips(worksheet, i + 1, 0);
+				if (twips < right || (i == maxColumnIndex && twips == right))
 				{
 					position = width == 0 ? 0 : (float)((twips - left) * 100d / width);
 					return i;
 				}
 
-				left += width;
+				left = right;
 				if (i == maxColumnIndex)
 					throw new ArgumentException(Utilities.GetString("LE_ArgumentException_BoundsOutsideWorksheet"), "bounds");
 			}

@@ -127,6 +127,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal(6, Evaluate(doubler, 1, 2, 3).ToDouble());
 			// a thrown conversion becomes an error value
 			Assert.Equal(ExcelCalcErrorCode.Value, Evaluate(doubler, "abc").ToErrorValue().Code);
+			Assert.IsType<UltraCalcErrorException>(Evaluate(doubler, "abc").Value); // kept as thrown: no built-in of that name
 			Assert.Equal(ExcelCalcErrorCode.Div, Evaluate(doubler, Err(ExcelCalcErrorCode.Div)).ToErrorValue().Code);
 			// a null result becomes #N/A
 			Assert.Equal(ExcelCalcErrorCode.NA, Evaluate(doubler, "null").ToErrorValue().Code);
@@ -162,6 +163,12 @@ namespace Documents.Excel.Tests
 			Assert.Equal(0.549306144334055, Number("atanh", 0.5), 12);
 			Assert.Equal(1.31695789692482, Number("acosh", 2), 12);
 			Assert.Equal(ExcelCalcErrorCode.Num, Error("acosh", 0.5));
+			// a result that is not a number or is infinite is #NUM!
+			Assert.Equal(ExcelCalcErrorCode.Num, Error("acos", 2));
+			Assert.Equal(ExcelCalcErrorCode.Num, Error("atanh", 2));
+			Assert.Equal(ExcelCalcErrorCode.Num, Error("^", -8, 1.0 / 3));
+			Assert.Equal(ExcelCalcErrorCode.Num, Error("cosh", 1000));
+			Assert.Equal(ExcelCalcErrorCode.Num, Error("sum", 1E308, 1E308));
 		}
 
 		[Fact]
@@ -329,6 +336,7 @@ namespace Documents.Excel.Tests
 
 			// a thrown conversion becomes an error value
 			Assert.Equal(ExcelCalcErrorCode.Value, Error("int", "x"));
+			Assert.IsType<ExcelCalcErrorValue>(Evaluate("int", "abc").Value);
 			Assert.Equal(ExcelCalcErrorCode.Value, Error("if", "x", 1, 2));
 			Assert.Equal(ExcelCalcErrorCode.Value, Error("not", "maybe"));
 			Assert.Equal(ExcelCalcErrorCode.Num, Error("day", -1));

@@ -85,6 +85,10 @@ namespace Documents.Excel.Tests
 			yield return new object[] { "Hue", red, new ColorTransform_Hue { Value = 120 }, Color.FromArgb(255, 0, 255, 0) };
 			yield return new object[] { "HueMod", Color.FromArgb(255, 255, 255, 0), new ColorTransform_HueMod { Value = 200 }, Color.FromArgb(255, 0, 255, 0) };
 			yield return new object[] { "HueOff", red, new ColorTransform_HueOff { Value = 120 }, Color.FromArgb(255, 0, 255, 0) };
+			// hueMod and hueOff wrap round the colour wheel
+			yield return new object[] { "HueMod past red", Color.FromArgb(255, 0, 0, 255), new ColorTransform_HueMod { Value = 200 }, Color.FromArgb(255, 0, 255, 0) };
+			yield return new object[] { "HueOff past red", Color.FromArgb(255, 0, 0, 255), new ColorTransform_HueOff { Value = 180 }, Color.FromArgb(255, 255, 255, 0) };
+			yield return new object[] { "HueOff back past red", Color.FromArgb(255, 0, 255, 0), new ColorTransform_HueOff { Value = -180 }, Color.FromArgb(255, 255, 0, 255) };
 			yield return new object[] { "Sat", red, new ColorTransform_Sat { Value = 0 }, Color.FromArgb(255, 127, 127, 127) };
 			yield return new object[] { "SatMod", red, new ColorTransform_SatMod { Value = 50 }, Color.FromArgb(255, 191, 64, 64) };
 			yield return new object[] { "SatOff", red, new ColorTransform_SatOff { Value = -50 }, Color.FromArgb(255, 191, 64, 64) };

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using Infragistics.Documents.Excel;
 using Xunit;
@@ -79,6 +80,45 @@ namespace Documents.Excel.Tests
 			Assert.Equal(11 * 300, context.GetOriginalNativeExtent(10, 20));
 			Assert.Equal("5-5", Ranges(context.ChangedRanges));
 			context.Close();
+		}
+
+		private static WorksheetImage PictureNotMovingWithCells(Worksheet worksheet, Rectangle bounds)
+		{
+			var image = new WorksheetImage(new Bitmap(10, 10)) { PositioningMode = ShapePositioningMode.DontMoveOrSizeWithCells };
+			worksheet.Shapes.Add(image);
+			image.SetBoundsInTwips(worksheet, bounds);
+			Assert.Equal(bounds, image.GetBoundsInTwips());
+			return image;
+		}
+
+		// E12: a picture that does not move or size with cells stays where it is when rows above it are resized or hidden, one
+		// at a time or all rows with no settings of their own at once.
+		[Fact]
+		public void PictureStaysWhenRowsAboveChange()
+		{
+			Worksheet worksheet = new Workbook().Worksheets.Add("Sheet1");
+			foreach (int index in new[] { 0, 1, 4, 5, 6, 7, 8, 9 })
+				worksheet.Rows[index].Height = 300;
+			WorksheetImage image = PictureNotMovingWithCells(worksheet, new Rectangle(1000, 1500, 900, 500));
+
+			worksheet.DefaultRowHidden = true;
+			worksheet.Rows[1].Height = 900;
+			worksheet.Rows[4].Hidden = true;
+
+			Assert.Equal(new Rectangle(1000, 1500, 900, 500), image.GetBoundsInTwips());
+		}
+
+		// The same when columns to its left are widened or hidden, whose widths in twips are not whole numbers.
+		[Fact]
+		public void PictureStaysWhenColumnsToItsLeftChange()
+		{
+			Worksheet worksheet = new Workbook().Worksheets.Add("Sheet1");
+			WorksheetImage image = PictureNotMovingWithCells(worksheet, new Rectangle(5000, 700, 900, 500));
+
+			worksheet.Columns[0].Width = 4000;
+			worksheet.Columns[1].Hidden = true;
+
+			Assert.Equal(new Rectangle(5000, 700, 900, 500), image.GetBoundsInTwips());
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
     public abstract class ExcelCalcFunction
     {
-        Function equivalentExcelFunction;
+        Lazy<Function> equivalentExcelFunction; // resolved when first asked for: the built-in functions are known once all exist
 
         [ThreadStatic]
         private static List<ExcelCalcValue> argumentsListTemp;
@@ -71,7 +71,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
         internal Function GetEquivalentExcelFunction()
         {
-            return this.equivalentExcelFunction;
+            return this.equivalentExcelFunction == null ? null : this.equivalentExcelFunction.Value;
         }
 
         internal virtual TokenClass GetExpectedParameterClass(int index)
@@ -130,12 +130,12 @@ namespace Infragistics.Documents.Excel.CalcEngine
                 {
                     case "ERRORTYPE":
                         {
-                            this.equivalentExcelFunction = Function.ERROR_TYPE;
+                            this.equivalentExcelFunction = new Lazy<Function>(() => Function.ERROR_TYPE);
                             break;
                         }
                     default:
                         {
-                            this.equivalentExcelFunction = Function.GetFunction(name);
+                            this.equivalentExcelFunction = new Lazy<Function>(() => Function.GetFunction(name));
                             break;
                         }
                 }

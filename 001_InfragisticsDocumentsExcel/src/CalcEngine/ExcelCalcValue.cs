@@ -52,13 +52,17 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 		/// <summary>
 		/// Creates a value holding any object: a number of any numeric type, text, a boolean, a date, an error value, an exception,
-		/// a reference, or a two-dimensional array (rows, columns), which becomes an array value.
+		/// a reference, or a two-dimensional array (rows, columns), which becomes an array value. A number that is not a number
+		/// (NaN) or infinite becomes the #NUM! error.
 		/// </summary>
 		public ExcelCalcValue(object value)
 		{
 			ExcelCalcValue other = value as ExcelCalcValue;
 			if (other != null)
 				value = other._value;
+
+			if (value is double && (double.IsNaN((double)value) || double.IsInfinity((double)value)))
+				value = new ExcelCalcErrorValue(ExcelCalcErrorCode.Num);
 
 			Array array = value as Array;
 			if (array != null && array.Rank == 2)

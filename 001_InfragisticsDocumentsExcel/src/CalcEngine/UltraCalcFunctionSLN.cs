@@ -1781,8 +1781,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 	/// ATANH returns the inverse calculation of hyperbolic tangent.
 	/// </para>
 	/// <para class="body">The equation for returning the arc hyperbolic tangent is: 1/2 * ln((1+number)/(1-number)).
-	/// <para class="note"><b>Note:</b> Given a number of 1, return positive infinity.
-	/// Given a number of -1, return negative infinity.</para>
+	/// <para class="note"><b>Note:</b> Given a number of 1 or -1, whose result is infinite, return #NUM!.</para>
 	/// </para>
 	/// </remarks>
 	/// <seealso cref="Workbook.BuiltInFunctions"/>
