@@ -34,8 +34,10 @@ namespace Milelix003.Tests
         public void M5_FailingScCall_LogsItsExitCode()
         {
             new WindowsDienstService(Logger).StartService("missing");
+            new WindowsDienstService(Logger).SetDescription("missing", "x");
 
             Assert.Contains("[StartService] ExitCode: 1", Log);
+            Assert.Contains("[SetDescription] ExitCode: 1", Log);
         }
 
         [Fact]

@@ -17,11 +17,11 @@ namespace Milelix004.Tests
 
             service.InstallService("svc", "/opt/a b/x.exe");
             service.SetServiceLogin("svc", @"NT AUTHORITY\Network ""x"" \", "p\"w");
-            service.SetDisplayName("svc", "Display name");
-            service.SetDescription("svc", "one two");
+            service.SetDisplayName("svc", "Alpha \"quoted\" service");
+            service.SetDescription("svc", "one \"two\"");
             service.StartService("svc");
             Assert.Equal("Running", service.GetServiceStatus("svc"));
-            Assert.Equal(new[] { "svc", "Running", "\"/opt/a b/x.exe\"", "Display name", "one two", @"NT AUTHORITY\Network ""x"" \" },
+            Assert.Equal(new[] { "svc", "Running", "\"/opt/a b/x.exe\"", "Alpha \"quoted\" service", "one \"two\"", @"NT AUTHORITY\Network ""x"" \" },
                 Service("svc"));
 
             service.StopService("svc");

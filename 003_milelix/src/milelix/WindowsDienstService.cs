@@ -231,7 +231,7 @@ namespace milelix
                 if (exeProcess.ExitCode == 0)
                     _logger.Log(new string(' ', 8) + "[SetDescription] ✅ Success!");
                 else
-                    _logger.Log(string.Format("{0}[SetDescription] ✅ ExitCode: {1}", new string(' ', 8), exeProcess.ExitCode));
+                    _logger.Log(string.Format("{0}[SetDescription] ExitCode: {1}", new string(' ', 8), exeProcess.ExitCode));
             }
             catch (Exception ex)
             {

@@ -199,7 +199,7 @@ namespace milelix
             {
                 // https://stackoverflow.com/a/15891201
                 // https://stackoverflow.com/a/55324019
-                string arg = "config " + serviceName + " DisplayName=\"" + displayName + "\"";
+                string arg = "config " + serviceName + " DisplayName=\"" + EscapeQuotedArgument(displayName) + "\"";
 
                 ProcessStartInfo processStartInfo = new ProcessStartInfo();
                 processStartInfo.WindowStyle = ProcessWindowStyle.Hidden; // https://stackoverflow.com/a/3237314
@@ -254,7 +254,7 @@ namespace milelix
             {
                 // https://stackoverflow.com/a/15891201
                 // https://stackoverflow.com/a/55324019
-                string arg = "description " + serviceName + " \"" + description + "\"";
+                string arg = "description " + serviceName + " \"" + EscapeQuotedArgument(description) + "\"";
 
                 ProcessStartInfo processStartInfo = new ProcessStartInfo();
                 processStartInfo.WindowStyle = ProcessWindowStyle.Hidden; // https://stackoverflow.com/a/3237314
