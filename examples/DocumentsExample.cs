@@ -50,7 +50,7 @@ namespace DocumentsExample
 				Console.WriteLine( "allowed edit range '" + range.Title + "' on " + range.Worksheet.Name + ": "
 					+ string.Join( ", ", range.Ranges ) + ", locked: " + range.IsProtected );
 
-			// Workbook protection: worksheets can no longer be added, moved or removed.
+			// Workbook protection: the structure is marked as locked; the flags are only kept, worksheets can still be added and removed.
 			workbook.Protect( "book-password", allowEditStructure: false );
 			Console.WriteLine( "workbook protected: " + workbook.IsProtected + ", structure editable: "
 				+ workbook.Protection.AllowEditStructure + ", windows editable: " + workbook.Protection.AllowEditWindows );
