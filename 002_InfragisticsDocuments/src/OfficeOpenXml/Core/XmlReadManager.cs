@@ -69,6 +69,10 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 		/// </summary>
 		public bool HasParent(string strictName)
 		{
+			// In the fast mode (sheetData) the elements above the current one are on the fast context stack.
+			if (this._loadFastContextStack.Count > 0)
+				return strictName == this._loadFastContextStack.Peek().ElementName.GetStrictQualifiedName(this._documentManager);
+
 			if (this._loadChildContextStack.Count > 0)
 			{
 				LoadChildContext parentContext = this._loadChildContextStack.Peek();
