@@ -136,6 +136,38 @@ namespace Documents.Excel.Tests
 			Assert.False(loaded.Columns[1].Hidden);
 		}
 
+		// A frozen pane with the selection of its bottom pane, and a split of the columns only, which keeps the first column
+		// of its right pane.
+		[Fact]
+		public void PanesAndSelectionRoundTrip()
+		{
+			var workbook = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet frozen = workbook.Worksheets.Add("Frozen");
+			frozen.DisplayOptions.PanesAreFrozen = true;
+			frozen.DisplayOptions.FrozenPaneSettings.FrozenRows = 2;
+			WorksheetPaneSelection selection = WorksheetPaneSelection.CreateDefault(PaneLocation.BottomLeft);
+			selection.ActiveCell = new WorksheetCellAddress(3, 1);
+			selection.Ranges.Clear();
+			selection.Ranges.Add(new WorksheetRegionAddress(3, 4, 1, 2));
+			frozen.DisplayOptions.Selection.PaneSelections.Add(selection);
+			UnfrozenPaneSettings split = workbook.Worksheets.Add("Split").DisplayOptions.UnfrozenPaneSettings;
+			split.LeftPaneWidth = 2000;
+			split.FirstColumnInRightPane = 5;
+
+			Workbook loaded = Load(Save(workbook));
+
+			DisplayOptions frozenAgain = loaded.Worksheets[0].DisplayOptions;
+			Assert.True(frozenAgain.PanesAreFrozen);
+			Assert.Equal(2, frozenAgain.FrozenPaneSettings.FrozenRows);
+			WorksheetPaneSelection selectionAgain = Assert.Single(frozenAgain.Selection.PaneSelections);
+			Assert.Equal(PaneLocation.BottomLeft, selectionAgain.Location);
+			Assert.Equal("B4", selectionAgain.ActiveCell.ToString(false, false, WorkbookFormat.Excel2007, CellReferenceMode.A1));
+			Assert.Equal("B4:C5", Assert.Single(selectionAgain.Ranges).ToString(false, false, WorkbookFormat.Excel2007, CellReferenceMode.A1));
+			UnfrozenPaneSettings splitAgain = loaded.Worksheets[1].DisplayOptions.UnfrozenPaneSettings;
+			Assert.Equal(2000, splitAgain.LeftPaneWidth);
+			Assert.Equal(5, splitAgain.FirstColumnInRightPane);
+		}
+
 		// A formula cell keeps its text and its cached value through a load and a save.
 		[Fact]
 		public void FormulaKeepsItsTextAndCachedValue()
