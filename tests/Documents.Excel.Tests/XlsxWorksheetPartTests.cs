@@ -137,9 +137,9 @@ namespace Documents.Excel.Tests
 		}
 
 		// A frozen pane with the selection of its bottom pane, and a split of the columns only, which keeps the first column
-		// of its right pane.
+		// of its right pane, on a sheet with a tab colour.
 		[Fact]
-		public void PanesAndSelectionRoundTrip()
+		public void SheetViewSettingsRoundTrip()
 		{
 			var workbook = new Workbook(WorkbookFormat.Excel2007);
 			Worksheet frozen = workbook.Worksheets.Add("Frozen");
@@ -150,7 +150,9 @@ namespace Documents.Excel.Tests
 			selection.Ranges.Clear();
 			selection.Ranges.Add(new WorksheetRegionAddress(3, 4, 1, 2));
 			frozen.DisplayOptions.Selection.PaneSelections.Add(selection);
-			UnfrozenPaneSettings split = workbook.Worksheets.Add("Split").DisplayOptions.UnfrozenPaneSettings;
+			WorksheetDisplayOptions splitSheet = workbook.Worksheets.Add("Split").DisplayOptions;
+			splitSheet.TabColorInfo = new WorkbookColorInfo(System.Drawing.Color.Red);
+			UnfrozenPaneSettings split = splitSheet.UnfrozenPaneSettings;
 			split.LeftPaneWidth = 2000;
 			split.FirstColumnInRightPane = 5;
 
@@ -163,6 +165,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal(PaneLocation.BottomLeft, selectionAgain.Location);
 			Assert.Equal("B4", selectionAgain.ActiveCell.ToString(false, false, WorkbookFormat.Excel2007, CellReferenceMode.A1));
 			Assert.Equal("B4:C5", Assert.Single(selectionAgain.Ranges).ToString(false, false, WorkbookFormat.Excel2007, CellReferenceMode.A1));
+			Assert.Equal(System.Drawing.Color.Red.ToArgb(), loaded.Worksheets[1].DisplayOptions.TabColorInfo.Color.Value.ToArgb());
 			UnfrozenPaneSettings splitAgain = loaded.Worksheets[1].DisplayOptions.UnfrozenPaneSettings;
 			Assert.Equal(2000, splitAgain.LeftPaneWidth);
 			Assert.Equal(5, splitAgain.FirstColumnInRightPane);
