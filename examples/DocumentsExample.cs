@@ -7,7 +7,8 @@ using Infragistics.Documents.Excel.CalcEngine;
 namespace DocumentsExample
 {
 	// Usage: DocumentsExample.exe <workbook file name>
-	// Builds a workbook in memory with the Documents libraries' public members and prints what each step gives back.
+	// Builds a workbook in memory with the Documents libraries' public members and prints what each step gives back, saves it
+	// to the file named (in the format its extension names, .xlsx when it names none), loads it back and prints what came back.
 	internal static class Program
 	{
 		private static int Main( string[] args )
@@ -18,8 +19,9 @@ namespace DocumentsExample
 				return 2;
 			}
 
-			// A workbook with two worksheets.
-			Workbook workbook = new Workbook();
+			// A workbook with two worksheets, in the format the file name's extension names.
+			string fileName = args[ 0 ];
+			Workbook workbook = new Workbook( Workbook.GetWorkbookFormat( fileName ) ?? WorkbookFormat.Excel2007 );
 			Worksheet data = workbook.Worksheets.Add( "Data" );
 			Worksheet summary = workbook.Worksheets.Add( "Summary" );
 			Console.WriteLine( "worksheets: " + string.Join( ", ", workbook.Worksheets.Select( w => w.Name ) ) );
@@ -76,8 +78,19 @@ namespace DocumentsExample
 			Evaluate( "ROUND", Math.PI, 2.0 );
 			Evaluate( "PRODUCT", 4.0, new ExcelCalcErrorValue( ExcelCalcErrorCode.Div ) );
 
+			// The workbook saved to the file named on the command line, and loaded back.
+			try
+			{
+				workbook.Save( fileName );
+				Console.WriteLine( "saved to " + fileName );
+				PrintLoaded( Workbook.Load( fileName ) );
+			}
+			catch ( NotSupportedException )
+			{
+				Console.WriteLine( "saving in the format " + workbook.CurrentFormat + " is not supported" );
+			}
+
 			// The format of the workbook file named on the command line.
-			string fileName = args[ 0 ];
 			WorkbookFormat? byName = Workbook.GetWorkbookFormat( fileName );
 			Console.WriteLine( "format of " + fileName + " by its name: " + ( byName.HasValue ? byName.ToString() : "not a workbook name" ) );
 			if ( File.Exists( fileName ) )
@@ -94,6 +107,31 @@ namespace DocumentsExample
 			}
 
 			return 0;
+		}
+
+		private static void PrintLoaded( Workbook loaded )
+		{
+			Console.WriteLine( "loaded: worksheets " + string.Join( ", ", loaded.Worksheets.Select( w => w.Name ) )
+				+ ", workbook protected: " + loaded.IsProtected + ", Title=" + loaded.DocumentProperties.Title
+				+ ", Author=" + loaded.DocumentProperties.Author + ", Company=" + loaded.DocumentProperties.Company );
+			foreach ( Worksheet worksheet in loaded.Worksheets )
+			{
+				foreach ( WorksheetRow row in worksheet.Rows )
+				{
+					for ( int column = 0; column < 4; column++ )
+					{
+						object value = row.Cells[ column ].Value;
+						if ( value != null )
+							Console.WriteLine( "loaded " + worksheet.Name + "!" + row.Cells[ column ] + " = " + value );
+					}
+				}
+
+				foreach ( WorksheetHyperlink link in worksheet.Hyperlinks )
+					Console.WriteLine( "loaded hyperlink " + link.SourceAddress + " -> " + link.TargetAddress );
+
+				Console.WriteLine( "loaded " + worksheet.Name + " protected: " + worksheet.IsProtected + ", allowed edit ranges: "
+					+ string.Join( ", ", worksheet.Protection.AllowedEditRanges.Select( r => r.Title ) ) );
+			}
 		}
 
 		private static void Evaluate( string name, params object[] arguments )

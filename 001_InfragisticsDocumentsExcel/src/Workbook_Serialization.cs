@@ -69,7 +69,7 @@ namespace Infragistics.Documents.Excel
 		/// <summary>
 		/// Saves the workbook to the specified file, in the workbook's <see cref="CurrentFormat"/>.
 		/// </summary>
-		/// <param name="fileName">The path of the file to write; an existing file is replaced.</param>
+		/// <param name="fileName">The path of the file to write; an existing file is replaced. When saving fails, no file is left.</param>
 		/// <param name="saveOptions">The options of saving, or null for the defaults.</param>
 		/// <exception cref="ArgumentNullException"><paramref name="fileName"/> is null.</exception>
 		/// <exception cref="NotSupportedException">The workbook is in the Excel 97-2003 format, which cannot be saved.</exception>
@@ -77,8 +77,17 @@ namespace Infragistics.Documents.Excel
 		{
 			Utilities.VerifyNotNull( fileName, "fileName" );
 
-			using ( FileStream stream = new FileStream( fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.None ) )
-				this.Save( stream, saveOptions );
+			try
+			{
+				using ( FileStream stream = new FileStream( fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.None ) )
+					this.Save( stream, saveOptions );
+			}
+			catch
+			{
+				// No partly written file is left behind.
+				File.Delete( fileName );
+				throw;
+			}
 		}
 
 		/// <summary>
