@@ -43,19 +43,19 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "grpSp", LoadUnreadShapeElement);
 			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "sp", LoadUnreadShapeElement);
 
-			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "nvPicPr", LoadNvPicPrElement);
+			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "nvPicPr", p => LoadChildElement<CT_Picture, CT_PictureNonVisual>(p, (picture, child) => picture.NvPicPr = child));
 			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "cNvPr", LoadCNvPrElement);
-			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "cNvPicPr", LoadCNvPicPrElement);
+			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "cNvPicPr", p => LoadChildElement<CT_PictureNonVisual, CT_NonVisualPictureProperties>(p, (nonVisual, child) => nonVisual.CNvPicPr = child));
 			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "picLocks", LoadPicLocksElement);
 			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "blipFill", LoadBlipFillElement);
 			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "blipFill", LoadBlipFillElement);
 			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "blip", LoadBlipElement);
-			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "stretch", LoadStretchElement);
-			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "fillRect", LoadFillRectElement);
-			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "spPr", LoadSpPrElement);
+			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "stretch", p => LoadChildElement<CT_BlipFillProperties, CT_StretchInfoProperties>(p, (blipFill, child) => blipFill.FillMode = child));
+			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "fillRect", p => LoadChildElement<CT_StretchInfoProperties, CT_RelativeRect>(p, (stretch, child) => stretch.FillRect = child));
+			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "spPr", p => LoadChildElement<CT_Picture, CT_ShapeProperties>(p, (picture, child) => picture.SpPr = child));
 			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "xfrm", LoadXfrmElement);
 			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "prstGeom", LoadPrstGeomElement);
-			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "avLst", LoadAvLstElement);
+			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "avLst", p => LoadChildElement<CT_PresetGeometry2D, CT_GeomGuideList>(p, (geometry, child) => geometry.AvLst = child));
 			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "noFill", LoadNoFillElement);
 			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "solidFill", LoadSolidFillElement);
 			partManager.RegisterOnElementLoadedCallback(DrawingMLMainUri + "srgbClr", LoadSrgbClrElement);
@@ -174,13 +174,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		#region Picture load callbacks
 
-		private static void LoadAvLstElement(XmlPartManagerBase partManager)
-		{
-			CT_PresetGeometry2D geometry = partManager.ContextStack.Current as CT_PresetGeometry2D;
-			if (geometry != null)
-				geometry.AvLst = new CT_GeomGuideList();
-		}
-
 		private static void LoadBlipElement(XmlPartManagerBase partManager)
 		{
 			CT_BlipFillProperties blipFill = partManager.ContextStack.Current as CT_BlipFillProperties;
@@ -206,16 +199,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			partManager.ContextStack.Push(blipFill);
 		}
 
-		private static void LoadCNvPicPrElement(XmlPartManagerBase partManager)
-		{
-			CT_PictureNonVisual nonVisual = partManager.ContextStack.Current as CT_PictureNonVisual;
-			if (nonVisual == null)
-				return;
-
-			nonVisual.CNvPicPr = new CT_NonVisualPictureProperties();
-			partManager.ContextStack.Push(nonVisual.CNvPicPr);
-		}
-
 		private static void LoadCNvPrElement(XmlPartManagerBase partManager)
 		{
 			CT_NonVisualBase nonVisual = partManager.ContextStack.Current as CT_NonVisualBase;
@@ -227,6 +210,20 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			bool hidden;
 			DrawingMLSpreadsheetDrawing.ReadCNvPrElement(partManager, out id, out name, out descr, out hidden);
 			nonVisual.CNvPr = new CT_NonVisualDrawingProps { Id = id, Name = name, Descr = descr, Hidden = hidden };
+		}
+
+		// Gives a new object for the element to the object of the element holding it, and makes it current for its children.
+		private static void LoadChildElement<TParent, TChild>(XmlPartManagerBase partManager, Action<TParent, TChild> setChild)
+			where TParent : class
+			where TChild : new()
+		{
+			TParent parent = partManager.ContextStack.Current as TParent;
+			if (parent == null)
+				return;
+
+			var child = new TChild();
+			setChild(parent, child);
+			partManager.ContextStack.Push(child);
 		}
 
 		private static void LoadColorTransformElement(XmlPartManagerBase partManager, IEG_ColorTransform transform)
@@ -246,13 +243,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			color.ColorTransforms.Add(transform);
 		}
 
-		private static void LoadFillRectElement(XmlPartManagerBase partManager)
-		{
-			CT_StretchInfoProperties stretch = partManager.ContextStack.Current as CT_StretchInfoProperties;
-			if (stretch != null)
-				stretch.FillRect = new CT_RelativeRect();
-		}
-
 		private static void LoadLnElement(XmlPartManagerBase partManager)
 		{
 			CT_ShapeProperties shapeProperties = partManager.ContextStack.Current as CT_ShapeProperties;
@@ -268,16 +258,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		private static void LoadNoFillElement(XmlPartManagerBase partManager)
 		{
 			SetFill(partManager, new CT_NoFillProperties());
-		}
-
-		private static void LoadNvPicPrElement(XmlPartManagerBase partManager)
-		{
-			CT_Picture picture = partManager.ContextStack.Current as CT_Picture;
-			if (picture == null)
-				return;
-
-			picture.NvPicPr = new CT_PictureNonVisual();
-			partManager.ContextStack.Push(picture.NvPicPr);
 		}
 
 		private static void LoadPicElement(XmlPartManagerBase partManager)
@@ -330,32 +310,11 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				partManager.ContextStack.Push(fill);
 		}
 
-		private static void LoadSpPrElement(XmlPartManagerBase partManager)
-		{
-			CT_Picture picture = partManager.ContextStack.Current as CT_Picture;
-			if (picture == null)
-				return;
-
-			picture.SpPr = new CT_ShapeProperties();
-			partManager.ContextStack.Push(picture.SpPr);
-		}
-
 		private static void LoadSrgbClrElement(XmlPartManagerBase partManager)
 		{
 			Color value;
 			DrawingMLMain.ReadSrgbClrElement(partManager, out value);
 			SetColor(partManager, new CT_SRgbColor { Value = value });
-		}
-
-		private static void LoadStretchElement(XmlPartManagerBase partManager)
-		{
-			CT_BlipFillProperties blipFill = partManager.ContextStack.Current as CT_BlipFillProperties;
-			if (blipFill == null)
-				return;
-
-			var stretch = new CT_StretchInfoProperties();
-			blipFill.FillMode = stretch;
-			partManager.ContextStack.Push(stretch);
 		}
 
 		private static void LoadSysClrElement(XmlPartManagerBase partManager)
