@@ -1,0 +1,169 @@
+using System;
+using System.IO;
+using System.IO.Packaging;
+using System.Linq;
+using System.Text;
+using Infragistics.Documents.Excel;
+using Xunit;
+
+namespace Documents.Excel.Tests
+{
+	public class XlsxLoadTests
+	{
+		private const string Main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+		private const string Relationships = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+		private const string RelationshipType = Relationships + "/";
+
+		// A package in the layout Excel writes: two sheets, shared and inline strings, two fonts, a theme, document
+		// properties, a row without a height, a formula with its cached value, a web hyperlink and unknown elements.
+		private static MemoryStream CreateExcelPackage()
+		{
+			MemoryStream stream = new MemoryStream();
+			using (Package package = Package.Open(stream, FileMode.Create))
+			{
+				PackagePart workbook = AddPart(package, null, "/xl/workbook.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml", RelationshipType + "officeDocument",
+					"<workbook xmlns=\"" + Main + "\" xmlns:r=\"" + Relationships + "\"><fileVersion appName=\"xl\"/><workbookPr defaultThemeVersion=\"124226\"/>"
+					+ "<bookViews><workbookView xWindow=\"0\" yWindow=\"0\" activeTab=\"1\"/></bookViews><futureSetting val=\"1\"/>"
+					+ "<sheets><sheet name=\"Data\" sheetId=\"1\" r:id=\"rId1\"/><sheet name=\"Notes\" sheetId=\"2\" r:id=\"rId2\"/></sheets><calcPr calcId=\"145621\"/></workbook>");
+				PackagePart data = AddPart(package, workbook, "/xl/worksheets/sheet1.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml", RelationshipType + "worksheet",
+					"<worksheet xmlns=\"" + Main + "\" xmlns:r=\"" + Relationships + "\"><dimension ref=\"A1:C2\"/><sheetViews><sheetView workbookViewId=\"0\"/></sheetViews>"
+					+ "<sheetFormatPr defaultRowHeight=\"15\"/><sheetData>"
+					+ "<row r=\"1\" spans=\"1:3\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\"><v>2.5</v></c><c r=\"C1\" t=\"inlineStr\"><is><t>inline</t></is></c></row>"
+					+ "<row r=\"2\" spans=\"1:3\" ht=\"30\" customHeight=\"1\"><c r=\"A2\"><f>B1*2</f><v>5</v></c><c r=\"B2\" s=\"1\" t=\"s\"><v>1</v></c></row>"
+					+ "</sheetData><hyperlinks><hyperlink ref=\"B2\" r:id=\"rId1\"/></hyperlinks>"
+					+ "<pageMargins left=\"0.7\" right=\"0.7\" top=\"0.75\" bottom=\"0.75\" header=\"0.3\" footer=\"0.3\"/><futureElement/></worksheet>");
+				data.CreateRelationship(new Uri("https://example.com/notes", UriKind.Absolute), TargetMode.External, RelationshipType + "hyperlink", "rId1");
+				AddPart(package, workbook, "/xl/worksheets/sheet2.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml", RelationshipType + "worksheet",
+					"<worksheet xmlns=\"" + Main + "\"><sheetData><row r=\"1\"><c r=\"A1\"><v>7</v></c></row></sheetData></worksheet>");
+				AddPart(package, workbook, "/xl/theme/theme1.xml", "application/vnd.openxmlformats-officedocument.theme+xml", RelationshipType + "theme",
+					"<a:theme xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" name=\"Office Theme\"><a:themeElements/></a:theme>");
+				AddPart(package, workbook, "/xl/styles.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.styles+xml", RelationshipType + "styles",
+					"<styleSheet xmlns=\"" + Main + "\"><fonts count=\"2\"><font><sz val=\"11\"/><name val=\"Calibri\"/></font><font><b/><sz val=\"11\"/><name val=\"Calibri\"/></font></fonts>"
+					+ "<fills count=\"2\"><fill><patternFill patternType=\"none\"/></fill><fill><patternFill patternType=\"gray125\"/></fill></fills>"
+					+ "<borders count=\"1\"><border><left/><right/><top/><bottom/><diagonal/></border></borders>"
+					+ "<cellStyleXfs count=\"1\"><xf numFmtId=\"0\" fontId=\"0\" fillId=\"0\" borderId=\"0\"/></cellStyleXfs>"
+					+ "<cellXfs count=\"2\"><xf numFmtId=\"0\" fontId=\"0\" fillId=\"0\" borderId=\"0\" xfId=\"0\"/><xf numFmtId=\"0\" fontId=\"1\" fillId=\"0\" borderId=\"0\" xfId=\"0\" applyFont=\"1\"/></cellXfs>"
+					+ "<cellStyles count=\"1\"><cellStyle name=\"Normal\" xfId=\"0\" builtinId=\"0\"/></cellStyles></styleSheet>");
+				AddPart(package, workbook, "/xl/sharedStrings.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.sharedStrings+xml", RelationshipType + "sharedStrings",
+					"<sst xmlns=\"" + Main + "\" count=\"2\" uniqueCount=\"2\"><si><t>shared</t></si><si><t>notes link</t></si></sst>");
+				AddPart(package, null, "/docProps/core.xml", "application/vnd.openxmlformats-package.core-properties+xml", "http://schemas.openxmlformats.org/package/2006/relationships/metadata/core-properties",
+					"<cp:coreProperties xmlns:cp=\"http://schemas.openxmlformats.org/package/2006/metadata/core-properties\" xmlns:dc=\"http://purl.org/dc/elements/1.1/\">"
+					+ "<dc:title>From elsewhere</dc:title><dc:creator>Someone</dc:creator></cp:coreProperties>");
+				AddPart(package, null, "/docProps/app.xml", "application/vnd.openxmlformats-officedocument.extended-properties+xml", RelationshipType + "extended-properties",
+					"<Properties xmlns=\"http://schemas.openxmlformats.org/officeDocument/2006/extended-properties\"><Application>Microsoft Excel</Application><Company>Elsewhere Inc</Company></Properties>");
+			}
+
+			stream.Position = 0;
+			return stream;
+		}
+
+		private static PackagePart AddPart(Package package, PackagePart source, string name, string contentType, string relationshipType, string xml)
+		{
+			Uri uri = new Uri(name, UriKind.Relative);
+			PackagePart part = package.CreatePart(uri, contentType);
+			byte[] bytes = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?>" + xml);
+			using (Stream stream = part.GetStream())
+				stream.Write(bytes, 0, bytes.Length);
+
+			if (source == null)
+				package.CreateRelationship(uri, TargetMode.Internal, relationshipType);
+			else
+				source.CreateRelationship(PackUriHelper.GetRelativeUri(source.Uri, uri), TargetMode.Internal, relationshipType, "rId" + (source.GetRelationships().Count() + 1));
+
+			return part;
+		}
+
+		[Fact]
+		public void TheSavedJobWorkbookLoadsBackWithItsValuesAndSettings()
+		{
+			Workbook workbook;
+			using (MemoryStream stream = XlsxSaveTests.Save(XlsxSaveTests.CreateJobWorkbook()))
+				workbook = Workbook.Load(stream);
+
+			Worksheet data = workbook.Worksheets[0];
+			Worksheet other = workbook.Worksheets[1];
+			Assert.Equal(new[] { "Data", "Other Sheet" }, workbook.Worksheets.Select(w => w.Name));
+			Assert.Equal(WorksheetVisibility.Hidden, other.DisplayOptions.Visibility);
+			Assert.Same(data, workbook.WindowOptions.SelectedWorksheet);
+			Assert.True(workbook.IsProtected);
+			Assert.False(workbook.Protection.AllowEditStructure);
+
+			Assert.Equal(1.5, data.GetCell("A1").Value);
+			Assert.Equal("twice", data.GetCell("B1").Value?.ToString());
+			Assert.Equal("twice", data.GetCell("C1").Value?.ToString());
+			Assert.Equal(true, data.GetCell("D1").Value);
+			Assert.Same(ErrorValue.DivisionByZero, data.GetCell("E1").Value);
+			Assert.Equal(45352.0, Convert.ToDouble(data.GetCell("F1").Value is DateTime ? ((DateTime)data.GetCell("F1").Value).ToOADate() : data.GetCell("F1").Value));
+			Assert.Equal(42.0, other.GetCell("B3").Value);
+
+			Assert.Equal(600, data.Rows[2].Height);
+			Assert.True(data.Rows[3].Hidden);
+			Assert.Equal(5000, data.Columns[1].Width);
+			Assert.True(data.Columns[2].Hidden);
+			Assert.True(data.DisplayOptions.PanesAreFrozen);
+			Assert.Equal(1, data.DisplayOptions.FrozenPaneSettings.FrozenRows);
+			Assert.Equal(new WorksheetCellAddress(4, 1), data.DisplayOptions.Selection.GetSelection(PaneLocation.BottomLeft).ActiveCell);
+
+			Assert.True(data.IsProtected);
+			WorksheetProtectedRange range = data.Protection.AllowedEditRanges.Single();
+			Assert.Equal("Inputs", range.Title);
+			Assert.Equal("B2:B10", range.Ranges.Single().ToString(CellReferenceMode.A1, false, true, true));
+
+			WorksheetHyperlink web = data.Hyperlinks.Single(h => h.SourceAddress == "A5");
+			Assert.Equal("https://example.com/figures", web.TargetAddress);
+			Assert.Same(other.GetCell("B3"), data.Hyperlinks.Single(h => h.SourceAddress == "A6").TargetCell);
+
+			Assert.Equal("Quarterly figures", workbook.DocumentProperties.Title);
+			Assert.Equal("A. Writer", workbook.DocumentProperties.Author);
+			Assert.Equal("Example Ltd", workbook.DocumentProperties.Company);
+			Assert.Equal(new RepeatTitleRange(0, 1), data.PrintOptions.RowsToRepeatAtTop);
+		}
+
+		[Fact]
+		public void APackageWrittenByAnotherProgramLoadsWithItsValuesFormulaAndHyperlink()
+		{
+			Workbook workbook;
+			using (MemoryStream stream = CreateExcelPackage())
+				workbook = Workbook.Load(stream);
+
+			Assert.Equal(new[] { "Data", "Notes" }, workbook.Worksheets.Select(w => w.Name));
+			Assert.Same(workbook.Worksheets[1], workbook.WindowOptions.SelectedWorksheet);
+			Worksheet data = workbook.Worksheets[0];
+			Assert.Equal("shared", data.GetCell("A1").Value?.ToString());
+			Assert.Equal(2.5, data.GetCell("B1").Value);
+			Assert.Equal("inline", data.GetCell("C1").Value?.ToString());
+			Assert.Equal("=B1*2", data.GetCell("A2").Value?.ToString());
+			Assert.Equal(7.0, workbook.Worksheets[1].GetCell("A1").Value);
+			Assert.Equal(600, data.Rows[1].Height);
+			Assert.Equal("https://example.com/notes", data.Hyperlinks.Single().TargetAddress);
+			Assert.Equal("From elsewhere", workbook.DocumentProperties.Title);
+			Assert.Equal("Elsewhere Inc", workbook.DocumentProperties.Company);
+		}
+
+		[Fact]
+		public void AHyperlinkLocationBecomesACellARegionOrANamedReference()
+		{
+			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet sheet = workbook.Worksheets.Add("My 'Sheet");
+			NamedReference name = new NamedReference(workbook, "Totals", workbook);
+			workbook.NamedReferences.Add(name);
+
+			Assert.Same(sheet.GetCell("B3"), Infragistics.Documents.Excel.Serialization.WorkbookLoadManager.CombineHyperlinkTargetAndLocation(workbook, null, "'My ''Sheet'!$B$3"));
+			Assert.Equal("B3:C4", ((WorksheetRegion)Infragistics.Documents.Excel.Serialization.WorkbookLoadManager.CombineHyperlinkTargetAndLocation(workbook, null, "'My ''Sheet'!B3:C4")).ToString(CellReferenceMode.A1, false, true, true));
+			Assert.Same(name, Infragistics.Documents.Excel.Serialization.WorkbookLoadManager.CombineHyperlinkTargetAndLocation(workbook, null, "Totals"));
+			Assert.Equal("Missing!A1", Infragistics.Documents.Excel.Serialization.WorkbookLoadManager.CombineHyperlinkTargetAndLocation(workbook, null, "Missing!A1"));
+			Assert.Equal("book.xlsx#Sheet1!A1", Infragistics.Documents.Excel.Serialization.WorkbookLoadManager.CombineHyperlinkTargetAndLocation(workbook, "book.xlsx", "Sheet1!A1"));
+		}
+
+		[Fact]
+		public void ACutShortPackageOrAStreamWhichIsNoWorkbookFails()
+		{
+			byte[] bytes = XlsxSaveTests.Save(XlsxSaveTests.CreateJobWorkbook()).ToArray();
+			using (MemoryStream cut = new MemoryStream(bytes, 0, bytes.Length / 2))
+				Assert.ThrowsAny<Exception>(() => Workbook.Load(cut));
+
+			using (MemoryStream text = new MemoryStream(Encoding.ASCII.GetBytes("not a workbook at all")))
+				Assert.Throws<ArgumentException>(() => Workbook.Load(text));
+		}
+	}
+}
