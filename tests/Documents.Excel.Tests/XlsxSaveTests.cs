@@ -161,5 +161,29 @@ namespace Documents.Excel.Tests
 				Assert.Null(empty.SelectSingleNode("//*[local-name()='row']"));
 			}
 		}
+
+		[Theory]
+		[InlineData(WorkbookFormat.Excel2007, ".xlsx")]
+		[InlineData(WorkbookFormat.Excel2007MacroEnabled, ".xlsm")]
+		[InlineData(WorkbookFormat.Excel2007Template, ".xltx")]
+		[InlineData(WorkbookFormat.Excel2007MacroEnabledTemplate, ".xltm")]
+		public void TheWorkbookPartFollowsTheFormatAndAFileLoadsBackInIt(WorkbookFormat format, string extension)
+		{
+			Workbook workbook = new Workbook(format);
+			workbook.Worksheets.Add("Sheet1").GetCell("A1").Value = 2.0;
+			string fileName = Path.Combine(Path.GetTempPath(), "xlsx-save-test" + extension);
+			try
+			{
+				workbook.Save(fileName);
+				Workbook loaded = Workbook.Load(fileName);
+				Assert.Equal(format, loaded.CurrentFormat);
+				Assert.Equal(2.0, loaded.Worksheets[0].GetCell("A1").Value);
+				Assert.Equal(Path.GetDirectoryName(Path.GetFullPath(fileName)), loaded.LoadingPath);
+			}
+			finally
+			{
+				File.Delete(fileName);
+			}
+		}
 	}
 }
