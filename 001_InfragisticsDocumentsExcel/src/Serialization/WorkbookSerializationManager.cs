@@ -1,11 +1,13 @@
-// Stand-in for the base of the workbook load and save managers: it keeps the workbook, the context stack and the
-// font, dxf and reference lists that the records and part managers share; it reads and writes nothing itself.
 using System;
 using System.Collections.Generic;
 using Infragistics.Documents.Core;
 
 namespace Infragistics.Documents.Excel.Serialization
 {
+	/// <summary>
+	/// The base of the workbook load and save managers: keeps the workbook, the file's path, the context stack and the
+	/// font, differential format and reference lists that the records and part managers share.
+	/// </summary>
 	internal abstract class WorkbookSerializationManager : IDisposable
 	{
 		private readonly ContextStack contextStack = new ContextStack();
