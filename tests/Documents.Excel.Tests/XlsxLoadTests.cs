@@ -24,7 +24,9 @@ namespace Documents.Excel.Tests
 				PackagePart workbook = AddPart(package, null, "/xl/workbook.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml", RelationshipType + "officeDocument",
 					"<workbook xmlns=\"" + Main + "\" xmlns:r=\"" + Relationships + "\"><fileVersion appName=\"xl\"/><workbookPr defaultThemeVersion=\"124226\"/>"
 					+ "<bookViews><workbookView xWindow=\"0\" yWindow=\"0\" activeTab=\"1\"/></bookViews><futureSetting val=\"1\"/>"
-					+ "<sheets><sheet name=\"Data\" sheetId=\"1\" r:id=\"rId1\"/><sheet name=\"Notes\" sheetId=\"2\" r:id=\"rId2\"/></sheets><calcPr calcId=\"145621\"/></workbook>");
+					+ "<sheets><sheet name=\"Data\" sheetId=\"1\" r:id=\"rId1\"/><sheet name=\"Notes\" sheetId=\"2\" r:id=\"rId2\"/></sheets>"
+					+ "<definedNames><definedName name=\"_xlnm.Print_Titles\" localSheetId=\"0\">Data!$A:$A,Data!$1:$1</definedName><definedName name=\"Total\">Data!$B$1</definedName></definedNames>"
+					+ "<calcPr calcId=\"145621\"/></workbook>");
 				PackagePart data = AddPart(package, workbook, "/xl/worksheets/sheet1.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml", RelationshipType + "worksheet",
 					"<worksheet xmlns=\"" + Main + "\" xmlns:r=\"" + Relationships + "\"><dimension ref=\"A1:C2\"/><sheetViews><sheetView workbookViewId=\"0\"/></sheetViews>"
 					+ "<sheetFormatPr defaultRowHeight=\"15\"/><sheetData>"
@@ -120,7 +122,7 @@ namespace Documents.Excel.Tests
 		}
 
 		[Fact]
-		public void APackageWrittenByAnotherProgramLoadsWithItsValuesFormulaAndHyperlink()
+		public void APackageWrittenByAnotherProgramLoadsWithItsValuesFormulaHyperlinkAndNames()
 		{
 			Workbook workbook;
 			using (MemoryStream stream = CreateExcelPackage())
@@ -136,6 +138,9 @@ namespace Documents.Excel.Tests
 			Assert.Equal(7.0, workbook.Worksheets[1].GetCell("A1").Value);
 			Assert.Equal(600, data.Rows[1].Height);
 			Assert.Equal("https://example.com/notes", data.Hyperlinks.Single().TargetAddress);
+			Assert.Equal(new RepeatTitleRange(0, 0), data.PrintOptions.RowsToRepeatAtTop);
+			Assert.Equal(new RepeatTitleRange(0, 0), data.PrintOptions.ColumnsToRepeatAtLeft);
+			Assert.Equal("=Data!$B$1", workbook.NamedReferences.Single(n => n.Name == "Total").FormulaInternal.ToString());
 			Assert.Equal("From elsewhere", workbook.DocumentProperties.Title);
 			Assert.Equal("Elsewhere Inc", workbook.DocumentProperties.Company);
 		}
