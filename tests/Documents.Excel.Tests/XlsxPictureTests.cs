@@ -95,7 +95,8 @@ namespace Documents.Excel.Tests
 		}
 
 		// Anchors written by another program: a two-cell anchor edited as one cell, a one-cell anchor with its size, and an
-		// absolute anchor with its position and size (914400 EMUs to the inch, 1440 twips).
+		// absolute anchor with its position and size (914400 EMUs to the inch, 1440 twips). A shape other than a picture is
+		// not loaded, and its anchor's client data is not given to the picture before it.
 		[Fact]
 		public void AnchorKindsLoad()
 		{
@@ -104,15 +105,17 @@ namespace Documents.Excel.Tests
 			MemoryStream stream = Save(workbook);
 
 			string picture = "<xdr:pic><xdr:nvPicPr><xdr:cNvPr id=\"1\" name=\"P\"/><xdr:cNvPicPr/></xdr:nvPicPr>" +
-				"<xdr:blipFill><a:blip r:embed=\"rId1\"/></xdr:blipFill><xdr:spPr/></xdr:pic><xdr:clientData/>";
+				"<xdr:blipFill><a:blip r:embed=\"rId1\"/></xdr:blipFill><xdr:spPr/></xdr:pic>";
+			string cells = "<xdr:from><xdr:col>1</xdr:col><xdr:colOff>0</xdr:colOff><xdr:row>2</xdr:row><xdr:rowOff>0</xdr:rowOff></xdr:from>" +
+				"<xdr:to><xdr:col>3</xdr:col><xdr:colOff>0</xdr:colOff><xdr:row>4</xdr:row><xdr:rowOff>0</xdr:rowOff></xdr:to>";
 			string drawing = "<xdr:wsDr xmlns:xdr=\"http://schemas.openxmlformats.org/drawingml/2006/spreadsheetDrawing\" " +
 				"xmlns:a=\"http://schemas.openxmlformats.org/drawingml/2006/main\" " +
 				"xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\">" +
-				"<xdr:twoCellAnchor editAs=\"oneCell\"><xdr:from><xdr:col>1</xdr:col><xdr:colOff>0</xdr:colOff><xdr:row>2</xdr:row><xdr:rowOff>0</xdr:rowOff></xdr:from>" +
-				"<xdr:to><xdr:col>3</xdr:col><xdr:colOff>0</xdr:colOff><xdr:row>4</xdr:row><xdr:rowOff>0</xdr:rowOff></xdr:to>" + picture + "</xdr:twoCellAnchor>" +
+				"<xdr:twoCellAnchor editAs=\"oneCell\">" + cells + picture + "<xdr:clientData fPrintsWithSheet=\"0\"/></xdr:twoCellAnchor>" +
+				"<xdr:twoCellAnchor>" + cells + "<xdr:sp><xdr:spPr><a:prstGeom prst=\"rect\"/></xdr:spPr></xdr:sp><xdr:clientData/></xdr:twoCellAnchor>" +
 				"<xdr:oneCellAnchor><xdr:from><xdr:col>2</xdr:col><xdr:colOff>0</xdr:colOff><xdr:row>5</xdr:row><xdr:rowOff>0</xdr:rowOff></xdr:from>" +
-				"<xdr:ext cx=\"914400\" cy=\"457200\"/>" + picture + "</xdr:oneCellAnchor>" +
-				"<xdr:absoluteAnchor><xdr:pos x=\"914400\" y=\"457200\"/><xdr:ext cx=\"1828800\" cy=\"914400\"/>" + picture + "</xdr:absoluteAnchor>" +
+				"<xdr:ext cx=\"914400\" cy=\"457200\"/>" + picture + "<xdr:clientData/></xdr:oneCellAnchor>" +
+				"<xdr:absoluteAnchor><xdr:pos x=\"914400\" y=\"457200\"/><xdr:ext cx=\"1828800\" cy=\"914400\"/>" + picture + "<xdr:clientData/></xdr:absoluteAnchor>" +
 				"</xdr:wsDr>";
 
 			using (Package package = Package.Open(stream, FileMode.Open, FileAccess.ReadWrite))
@@ -130,6 +133,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal(ShapePositioningMode.MoveWithCells, twoCell.PositioningMode);
 			Assert.Equal("B3", twoCell.TopLeftCornerCell.ToString());
 			Assert.Equal("D5", twoCell.BottomRightCornerCell.ToString());
+			Assert.False(twoCell.FPrintsWithSheet);
 
 			WorksheetShape oneCell = sheet.Shapes[1];
 			Assert.Equal(ShapePositioningMode.MoveWithCells, oneCell.PositioningMode);

@@ -1206,7 +1206,10 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
         private void LoadAnchorEndElement(XmlPartManagerBase partManager)
         {
-            if (_previouslyLoadedShape == null)
+            // The shape is this anchor's only; an anchor whose object is not loaded must not give its client data to it.
+            WorksheetShape shape = _previouslyLoadedShape;
+            _previouslyLoadedShape = null;
+            if (shape == null)
                 return;
 
             Infragistics.Documents.OfficeOpenXml.Excel.EG_Anchor anchor = partManager.ContextStack.Get<Infragistics.Documents.OfficeOpenXml.Excel.EG_Anchor>();
@@ -1217,8 +1220,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             if (clientData == null)
                 return;
 
-            _previouslyLoadedShape.FLocksWithSheet = clientData.FLocksWithSheet;
-            _previouslyLoadedShape.FPrintsWithSheet = clientData.FPrintsWithSheet;
+            shape.FLocksWithSheet = clientData.FLocksWithSheet;
+            shape.FPrintsWithSheet = clientData.FPrintsWithSheet;
         }
 
         #endregion // LoadAnchorEndElement
