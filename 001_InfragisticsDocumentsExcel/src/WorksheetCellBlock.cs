@@ -65,11 +65,16 @@ namespace Infragistics.Documents.Excel
 		}
 
 		/// <summary>
-		/// The calculated value of a formula cell: the calc network is a stand-in and keeps no results, so it is null.
+		/// The calculated value of a formula cell: the value its formula keeps (the cached value it was loaded with; the calc
+		/// network is a stand-in and calculates nothing), or null.
 		/// </summary>
 		internal object GetCalculatedValue( WorksheetRow row, short columnIndex, bool isForSaving )
 		{
-			return null;
+			SingleTargetFormula formula = this.GetCellValueRaw( row, columnIndex ) as SingleTargetFormula;
+			if ( formula == null || formula.CalculatedValue == null )
+				return null;
+
+			return formula.CalculatedValue.GetResolvedValue();
 		}
 
 		/// <summary>
@@ -83,9 +88,20 @@ namespace Infragistics.Documents.Excel
 			return value is Formula ? DataType.Encoded : DataType.Object;
 		}
 
+		/// <summary>
+		/// The cell's value; when a save manager asks (the owner), a string is given as its index in the workbook's shared
+		/// string table, which the save manager gathered before.
+		/// </summary>
 		internal object GetCellValueRaw( WorksheetRow row, short columnIndex, object owner, DataType dataType, CellValue cellValue )
 		{
-			return this.GetCellValueRaw( row, columnIndex );
+			object value = this.GetCellValueRaw( row, columnIndex );
+
+			Serialization.WorkbookSaveManager saveManager = owner as Serialization.WorkbookSaveManager;
+			if ( saveManager == null )
+				return value;
+
+			int index = saveManager.Workbook.SharedStringTable.FindStringIndex( SharedStringTable.GetStringElement( value ) );
+			return index < 0 ? value : new Serialization.SharedStringIndex( index );
 		}
 
 		internal System.Text.StringBuilder GetCellValueIfStringBuilder( WorksheetRow row, short columnIndex, DataType dataType, CellValue cellValue )

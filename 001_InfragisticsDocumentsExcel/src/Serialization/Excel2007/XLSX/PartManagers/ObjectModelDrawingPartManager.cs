@@ -898,6 +898,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                     },
 
                     Xfrm = Utilities.GetCT_Transform2D(image),
+                    Fill = image.Fill == null ? null : image.Fill.ToIEG_FillProperties(ExcelDocumentManager),
+                    Ln = image.Outline == null ? null : image.Outline.ToCT_LineProperties(),
                 },
             };
         }
@@ -1204,7 +1206,10 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
         private void LoadAnchorEndElement(XmlPartManagerBase partManager)
         {
-            if (_previouslyLoadedShape == null)
+            // The shape is this anchor's only; an anchor whose object is not loaded must not give its client data to it.
+            WorksheetShape shape = _previouslyLoadedShape;
+            _previouslyLoadedShape = null;
+            if (shape == null)
                 return;
 
             Infragistics.Documents.OfficeOpenXml.Excel.EG_Anchor anchor = partManager.ContextStack.Get<Infragistics.Documents.OfficeOpenXml.Excel.EG_Anchor>();
@@ -1215,8 +1220,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             if (clientData == null)
                 return;
 
-            _previouslyLoadedShape.FLocksWithSheet = clientData.FLocksWithSheet;
-            _previouslyLoadedShape.FPrintsWithSheet = clientData.FPrintsWithSheet;
+            shape.FLocksWithSheet = clientData.FLocksWithSheet;
+            shape.FPrintsWithSheet = clientData.FPrintsWithSheet;
         }
 
         #endregion // LoadAnchorEndElement
@@ -1266,10 +1271,10 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             Worksheet worksheet = partManager.ContextStack.Get<Worksheet>();
             Infragistics.Documents.OfficeOpenXml.Excel.EG_Anchor anchor = partManager.ContextStack.Get<Infragistics.Documents.OfficeOpenXml.Excel.EG_Anchor>();
 
+            --_currentObjectNestingLevel;
             if (content == null || worksheet == null || anchor == null)
                 return;
 
-            --_currentObjectNestingLevel;
             if (0 < _currentObjectNestingLevel) // Not actually the end element of our root level graphical object
                 return;
 

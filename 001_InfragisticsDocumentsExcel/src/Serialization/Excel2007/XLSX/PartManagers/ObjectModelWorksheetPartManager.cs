@@ -649,6 +649,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             {
                 int rowIndex;
                 Utilities.ParseA1CellAddress(reference, WorkbookFormat.Excel2007, System.Globalization.CultureInfo.InvariantCulture, out thisAsPartManager._currentColumnIndex, out rowIndex);
+                currentRow.Cells.LastLoadedIndex = thisAsPartManager._currentColumnIndex;
             }
             else
             {
@@ -2133,6 +2134,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             if (rowId.HasValue)
             {
                 row = rows[(int)(rowId.Value - 1)];
+                rows.LastLoadedIndex = row.Index;
             }
             else
             {
@@ -2867,7 +2869,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             else
             {
                 // a negative width signifies the default width of the worksheet
-                width = (double)_worksheet.DefaultColumnWidth / (double)256;
+                width = _worksheet.GetDefaultColumnWidth(WorksheetColumnWidthUnit.Character);
             }
 
             // convert this because they are writen as 1 based, not zero based
@@ -3598,7 +3600,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                 var settings = displayOptions.UnfrozenPaneSettings;
                 string topLeftCell = null;
 
-                if (settings.FirstColumnInRightPane > 0 && settings.FirstRowInBottomPane > 0)
+                if (settings.FirstColumnInRightPane > 0 || settings.FirstRowInBottomPane > 0)
                     topLeftCell = Infragistics.Documents.Excel.FormulaUtilities.CellAddress.GetCellReferenceString(
                         settings.FirstRowInBottomPane, settings.FirstColumnInRightPane, wb.CurrentFormat, true, true, -1, -1, false, CellReferenceMode.A1);
 
@@ -3894,6 +3896,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
         private void SaveSheetProtectionElement()
         {
+            if (!this._worksheet.IsProtected)
+                return;
+
             var protection = this._worksheet.Protection;
 
             bool writeLegacyPassword = base.DocumentManager.Conformance == OfficeOpenXmlCore.ST_ConformanceClass.transitional;
@@ -4061,6 +4066,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                 return;
 
             ObjectModelCommonPartHelpers.SaveColorInfo(this, _worksheet.DisplayOptions.TabColorInfo, ColorableItem.WorksheetTab, SpreadsheetMLMain.WriteTabColorElement);
+            base.XmlWriteManager.WriteEndElement();
         }
 
         #endregion // SaveTabColorElement
