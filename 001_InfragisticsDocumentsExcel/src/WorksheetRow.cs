@@ -70,8 +70,10 @@ namespace Infragistics.Documents.Excel
 				if ( this.height == value )
 					return;
 
+				WorksheetElementResizeContext context = WorksheetElementResizeContext.Create( this );
 				this.height = value;
 				this.OnExtentChanged( false );
+				context.Close();
 			}
 		}
 
