@@ -291,7 +291,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		/// <summary>
 		/// Writes the names the workbook's reference holds for the save: built-in names with their "_xlnm." prefix, names
-		/// scoped to a worksheet with its index.
+		/// scoped to a worksheet with its index, hidden names as hidden but for the print titles, which are hidden anyway.
 		/// </summary>
 		private void SaveDefinedNamesElement( Workbook workbook, IList<Worksheet> worksheets )
 		{
@@ -315,7 +315,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				}
 
 				NamedReference namedReference = name as NamedReference;
-				bool hidden = namedReference != null && namedReference.Hidden && !name.IsBuiltIn;
+				bool hidden = namedReference != null && namedReference.Hidden && name.BuiltInName != BuiltInName.PrintTitles;
 				SpreadsheetMLMain.WriteDefinedNameElement( this, name.IsBuiltIn ? BuiltInNamePrefix + name.Name : name.Name, localSheetId, hidden );
 				this.XmlWriteManager.WriteString( saveManager.GetSerializableFormula( name.FormulaInternal ) );
 				this.XmlWriteManager.WriteEndElement();
