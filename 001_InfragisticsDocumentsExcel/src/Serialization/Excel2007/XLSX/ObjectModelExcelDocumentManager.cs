@@ -79,9 +79,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX
 
 		private string GetRelationshipType( string name )
 		{
-			return ( this.Conformance == ST_ConformanceClass.strict
-				? "http://purl.oclc.org/ooxml/officeDocument/relationships/"
-				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/" ) + name;
+			return OfficeDocumentRelationships.GetRelationshipType(this.Conformance, name);
 		}
 
 		#endregion //GetRelationshipType

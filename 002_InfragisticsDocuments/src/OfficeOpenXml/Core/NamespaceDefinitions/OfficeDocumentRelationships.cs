@@ -21,5 +21,13 @@ namespace Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions
 		{
 			get { return "r"; }
 		}
+
+		/// <summary>
+		/// Returns the type of an office document relationship, such as "worksheet", in the conformance class.
+		/// </summary>
+		public static string GetRelationshipType(ST_ConformanceClass conformance, string name)
+		{
+			return Instance.GetNamespaceUri(conformance) + "/" + name;
+		}
 	}
 }

@@ -2,6 +2,7 @@
 // path and relationship type; it registers no element callbacks, so it reads and writes nothing itself.
 using Infragistics.Documents.OfficeOpenXml.Core;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.OfficeOpenXml.Excel.PartManagers
 {
@@ -24,9 +25,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.PartManagers
 
 		public override string GetRelationshipType(ST_ConformanceClass conformance)
 		{
-			return (conformance == ST_ConformanceClass.strict
-				? "http://purl.oclc.org/ooxml/officeDocument/relationships/"
-				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/") + "drawing";
+			return OfficeDocumentRelationships.GetRelationshipType(conformance, "drawing");
 		}
 	}
 }

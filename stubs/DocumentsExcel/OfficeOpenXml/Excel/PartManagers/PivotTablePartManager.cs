@@ -3,6 +3,7 @@
 using Infragistics.Documents.OfficeOpenXml.Core;
 using Infragistics.Documents.Excel.Serialization.Excel2007.XLSX;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.OfficeOpenXml.Excel.PartManagers
 {
@@ -30,9 +31,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.PartManagers
 
 		public override string GetRelationshipType(ST_ConformanceClass conformance)
 		{
-			return (conformance == ST_ConformanceClass.strict
-				? "http://purl.oclc.org/ooxml/officeDocument/relationships/"
-				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/") + "pivotTable";
+			return OfficeDocumentRelationships.GetRelationshipType(conformance, "pivotTable");
 		}
 	}
 }

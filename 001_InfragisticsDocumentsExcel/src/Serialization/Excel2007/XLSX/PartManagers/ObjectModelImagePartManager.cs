@@ -3,6 +3,7 @@ using Infragistics.Documents.Core;
 using Infragistics.Documents.OfficeOpenXml.Core;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
 using Infragistics.Imaging;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 {
@@ -44,9 +45,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		public override string GetRelationshipType(ST_ConformanceClass conformance)
 		{
-			return (conformance == ST_ConformanceClass.strict
-				? "http://purl.oclc.org/ooxml/officeDocument/relationships/"
-				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/") + "image";
+			return OfficeDocumentRelationships.GetRelationshipType(conformance, "image");
 		}
 
 		public override bool IsNumbered

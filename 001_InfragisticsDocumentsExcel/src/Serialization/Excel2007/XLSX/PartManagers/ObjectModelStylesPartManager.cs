@@ -3,6 +3,7 @@ using Infragistics.Documents.Core;
 using Infragistics.Documents.OfficeOpenXml.Core;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
 using Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 {
@@ -86,9 +87,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		public override string GetRelationshipType(ST_ConformanceClass conformance)
 		{
-			return (conformance == ST_ConformanceClass.strict
-				? "http://purl.oclc.org/ooxml/officeDocument/relationships/"
-				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/") + "styles";
+			return OfficeDocumentRelationships.GetRelationshipType(conformance, "styles");
 		}
 
 		protected override WorkItem SaveCore(object context)

@@ -8,6 +8,7 @@ using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
 using Infragistics.Documents.OfficeOpenXml.Excel;
 using Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions;
 using Infragistics.Documents.OfficeOpenXml.Excel.PartManagers;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 {
@@ -65,9 +66,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		public override string GetRelationshipType( ST_ConformanceClass conformance )
 		{
-			return ( conformance == ST_ConformanceClass.strict
-				? "http://purl.oclc.org/ooxml/officeDocument/relationships/"
-				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/" ) + "officeDocument";
+			return OfficeDocumentRelationships.GetRelationshipType(conformance, "officeDocument");
 		}
 
 		/// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the chart part manager: it names the chart part; charts are neither read nor written.
 using Infragistics.Documents.OfficeOpenXml.Core;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 {
@@ -27,9 +28,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		public override string GetRelationshipType( ST_ConformanceClass conformance )
 		{
-			return ( conformance == ST_ConformanceClass.strict
-				? "http://purl.oclc.org/ooxml/officeDocument/relationships/"
-				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/" ) + "chart";
+			return OfficeDocumentRelationships.GetRelationshipType(conformance, "chart");
 		}
 	}
 }

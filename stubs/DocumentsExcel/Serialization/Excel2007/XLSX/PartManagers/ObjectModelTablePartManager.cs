@@ -2,6 +2,7 @@
 // relationship type; it neither reads nor writes the part's content, so loading gives no data and saving writes nothing.
 using Infragistics.Documents.OfficeOpenXml.Core;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 {
@@ -28,9 +29,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		public override string GetRelationshipType(ST_ConformanceClass conformance)
 		{
-			return (conformance == ST_ConformanceClass.strict
-				? "http://purl.oclc.org/ooxml/officeDocument/relationships/"
-				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/") + "table";
+			return OfficeDocumentRelationships.GetRelationshipType(conformance, "table");
 		}
 	}
 }
