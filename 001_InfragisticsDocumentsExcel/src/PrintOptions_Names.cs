@@ -21,43 +21,22 @@ namespace Infragistics.Documents.Excel
 			if ( string.IsNullOrEmpty( formula ) )
 				return;
 
+			WorkbookFormat format = this.worksheet.CurrentFormat;
 			foreach ( string part in formula.TrimStart( '=' ).Split( ',' ) )
 			{
-				string range = part.Substring( part.LastIndexOf( '!' ) + 1 ).Replace( "$", string.Empty );
-				string[] ends = range.Split( ':' );
-				if ( ends.Length != 2 )
+				int firstRow, lastRow;
+				short firstColumn, lastColumn;
+				Utilities.ParseA1RegionAddress( part.Substring( part.LastIndexOf( '!' ) + 1 ), format, CultureInfo.InvariantCulture,
+					out firstRow, out firstColumn, out lastRow, out lastColumn );
+
+				if ( firstRow < 0 )
 					continue;
 
-				int startRow, endRow;
-				if ( int.TryParse( ends[ 0 ], NumberStyles.None, CultureInfo.InvariantCulture, out startRow ) &&
-					int.TryParse( ends[ 1 ], NumberStyles.None, CultureInfo.InvariantCulture, out endRow ) )
-				{
-					if ( startRow > 0 && endRow > 0 )
-						this.RowsToRepeatAtTop = new RepeatTitleRange( startRow - 1, endRow - 1 );
-
-					continue;
-				}
-
-				int startColumn = PrintOptions.GetColumnIndex( ends[ 0 ] );
-				int endColumn = PrintOptions.GetColumnIndex( ends[ 1 ] );
-				if ( startColumn >= 0 && endColumn >= 0 )
-					this.ColumnsToRepeatAtLeft = new RepeatTitleRange( startColumn, endColumn );
+				if ( firstColumn == 0 && lastColumn == Workbook.GetMaxColumnCount( format ) - 1 )
+					this.RowsToRepeatAtTop = new RepeatTitleRange( firstRow, lastRow );
+				else if ( firstRow == 0 && lastRow == Workbook.GetMaxRowCount( format ) - 1 )
+					this.ColumnsToRepeatAtLeft = new RepeatTitleRange( firstColumn, lastColumn );
 			}
-		}
-
-		// The index of a column given by its letters ("A" is 0), or -1 for text of another form.
-		private static int GetColumnIndex( string letters )
-		{
-			int number = 0;
-			foreach ( char c in letters.ToUpperInvariant() )
-			{
-				if ( c < 'A' || 'Z' < c )
-					return -1;
-
-				number = number * 26 + ( c - 'A' + 1 );
-			}
-
-			return number - 1;
 		}
 
 		#endregion //ApplyPrintTitlesFormula
