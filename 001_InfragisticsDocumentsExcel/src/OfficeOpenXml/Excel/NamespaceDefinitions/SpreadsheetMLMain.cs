@@ -221,6 +221,22 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			return value == null ? (uint?)null : XmlConvert.ToUInt32(value);
 		}
 
+		// The workbook and styles parts read leniently: a value other than 1 or true is false, and a number that cannot be
+		// read is none.
+
+		private static bool ReadLenientBoolean(XmlPartManagerBase pm, string localName, bool defaultValue)
+		{
+			string value = ReadAttribute(pm, localName);
+			return value == null ? defaultValue : value == "1" || value == "true";
+		}
+
+		private static uint? ReadLenientUInt(XmlPartManagerBase pm, string localName)
+		{
+			uint result;
+			string value = ReadAttribute(pm, localName);
+			return value != null && uint.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : (uint?)null;
+		}
+
 		private static double ReadDouble(XmlPartManagerBase pm, string localName, double defaultValue)
 		{
 			return ReadNullableDouble(pm, localName) ?? defaultValue;

@@ -15,8 +15,8 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void ReadSstElement(XmlPartManagerBase pm, out uint? count, out uint? uniqueCount)
 		{
-			count = ReadStylesUIntAttribute(pm, "count");
-			uniqueCount = ReadStylesUIntAttribute(pm, "uniqueCount");
+			count = ReadLenientUInt(pm, "count");
+			uniqueCount = ReadLenientUInt(pm, "uniqueCount");
 		}
 
 		/// <summary>
@@ -34,17 +34,17 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		// b, i and strike are CT_BooleanProperty: val defaults to true.
 		public static void ReadBElement(XmlPartManagerBase pm, out bool val)
 		{
-			val = ReadStylesBoolAttribute(pm, "val", true);
+			val = ReadLenientBoolean(pm, "val", true);
 		}
 
 		public static void ReadIElement(XmlPartManagerBase pm, out bool val)
 		{
-			val = ReadStylesBoolAttribute(pm, "val", true);
+			val = ReadLenientBoolean(pm, "val", true);
 		}
 
 		public static void ReadStrikeElement(XmlPartManagerBase pm, out bool val)
 		{
-			val = ReadStylesBoolAttribute(pm, "val", true);
+			val = ReadLenientBoolean(pm, "val", true);
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		/// </summary>
 		public static void ReadUElement(XmlPartManagerBase pm, out string val)
 		{
-			val = ReadStylesAttribute(pm, "val") ?? "single";
+			val = ReadAttribute(pm, "val") ?? "single";
 		}
 
 		/// <summary>
@@ -60,23 +60,23 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		/// </summary>
 		public static void ReadVertAlignElement(XmlPartManagerBase pm, out string val)
 		{
-			val = ReadStylesAttribute(pm, "val") ?? "baseline";
+			val = ReadAttribute(pm, "val") ?? "baseline";
 		}
 
 		public static void ReadSzElement(XmlPartManagerBase pm, out double val)
 		{
-			double.TryParse(ReadStylesAttribute(pm, "val"), NumberStyles.Float, CultureInfo.InvariantCulture, out val);
+			double.TryParse(ReadAttribute(pm, "val"), NumberStyles.Float, CultureInfo.InvariantCulture, out val);
 		}
 
 		public static void ReadNameElement(XmlPartManagerBase pm, out string val)
 		{
-			val = ReadStylesAttribute(pm, "val");
+			val = ReadAttribute(pm, "val");
 		}
 
 		// The font name of a run property (rPr) is an rFont element.
 		public static void ReadRFontElement(XmlPartManagerBase pm, out string val)
 		{
-			val = ReadStylesAttribute(pm, "val");
+			val = ReadAttribute(pm, "val");
 		}
 
 		public static void ReadColorElement(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
@@ -90,8 +90,8 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void ReadNumFmtElement(XmlPartManagerBase pm, out uint numFmtId, out string formatCode)
 		{
-			numFmtId = ReadStylesUIntAttribute(pm, "numFmtId") ?? 0;
-			formatCode = ReadStylesAttribute(pm, "formatCode") ?? string.Empty;
+			numFmtId = ReadLenientUInt(pm, "numFmtId") ?? 0;
+			formatCode = ReadAttribute(pm, "formatCode") ?? string.Empty;
 		}
 
 		/// <summary>
@@ -99,7 +99,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		/// </summary>
 		public static void ReadPatternFillElement(XmlPartManagerBase pm, out string patternType)
 		{
-			patternType = ReadStylesAttribute(pm, "patternType") ?? "none";
+			patternType = ReadAttribute(pm, "patternType") ?? "none";
 		}
 
 		public static void ReadFgColorElement(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
@@ -117,66 +117,37 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		/// </summary>
 		public static void ReadXfElement(XmlPartManagerBase pm, out uint numFmtId, out uint fontId, out uint fillId, out uint borderId, out uint? xfId)
 		{
-			numFmtId = ReadStylesUIntAttribute(pm, "numFmtId") ?? 0;
-			fontId = ReadStylesUIntAttribute(pm, "fontId") ?? 0;
-			fillId = ReadStylesUIntAttribute(pm, "fillId") ?? 0;
-			borderId = ReadStylesUIntAttribute(pm, "borderId") ?? 0;
-			xfId = ReadStylesUIntAttribute(pm, "xfId");
+			numFmtId = ReadLenientUInt(pm, "numFmtId") ?? 0;
+			fontId = ReadLenientUInt(pm, "fontId") ?? 0;
+			fillId = ReadLenientUInt(pm, "fillId") ?? 0;
+			borderId = ReadLenientUInt(pm, "borderId") ?? 0;
+			xfId = ReadLenientUInt(pm, "xfId");
 		}
 
 		public static void ReadAlignmentElement(XmlPartManagerBase pm, out bool wrapText)
 		{
-			wrapText = ReadStylesBoolAttribute(pm, "wrapText", false);
+			wrapText = ReadLenientBoolean(pm, "wrapText", false);
 		}
 
 		public static void ReadCellStyleElement(XmlPartManagerBase pm, out string name, out uint xfId, out uint? builtinId)
 		{
-			name = ReadStylesAttribute(pm, "name");
-			xfId = ReadStylesUIntAttribute(pm, "xfId") ?? 0;
-			builtinId = ReadStylesUIntAttribute(pm, "builtinId");
+			name = ReadAttribute(pm, "name");
+			xfId = ReadLenientUInt(pm, "xfId") ?? 0;
+			builtinId = ReadLenientUInt(pm, "builtinId");
 		}
 
 		#endregion //Number formats, fills, formats and styles
 
 		#region Attribute helpers
 
-		private static string ReadStylesAttribute(XmlPartManagerBase pm, string localName)
-		{
-			foreach (AttributeValue attribute in pm.XmlReadManager.CurrentElementAttributes)
-			{
-				if (attribute.AttributeName.LocalName == localName && string.IsNullOrEmpty(attribute.AttributeName.NamespaceUri))
-					return attribute.Value;
-			}
-
-			return null;
-		}
-
-		private static bool ReadStylesBoolAttribute(XmlPartManagerBase pm, string localName, bool defaultValue)
-		{
-			string value = ReadStylesAttribute(pm, localName);
-			if (value == null)
-				return defaultValue;
-
-			return value == "1" || value == "true";
-		}
-
-		private static uint? ReadStylesUIntAttribute(XmlPartManagerBase pm, string localName)
-		{
-			uint value;
-			if (uint.TryParse(ReadStylesAttribute(pm, localName), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
-				return value;
-
-			return null;
-		}
-
 		// The attributes of a CT_Color element (color, fgColor, bgColor).
 		private static void ReadStylesColorAttributes(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
 		{
-			auto = ReadStylesAttribute(pm, "auto") == null ? (bool?)null : ReadStylesBoolAttribute(pm, "auto", false);
-			indexed = ReadStylesUIntAttribute(pm, "indexed");
-			rgb = ReadStylesAttribute(pm, "rgb");
-			theme = ReadStylesUIntAttribute(pm, "theme");
-			if (!double.TryParse(ReadStylesAttribute(pm, "tint"), NumberStyles.Float, CultureInfo.InvariantCulture, out tint))
+			auto = ReadAttribute(pm, "auto") == null ? (bool?)null : ReadLenientBoolean(pm, "auto", false);
+			indexed = ReadLenientUInt(pm, "indexed");
+			rgb = ReadAttribute(pm, "rgb");
+			theme = ReadLenientUInt(pm, "theme");
+			if (!double.TryParse(ReadAttribute(pm, "tint"), NumberStyles.Float, CultureInfo.InvariantCulture, out tint))
 				tint = 0;
 		}
 

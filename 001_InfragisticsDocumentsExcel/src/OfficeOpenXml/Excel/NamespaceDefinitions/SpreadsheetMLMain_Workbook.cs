@@ -14,50 +14,50 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void ReadCalcPrElement(XmlPartManagerBase pm, out string calcMode)
 		{
-			calcMode = GetWorkbookAttribute(pm, "calcMode") ?? "auto";
+			calcMode = ReadAttribute(pm, "calcMode") ?? "auto";
 		}
 
 		public static void ReadDefinedNameElement(XmlPartManagerBase pm, out string name, out uint? localSheetId, out bool hidden, out string value)
 		{
-			name = GetWorkbookAttribute(pm, "name");
-			localSheetId = GetWorkbookUIntAttribute(pm, "localSheetId");
-			hidden = GetWorkbookBoolAttribute(pm, "hidden", false);
+			name = ReadAttribute(pm, "name");
+			localSheetId = ReadLenientUInt(pm, "localSheetId");
+			hidden = ReadLenientBoolean(pm, "hidden", false);
 			value = pm.XmlReadManager.CurrentElementValue;
 		}
 
 		public static void ReadSheetElement(XmlPartManagerBase pm, out string name, out uint sheetId, out ST_SheetState state, out string id)
 		{
-			name = GetWorkbookAttribute(pm, "name");
-			sheetId = GetWorkbookUIntAttribute(pm, "sheetId").GetValueOrDefault();
-			string stateValue = GetWorkbookAttribute(pm, "state");
+			name = ReadAttribute(pm, "name");
+			sheetId = ReadLenientUInt(pm, "sheetId").GetValueOrDefault();
+			string stateValue = ReadAttribute(pm, "state");
 			state = stateValue == "hidden" ? ST_SheetState.hidden : stateValue == "veryHidden" ? ST_SheetState.veryHidden : ST_SheetState.visible;
-			id = GetWorkbookAttribute(pm, "id", OfficeDocumentRelationships.Instance);
+			id = ReadRelationshipId(pm);
 		}
 
 		public static void ReadWorkbookPrElement(XmlPartManagerBase pm, out bool date1904)
 		{
-			date1904 = GetWorkbookBoolAttribute(pm, "date1904", false);
+			date1904 = ReadLenientBoolean(pm, "date1904", false);
 		}
 
 		public static void ReadWorkbookProtectionElement(XmlPartManagerBase pm, out ST_UnsignedShortHex? workbookPassword, out string workbookAlgorithmName,
 			out string workbookHashValue, out string workbookSaltValue, out uint? workbookSpinCount, out bool lockStructure, out bool lockWindows)
 		{
-			string password = GetWorkbookAttribute(pm, "workbookPassword");
+			string password = ReadAttribute(pm, "workbookPassword");
 			ushort passwordValue;
 			workbookPassword = password != null && ushort.TryParse(password, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out passwordValue)
 				? (ST_UnsignedShortHex)passwordValue
 				: (ST_UnsignedShortHex?)null;
-			workbookAlgorithmName = GetWorkbookAttribute(pm, "workbookAlgorithmName");
-			workbookHashValue = GetWorkbookAttribute(pm, "workbookHashValue");
-			workbookSaltValue = GetWorkbookAttribute(pm, "workbookSaltValue");
-			workbookSpinCount = GetWorkbookUIntAttribute(pm, "workbookSpinCount");
-			lockStructure = GetWorkbookBoolAttribute(pm, "lockStructure", false);
-			lockWindows = GetWorkbookBoolAttribute(pm, "lockWindows", false);
+			workbookAlgorithmName = ReadAttribute(pm, "workbookAlgorithmName");
+			workbookHashValue = ReadAttribute(pm, "workbookHashValue");
+			workbookSaltValue = ReadAttribute(pm, "workbookSaltValue");
+			workbookSpinCount = ReadLenientUInt(pm, "workbookSpinCount");
+			lockStructure = ReadLenientBoolean(pm, "lockStructure", false);
+			lockWindows = ReadLenientBoolean(pm, "lockWindows", false);
 		}
 
 		public static void ReadWorkbookViewElement(XmlPartManagerBase pm, out uint activeTab)
 		{
-			activeTab = GetWorkbookUIntAttribute(pm, "activeTab").GetValueOrDefault();
+			activeTab = ReadLenientUInt(pm, "activeTab").GetValueOrDefault();
 		}
 
 		#endregion // Read (workbook)
@@ -134,41 +134,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		}
 
 		#endregion // Write (workbook)
-
-		#region Attribute helpers (workbook)
-
-		// The value of an attribute of the current element in no namespace (or in the namespace given), or null.
-		private static string GetWorkbookAttribute(XmlPartManagerBase pm, string localName, XmlNamespaceDefinitionBase ns = null)
-		{
-			foreach (AttributeValue attribute in pm.XmlReadManager.CurrentElementAttributes)
-			{
-				QualifiedNameInfo attributeName = attribute.AttributeName;
-				if (attributeName.LocalName != localName)
-					continue;
-
-				bool inNamespace = ns == null
-					? string.IsNullOrEmpty(attributeName.NamespaceUri)
-					: attributeName.NamespaceUri == ns.GetNamespaceUri(ST_ConformanceClass.strict) || attributeName.NamespaceUri == ns.GetNamespaceUri(ST_ConformanceClass.transitional);
-				if (inNamespace)
-					return attribute.Value;
-			}
-
-			return null;
-		}
-
-		private static bool GetWorkbookBoolAttribute(XmlPartManagerBase pm, string localName, bool defaultValue)
-		{
-			string value = GetWorkbookAttribute(pm, localName);
-			return value == null ? defaultValue : value == "1" || value == "true";
-		}
-
-		private static uint? GetWorkbookUIntAttribute(XmlPartManagerBase pm, string localName)
-		{
-			uint result;
-			string value = GetWorkbookAttribute(pm, localName);
-			return value != null && uint.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : (uint?)null;
-		}
-
-		#endregion // Attribute helpers (workbook)
 	}
 }
