@@ -12,7 +12,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 	/// Each Write* member starts its element and writes its attributes or value; the caller writes the children and ends it.
 	/// Each Read* member reads the current element's attributes or value, giving the schema's default for a missing one.
 	/// </remarks>
-	internal sealed class DrawingMLSpreadsheetDrawing : XmlNamespaceDefinitionBase
+	internal sealed class DrawingMLSpreadsheetDrawing : DrawingNamespaceDefinitionBase
 	{
 		public static readonly DrawingMLSpreadsheetDrawing Instance = new DrawingMLSpreadsheetDrawing();
 
@@ -110,124 +110,124 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		#region Write
 
-		public static void WriteAbsoluteAnchorElement(XmlPartManagerBase partManager)
+		public static void WriteAbsoluteAnchorElement(XmlPartManagerBase pm)
 		{
-			StartElement(partManager, "absoluteAnchor");
+			StartElement(pm, "absoluteAnchor");
 		}
 
-		public static void WriteBlipFillElement(XmlPartManagerBase partManager)
+		public static void WriteBlipFillElement(XmlPartManagerBase pm)
 		{
-			StartElement(partManager, "blipFill");
+			StartElement(pm, "blipFill");
 		}
 
-		public static void WriteClientDataElement(XmlPartManagerBase partManager, bool fLocksWithSheet, bool fPrintsWithSheet)
+		public static void WriteClientDataElement(XmlPartManagerBase pm, bool fLocksWithSheet, bool fPrintsWithSheet)
 		{
-			StartElement(partManager, "clientData");
+			StartElement(pm, "clientData");
 			if (fLocksWithSheet == false)
-				partManager.XmlWriteManager.WriteAttribute("fLocksWithSheet", DrawingMLMain.ToXmlBoolean(false));
+				pm.XmlWriteManager.WriteAttribute("fLocksWithSheet", DrawingMLMain.ToXmlBoolean(false));
 
 			if (fPrintsWithSheet == false)
-				partManager.XmlWriteManager.WriteAttribute("fPrintsWithSheet", DrawingMLMain.ToXmlBoolean(false));
+				pm.XmlWriteManager.WriteAttribute("fPrintsWithSheet", DrawingMLMain.ToXmlBoolean(false));
 		}
 
-		public static void WriteCNvPicPrElement(XmlPartManagerBase partManager)
+		public static void WriteCNvPicPrElement(XmlPartManagerBase pm)
 		{
-			StartElement(partManager, "cNvPicPr");
+			StartElement(pm, "cNvPicPr");
 		}
 
-		public static void WriteCNvPrElement(XmlPartManagerBase partManager, uint id, string name, string descr, bool hidden)
+		public static void WriteCNvPrElement(XmlPartManagerBase pm, uint id, string name, string descr, bool hidden)
 		{
-			StartElement(partManager, "cNvPr");
-			partManager.XmlWriteManager.WriteAttribute("id", DrawingMLMain.ToXmlLong(id));
-			partManager.XmlWriteManager.WriteAttribute("name", name ?? string.Empty);
-			partManager.XmlWriteManager.WriteAttribute("descr", descr);
+			StartElement(pm, "cNvPr");
+			pm.XmlWriteManager.WriteAttribute("id", DrawingMLMain.ToXmlLong(id));
+			pm.XmlWriteManager.WriteAttribute("name", name ?? string.Empty);
+			pm.XmlWriteManager.WriteAttribute("descr", descr);
 			if (hidden)
-				partManager.XmlWriteManager.WriteAttribute("hidden", DrawingMLMain.ToXmlBoolean(true));
+				pm.XmlWriteManager.WriteAttribute("hidden", DrawingMLMain.ToXmlBoolean(true));
 		}
 
-		public static void WriteColElement(XmlPartManagerBase partManager, int value)
+		public static void WriteColElement(XmlPartManagerBase pm, int value)
 		{
-			WriteValueElement(partManager, "col", value);
+			WriteValueElement(pm, "col", value);
 		}
 
-		public static void WriteColOffElement(XmlPartManagerBase partManager, ST_Coordinate value)
+		public static void WriteColOffElement(XmlPartManagerBase pm, ST_Coordinate value)
 		{
-			WriteValueElement(partManager, "colOff", (long)value);
+			WriteValueElement(pm, "colOff", (long)value);
 		}
 
-		public static void WriteExtElement(XmlPartManagerBase partManager, ST_PositiveCoordinate cx, ST_PositiveCoordinate cy)
+		public static void WriteExtElement(XmlPartManagerBase pm, ST_PositiveCoordinate cx, ST_PositiveCoordinate cy)
 		{
-			StartElement(partManager, "ext");
-			partManager.XmlWriteManager.WriteAttribute("cx", DrawingMLMain.ToXmlLong((long)cx));
-			partManager.XmlWriteManager.WriteAttribute("cy", DrawingMLMain.ToXmlLong((long)cy));
+			StartElement(pm, "ext");
+			pm.XmlWriteManager.WriteAttribute("cx", DrawingMLMain.ToXmlLong((long)cx));
+			pm.XmlWriteManager.WriteAttribute("cy", DrawingMLMain.ToXmlLong((long)cy));
 		}
 
-		public static void WriteFromElement(XmlPartManagerBase partManager)
+		public static void WriteFromElement(XmlPartManagerBase pm)
 		{
-			StartElement(partManager, "from");
+			StartElement(pm, "from");
 		}
 
-		public static void WriteNvPicPrElement(XmlPartManagerBase partManager)
+		public static void WriteNvPicPrElement(XmlPartManagerBase pm)
 		{
-			StartElement(partManager, "nvPicPr");
+			StartElement(pm, "nvPicPr");
 		}
 
-		public static void WriteOneCellAnchorElement(XmlPartManagerBase partManager)
+		public static void WriteOneCellAnchorElement(XmlPartManagerBase pm)
 		{
-			StartElement(partManager, "oneCellAnchor");
+			StartElement(pm, "oneCellAnchor");
 		}
 
-		public static void WritePicElement(XmlPartManagerBase partManager, string macro, bool fPublished)
+		public static void WritePicElement(XmlPartManagerBase pm, string macro, bool fPublished)
 		{
-			StartElement(partManager, "pic");
-			partManager.XmlWriteManager.WriteAttribute("macro", macro);
+			StartElement(pm, "pic");
+			pm.XmlWriteManager.WriteAttribute("macro", macro);
 			if (fPublished)
-				partManager.XmlWriteManager.WriteAttribute("fPublished", DrawingMLMain.ToXmlBoolean(true));
+				pm.XmlWriteManager.WriteAttribute("fPublished", DrawingMLMain.ToXmlBoolean(true));
 		}
 
-		public static void WritePosElement(XmlPartManagerBase partManager, ST_Coordinate x, ST_Coordinate y)
+		public static void WritePosElement(XmlPartManagerBase pm, ST_Coordinate x, ST_Coordinate y)
 		{
-			StartElement(partManager, "pos");
-			partManager.XmlWriteManager.WriteAttribute("x", DrawingMLMain.ToXmlLong((long)x));
-			partManager.XmlWriteManager.WriteAttribute("y", DrawingMLMain.ToXmlLong((long)y));
+			StartElement(pm, "pos");
+			pm.XmlWriteManager.WriteAttribute("x", DrawingMLMain.ToXmlLong((long)x));
+			pm.XmlWriteManager.WriteAttribute("y", DrawingMLMain.ToXmlLong((long)y));
 		}
 
-		public static void WriteRowElement(XmlPartManagerBase partManager, int value)
+		public static void WriteRowElement(XmlPartManagerBase pm, int value)
 		{
-			WriteValueElement(partManager, "row", value);
+			WriteValueElement(pm, "row", value);
 		}
 
-		public static void WriteRowOffElement(XmlPartManagerBase partManager, ST_Coordinate value)
+		public static void WriteRowOffElement(XmlPartManagerBase pm, ST_Coordinate value)
 		{
-			WriteValueElement(partManager, "rowOff", (long)value);
+			WriteValueElement(pm, "rowOff", (long)value);
 		}
 
-		public static void WriteSpPrElement(XmlPartManagerBase partManager)
+		public static void WriteSpPrElement(XmlPartManagerBase pm)
 		{
-			StartElement(partManager, "spPr");
+			StartElement(pm, "spPr");
 		}
 
-		public static void WriteToElement(XmlPartManagerBase partManager)
+		public static void WriteToElement(XmlPartManagerBase pm)
 		{
-			StartElement(partManager, "to");
+			StartElement(pm, "to");
 		}
 
-		public static void WriteTwoCellAnchorElement(XmlPartManagerBase partManager, ST_EditAs editAs)
+		public static void WriteTwoCellAnchorElement(XmlPartManagerBase pm, ST_EditAs editAs)
 		{
-			StartElement(partManager, "twoCellAnchor");
+			StartElement(pm, "twoCellAnchor");
 			if (editAs != ST_EditAs.twoCell)
-				partManager.XmlWriteManager.WriteAttribute("editAs", DrawingMLMain.ToXmlEnum(editAs));
+				pm.XmlWriteManager.WriteAttribute("editAs", DrawingMLMain.ToXmlEnum(editAs));
 		}
 
 		/// <summary>
 		/// Starts the root element in the xdr namespace, declaring the DrawingML main namespace (a:) and the relationships
 		/// namespace (r:) its pictures use.
 		/// </summary>
-		public static void WriteWsDrElement(XmlPartManagerBase partManager)
+		public static void WriteWsDrElement(XmlPartManagerBase pm)
 		{
-			StartElement(partManager, "wsDr");
-			partManager.XmlWriteManager.WriteNamespaceDeclaration(DrawingMLMain.Instance, false);
-			partManager.XmlWriteManager.WriteNamespaceDeclaration(OfficeDocumentRelationships.Instance, false);
+			StartElement(pm, "wsDr");
+			pm.XmlWriteManager.WriteNamespaceDeclaration(DrawingMLMain.Instance, false);
+			pm.XmlWriteManager.WriteNamespaceDeclaration(OfficeDocumentRelationships.Instance, false);
 		}
 
 		#endregion //Write

@@ -42,7 +42,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX
 
 		public override OfficeApplication Application { get { return OfficeApplication.Excel; } }
 
-		public override DrawingNamespaceDefinitionBase DrawingPropertiesNamespace { get { return null; } }
+		public override DrawingNamespaceDefinitionBase DrawingPropertiesNamespace { get { return DrawingMLSpreadsheetDrawing.Instance; } }
 
 		public WorkbookLoadManagerExcel2007 LoadManager { get { return this.loadManager; } }
 
@@ -121,7 +121,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX
 			this.RegisterNamespace( SpreadsheetMLMain.Instance );
 			this.RegisterNamespace( SpreadsheetML2009Main.Instance );
 			this.RegisterNamespace( Excel2006Main.Instance );
-			this.RegisterNamespace( DrawingMLSpreadsheetDrawing.Instance );
 
 			this.RegisterPartManagerPrototype( ObjectModelWorkbookPartManager.Instance );
 			this.RegisterPartManagerPrototype( ObjectModelTemplatePartManager.Instance );
@@ -133,7 +132,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX
 			this.RegisterPartManagerPrototype( ObjectModelCorePropertiesPartManager.Instance );
 			this.RegisterPartManagerPrototype( ObjectModelExtendedPropertiesPartManager.Instance );
 			this.RegisterPartManagerPrototype( ObjectModelDrawingPartManager.Instance );
-			foreach ( ObjectModelImagePartManager imagePartManager in ObjectModelImagePartManager.Prototypes ) this.RegisterPartManagerPrototype( imagePartManager );
+			foreach ( ObjectModelImagePartManager imagePartManager in ObjectModelImagePartManager.Prototypes )
+				this.RegisterPartManagerPrototype( imagePartManager );
 		}
 
 		#endregion //Initialize
