@@ -26,7 +26,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		private const string SpreadsheetDrawingUri = "http://purl.oclc.org/ooxml/drawingml/spreadsheetDrawing/";
 		private const string DrawingMLMainUri = "http://purl.oclc.org/ooxml/drawingml/main/";
 
-		#endregion //Constants
+		#endregion // Constants
 
 		#region RegisterLoadCallbacks
 
@@ -83,7 +83,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			partManager.RegisterOnElementLoadedCallback(SpreadsheetDrawingUri + "clientData", LoadClientDataElement);
 		}
 
-		#endregion //RegisterLoadCallbacks
+		#endregion // RegisterLoadCallbacks
 
 		#region Anchor load callbacks
 
@@ -170,7 +170,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			partManager.ContextStack.Push(new CT_TwoCellAnchor { EditAs = editAs });
 		}
 
-		#endregion //Anchor load callbacks
+		#endregion // Anchor load callbacks
 
 		#region Picture load callbacks
 
@@ -368,7 +368,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			return true;
 		}
 
-		#endregion //Picture load callbacks
+		#endregion // Picture load callbacks
 
 		#region SaveGraphicalObjectContent
 
@@ -533,6 +533,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			}
 		}
 
-		#endregion //SaveGraphicalObjectContent
+		#endregion // SaveGraphicalObjectContent
 	}
 }

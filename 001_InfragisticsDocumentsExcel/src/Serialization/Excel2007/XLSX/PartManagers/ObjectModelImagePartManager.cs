@@ -18,7 +18,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		private readonly string _extension;
 		private readonly ImageFormat _format;
 
-		#endregion //Member Variables
+		#endregion // Member Variables
 
 		#region Constructor
 
@@ -29,7 +29,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			_extension = extension;
 		}
 
-		#endregion //Constructor
+		#endregion // Constructor
 
 		#region Base Class Overrides
 
@@ -74,7 +74,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			return null;
 		}
 
-		#endregion //Base Class Overrides
+		#endregion // Base Class Overrides
 
 		#region Methods
 
@@ -92,7 +92,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			return null;
 		}
 
-		#endregion //Methods
+		#endregion // Methods
 
 		#region Properties
 
@@ -110,6 +110,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			new ObjectModelImagePartManager(ImageFormat.Wmf, "image/x-wmf", "wmf"),
 		};
 
-		#endregion //Properties
+		#endregion // Properties
 	}
 }

@@ -18,7 +18,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		private const string MainNamespace = "http://purl.oclc.org/ooxml/spreadsheetml/main/";
 
-		#endregion //Constants
+		#endregion // Constants
 
 		#region Static Members
 
@@ -34,7 +34,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			{ "doubleAccounting", FontUnderlineStyle.DoubleAccounting },
 		};
 
-		#endregion //Static Members
+		#endregion // Static Members
 
 		#region Constructor
 
@@ -71,7 +71,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			this.RegisterOnElementLoadedCallback(MainNamespace + "xf", LoadXfElement);
 		}
 
-		#endregion //Constructor
+		#endregion // Constructor
 
 		#region Base Class Overrides
 
@@ -157,7 +157,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			return null;
 		}
 
-		#endregion //Base Class Overrides
+		#endregion // Base Class Overrides
 
 		#region Save Methods
 
@@ -259,7 +259,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			this.XmlWriteManager.WriteEndElement();
 		}
 
-		#endregion //Save Methods
+		#endregion // Save Methods
 
 		#region Load callbacks
 
@@ -522,7 +522,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				workbook.Fonts.DefaultElement = loadManager.Fonts[0];
 		}
 
-		#endregion //Load callbacks
+		#endregion // Load callbacks
 
 		#region Load Methods
 
@@ -588,7 +588,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				target.UnderlineStyle = font.UnderlineStyle == FontUnderlineStyle.Default ? FontUnderlineStyle.None : font.UnderlineStyle;
 		}
 
-		#endregion //Load Methods
+		#endregion // Load Methods
 
 		#region FillData class
 
@@ -600,6 +600,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			public string PatternType;
 		}
 
-		#endregion //FillData class
+		#endregion // FillData class
 	}
 }
