@@ -17,13 +17,13 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		private const string MainNamespace = "http://purl.oclc.org/ooxml/spreadsheetml/main/";
 
-		#endregion //Constants
+		#endregion // Constants
 
 		#region Static Members
 
 		public static readonly ObjectModelSharedStringsPartManager Instance = new ObjectModelSharedStringsPartManager();
 
-		#endregion //Static Members
+		#endregion // Static Members
 
 		#region Constructor
 
@@ -36,7 +36,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			ObjectModelCommonPartHelpers.RegisterFormattedStringElementCallbacks(this);
 		}
 
-		#endregion //Constructor
+		#endregion // Constructor
 
 		#region Base Class Overrides
 
@@ -76,7 +76,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			return null;
 		}
 
-		#endregion //Base Class Overrides
+		#endregion // Base Class Overrides
 
 		#region Load callbacks
 
@@ -95,11 +95,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		// The strings of an earlier load or save give way to those of the part.
 		private static void LoadSstElement(XmlPartManagerBase partManager)
 		{
-			uint? count, uniqueCount;
-			SpreadsheetMLMain.ReadSstElement(partManager, out count, out uniqueCount);
 			((ObjectModelExcelDocumentManager)partManager.DocumentManager).Workbook.SharedStringTable.Clear();
 		}
 
-		#endregion //Load callbacks
+		#endregion // Load callbacks
 	}
 }
