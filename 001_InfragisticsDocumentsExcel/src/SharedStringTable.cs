@@ -1,11 +1,13 @@
-// Stand-in for the workbook's shared string table: cells keep their strings themselves, so the table holds the strings
-// loaded from a file's shared-string part and, while saving, is gathered afresh from the strings the cells hold (each text
-// once, counting the cells that use it); no other reference counting or compaction happens.
 using System.Collections;
 using System.Collections.Generic;
 
 namespace Infragistics.Documents.Excel
 {
+	/// <summary>
+	/// The workbook's shared string table: cells keep their strings themselves, so the table holds the strings loaded from a
+	/// file's shared-string part and, while saving, is gathered afresh from the strings the cells hold (each text once,
+	/// counting the cells that use it).
+	/// </summary>
 	internal class SharedStringTable : IEnumerable<StringElement>
 	{
 		private readonly Dictionary<StringElement, int> _indexes = new Dictionary<StringElement, int>();
