@@ -68,10 +68,19 @@ namespace Infragistics.Documents.Excel
 			if ( String.IsNullOrEmpty( name ) )
 				throw new ArgumentNullException( "name" );
 
-			CustomView view = new CustomView( this.workbook, Guid.NewGuid(), name, savePrintOptions, saveHiddenRowsAndColumns );
+			CustomView view = this.Add( Guid.NewGuid(), name, savePrintOptions, saveHiddenRowsAndColumns );
 			foreach ( Worksheet worksheet in this.workbook.Worksheets )
 				view.GetDisplayOptions( worksheet, true );
 
+			return view;
+		}
+
+		/// <summary>
+		/// Adds a view with its id that holds no settings of any worksheet yet: a loaded view gets them as its worksheets load.
+		/// </summary>
+		internal CustomView Add( Guid id, string name, bool savePrintOptions, bool saveHiddenRowsAndColumns )
+		{
+			CustomView view = new CustomView( this.workbook, id, name, savePrintOptions, saveHiddenRowsAndColumns );
 			this.views.Add( view );
 			return view;
 		}

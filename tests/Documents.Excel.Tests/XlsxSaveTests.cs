@@ -185,5 +185,56 @@ namespace Documents.Excel.Tests
 				File.Delete(fileName);
 			}
 		}
+
+		[Fact]
+		public void CustomViewsSaveAndLoadBackWithTheSettingsTheyHoldForEachSheet()
+		{
+			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet data = workbook.Worksheets.Add("Data");
+			data.DisplayOptions.PanesAreFrozen = true;
+			data.DisplayOptions.FrozenPaneSettings.FrozenRows = 1;
+			data.DisplayOptions.Selection.PaneSelections.Add(WorksheetPaneSelection.CreateDefault());
+			CustomView review = workbook.CustomViews.Add("Review", true, false);
+			CustomView frozen = workbook.CustomViews.Add("Frozen", false, true);
+			Worksheet later = workbook.Worksheets.Add("Later");
+
+			review.GetDisplayOptions(data).MagnificationInCurrentView = 150;
+			review.GetDisplayOptions(data).PanesAreFrozen = false;
+			review.GetPrintOptions(data, true).LeftMargin = 1.5;
+			frozen.GetDisplayOptions(data).FrozenPaneSettings.FrozenRows = 2;
+			frozen.GetDisplayOptions(data).FrozenPaneSettings.FrozenColumns = 1;
+			frozen.GetDisplayOptions(later).MagnificationInCurrentView = 75;
+
+			Workbook loaded;
+			using (MemoryStream stream = Save(workbook))
+				loaded = Workbook.Load(stream);
+
+			Assert.Equal(new[] { "Review", "Frozen" }, loaded.CustomViews.Select(v => v.Name));
+			CustomView loadedReview = loaded.CustomViews[0];
+			CustomView loadedFrozen = loaded.CustomViews[1];
+			Assert.Equal(review.Id, loadedReview.Id);
+			Assert.True(loadedReview.SavePrintOptions);
+			Assert.False(loadedReview.SaveHiddenRowsAndColumns);
+			Assert.False(loadedFrozen.SavePrintOptions);
+			Assert.True(loadedFrozen.SaveHiddenRowsAndColumns);
+
+			Worksheet loadedData = loaded.Worksheets[0];
+			Worksheet loadedLater = loaded.Worksheets[1];
+			CustomViewDisplayOptions reviewData = loadedReview.GetDisplayOptions(loadedData, false);
+			Assert.Equal(150, reviewData.MagnificationInCurrentView);
+			Assert.False(reviewData.PanesAreFrozen);
+			Assert.Single(reviewData.Selection.PaneSelections);
+			Assert.Equal(1.5, loadedReview.GetPrintOptions(loadedData, false).LeftMargin);
+			Assert.Null(loadedReview.GetDisplayOptions(loadedLater, false));
+
+			CustomViewDisplayOptions frozenData = loadedFrozen.GetDisplayOptions(loadedData, false);
+			Assert.True(frozenData.PanesAreFrozen);
+			Assert.Equal(2, frozenData.FrozenPaneSettings.FrozenRows);
+			Assert.Equal(1, frozenData.FrozenPaneSettings.FrozenColumns);
+			Assert.Equal(75, loadedFrozen.GetDisplayOptions(loadedLater, false).MagnificationInCurrentView);
+
+			Assert.Equal(1, loadedData.DisplayOptions.FrozenPaneSettings.FrozenRows);
+			Assert.Equal(0.7, loadedData.PrintOptions.LeftMargin);
+		}
 	}
 }

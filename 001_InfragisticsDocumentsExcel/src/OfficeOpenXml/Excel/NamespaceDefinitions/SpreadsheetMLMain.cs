@@ -1,4 +1,4 @@
-// The members of the controls, custom sheet views, data validations and external links still read and write nothing
+// The members of the controls, data validations and external links still read and write nothing
 // (their Read* members give empty values: nulls, zeros, false).
 using System;
 using System.Collections.Generic;
@@ -104,6 +104,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		{
 			if (value.HasValue)
 				pm.XmlWriteManager.WriteAttribute(localName, XmlConvert.ToString(value.Value));
+		}
+
+		private static void WriteAttribute(XmlPartManagerBase pm, string localName, ST_Guid value)
+		{
+			pm.XmlWriteManager.WriteAttribute(localName, ((Guid)value).ToString("B").ToUpperInvariant());
 		}
 
 		private static void WriteAttribute(XmlPartManagerBase pm, string localName, double? value)
@@ -219,6 +224,12 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		{
 			string value = ReadAttribute(pm, localName);
 			return value == null ? (uint?)null : XmlConvert.ToUInt32(value);
+		}
+
+		private static ST_Guid ReadGuid(XmlPartManagerBase pm, string localName)
+		{
+			string value = ReadAttribute(pm, localName);
+			return value == null ? default(ST_Guid) : (ST_Guid)new Guid(value);
 		}
 
 		// The workbook and styles parts read leniently: a value other than 1 or true is false, and a number that cannot be
@@ -337,6 +348,33 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			phonetic = ReadBoolean(pm, "phonetic", false);
 			outlineLevel = (byte)ReadUInt(pm, "outlineLevel", 0);
 			collapsed = ReadBoolean(pm, "collapsed", false);
+		}
+
+		public static void ReadCustomSheetViewElement(XmlPartManagerBase pm, out ST_Guid guid, out uint scale, out uint colorId,
+			out bool showPageBreaks, out bool showFormulas, out bool showGridLines, out bool showRowCol, out bool outlineSymbols, out bool zeroValues,
+			out bool fitToPage, out bool printArea, out bool filter, out bool showAutoFilter, out bool hiddenRows, out bool hiddenColumns,
+			out ST_SheetState state, out bool filterUnique, out ST_SheetViewType view, out bool showRuler, out string topLeftCell)
+		{
+			guid = ReadGuid(pm, "guid");
+			scale = ReadUInt(pm, "scale", 100);
+			colorId = ReadUInt(pm, "colorId", 64);
+			showPageBreaks = ReadBoolean(pm, "showPageBreaks", false);
+			showFormulas = ReadBoolean(pm, "showFormulas", false);
+			showGridLines = ReadBoolean(pm, "showGridLines", true);
+			showRowCol = ReadBoolean(pm, "showRowCol", true);
+			outlineSymbols = ReadBoolean(pm, "outlineSymbols", true);
+			zeroValues = ReadBoolean(pm, "zeroValues", true);
+			fitToPage = ReadBoolean(pm, "fitToPage", false);
+			printArea = ReadBoolean(pm, "printArea", false);
+			filter = ReadBoolean(pm, "filter", false);
+			showAutoFilter = ReadBoolean(pm, "showAutoFilter", false);
+			hiddenRows = ReadBoolean(pm, "hiddenRows", false);
+			hiddenColumns = ReadBoolean(pm, "hiddenColumns", false);
+			state = ReadEnum(pm, "state", ST_SheetState.visible);
+			filterUnique = ReadBoolean(pm, "filterUnique", false);
+			view = ReadEnum(pm, "view", ST_SheetViewType.normal);
+			showRuler = ReadBoolean(pm, "showRuler", true);
+			topLeftCell = ReadAttribute(pm, "topLeftCell");
 		}
 
 		public static void ReadDimensionElement(XmlPartManagerBase pm, out string @ref)
@@ -653,7 +691,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		#endregion // Read
 
-		#region Read (stand-ins: controls, custom sheet views, data validations)
+		#region Read (stand-ins: controls, data validations)
 
 		public static void ReadControlElement(XmlPartManagerBase pm, out uint shapeId, out string id, out string name)
 		{
@@ -665,17 +703,6 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		{
 			autoFill = autoLine = autoPict = defaultSize = disabled = locked = print = recalcAlways = uiObject = false;
 			linkedCell = listFillRange = macro = pict = drawHatch = objectType = null;
-		}
-
-		public static void ReadCustomSheetViewElement(XmlPartManagerBase pm, out ST_Guid guid, out uint scale, out uint colorId,
-			out bool showPageBreaks, out bool showFormulas, out bool showGridLines, out bool showRowCol, out bool outlineSymbols, out bool zeroValues,
-			out bool fitToPage, out bool printArea, out bool filter, out bool showAutoFilter, out bool hiddenRows, out bool hiddenColumns,
-			out ST_SheetState state, out bool filterUnique, out ST_SheetViewType view, out bool showRuler, out string topLeftCell)
-		{
-			guid = default(ST_Guid); scale = colorId = 0;
-			showPageBreaks = showFormulas = showGridLines = showRowCol = outlineSymbols = zeroValues = false;
-			fitToPage = printArea = filter = showAutoFilter = hiddenRows = hiddenColumns = filterUnique = showRuler = false;
-			state = default(ST_SheetState); view = default(ST_SheetViewType); topLeftCell = null;
 		}
 
 		public static void ReadDataValidationElement(XmlPartManagerBase pm, out string sqref, out ST_DataValidationType type, out ST_DataValidationErrorStyle errorStyle, out ST_DataValidationImeMode imeMode, out ST_DataValidationOperator @operator,
@@ -700,7 +727,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			value = null;
 		}
 
-		#endregion // Read (stand-ins: controls, custom sheet views, data validations)
+		#endregion // Read (stand-ins: controls, data validations)
 
 		#region Read (external links)
 
@@ -787,6 +814,39 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		public static void WriteColsElement(XmlPartManagerBase pm)
 		{
 			StartElement(pm, "cols");
+		}
+
+		public static void WriteCustomSheetViewElement(XmlPartManagerBase pm, ST_Guid guid, uint scale, uint colorId,
+			bool showPageBreaks, bool showFormulas, bool showGridLines, bool showRowCol, bool outlineSymbols, bool zeroValues,
+			bool fitToPage, bool printArea, bool filter, bool showAutoFilter, bool hiddenRows, bool hiddenColumns,
+			ST_SheetState state, bool filterUnique, ST_SheetViewType view, bool showRuler, string topLeftCell)
+		{
+			StartElement(pm, "customSheetView");
+			WriteAttribute(pm, "guid", guid);
+			WriteAttribute(pm, "scale", scale, 100);
+			WriteAttribute(pm, "colorId", colorId, 64);
+			WriteAttribute(pm, "showPageBreaks", showPageBreaks, false);
+			WriteAttribute(pm, "showFormulas", showFormulas, false);
+			WriteAttribute(pm, "showGridLines", showGridLines, true);
+			WriteAttribute(pm, "showRowCol", showRowCol, true);
+			WriteAttribute(pm, "outlineSymbols", outlineSymbols, true);
+			WriteAttribute(pm, "zeroValues", zeroValues, true);
+			WriteAttribute(pm, "fitToPage", fitToPage, false);
+			WriteAttribute(pm, "printArea", printArea, false);
+			WriteAttribute(pm, "filter", filter, false);
+			WriteAttribute(pm, "showAutoFilter", showAutoFilter, false);
+			WriteAttribute(pm, "hiddenRows", hiddenRows, false);
+			WriteAttribute(pm, "hiddenColumns", hiddenColumns, false);
+			WriteEnumAttribute(pm, "state", state, ST_SheetState.visible);
+			WriteAttribute(pm, "filterUnique", filterUnique, false);
+			WriteEnumAttribute(pm, "view", view, ST_SheetViewType.normal);
+			WriteAttribute(pm, "showRuler", showRuler, true);
+			pm.XmlWriteManager.WriteAttribute("topLeftCell", topLeftCell);
+		}
+
+		public static void WriteCustomSheetViewsElement(XmlPartManagerBase pm)
+		{
+			StartElement(pm, "customSheetViews");
 		}
 
 		public static void WriteDimensionElement(XmlPartManagerBase pm, string @ref)
@@ -1152,18 +1212,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		#endregion // Write
 
-		#region Write (stand-ins: controls, custom sheet views, data validations)
+		#region Write (stand-ins: controls, data validations)
 
 		public static void WriteControlElement(XmlPartManagerBase pm, uint shapeId, string id, string name) { }
 
 		public static void WriteControlsElement(XmlPartManagerBase pm) { }
-
-		public static void WriteCustomSheetViewElement(XmlPartManagerBase pm, ST_Guid guid, uint scale, uint colorId,
-			bool showPageBreaks, bool showFormulas, bool showGridLines, bool showRowCol, bool outlineSymbols, bool zeroValues,
-			bool fitToPage, bool printArea, bool filter, bool showAutoFilter, bool hiddenRows, bool hiddenColumns,
-			ST_SheetState state, bool filterUnique, ST_SheetViewType view, bool showRuler, string topLeftCell) { }
-
-		public static void WriteCustomSheetViewsElement(XmlPartManagerBase pm) { }
 
 		public static void WriteDataValidationElement(XmlPartManagerBase pm, string sqref, ST_DataValidationType type, ST_DataValidationErrorStyle errorStyle, ST_DataValidationImeMode imeMode, ST_DataValidationOperator @operator,
 			bool allowBlank, bool showDropDown, bool showInputMessage, bool showErrorMessage, string errorTitle, string error, string promptTitle, string prompt) { }
@@ -1174,7 +1227,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteFormula2Element(XmlPartManagerBase pm, string value) { }
 
-		#endregion // Write (stand-ins: controls, custom sheet views, data validations)
+		#endregion // Write (stand-ins: controls, data validations)
 
 		#region Write (external links)
 

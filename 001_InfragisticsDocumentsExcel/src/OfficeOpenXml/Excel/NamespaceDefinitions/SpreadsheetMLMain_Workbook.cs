@@ -17,6 +17,14 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			calcMode = ReadAttribute(pm, "calcMode") ?? "auto";
 		}
 
+		public static void ReadCustomWorkbookViewElement(XmlPartManagerBase pm, out string name, out ST_Guid guid, out bool includePrintSettings, out bool includeHiddenRowCol)
+		{
+			name = ReadAttribute(pm, "name");
+			guid = ReadGuid(pm, "guid");
+			includePrintSettings = ReadBoolean(pm, "includePrintSettings", true);
+			includeHiddenRowCol = ReadBoolean(pm, "includeHiddenRowCol", true);
+		}
+
 		public static void ReadDefinedNameElement(XmlPartManagerBase pm, out string name, out uint? localSheetId, out bool hidden, out string value)
 		{
 			name = ReadAttribute(pm, "name");
@@ -73,6 +81,24 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		{
 			pm.XmlWriteManager.WriteStartElement(Instance, "calcPr");
 			pm.XmlWriteManager.WriteAttribute("calcMode", calcMode == "auto" ? null : calcMode);
+		}
+
+		public static void WriteCustomWorkbookViewElement(XmlPartManagerBase pm, string name, ST_Guid guid, bool includePrintSettings, bool includeHiddenRowCol,
+			uint windowWidth, uint windowHeight, uint activeSheetId)
+		{
+			StartElement(pm, "customWorkbookView");
+			pm.XmlWriteManager.WriteAttribute("name", name);
+			WriteAttribute(pm, "guid", guid);
+			WriteAttribute(pm, "includePrintSettings", includePrintSettings, true);
+			WriteAttribute(pm, "includeHiddenRowCol", includeHiddenRowCol, true);
+			WriteAttribute(pm, "windowWidth", windowWidth);
+			WriteAttribute(pm, "windowHeight", windowHeight);
+			WriteAttribute(pm, "activeSheetId", activeSheetId);
+		}
+
+		public static void WriteCustomWorkbookViewsElement(XmlPartManagerBase pm)
+		{
+			StartElement(pm, "customWorkbookViews");
 		}
 
 		public static void WriteDefinedNameElement(XmlPartManagerBase pm, string name, uint? localSheetId, bool hidden)

@@ -14,8 +14,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 {
 	/// <summary>
 	/// The base of the part managers of the workbook (main) part, one for each kind of workbook package: loads and saves
-	/// workbook.xml (the workbook's properties and protection, its view, its worksheets, its defined names and calculation
-	/// settings) and saves the worksheet, styles and shared-strings parts it relates to.
+	/// workbook.xml (the workbook's properties and protection, its view, its worksheets, its defined names, calculation
+	/// settings and custom views) and saves the worksheet, styles and shared-strings parts it relates to.
 	/// </summary>
 	internal abstract class ObjectModelWorkbookPartManagerBase : XmlPartManagerBase
 	{
@@ -37,6 +37,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		protected ObjectModelWorkbookPartManagerBase()
 		{
 			this.RegisterOnElementLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/calcPr", LoadCalcPrElement );
+			this.RegisterOnElementLoadedCallback("http://purl.oclc.org/ooxml/spreadsheetml/main/customWorkbookView", LoadCustomWorkbookViewElement);
 			this.RegisterOnElementLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/definedName", LoadDefinedNameElement );
 			this.RegisterOnElementLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/sheet", LoadSheetElement );
 			this.RegisterOnChildrenLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/workbook", LoadWorkbookEndElement );
@@ -78,6 +79,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			switch ( strictElementName )
 			{
 				case "http://purl.oclc.org/ooxml/spreadsheetml/main/bookViews":
+				case "http://purl.oclc.org/ooxml/spreadsheetml/main/customWorkbookViews":
 				case "http://purl.oclc.org/ooxml/spreadsheetml/main/definedNames":
 				case "http://purl.oclc.org/ooxml/spreadsheetml/main/sheets":
 					return UnknownElementAction.LoadChildrenNormally;
@@ -150,6 +152,22 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		}
 
 		#endregion //LoadCalcPrElement
+
+		#region LoadCustomWorkbookViewElement
+
+		/// <summary>
+		/// Adds the view with its name, id and flags; the worksheet parts, loaded after this part, give it their settings.
+		/// </summary>
+		private static void LoadCustomWorkbookViewElement(XmlPartManagerBase partManager)
+		{
+			string name;
+			ST_Guid guid;
+			bool includePrintSettings, includeHiddenRowCol;
+			SpreadsheetMLMain.ReadCustomWorkbookViewElement(partManager, out name, out guid, out includePrintSettings, out includeHiddenRowCol);
+			GetDocumentManager(partManager).Workbook.CustomViews.Add((Guid)guid, name, includePrintSettings, includeHiddenRowCol);
+		}
+
+		#endregion // LoadCustomWorkbookViewElement
 
 		#region LoadDefinedNameElement
 
@@ -286,6 +304,29 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		#region Save Methods
 
+		#region SaveCustomWorkbookViewsElement
+
+		/// <summary>
+		/// Writes the workbook's custom views with the sheet id of the active worksheet; a view keeps no window of its own, so
+		/// the window size the schema requires is written as none.
+		/// </summary>
+		private void SaveCustomWorkbookViewsElement(Workbook workbook, uint activeSheetId)
+		{
+			if (!workbook.HasCustomViews)
+				return;
+
+			SpreadsheetMLMain.WriteCustomWorkbookViewsElement(this);
+			foreach (CustomView view in workbook.CustomViews)
+			{
+				SpreadsheetMLMain.WriteCustomWorkbookViewElement(this, view.Name, (ST_Guid)view.Id, view.SavePrintOptions, view.SaveHiddenRowsAndColumns, 0, 0, activeSheetId);
+				this.XmlWriteManager.WriteEndElement();
+			}
+
+			this.XmlWriteManager.WriteEndElement();
+		}
+
+		#endregion // SaveCustomWorkbookViewsElement
+
 		#region SaveDefinedNamesElement
 
 		/// <summary>
@@ -356,6 +397,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 			SpreadsheetMLMain.WriteCalcPrElement( this, workbook.CalculationMode == CalculationMode.Manual ? "manual" : "auto" );
 			this.XmlWriteManager.WriteEndElement();
+
+			this.SaveCustomWorkbookViewsElement(workbook, (uint)Math.Max(0, activeTab) + 1);
 
 			this.XmlWriteManager.WriteEndElement();
 		}

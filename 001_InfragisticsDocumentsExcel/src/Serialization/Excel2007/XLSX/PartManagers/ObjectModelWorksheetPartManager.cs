@@ -942,6 +942,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             var po = view.GetPrintOptions(this._worksheet, true);
             if (po != null)
                 this.ContextStack.Push(po);
+            else
+                this.ContextStack.Push(new PrintOptions(this._worksheet)); // the view keeps none: its print elements are read and dropped, not given to the worksheet
 
             // these don't have to be present because if we don't create a special view for this sheet 
             // then we just use the shared one
@@ -949,6 +951,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             if (display == null)
                 return;
 
+            // the new options copy the worksheet's, whose panes and selection are not the view's
+            display.Reset();
             this.ContextStack.Push(display);
 
             // now consume all of the display related info since that information cannot be obtained
