@@ -949,6 +949,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             if (display == null)
                 return;
 
+            // the new options copy the worksheet's, whose panes and selection are not the view's
+            display.Reset();
             this.ContextStack.Push(display);
 
             // now consume all of the display related info since that information cannot be obtained
