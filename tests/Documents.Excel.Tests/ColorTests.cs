@@ -21,7 +21,7 @@ namespace Documents.Excel.Tests
 			return Choose(new CT_SRgbColor { Value = color }, transform).GetResolvedColor(null);
 		}
 
-		// E16: the colour choice of a theme colour lightened by lumMod and lumOff, as the files write "Lighter 40%".
+		// The colour choice of a theme colour lightened by lumMod and lumOff, as the files write "Lighter 40%".
 		[Fact]
 		public void ThemeColorLighterFortyPercentIsTintPointFour()
 		{

@@ -8,7 +8,7 @@ namespace Documents.Excel.Tests
 {
 	public class ImageTests
 	{
-		// E19: a bitmap through the BIFF pixel array (BGR, bottom-up rows padded to 4 bytes) and back.
+		// A bitmap through the BIFF pixel array (BGR, bottom-up rows padded to 4 bytes) and back.
 		[Fact]
 		public void BitmapThroughThePixelArray()
 		{
@@ -35,7 +35,7 @@ namespace Documents.Excel.Tests
 			}
 		}
 
-		// E19: a linked image is found beside the workbook, also while another reader holds it open.
+		// A linked image is found beside the workbook, also while another reader holds it open.
 		[Fact]
 		public void LinkedImageLoadedFromAPathBesideTheWorkbook()
 		{

@@ -13,7 +13,7 @@ namespace Documents.Excel.Tests
 			return workbook.Worksheets.Add("Sheet1");
 		}
 
-		// E2: protect a sheet with some allowances and a password, read them back, unprotect.
+		// Protect a sheet with some allowances and a password, read them back, unprotect.
 		[Fact]
 		public void WorksheetProtectAndUnprotect()
 		{
@@ -80,7 +80,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal(new[] { "SelectionMode", "SelectionMode", "SelectionMode" }, names);
 		}
 
-		// E3: protect a workbook; both allowances kept true leaves it unprotected.
+		// Protect a workbook; both allowances kept true leaves it unprotected.
 		[Fact]
 		public void WorkbookProtectAndUnprotect()
 		{
@@ -103,7 +103,7 @@ namespace Documents.Excel.Tests
 			Assert.True(workbook.Protection.AllowEditWindows);
 		}
 
-		// E4: allowed edit ranges; the refused ranges change nothing.
+		// Allowed edit ranges; the refused ranges change nothing.
 		[Fact]
 		public void AllowedEditRanges()
 		{
@@ -157,7 +157,7 @@ namespace Documents.Excel.Tests
 			Assert.Null(open.Worksheet);
 		}
 
-		// E6: document properties raise PropertyChanged with each name; an equal value raises nothing.
+		// Document properties raise PropertyChanged with each name; an equal value raises nothing.
 		[Fact]
 		public void DocumentPropertiesPropertyChanged()
 		{

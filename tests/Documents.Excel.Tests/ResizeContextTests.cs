@@ -22,7 +22,7 @@ namespace Documents.Excel.Tests
 			return worksheet;
 		}
 
-		// E12: showing rows 0..10 of a sheet whose rows 2-4 and 7 are hidden changes two ranges; while the change is made
+		// Showing rows 0..10 of a sheet whose rows 2-4 and 7 are hidden changes two ranges; while the change is made
 		// the context still gives the extents from before it.
 		[Fact]
 		public void ShowingRowsGivesChangedRangesAndOriginalExtents()
@@ -91,7 +91,7 @@ namespace Documents.Excel.Tests
 			return image;
 		}
 
-		// E12: a picture that does not move or size with cells stays where it is when rows above it are resized or hidden, one
+		// A picture that does not move or size with cells stays where it is when rows above it are resized or hidden, one
 		// at a time or all rows with no settings of their own at once.
 		[Fact]
 		public void PictureStaysWhenRowsAboveChange()

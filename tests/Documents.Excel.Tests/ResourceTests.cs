@@ -17,7 +17,7 @@ namespace Documents.Excel.Tests
 			return Assert.Throws<ArgumentNullException>(() => new WorksheetImage(null)).Message;
 		}
 
-		// E7: a message of the library before and after its name is customized.
+		// A message of the library before and after its name is customized.
 		[Fact]
 		public void CustomizedMessageReplacesTheEmbeddedOne()
 		{

@@ -35,7 +35,7 @@ namespace Documents.Excel.Tests
 			return shape.DrawingProperties1.Select(p => (object)(p.PropertyType + "=" + p.Value)).ToArray();
 		}
 
-		// E13: solid fills made from a colour and from a colour info.
+		// Solid fills made from a colour and from a colour info.
 		[Fact]
 		public void SolidFillsFromColorAndColorInfo()
 		{
@@ -135,7 +135,7 @@ namespace Documents.Excel.Tests
 			}
 		}
 
-		// E13: an image placed in a wider rectangle keeps its aspect ratio and is centred.
+		// An image placed in a wider rectangle keeps its aspect ratio and is centred.
 		[Fact]
 		public void ImageKeepsItsAspectRatioCentred()
 		{

@@ -18,7 +18,7 @@ namespace Documents.Excel.Tests
 			return format;
 		}
 
-		// E17: the row height measured from the default font grows with the font.
+		// The row height measured from the default font grows with the font.
 		[Fact]
 		public void DefaultRowHeightGrowsWithTheFont()
 		{

@@ -13,7 +13,7 @@ namespace Documents.Excel.Tests
 			return new Workbook(WorkbookFormat.Excel2007).Worksheets.Add("Sheet1");
 		}
 
-		// E8: print title ranges.
+		// Print title ranges.
 		[Fact]
 		public void RepeatTitleRangeSpecs()
 		{
@@ -29,7 +29,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal("endIndex", Assert.Throws<ArgumentException>(() => new RepeatTitleRange(1, -2)).ParamName);
 		}
 
-		// E9: split pane sizes follow the zoom from a cached baseline.
+		// Split pane sizes follow the zoom from a cached baseline.
 		[Fact]
 		public void UnfrozenPaneSizesFollowZoom()
 		{
@@ -74,7 +74,7 @@ namespace Documents.Excel.Tests
 			Assert.False(panes.ShouldSerialize());
 		}
 
-		// E9: a custom view takes the magnification of the view the sheet shows; 10..400 inclusive.
+		// A custom view takes the magnification of the view the sheet shows; 10..400 inclusive.
 		[Fact]
 		public void CustomViewMagnification()
 		{
@@ -133,7 +133,7 @@ namespace Documents.Excel.Tests
 			Assert.Null(target.GetSelection(PaneLocation.BottomLeft));
 		}
 
-		// E10: load options' defaults and the two open passwords clearing each other.
+		// Load options' defaults and the two open passwords clearing each other.
 		[Fact]
 		public void LoadOptionsDefaultsAndPasswords()
 		{

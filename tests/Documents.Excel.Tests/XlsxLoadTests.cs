@@ -76,10 +76,10 @@ namespace Documents.Excel.Tests
 		}
 
 		[Fact]
-		public void TheSavedJobWorkbookLoadsBackWithItsValuesAndSettings()
+		public void ASavedWorkbookLoadsBackWithItsValuesAndSettings()
 		{
 			Workbook workbook;
-			using (MemoryStream stream = XlsxSaveTests.Save(XlsxSaveTests.CreateJobWorkbook()))
+			using (MemoryStream stream = XlsxSaveTests.Save(XlsxSaveTests.CreateWorkbookWithSavedSettings()))
 				workbook = Workbook.Load(stream);
 
 			Worksheet data = workbook.Worksheets[0];
@@ -95,7 +95,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal("twice", data.GetCell("C1").Value?.ToString());
 			Assert.Equal(true, data.GetCell("D1").Value);
 			Assert.Same(ErrorValue.DivisionByZero, data.GetCell("E1").Value);
-			Assert.Equal(45352.0, Convert.ToDouble(data.GetCell("F1").Value is DateTime ? ((DateTime)data.GetCell("F1").Value).ToOADate() : data.GetCell("F1").Value));
+			Assert.Equal(45352.0, data.GetCell("F1").Value);
 			Assert.Equal(42.0, other.GetCell("B3").Value);
 
 			Assert.Equal(600, data.Rows[2].Height);
@@ -163,9 +163,9 @@ namespace Documents.Excel.Tests
 		[Fact]
 		public void ACutShortPackageOrAStreamWhichIsNoWorkbookFails()
 		{
-			byte[] bytes = XlsxSaveTests.Save(XlsxSaveTests.CreateJobWorkbook()).ToArray();
+			byte[] bytes = XlsxSaveTests.Save(XlsxSaveTests.CreateWorkbookWithSavedSettings()).ToArray();
 			using (MemoryStream cut = new MemoryStream(bytes, 0, bytes.Length / 2))
-				Assert.ThrowsAny<Exception>(() => Workbook.Load(cut));
+				Assert.Throws<ArgumentException>(() => Workbook.Load(cut));
 
 			using (MemoryStream text = new MemoryStream(Encoding.ASCII.GetBytes("not a workbook at all")))
 				Assert.Throws<ArgumentException>(() => Workbook.Load(text));

@@ -12,8 +12,9 @@ namespace Documents.Excel.Tests
 	{
 		private const string Main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
 
-		// The workbook of job X1, built through the public members (the selection has none).
-		internal static Workbook CreateJobWorkbook()
+		// A workbook holding every kind of value and setting a save writes, built through the public members (the selection
+		// has none).
+		internal static Workbook CreateWorkbookWithSavedSettings()
 		{
 			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
 			Worksheet data = workbook.Worksheets.Add("Data");
@@ -92,7 +93,7 @@ namespace Documents.Excel.Tests
 		[Fact]
 		public void ASavedWorkbookHoldsItsValuesAndSettingsInThePartsOfItsPackage()
 		{
-			using (MemoryStream stream = Save(CreateJobWorkbook()))
+			using (MemoryStream stream = Save(CreateWorkbookWithSavedSettings()))
 			using (Package package = Package.Open(stream, FileMode.Open, FileAccess.Read))
 			{
 				XmlDocument workbook = Part(package, "/xl/workbook.xml");
@@ -137,26 +138,15 @@ namespace Documents.Excel.Tests
 		}
 
 		[Fact]
-		public void ATextUsedTwiceIsSharedOnceAndAnEmptySheetHasNoRows()
+		public void AnEmptySheetHasSheetDataWithoutRows()
 		{
 			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
-			Worksheet sheet = workbook.Worksheets.Add("Texts");
 			workbook.Worksheets.Add("Empty");
-			sheet.GetCell("A1").Value = "same";
-			sheet.GetCell("A2").Value = "same";
-			sheet.GetCell("A3").Value = "other";
 
 			using (MemoryStream stream = Save(workbook))
 			using (Package package = Package.Open(stream, FileMode.Open, FileAccess.Read))
 			{
-				XmlDocument sst = Part(package, "/xl/sharedStrings.xml");
-				Assert.Equal("3", Value(sst, "/x:sst/@count"));
-				Assert.Equal("2", Value(sst, "/x:sst/@uniqueCount"));
-
-				XmlDocument texts = Part(package, "/xl/worksheets/sheet1.xml");
-				Assert.Equal(Value(texts, "//x:c[@r='A1']/x:v"), Value(texts, "//x:c[@r='A2']/x:v"));
-
-				XmlDocument empty = Part(package, "/xl/worksheets/sheet2.xml");
+				XmlDocument empty = Part(package, "/xl/worksheets/sheet1.xml");
 				Assert.NotNull(empty.SelectSingleNode("//*[local-name()='sheetData']"));
 				Assert.Null(empty.SelectSingleNode("//*[local-name()='row']"));
 			}

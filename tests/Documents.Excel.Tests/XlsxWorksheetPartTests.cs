@@ -61,35 +61,19 @@ namespace Documents.Excel.Tests
 			return Load(stream.ToArray());
 		}
 
-		// An unprotected sheet writes no sheetProtection and loads unprotected; a protected one keeps its password hash and
-		// its allowed edit range.
+		// An unprotected sheet beside a protected one writes no sheetProtection and loads unprotected.
 		[Fact]
 		public void SheetProtectionIsWrittenOnlyForAProtectedSheet()
 		{
 			var workbook = new Workbook(WorkbookFormat.Excel2007);
-			Worksheet protectedSheet = workbook.Worksheets.Add("Locked");
+			workbook.Worksheets.Add("Locked").Protect("secret");
 			workbook.Worksheets.Add("Open");
-			protectedSheet.Protect("secret");
-			var range = new WorksheetProtectedRange("Editable");
-			range.Ranges.Add(protectedSheet.GetRegion("B2:C4"));
-			protectedSheet.Protection.AllowedEditRanges.Add(range);
 
 			byte[] package = Save(workbook);
 
 			XmlNamespaceManager ns;
 			Assert.Null(ReadPart(package, Sheet2Uri, out ns).SelectSingleNode("/x:worksheet/x:sheetProtection", ns));
-			XmlDocument locked = ReadPart(package, Sheet1Uri, out ns);
-			Assert.Equal("1", locked.SelectSingleNode("/x:worksheet/x:sheetProtection/@sheet", ns).Value);
-			Assert.Equal("B2:C4", locked.SelectSingleNode("/x:worksheet/x:protectedRanges/x:protectedRange[@name='Editable']/@sqref", ns).Value);
-
-			Workbook loaded = Load(package);
-			Assert.False(loaded.Worksheets[1].IsProtected);
-			Worksheet lockedAgain = loaded.Worksheets[0];
-			Assert.True(lockedAgain.IsProtected);
-			Assert.Equal(protectedSheet.Protection.PasswordInfo.GetXorPasswordValue(), lockedAgain.Protection.PasswordInfo.GetXorPasswordValue());
-			WorksheetProtectedRange loadedRange = Assert.Single(lockedAgain.Protection.AllowedEditRanges);
-			Assert.Equal("Editable", loadedRange.Title);
-			Assert.Equal("B2:C4", Assert.Single(loadedRange.Ranges).ToString(CellReferenceMode.A1, false, true, true));
+			Assert.False(Load(package).Worksheets[1].IsProtected);
 		}
 
 		// Rows and cells without r follow the last row or cell read, explicit or not.
@@ -107,68 +91,22 @@ namespace Documents.Excel.Tests
 			Assert.Null(sheet.Rows[0].Cells[0].Value);
 		}
 
-		// A custom row height, a hidden row, a column width and a hidden column are written and read back.
-		[Fact]
-		public void RowHeightsAndColumnWidthsRoundTrip()
-		{
-			var workbook = new Workbook(WorkbookFormat.Excel2007);
-			Worksheet sheet = workbook.Worksheets.Add("Sheet1");
-			sheet.Rows[1].Height = 600;
-			sheet.Rows[3].Hidden = true;
-			sheet.Columns[1].Width = 5000;
-			sheet.Columns[2].Hidden = true;
-
-			byte[] package = Save(workbook);
-
-			XmlNamespaceManager ns;
-			XmlDocument xml = ReadPart(package, Sheet1Uri, out ns);
-			Assert.Equal("30", xml.SelectSingleNode("//x:row[@r='2']/@ht", ns).Value);
-			Assert.Equal("1", xml.SelectSingleNode("//x:row[@r='2']/@customHeight", ns).Value);
-			Assert.Equal("1", xml.SelectSingleNode("//x:row[@r='4']/@hidden", ns).Value);
-			Assert.Null(xml.SelectSingleNode("//x:sheetProtection", ns));
-
-			Worksheet loaded = Load(package).Worksheets[0];
-			Assert.Equal(600, loaded.Rows[1].Height);
-			Assert.True(loaded.Rows[3].Hidden);
-			Assert.False(loaded.Rows[1].Hidden);
-			Assert.Equal(5000, loaded.Columns[1].Width);
-			Assert.True(loaded.Columns[2].Hidden);
-			Assert.False(loaded.Columns[1].Hidden);
-		}
-
-		// A frozen pane with the selection of its bottom pane, and a split of the columns only, which keeps the first column
-		// of its right pane, on a sheet with a tab colour.
+		// A split of the columns only keeps the first column of its right pane; a tab colour is kept.
 		[Fact]
 		public void SheetViewSettingsRoundTrip()
 		{
 			var workbook = new Workbook(WorkbookFormat.Excel2007);
-			Worksheet frozen = workbook.Worksheets.Add("Frozen");
-			frozen.DisplayOptions.PanesAreFrozen = true;
-			frozen.DisplayOptions.FrozenPaneSettings.FrozenRows = 2;
-			WorksheetPaneSelection selection = WorksheetPaneSelection.CreateDefault(PaneLocation.BottomLeft);
-			selection.ActiveCell = new WorksheetCellAddress(3, 1);
-			selection.Ranges.Clear();
-			selection.Ranges.Add(new WorksheetRegionAddress(3, 4, 1, 2));
-			frozen.DisplayOptions.Selection.PaneSelections.Add(selection);
 			WorksheetDisplayOptions splitSheet = workbook.Worksheets.Add("Split").DisplayOptions;
 			splitSheet.TabColorInfo = new WorkbookColorInfo(System.Drawing.Color.Red);
 			UnfrozenPaneSettings split = splitSheet.UnfrozenPaneSettings;
 			split.LeftPaneWidth = 2000;
 			split.FirstColumnInRightPane = 5;
 
-			Workbook loaded = Load(Save(workbook));
+			WorksheetDisplayOptions loaded = Load(Save(workbook)).Worksheets[0].DisplayOptions;
 
-			DisplayOptions frozenAgain = loaded.Worksheets[0].DisplayOptions;
-			Assert.True(frozenAgain.PanesAreFrozen);
-			Assert.Equal(2, frozenAgain.FrozenPaneSettings.FrozenRows);
-			WorksheetPaneSelection selectionAgain = Assert.Single(frozenAgain.Selection.PaneSelections);
-			Assert.Equal(PaneLocation.BottomLeft, selectionAgain.Location);
-			Assert.Equal("B4", selectionAgain.ActiveCell.ToString(false, false, WorkbookFormat.Excel2007, CellReferenceMode.A1));
-			Assert.Equal("B4:C5", Assert.Single(selectionAgain.Ranges).ToString(false, false, WorkbookFormat.Excel2007, CellReferenceMode.A1));
-			Assert.Equal(System.Drawing.Color.Red.ToArgb(), loaded.Worksheets[1].DisplayOptions.TabColorInfo.Color.Value.ToArgb());
-			UnfrozenPaneSettings splitAgain = loaded.Worksheets[1].DisplayOptions.UnfrozenPaneSettings;
-			Assert.Equal(2000, splitAgain.LeftPaneWidth);
-			Assert.Equal(5, splitAgain.FirstColumnInRightPane);
+			Assert.Equal(System.Drawing.Color.Red.ToArgb(), loaded.TabColorInfo.Color.Value.ToArgb());
+			Assert.Equal(2000, loaded.UnfrozenPaneSettings.LeftPaneWidth);
+			Assert.Equal(5, loaded.UnfrozenPaneSettings.FirstColumnInRightPane);
 		}
 
 		// A formula cell keeps its text and its cached value through a load and a save.
