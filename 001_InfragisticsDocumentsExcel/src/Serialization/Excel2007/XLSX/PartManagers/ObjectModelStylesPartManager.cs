@@ -8,7 +8,7 @@ using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 {
 	/// <summary>
-	/// The part manager of the workbook's styles part (xl/styles.xml) in its plainest working form: number formats, fonts,
+	/// The part manager of the workbook's styles part (xl/styles.xml): number formats, fonts,
 	/// pattern fills, one border without lines, the cell style formats, the cell formats the cells index, the cell styles
 	/// and the differential formats.
 	/// </summary>
