@@ -28,23 +28,22 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		public static void ReadDefinedNameElement(XmlPartManagerBase pm, out string name, out uint? localSheetId, out bool hidden, out string value)
 		{
 			name = ReadAttribute(pm, "name");
-			localSheetId = ReadLenientUInt(pm, "localSheetId");
-			hidden = ReadLenientBoolean(pm, "hidden", false);
+			localSheetId = ReadNullableUInt(pm, "localSheetId");
+			hidden = ReadBoolean(pm, "hidden", false);
 			value = pm.XmlReadManager.CurrentElementValue;
 		}
 
 		public static void ReadSheetElement(XmlPartManagerBase pm, out string name, out uint sheetId, out ST_SheetState state, out string id)
 		{
 			name = ReadAttribute(pm, "name");
-			sheetId = ReadLenientUInt(pm, "sheetId").GetValueOrDefault();
-			string stateValue = ReadAttribute(pm, "state");
-			state = stateValue == "hidden" ? ST_SheetState.hidden : stateValue == "veryHidden" ? ST_SheetState.veryHidden : ST_SheetState.visible;
+			sheetId = ReadUInt(pm, "sheetId", 0);
+			state = ReadEnum(pm, "state", ST_SheetState.visible);
 			id = ReadRelationshipId(pm);
 		}
 
 		public static void ReadWorkbookPrElement(XmlPartManagerBase pm, out bool date1904)
 		{
-			date1904 = ReadLenientBoolean(pm, "date1904", false);
+			date1904 = ReadBoolean(pm, "date1904", false);
 		}
 
 		public static void ReadWorkbookProtectionElement(XmlPartManagerBase pm, out ST_UnsignedShortHex? workbookPassword, out string workbookAlgorithmName,
@@ -58,14 +57,14 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			workbookAlgorithmName = ReadAttribute(pm, "workbookAlgorithmName");
 			workbookHashValue = ReadAttribute(pm, "workbookHashValue");
 			workbookSaltValue = ReadAttribute(pm, "workbookSaltValue");
-			workbookSpinCount = ReadLenientUInt(pm, "workbookSpinCount");
-			lockStructure = ReadLenientBoolean(pm, "lockStructure", false);
-			lockWindows = ReadLenientBoolean(pm, "lockWindows", false);
+			workbookSpinCount = ReadNullableUInt(pm, "workbookSpinCount");
+			lockStructure = ReadBoolean(pm, "lockStructure", false);
+			lockWindows = ReadBoolean(pm, "lockWindows", false);
 		}
 
 		public static void ReadWorkbookViewElement(XmlPartManagerBase pm, out uint activeTab)
 		{
-			activeTab = ReadLenientUInt(pm, "activeTab").GetValueOrDefault();
+			activeTab = ReadUInt(pm, "activeTab", 0);
 		}
 
 		#endregion // Read (workbook)
@@ -74,12 +73,12 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteBookViewsElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "bookViews");
+			StartElement(pm, "bookViews");
 		}
 
 		public static void WriteCalcPrElement(XmlPartManagerBase pm, string calcMode)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "calcPr");
+			StartElement(pm, "calcPr");
 			pm.XmlWriteManager.WriteAttribute("calcMode", calcMode == "auto" ? null : calcMode);
 		}
 
@@ -103,60 +102,59 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteDefinedNameElement(XmlPartManagerBase pm, string name, uint? localSheetId, bool hidden)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "definedName");
+			StartElement(pm, "definedName");
 			pm.XmlWriteManager.WriteAttribute("name", name);
-			pm.XmlWriteManager.WriteAttribute("localSheetId", localSheetId == null ? null : localSheetId.Value.ToString(CultureInfo.InvariantCulture));
-			pm.XmlWriteManager.WriteAttribute("hidden", hidden ? "1" : null);
+			WriteAttribute(pm, "localSheetId", localSheetId);
+			WriteAttribute(pm, "hidden", hidden, false);
 		}
 
 		public static void WriteDefinedNamesElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "definedNames");
+			StartElement(pm, "definedNames");
 		}
 
 		public static void WriteSheetElement(XmlPartManagerBase pm, string name, uint sheetId, ST_SheetState state, string id)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "sheet");
+			StartElement(pm, "sheet");
 			pm.XmlWriteManager.WriteAttribute("name", name);
-			pm.XmlWriteManager.WriteAttribute("sheetId", sheetId.ToString(CultureInfo.InvariantCulture));
-			pm.XmlWriteManager.WriteAttribute("state", state == ST_SheetState.visible ? null : state.ToString());
+			WriteAttribute(pm, "sheetId", sheetId);
+			WriteEnumAttribute(pm, "state", state, ST_SheetState.visible);
 			pm.XmlWriteManager.WriteAttribute(OfficeDocumentRelationships.Instance, "id", id);
 		}
 
 		public static void WriteSheetsElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "sheets");
+			StartElement(pm, "sheets");
 		}
 
 		public static void WriteWorkbookElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "workbook", true);
-			pm.XmlWriteManager.WriteNamespaceDeclaration(OfficeDocumentRelationships.Instance, false);
+			WriteRootElement(pm, "workbook");
 		}
 
 		public static void WriteWorkbookPrElement(XmlPartManagerBase pm, bool date1904)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "workbookPr");
-			pm.XmlWriteManager.WriteAttribute("date1904", date1904 ? "1" : null);
+			StartElement(pm, "workbookPr");
+			WriteAttribute(pm, "date1904", date1904, false);
 		}
 
 		public static void WriteWorkbookProtectionElement(XmlPartManagerBase pm, ST_UnsignedShortHex? workbookPassword, string workbookAlgorithmName,
 			string workbookHashValue, string workbookSaltValue, uint? workbookSpinCount, bool lockStructure, bool lockWindows)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "workbookProtection");
+			StartElement(pm, "workbookProtection");
 			pm.XmlWriteManager.WriteAttribute("workbookPassword", workbookPassword == null ? null : ((ushort)workbookPassword.Value).ToString("X4", CultureInfo.InvariantCulture));
-			pm.XmlWriteManager.WriteAttribute("lockStructure", lockStructure ? "1" : null);
-			pm.XmlWriteManager.WriteAttribute("lockWindows", lockWindows ? "1" : null);
+			WriteAttribute(pm, "lockStructure", lockStructure, false);
+			WriteAttribute(pm, "lockWindows", lockWindows, false);
 			pm.XmlWriteManager.WriteAttribute("workbookAlgorithmName", workbookAlgorithmName);
 			pm.XmlWriteManager.WriteAttribute("workbookHashValue", workbookHashValue);
 			pm.XmlWriteManager.WriteAttribute("workbookSaltValue", workbookSaltValue);
-			pm.XmlWriteManager.WriteAttribute("workbookSpinCount", workbookSpinCount == null ? null : workbookSpinCount.Value.ToString(CultureInfo.InvariantCulture));
+			WriteAttribute(pm, "workbookSpinCount", workbookSpinCount);
 		}
 
 		public static void WriteWorkbookViewElement(XmlPartManagerBase pm, uint activeTab)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "workbookView");
-			pm.XmlWriteManager.WriteAttribute("activeTab", activeTab == 0 ? null : activeTab.ToString(CultureInfo.InvariantCulture));
+			StartElement(pm, "workbookView");
+			WriteAttribute(pm, "activeTab", activeTab, 0);
 		}
 
 		#endregion // Write (workbook)
