@@ -24,29 +24,29 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		private const string PrintTitlesName = "_xlnm.Print_Titles";
 		private const string BuiltInNamePrefix = "_xlnm.";
 
-		#endregion //Constants
+		#endregion // Constants
 
 		#region Member Variables
 
 		private uint _activeTab;
 
-		#endregion //Member Variables
+		#endregion // Member Variables
 
 		#region Constructor
 
 		protected ObjectModelWorkbookPartManagerBase()
 		{
-			this.RegisterOnElementLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/calcPr", LoadCalcPrElement );
+			this.RegisterOnElementLoadedCallback("http://purl.oclc.org/ooxml/spreadsheetml/main/calcPr", LoadCalcPrElement);
 			this.RegisterOnElementLoadedCallback("http://purl.oclc.org/ooxml/spreadsheetml/main/customWorkbookView", LoadCustomWorkbookViewElement);
-			this.RegisterOnElementLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/definedName", LoadDefinedNameElement );
-			this.RegisterOnElementLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/sheet", LoadSheetElement );
-			this.RegisterOnChildrenLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/workbook", LoadWorkbookEndElement );
-			this.RegisterOnElementLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/workbookPr", LoadWorkbookPrElement );
-			this.RegisterOnElementLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/workbookProtection", LoadWorkbookProtectionElement );
-			this.RegisterOnElementLoadedCallback( "http://purl.oclc.org/ooxml/spreadsheetml/main/workbookView", LoadWorkbookViewElement );
+			this.RegisterOnElementLoadedCallback("http://purl.oclc.org/ooxml/spreadsheetml/main/definedName", LoadDefinedNameElement);
+			this.RegisterOnElementLoadedCallback("http://purl.oclc.org/ooxml/spreadsheetml/main/sheet", LoadSheetElement);
+			this.RegisterOnChildrenLoadedCallback("http://purl.oclc.org/ooxml/spreadsheetml/main/workbook", LoadWorkbookEndElement);
+			this.RegisterOnElementLoadedCallback("http://purl.oclc.org/ooxml/spreadsheetml/main/workbookPr", LoadWorkbookPrElement);
+			this.RegisterOnElementLoadedCallback("http://purl.oclc.org/ooxml/spreadsheetml/main/workbookProtection", LoadWorkbookProtectionElement);
+			this.RegisterOnElementLoadedCallback("http://purl.oclc.org/ooxml/spreadsheetml/main/workbookView", LoadWorkbookViewElement);
 		}
 
-		#endregion //Constructor
+		#endregion // Constructor
 
 		#region Base Class Overrides
 
@@ -60,12 +60,12 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			get { return false; }
 		}
 
-		public override string GetPartName( OfficeApplication application )
+		public override string GetPartName(OfficeApplication application)
 		{
 			return "/xl/workbook.xml";
 		}
 
-		public override string GetRelationshipType( ST_ConformanceClass conformance )
+		public override string GetRelationshipType(ST_ConformanceClass conformance)
 		{
 			return OfficeDocumentRelationships.GetRelationshipType(conformance, "officeDocument");
 		}
@@ -74,9 +74,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		/// The children of the lists of views, worksheets and names are loaded, though the lists themselves hold nothing
 		/// to load.
 		/// </summary>
-		public override UnknownElementAction GetUnknownElementAction( string strictElementName )
+		public override UnknownElementAction GetUnknownElementAction(string strictElementName)
 		{
-			switch ( strictElementName )
+			switch (strictElementName)
 			{
 				case "http://purl.oclc.org/ooxml/spreadsheetml/main/bookViews":
 				case "http://purl.oclc.org/ooxml/spreadsheetml/main/customWorkbookViews":
@@ -85,7 +85,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 					return UnknownElementAction.LoadChildrenNormally;
 
 				default:
-					return base.GetUnknownElementAction( strictElementName );
+					return base.GetUnknownElementAction(strictElementName);
 			}
 		}
 
@@ -100,31 +100,31 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		/// <summary>
 		/// Creates the worksheet parts, then the styles and shared-strings parts, then writes the workbook element.
 		/// </summary>
-		protected override WorkItem SaveCore( object context )
+		protected override WorkItem SaveCore(object context)
 		{
 			Workbook workbook = (Workbook)context;
 			ObjectModelExcelDocumentManager documentManager = this.ExcelDocumentManager;
 			IList<Worksheet> worksheets = documentManager.SaveManager.Worksheets;
-			string[] sheetRelationshipIds = new string[ worksheets.Count ];
+			string[] sheetRelationshipIds = new string[worksheets.Count];
 
-			return Async.For( 0, worksheets.Count, 1, i => documentManager.CreatePart( ObjectModelWorksheetPartManager.Instance, worksheets[ i ] )
-					.Then( t => { sheetRelationshipIds[ i ] = t.GetResult().Item2; } ) )
-				.Then( () => (WorkItem)documentManager.CreatePart( ObjectModelStylesPartManager.Instance, workbook ) )
-				.Then( () => (WorkItem)documentManager.CreatePart( ObjectModelSharedStringsPartManager.Instance, workbook ) )
-				.Then( () => this.SaveWorkbookElement( workbook, worksheets, sheetRelationshipIds ) );
+			return Async.For(0, worksheets.Count, 1, i => documentManager.CreatePart(ObjectModelWorksheetPartManager.Instance, worksheets[i])
+					.Then(t => { sheetRelationshipIds[i] = t.GetResult().Item2; }))
+				.Then(() => (WorkItem)documentManager.CreatePart(ObjectModelStylesPartManager.Instance, workbook))
+				.Then(() => (WorkItem)documentManager.CreatePart(ObjectModelSharedStringsPartManager.Instance, workbook))
+				.Then(() => this.SaveWorkbookElement(workbook, worksheets, sheetRelationshipIds));
 		}
 
-		#endregion //SaveCore
+		#endregion // SaveCore
 
 		/// <summary>
 		/// The workbook part is loaded before its worksheet parts, which find their worksheets through it.
 		/// </summary>
-		public override bool ShouldBeLoadedBeforeTarget( PartManagerBase target )
+		public override bool ShouldBeLoadedBeforeTarget(PartManagerBase target)
 		{
 			return target is WorksheetPartManager;
 		}
 
-		#endregion //Base Class Overrides
+		#endregion // Base Class Overrides
 
 		#region Properties
 
@@ -133,25 +133,25 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			get { return (ObjectModelExcelDocumentManager)this.DocumentManager; }
 		}
 
-		#endregion //Properties
+		#endregion // Properties
 
 		#region Load Methods
 
-		private static ObjectModelExcelDocumentManager GetDocumentManager( XmlPartManagerBase partManager )
+		private static ObjectModelExcelDocumentManager GetDocumentManager(XmlPartManagerBase partManager)
 		{
-			return ( (ObjectModelWorkbookPartManagerBase)partManager ).ExcelDocumentManager;
+			return ((ObjectModelWorkbookPartManagerBase)partManager).ExcelDocumentManager;
 		}
 
 		#region LoadCalcPrElement
 
-		private static void LoadCalcPrElement( XmlPartManagerBase partManager )
+		private static void LoadCalcPrElement(XmlPartManagerBase partManager)
 		{
 			string calcMode;
-			SpreadsheetMLMain.ReadCalcPrElement( partManager, out calcMode );
-			GetDocumentManager( partManager ).Workbook.CalculationMode = calcMode == "manual" ? CalculationMode.Manual : CalculationMode.Automatic;
+			SpreadsheetMLMain.ReadCalcPrElement(partManager, out calcMode);
+			GetDocumentManager(partManager).Workbook.CalculationMode = calcMode == "manual" ? CalculationMode.Manual : CalculationMode.Automatic;
 		}
 
-		#endregion //LoadCalcPrElement
+		#endregion // LoadCalcPrElement
 
 		#region LoadCustomWorkbookViewElement
 
@@ -175,132 +175,132 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		/// The print titles name of a worksheet sets its print titles; any other name becomes a named reference of the
 		/// workbook or of its worksheet, added once the workbook element is loaded.
 		/// </summary>
-		private static void LoadDefinedNameElement( XmlPartManagerBase partManager )
+		private static void LoadDefinedNameElement(XmlPartManagerBase partManager)
 		{
 			string name, value;
 			uint? localSheetId;
 			bool hidden;
-			SpreadsheetMLMain.ReadDefinedNameElement( partManager, out name, out localSheetId, out hidden, out value );
-			if ( string.IsNullOrEmpty( name ) )
+			SpreadsheetMLMain.ReadDefinedNameElement(partManager, out name, out localSheetId, out hidden, out value);
+			if (string.IsNullOrEmpty(name))
 				return;
 
-			ObjectModelExcelDocumentManager documentManager = GetDocumentManager( partManager );
+			ObjectModelExcelDocumentManager documentManager = GetDocumentManager(partManager);
 			Workbook workbook = documentManager.Workbook;
-			Worksheet scope = localSheetId != null && localSheetId.Value < workbook.Worksheets.Count ? workbook.Worksheets[ (int)localSheetId.Value ] : null;
+			Worksheet scope = localSheetId != null && localSheetId.Value < workbook.Worksheets.Count ? workbook.Worksheets[(int)localSheetId.Value] : null;
 
-			if ( scope != null && string.Equals( name, PrintTitlesName, StringComparison.OrdinalIgnoreCase ) )
+			if (scope != null && string.Equals(name, PrintTitlesName, StringComparison.OrdinalIgnoreCase))
 			{
-				scope.PrintOptions.ApplyPrintTitlesFormula( value );
+				scope.PrintOptions.ApplyPrintTitlesFormula(value);
 				return;
 			}
 
-			if ( name.StartsWith( BuiltInNamePrefix, StringComparison.OrdinalIgnoreCase ) )
-				name = name.Substring( BuiltInNamePrefix.Length );
+			if (name.StartsWith(BuiltInNamePrefix, StringComparison.OrdinalIgnoreCase))
+				name = name.Substring(BuiltInNamePrefix.Length);
 
-			WorkbookLoadManagerExcel2007.PreprocessLoadedFormula( ref value );
-			NamedReference reference = new NamedReference( workbook, name, (object)scope ?? workbook );
-			if ( value != null )
+			WorkbookLoadManagerExcel2007.PreprocessLoadedFormula(ref value);
+			NamedReference reference = new NamedReference(workbook, name, (object)scope ?? workbook);
+			if (value != null)
 			{
-				reference.SetFormulaInternal( Formula.Parse( value, CellReferenceMode.A1, FormulaType.NamedReferenceFormula, workbook.CurrentFormat,
-					CultureInfo.InvariantCulture, documentManager.LoadManager.OrderedExternalReferences ), false );
+				reference.SetFormulaInternal(Formula.Parse(value, CellReferenceMode.A1, FormulaType.NamedReferenceFormula, workbook.CurrentFormat,
+					CultureInfo.InvariantCulture, documentManager.LoadManager.OrderedExternalReferences), false);
 			}
 
-			documentManager.LoadManager.NamedReferenceInfos.Add( new WorkbookLoadManagerExcel2007.NamedReferenceInfo { Hidden = hidden, Reference = reference } );
+			documentManager.LoadManager.NamedReferenceInfos.Add(new WorkbookLoadManagerExcel2007.NamedReferenceInfo { Hidden = hidden, Reference = reference });
 		}
 
-		#endregion //LoadDefinedNameElement
+		#endregion // LoadDefinedNameElement
 
 		#region LoadSheetElement
 
 		/// <summary>
 		/// Adds the worksheet, in order, and tells the load manager the path of its part.
 		/// </summary>
-		private static void LoadSheetElement( XmlPartManagerBase partManager )
+		private static void LoadSheetElement(XmlPartManagerBase partManager)
 		{
 			string name, id;
 			uint sheetId;
 			ST_SheetState state;
-			SpreadsheetMLMain.ReadSheetElement( partManager, out name, out sheetId, out state, out id );
+			SpreadsheetMLMain.ReadSheetElement(partManager, out name, out sheetId, out state, out id);
 
-			ObjectModelExcelDocumentManager documentManager = GetDocumentManager( partManager );
-			Worksheet worksheet = documentManager.Workbook.Worksheets.Add( name );
-			worksheet.DisplayOptions.Visibility = Utilities.ToWorksheetVisibility( state );
+			ObjectModelExcelDocumentManager documentManager = GetDocumentManager(partManager);
+			Worksheet worksheet = documentManager.Workbook.Worksheets.Add(name);
+			worksheet.DisplayOptions.Visibility = Utilities.ToWorksheetVisibility(state);
 
-			IPackageRelationship relationship = id == null ? null : documentManager.GetRelationshipFromActivePart( id );
-			if ( relationship != null )
-				documentManager.LoadManager.AddWorksheet( worksheet, PackageUtilities.GetTargetPartPath( relationship ).OriginalString );
+			IPackageRelationship relationship = id == null ? null : documentManager.GetRelationshipFromActivePart(id);
+			if (relationship != null)
+				documentManager.LoadManager.AddWorksheet(worksheet, PackageUtilities.GetTargetPartPath(relationship).OriginalString);
 		}
 
-		#endregion //LoadSheetElement
+		#endregion // LoadSheetElement
 
 		#region LoadWorkbookEndElement
 
 		/// <summary>
 		/// Selects the active worksheet and lets the load manager finish the workbook's settings before the worksheets load.
 		/// </summary>
-		private static void LoadWorkbookEndElement( XmlPartManagerBase partManager )
+		private static void LoadWorkbookEndElement(XmlPartManagerBase partManager)
 		{
 			ObjectModelWorkbookPartManagerBase workbookPartManager = (ObjectModelWorkbookPartManagerBase)partManager;
 			ObjectModelExcelDocumentManager documentManager = workbookPartManager.ExcelDocumentManager;
 			Workbook workbook = documentManager.Workbook;
 
-			if ( workbookPartManager._activeTab < workbook.Worksheets.Count )
-				workbook.WindowOptions.SelectedWorksheet = workbook.Worksheets[ (int)workbookPartManager._activeTab ];
+			if (workbookPartManager._activeTab < workbook.Worksheets.Count)
+				workbook.WindowOptions.SelectedWorksheet = workbook.Worksheets[(int)workbookPartManager._activeTab];
 
 			documentManager.LoadManager.OnAfterLoadGlobalSettings();
 		}
 
-		#endregion //LoadWorkbookEndElement
+		#endregion // LoadWorkbookEndElement
 
 		#region LoadWorkbookPrElement
 
-		private static void LoadWorkbookPrElement( XmlPartManagerBase partManager )
+		private static void LoadWorkbookPrElement(XmlPartManagerBase partManager)
 		{
 			bool date1904;
-			SpreadsheetMLMain.ReadWorkbookPrElement( partManager, out date1904 );
-			GetDocumentManager( partManager ).Workbook.DateSystem = date1904 ? DateSystem.From1904 : DateSystem.From1900;
+			SpreadsheetMLMain.ReadWorkbookPrElement(partManager, out date1904);
+			GetDocumentManager(partManager).Workbook.DateSystem = date1904 ? DateSystem.From1904 : DateSystem.From1900;
 		}
 
-		#endregion //LoadWorkbookPrElement
+		#endregion // LoadWorkbookPrElement
 
 		#region LoadWorkbookProtectionElement
 
-		private static void LoadWorkbookProtectionElement( XmlPartManagerBase partManager )
+		private static void LoadWorkbookProtectionElement(XmlPartManagerBase partManager)
 		{
 			ST_UnsignedShortHex? password;
 			string algorithmName, hashValue, saltValue;
 			uint? spinCount;
 			bool lockStructure, lockWindows;
-			SpreadsheetMLMain.ReadWorkbookProtectionElement( partManager, out password, out algorithmName, out hashValue, out saltValue, out spinCount,
-				out lockStructure, out lockWindows );
+			SpreadsheetMLMain.ReadWorkbookProtectionElement(partManager, out password, out algorithmName, out hashValue, out saltValue, out spinCount,
+				out lockStructure, out lockWindows);
 
 			ProtectionValidationInfo validationInfo = null;
-			if ( hashValue != null && saltValue != null && spinCount != null )
-				validationInfo = ProtectionValidationInfo.Create( algorithmName, Convert.FromBase64String( hashValue ), Convert.FromBase64String( saltValue ), spinCount.Value );
-			else if ( password != null )
-				validationInfo = ProtectionValidationInfo.Create( (ushort)password.Value );
+			if (hashValue != null && saltValue != null && spinCount != null)
+				validationInfo = ProtectionValidationInfo.Create(algorithmName, Convert.FromBase64String(hashValue), Convert.FromBase64String(saltValue), spinCount.Value);
+			else if (password != null)
+				validationInfo = ProtectionValidationInfo.Create((ushort)password.Value);
 
-			WorkbookProtection protection = GetDocumentManager( partManager ).Workbook.Protection;
+			WorkbookProtection protection = GetDocumentManager(partManager).Workbook.Protection;
 			protection.PasswordInfo.PendingValidationInfo = validationInfo;
-			protection.PasswordInfo.InitializeIsProtected( lockStructure || lockWindows );
+			protection.PasswordInfo.InitializeIsProtected(lockStructure || lockWindows);
 			protection.AllowEditStructure = !lockStructure;
 			protection.AllowEditWindows = !lockWindows;
 		}
 
-		#endregion //LoadWorkbookProtectionElement
+		#endregion // LoadWorkbookProtectionElement
 
 		#region LoadWorkbookViewElement
 
-		private static void LoadWorkbookViewElement( XmlPartManagerBase partManager )
+		private static void LoadWorkbookViewElement(XmlPartManagerBase partManager)
 		{
 			ObjectModelWorkbookPartManagerBase workbookPartManager = (ObjectModelWorkbookPartManagerBase)partManager;
-			if ( partManager.XmlReadManager.CurrentElementIndex == 0 )
-				SpreadsheetMLMain.ReadWorkbookViewElement( partManager, out workbookPartManager._activeTab );
+			if (partManager.XmlReadManager.CurrentElementIndex == 0)
+				SpreadsheetMLMain.ReadWorkbookViewElement(partManager, out workbookPartManager._activeTab);
 		}
 
-		#endregion //LoadWorkbookViewElement
+		#endregion // LoadWorkbookViewElement
 
-		#endregion //Load Methods
+		#endregion // Load Methods
 
 		#region Save Methods
 
@@ -333,22 +333,22 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		/// Writes the names the workbook's reference holds for the save: built-in names with their "_xlnm." prefix, names
 		/// scoped to a worksheet with its index, hidden names as hidden but for the print titles, which are hidden anyway.
 		/// </summary>
-		private void SaveDefinedNamesElement( Workbook workbook, IList<Worksheet> worksheets )
+		private void SaveDefinedNamesElement(Workbook workbook, IList<Worksheet> worksheets)
 		{
 			WorkbookSaveManagerExcel2007 saveManager = this.ExcelDocumentManager.SaveManager;
-			List<NamedReferenceBase> names = workbook.CurrentWorkbookReference.NamedReferences.FindAll( n => n.FormulaInternal != null );
-			if ( names.Count == 0 )
+			List<NamedReferenceBase> names = workbook.CurrentWorkbookReference.NamedReferences.FindAll(n => n.FormulaInternal != null);
+			if (names.Count == 0)
 				return;
 
-			SpreadsheetMLMain.WriteDefinedNamesElement( this );
-			foreach ( NamedReferenceBase name in names )
+			SpreadsheetMLMain.WriteDefinedNamesElement(this);
+			foreach (NamedReferenceBase name in names)
 			{
 				Worksheet scope = name.Scope as Worksheet;
 				uint? localSheetId = null;
-				if ( scope != null )
+				if (scope != null)
 				{
-					int index = worksheets.IndexOf( scope );
-					if ( index < 0 )
+					int index = worksheets.IndexOf(scope);
+					if (index < 0)
 						continue;
 
 					localSheetId = (uint)index;
@@ -356,46 +356,46 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 				NamedReference namedReference = name as NamedReference;
 				bool hidden = namedReference != null && namedReference.Hidden && name.BuiltInName != BuiltInName.PrintTitles;
-				SpreadsheetMLMain.WriteDefinedNameElement( this, name.IsBuiltIn ? BuiltInNamePrefix + name.Name : name.Name, localSheetId, hidden );
-				this.XmlWriteManager.WriteString( saveManager.GetSerializableFormula( name.FormulaInternal ) );
+				SpreadsheetMLMain.WriteDefinedNameElement(this, name.IsBuiltIn ? BuiltInNamePrefix + name.Name : name.Name, localSheetId, hidden);
+				this.XmlWriteManager.WriteString(saveManager.GetSerializableFormula(name.FormulaInternal));
 				this.XmlWriteManager.WriteEndElement();
 			}
 
 			this.XmlWriteManager.WriteEndElement();
 		}
 
-		#endregion //SaveDefinedNamesElement
+		#endregion // SaveDefinedNamesElement
 
 		#region SaveWorkbookElement
 
-		private void SaveWorkbookElement( Workbook workbook, IList<Worksheet> worksheets, string[] sheetRelationshipIds )
+		private void SaveWorkbookElement(Workbook workbook, IList<Worksheet> worksheets, string[] sheetRelationshipIds)
 		{
-			SpreadsheetMLMain.WriteWorkbookElement( this );
+			SpreadsheetMLMain.WriteWorkbookElement(this);
 
-			SpreadsheetMLMain.WriteWorkbookPrElement( this, workbook.DateSystem == DateSystem.From1904 );
+			SpreadsheetMLMain.WriteWorkbookPrElement(this, workbook.DateSystem == DateSystem.From1904);
 			this.XmlWriteManager.WriteEndElement();
 
-			if ( workbook.IsProtected )
-				this.SaveWorkbookProtectionElement( workbook.Protection );
+			if (workbook.IsProtected)
+				this.SaveWorkbookProtectionElement(workbook.Protection);
 
-			int activeTab = worksheets.IndexOf( workbook.WindowOptions.SelectedWorksheet );
-			SpreadsheetMLMain.WriteBookViewsElement( this );
-			SpreadsheetMLMain.WriteWorkbookViewElement( this, (uint)Math.Max( 0, activeTab ) );
+			int activeTab = worksheets.IndexOf(workbook.WindowOptions.SelectedWorksheet);
+			SpreadsheetMLMain.WriteBookViewsElement(this);
+			SpreadsheetMLMain.WriteWorkbookViewElement(this, (uint)Math.Max(0, activeTab));
 			this.XmlWriteManager.WriteEndElement();
 			this.XmlWriteManager.WriteEndElement();
 
-			SpreadsheetMLMain.WriteSheetsElement( this );
-			for ( int i = 0; i < worksheets.Count; i++ )
+			SpreadsheetMLMain.WriteSheetsElement(this);
+			for (int i = 0; i < worksheets.Count; i++)
 			{
-				Worksheet worksheet = worksheets[ i ];
-				SpreadsheetMLMain.WriteSheetElement( this, worksheet.Name, (uint)( i + 1 ), Utilities.ToST_SheetState( worksheet.DisplayOptions.Visibility ), sheetRelationshipIds[ i ] );
+				Worksheet worksheet = worksheets[i];
+				SpreadsheetMLMain.WriteSheetElement(this, worksheet.Name, (uint)(i + 1), Utilities.ToST_SheetState(worksheet.DisplayOptions.Visibility), sheetRelationshipIds[i]);
 				this.XmlWriteManager.WriteEndElement();
 			}
 			this.XmlWriteManager.WriteEndElement();
 
-			this.SaveDefinedNamesElement( workbook, worksheets );
+			this.SaveDefinedNamesElement(workbook, worksheets);
 
-			SpreadsheetMLMain.WriteCalcPrElement( this, workbook.CalculationMode == CalculationMode.Manual ? "manual" : "auto" );
+			SpreadsheetMLMain.WriteCalcPrElement(this, workbook.CalculationMode == CalculationMode.Manual ? "manual" : "auto");
 			this.XmlWriteManager.WriteEndElement();
 
 			this.SaveCustomWorkbookViewsElement(workbook, (uint)Math.Max(0, activeTab) + 1);
@@ -403,7 +403,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			this.XmlWriteManager.WriteEndElement();
 		}
 
-		#endregion //SaveWorkbookElement
+		#endregion // SaveWorkbookElement
 
 		#region SaveWorkbookProtectionElement
 
@@ -411,7 +411,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		/// Writes the protection with the legacy password verifier in a transitional package, else (or when only a hash of
 		/// the password is known) with the hash.
 		/// </summary>
-		private void SaveWorkbookProtectionElement( WorkbookProtection protection )
+		private void SaveWorkbookProtectionElement(WorkbookProtection protection)
 		{
 			ushort? verifier = protection.PasswordInfo.GetXorPasswordValue();
 			bool writeLegacyPassword = this.DocumentManager.Conformance == ST_ConformanceClass.transitional && verifier != 0;
@@ -419,22 +419,22 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			string algorithm = null;
 			byte[] hash = null, salt = null;
 			uint? spinCount = null;
-			if ( writeLegacyPassword == false )
-				protection.PasswordInfo.GetStrictPasswordValue( out algorithm, out hash, out salt, out spinCount );
+			if (writeLegacyPassword == false)
+				protection.PasswordInfo.GetStrictPasswordValue(out algorithm, out hash, out salt, out spinCount);
 
-			SpreadsheetMLMain.WriteWorkbookProtectionElement( this,
+			SpreadsheetMLMain.WriteWorkbookProtectionElement(this,
 				writeLegacyPassword && verifier != null ? (ST_UnsignedShortHex)verifier.Value : (ST_UnsignedShortHex?)null,
 				algorithm,
-				hash != null ? Convert.ToBase64String( hash ) : null,
-				salt != null ? Convert.ToBase64String( salt ) : null,
+				hash != null ? Convert.ToBase64String(hash) : null,
+				salt != null ? Convert.ToBase64String(salt) : null,
 				spinCount,
 				!protection.AllowEditStructure,
-				!protection.AllowEditWindows );
+				!protection.AllowEditWindows);
 			this.XmlWriteManager.WriteEndElement();
 		}
 
-		#endregion //SaveWorkbookProtectionElement
+		#endregion // SaveWorkbookProtectionElement
 
-		#endregion //Save Methods
+		#endregion // Save Methods
 	}
 }
