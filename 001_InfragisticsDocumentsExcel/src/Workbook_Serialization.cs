@@ -77,10 +77,15 @@ namespace Infragistics.Documents.Excel
 		{
 			Utilities.VerifyNotNull( fileName, "fileName" );
 
+			// The file is emptied only once it is open: a file that cannot be opened is left as it is.
+			FileStream stream = new FileStream( fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None );
 			try
 			{
-				using ( FileStream stream = new FileStream( fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.None ) )
+				using ( stream )
+				{
+					stream.SetLength( 0 );
 					this.Save( stream, saveOptions );
+				}
 			}
 			catch
 			{

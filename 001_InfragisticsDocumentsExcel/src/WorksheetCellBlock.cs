@@ -66,7 +66,7 @@ namespace Infragistics.Documents.Excel
 
 		/// <summary>
 		/// The calculated value of a formula cell: the value its formula keeps (the cached value it was loaded with; the calc
-		/// network is a stand-in and calculates nothing), or null.
+		/// network is a stand-in and calculates nothing), or null. For saving, a date is given as its serial date.
 		/// </summary>
 		internal object GetCalculatedValue( WorksheetRow row, short columnIndex, bool isForSaving )
 		{
@@ -74,7 +74,8 @@ namespace Infragistics.Documents.Excel
 			if ( formula == null || formula.CalculatedValue == null )
 				return null;
 
-			return formula.CalculatedValue.GetResolvedValue();
+			object value = formula.CalculatedValue.GetResolvedValue();
+			return isForSaving ? GetSerializableValue( value, row.Worksheet.Workbook ) : value;
 		}
 
 		/// <summary>
@@ -90,7 +91,7 @@ namespace Infragistics.Documents.Excel
 
 		/// <summary>
 		/// The cell's value; when a save manager asks (the owner), a string is given as its index in the workbook's shared
-		/// string table, which the save manager gathered before.
+		/// string table, which the save manager gathered before, and a date as its serial date.
 		/// </summary>
 		internal object GetCellValueRaw( WorksheetRow row, short columnIndex, object owner, DataType dataType, CellValue cellValue )
 		{
@@ -101,7 +102,16 @@ namespace Infragistics.Documents.Excel
 				return value;
 
 			int index = saveManager.Workbook.SharedStringTable.FindStringIndex( SharedStringTable.GetStringElement( value ) );
-			return index < 0 ? value : new Serialization.SharedStringIndex( index );
+			return index < 0 ? GetSerializableValue( value, saveManager.Workbook ) : new Serialization.SharedStringIndex( index );
+		}
+
+		// A date as the serial date of the workbook's date system; any other value as it is.
+		private static object GetSerializableValue( object value, Workbook workbook )
+		{
+			if ( value is DateTime )
+				return CalcEngine.ExcelCalcValue.DateTimeToExcelDate( (DateTime)value, workbook.DateSystem == DateSystem.From1904 );
+
+			return value;
 		}
 
 		internal System.Text.StringBuilder GetCellValueIfStringBuilder( WorksheetRow row, short columnIndex, DataType dataType, CellValue cellValue )

@@ -273,20 +273,17 @@ namespace Infragistics.Documents.Excel
 		#region Cell formats
 
 		/// <summary>
-		/// The format of a cell, created when the cell has none yet.
+		/// The format of a cell, to be changed for that cell alone: a copy of the format it has (loaded cells share one format
+		/// per style), or a new one when it has none yet.
 		/// </summary>
 		internal WorksheetCellFormatData GetCellFormat( short columnIndex )
 		{
 			WorksheetCellFormatData format = this.TryGetCellFormat( columnIndex );
-			if ( format == null )
-			{
-				if ( this.cellFormats == null )
-					this.cellFormats = new Dictionary<short, WorksheetCellFormatData>();
+			if ( this.cellFormats == null )
+				this.cellFormats = new Dictionary<short, WorksheetCellFormatData>();
 
-				format = new WorksheetCellFormatData( this.Worksheet != null ? this.Worksheet.Workbook : null );
-				this.cellFormats.Add( columnIndex, format );
-			}
-
+			format = format != null ? format.CloneInternal() : new WorksheetCellFormatData( this.Worksheet != null ? this.Worksheet.Workbook : null );
+			this.cellFormats[ columnIndex ] = format;
 			return format;
 		}
 

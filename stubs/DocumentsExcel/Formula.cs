@@ -1,7 +1,7 @@
 // Stand-in for the formula object of the library (parsing, postfix tokens, shared and array formula sharing, reference
 // connection): Parse keeps the text it is given, which ToString gives back, but no tokens, so a formula has nothing to
 // evaluate; ApplyTo puts a formula in one cell as its value but in no other cells (an array formula only keeps its region,
-// a shared formula is not copied) and references are never connected.
+// a shared formula is not copied, but keeps the cell it was made for) and references are never connected.
 using System.Collections.Generic;
 using System.Globalization;
 using Infragistics.Documents.Excel.FormulaUtilities;
@@ -51,6 +51,7 @@ namespace Infragistics.Documents.Excel
 		internal virtual WorksheetRow OwningCellRow { get { return null; } }
 		internal FormulaToken[] PostfixTokenList { get { return _postfixTokenList; } }
 		internal bool RecalculateAlways { get { return false; } }
+		internal WorksheetCellAddress SharedFormulaOrigin { get; private set; }
 		internal FormulaType Type { get { return _type; } }
 		internal virtual Worksheet Worksheet { get { return null; } }
 
@@ -93,6 +94,7 @@ namespace Infragistics.Documents.Excel
 		{
 			Formula formula = new SingleTargetFormula(0, FormulaType.SharedFormula);
 			formula._text = _text;
+			formula.SharedFormulaOrigin = new WorksheetCellAddress(rowIndex, columnIndex);
 			return formula;
 		}
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.IO.Packaging;
 using System.Linq;
 using System.Text;
+using System.Xml;
 using Infragistics.Documents.Excel;
 using Xunit;
 
@@ -169,6 +170,133 @@ namespace Documents.Excel.Tests
 
 			using (MemoryStream text = new MemoryStream(Encoding.ASCII.GetBytes("not a workbook at all")))
 				Assert.Throws<ArgumentException>(() => Workbook.Load(text));
+		}
+
+		// A package of one sheet, S, holding the rows given and the elements after them, with the shared strings given and
+		// the Normal style alone; the sheet's relationship rId1 is a link to https://example.com.
+		private static MemoryStream CreateSheetPackage(string rows, string afterRows = "", string sharedStrings = "")
+		{
+			MemoryStream stream = new MemoryStream();
+			using (Package package = Package.Open(stream, FileMode.Create))
+			{
+				PackagePart workbook = AddPart(package, null, "/xl/workbook.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml", RelationshipType + "officeDocument",
+					"<workbook xmlns=\"" + Main + "\" xmlns:r=\"" + Relationships + "\"><sheets><sheet name=\"S\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>");
+				PackagePart sheet = AddPart(package, workbook, "/xl/worksheets/sheet1.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml", RelationshipType + "worksheet",
+					"<worksheet xmlns=\"" + Main + "\" xmlns:r=\"" + Relationships + "\"><sheetData>" + rows + "</sheetData>" + afterRows + "</worksheet>");
+				sheet.CreateRelationship(new Uri("https://example.com", UriKind.Absolute), TargetMode.External, RelationshipType + "hyperlink", "rId1");
+				AddPart(package, workbook, "/xl/styles.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.styles+xml", RelationshipType + "styles",
+					"<styleSheet xmlns=\"" + Main + "\"><fonts count=\"1\"><font><sz val=\"11\"/><name val=\"Calibri\"/></font></fonts>"
+					+ "<fills count=\"1\"><fill><patternFill patternType=\"none\"/></fill></fills><borders count=\"1\"><border/></borders>"
+					+ "<cellStyleXfs count=\"1\"><xf numFmtId=\"0\" fontId=\"0\" fillId=\"0\" borderId=\"0\"/></cellStyleXfs>"
+					+ "<cellXfs count=\"1\"><xf numFmtId=\"0\" fontId=\"0\" fillId=\"0\" borderId=\"0\" xfId=\"0\"/></cellXfs>"
+					+ "<cellStyles count=\"1\"><cellStyle name=\"Normal\" xfId=\"0\" builtinId=\"0\"/></cellStyles></styleSheet>");
+				AddPart(package, workbook, "/xl/sharedStrings.xml", "application/vnd.openxmlformats-officedocument.spreadsheetml.sharedStrings+xml", RelationshipType + "sharedStrings",
+					"<sst xmlns=\"" + Main + "\">" + sharedStrings + "</sst>");
+			}
+
+			stream.Position = 0;
+			return stream;
+		}
+
+		private static XmlDocument Part(Stream package, string partName, out XmlNamespaceManager ns)
+		{
+			XmlDocument document = new XmlDocument();
+			using (Package opened = Package.Open(package, FileMode.Open, FileAccess.Read))
+			using (Stream stream = opened.GetPart(new Uri(partName, UriKind.Relative)).GetStream())
+				document.Load(stream);
+
+			package.Position = 0;
+			ns = new XmlNamespaceManager(document.NameTable);
+			ns.AddNamespace("x", Main);
+			return document;
+		}
+
+		// The name of the cell style of a cell in the first sheet of a saved package.
+		private static string CellStyleName(MemoryStream saved, string cell)
+		{
+			XmlNamespaceManager ns;
+			XmlNode s = Part(saved, "/xl/worksheets/sheet1.xml", out ns).SelectSingleNode("//x:c[@r='" + cell + "']/@s", ns);
+			XmlDocument styles = Part(saved, "/xl/styles.xml", out ns);
+			string xfId = styles.SelectSingleNode("//x:cellXfs/x:xf[" + (int.Parse(s == null ? "0" : s.Value) + 1) + "]/@xfId", ns).Value;
+			return styles.SelectSingleNode("//x:cellStyle[@xfId='" + xfId + "']/@name", ns).Value;
+		}
+
+		[Fact]
+		public void LoadedHyperlinksLeaveTheirCellsAsTheyAreAndALaterLinkStylesItsOwnCellAlone()
+		{
+			Workbook workbook;
+			using (MemoryStream stream = CreateSheetPackage(
+				"<row r=\"1\"><c r=\"A1\" t=\"inlineStr\"><is><t>plain</t></is></c></row>"
+				+ "<row r=\"2\"><c r=\"A2\" t=\"inlineStr\"><is><t>Click here</t></is></c></row>"
+				+ "<row r=\"3\"><c r=\"A3\"/><c r=\"B3\" t=\"inlineStr\"><is><t>later</t></is></c></row>",
+				"<hyperlinks><hyperlink ref=\"A2\" r:id=\"rId1\" display=\"Example\"/><hyperlink ref=\"A3\" location=\"S!A1\"/></hyperlinks>"))
+				workbook = Workbook.Load(stream);
+
+			Worksheet sheet = workbook.Worksheets[0];
+			Assert.Equal("Click here", sheet.GetCell("A2").Value?.ToString());
+			Assert.Null(sheet.GetCell("A3").Value);
+			Assert.Equal(2, sheet.Hyperlinks.Count);
+
+			sheet.Hyperlinks.Add(new WorksheetHyperlink(sheet.GetCell("B3"), "https://example.org", null));
+			MemoryStream saved = new MemoryStream();
+			workbook.Save(saved);
+			saved.Position = 0;
+			Assert.Equal("Normal", CellStyleName(saved, "A1"));
+			Assert.Equal("Normal", CellStyleName(saved, "A2"));
+			Assert.Equal("Hyperlink", CellStyleName(saved, "B3"));
+		}
+
+		[Fact]
+		public void EscapedCharactersInSharedAndInlineStringsAndRunsAreRead()
+		{
+			Workbook workbook;
+			using (MemoryStream stream = CreateSheetPackage(
+				"<row r=\"1\"><c r=\"A1\" t=\"s\"><v>0</v></c><c r=\"B1\" t=\"inlineStr\"><is><t>c_x000D_d</t></is></c>"
+				+ "<c r=\"C1\" t=\"inlineStr\"><is><r><t>e_x000D_</t></r><r><rPr><b/></rPr><t>f_x005F_x0041_</t></r></is></c></row>",
+				"", "<si><t>a_x000D_b</t></si>"))
+				workbook = Workbook.Load(stream);
+
+			Worksheet sheet = workbook.Worksheets[0];
+			Assert.Equal("a\rb", sheet.GetCell("A1").Value?.ToString());
+			Assert.Equal("c\rd", sheet.GetCell("B1").Value?.ToString());
+			Assert.Equal("e\rf_x0041_", sheet.GetCell("C1").Value?.ToString());
+		}
+
+		[Fact]
+		public void ACellOfTheDateTypeHoldsItsIsoDate()
+		{
+			Workbook workbook;
+			using (MemoryStream stream = CreateSheetPackage("<row r=\"1\"><c r=\"A1\" t=\"d\"><v>2024-01-01T09:30:00</v></c><c r=\"B1\" t=\"d\"><v>2024-03-01</v></c></row>"))
+				workbook = Workbook.Load(stream);
+
+			Assert.Equal(new DateTime(2024, 1, 1, 9, 30, 0), workbook.Worksheets[0].GetCell("A1").Value);
+			Assert.Equal(new DateTime(2024, 3, 1), workbook.Worksheets[0].GetCell("B1").Value);
+		}
+
+		[Fact]
+		public void LoadedSharedFormulasAreSavedEachWithItsOwnGroupAndCell()
+		{
+			Workbook workbook;
+			using (MemoryStream stream = CreateSheetPackage(
+				"<row r=\"1\"><c r=\"A1\"><v>1</v></c><c r=\"B1\"><f t=\"shared\" ref=\"B1:B2\" si=\"0\">A1*2</f><v>2</v></c><c r=\"C1\"><f t=\"shared\" ref=\"C1:D1\" si=\"1\">A1+1</f><v>2</v></c><c r=\"D1\"><f t=\"shared\" si=\"1\"/><v>3</v></c></row>"
+				+ "<row r=\"2\"><c r=\"A2\"><v>2</v></c><c r=\"B2\"><f t=\"shared\" si=\"0\"/><v>4</v></c></row>"))
+				workbook = Workbook.Load(stream);
+
+			MemoryStream saved = new MemoryStream();
+			workbook.Save(saved);
+			saved.Position = 0;
+
+			XmlNamespaceManager ns;
+			XmlNodeList formulas = Part(saved, "/xl/worksheets/sheet1.xml", out ns).SelectNodes("//x:f[@t='shared']", ns);
+			Assert.Equal(2, formulas.Count);
+			foreach (XmlElement formula in formulas)
+			{
+				Assert.Equal(((XmlElement)formula.ParentNode).GetAttribute("r"), formula.GetAttribute("ref"));
+				Assert.NotEqual("", formula.InnerText);
+			}
+
+			Assert.NotEqual(((XmlElement)formulas[0]).GetAttribute("si"), ((XmlElement)formulas[1]).GetAttribute("si"));
+			Assert.Equal("=A1*2", Workbook.Load(saved).Worksheets[0].GetCell("B1").Value?.ToString());
 		}
 	}
 }

@@ -144,5 +144,29 @@ namespace Documents.Excel.Tests
 			Assert.Equal(ShapePositioningMode.DontMoveOrSizeWithCells, absolute.PositioningMode);
 			Assert.Equal(new Rectangle(1440, 720, 2880, 1440), absolute.GetBoundsInTwips());
 		}
+
+		// A group is written as its anchor alone, whether it holds two pictures or one, which it places.
+		[Fact]
+		public void AGroupOfPicturesIsSavedAsItsAnchor()
+		{
+			var workbook = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet sheet = workbook.Worksheets.Add("Sheet1");
+			var two = new WorksheetShapeGroup { TopLeftCornerCell = sheet.GetCell("A1"), BottomRightCornerCell = sheet.GetCell("C3") };
+			two.Shapes.Add(new WorksheetImage(CreateBitmap(Color.Red)));
+			two.Shapes.Add(new WorksheetImage(CreateBitmap(Color.Green)));
+			var one = new WorksheetShapeGroup { TopLeftCornerCell = sheet.GetCell("E1"), BottomRightCornerCell = sheet.GetCell("F2") };
+			one.Shapes.Add(new WorksheetImage(CreateBitmap(Color.Blue)));
+			sheet.Shapes.Add(two);
+			sheet.Shapes.Add(one);
+
+			string drawing;
+			using (Package package = Package.Open(Save(workbook), FileMode.Open, FileAccess.Read))
+			using (var reader = new StreamReader(package.GetPart(new Uri("/xl/drawings/drawing1.xml", UriKind.Relative)).GetStream()))
+				drawing = reader.ReadToEnd();
+
+			Assert.Contains("<xdr:from><xdr:col>0</xdr:col>", drawing);
+			Assert.Contains("<xdr:from><xdr:col>4</xdr:col>", drawing);
+			Assert.DoesNotContain("<xdr:pic>", drawing);
+		}
 	}
 }

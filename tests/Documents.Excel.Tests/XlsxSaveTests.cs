@@ -185,5 +185,94 @@ namespace Documents.Excel.Tests
 				File.Delete(fileName);
 			}
 		}
+
+		[Fact]
+		public void DatesAreSavedAsSerialDatesOfTheWorkbooksDateSystem()
+		{
+			Workbook from1904 = new Workbook(WorkbookFormat.Excel2007) { DateSystem = DateSystem.From1904 };
+			from1904.Worksheets.Add("Dates").GetCell("A1").Value = new DateTime(2024, 1, 1);
+			Workbook from1900 = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet sheet = from1900.Worksheets.Add("Dates");
+			sheet.GetCell("A1").Value = new DateTime(1900, 1, 15);
+			sheet.GetCell("A2").Value = new DateTime(1900, 3, 1);
+
+			using (Package package = Package.Open(Save(from1904), FileMode.Open, FileAccess.Read))
+				Assert.Equal("43830", Value(Part(package, "/xl/worksheets/sheet1.xml"), "//x:c[@r='A1']/x:v"));
+
+			using (Package package = Package.Open(Save(from1900), FileMode.Open, FileAccess.Read))
+			{
+				XmlDocument dates = Part(package, "/xl/worksheets/sheet1.xml");
+				Assert.Equal("15", Value(dates, "//x:c[@r='A1']/x:v"));
+				Assert.Equal("61", Value(dates, "//x:c[@r='A2']/x:v"));
+			}
+		}
+
+		[Fact]
+		public void AHyperlinkToALocationAloneIsSavedWithoutARelationship()
+		{
+			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet data = workbook.Worksheets.Add("Data");
+			data.Hyperlinks.Add(new WorksheetHyperlink(data.GetCell("A1"), "#Data!B2", "x", null));
+
+			MemoryStream stream = Save(workbook);
+			using (Package package = Package.Open(stream, FileMode.Open, FileAccess.Read))
+			{
+				XmlDocument sheet = Part(package, "/xl/worksheets/sheet1.xml");
+				Assert.Equal("Data!B2", Value(sheet, "//x:hyperlink[@ref='A1']/@location"));
+				Assert.Null(Value(sheet, "//x:hyperlink[@ref='A1']/@r:id"));
+			}
+
+			stream.Position = 0;
+			Worksheet loaded = Workbook.Load(stream).Worksheets[0];
+			Assert.Same(loaded.GetCell("B2"), loaded.Hyperlinks.Single().TargetCell);
+		}
+
+		[Fact]
+		public void AFileThatCannotBeOpenedForSavingIsLeftAsItWas()
+		{
+			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
+			workbook.Worksheets.Add("Sheet1");
+			string fileName = Path.Combine(Path.GetTempPath(), "xlsx-save-held.xlsx");
+			File.WriteAllText(fileName, "kept");
+			try
+			{
+				using (new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.None))
+					Assert.Throws<IOException>(() => workbook.Save(fileName));
+
+				Assert.Equal("kept", File.ReadAllText(fileName));
+			}
+			finally
+			{
+				File.Delete(fileName);
+			}
+		}
+
+		[Fact]
+		public void TextsXmlCannotHoldAndLiteralEscapesAreEscapedAndComeBackWhenLoaded()
+		{
+			Workbook workbook = new Workbook(WorkbookFormat.Excel2007);
+			Worksheet sheet = workbook.Worksheets.Add("Texts");
+			sheet.GetCell("A1").Value = "a\u0001b\rc";
+			sheet.GetCell("A2").Value = "literal _x0041_";
+			sheet.PrintOptions.Header = "h\u0002";
+			workbook.DocumentProperties.Title = "t\u0003";
+
+			MemoryStream stream = Save(workbook);
+			using (Package package = Package.Open(stream, FileMode.Open, FileAccess.Read))
+			{
+				XmlDocument texts = Part(package, "/xl/worksheets/sheet1.xml");
+				Assert.Equal("a_x0001_b_x000D_c", SharedString(package, texts, "A1"));
+				Assert.Equal("literal _x005F_x0041_", SharedString(package, texts, "A2"));
+				Assert.Equal("h_x0002_", Value(texts, "//x:oddHeader"));
+				Assert.Equal("t_x0003_", Value(Part(package, "/docProps/core.xml"), "//dc:title"));
+			}
+
+			stream.Position = 0;
+			Workbook loaded = Workbook.Load(stream);
+			Assert.Equal("a\u0001b\rc", loaded.Worksheets[0].GetCell("A1").Value?.ToString());
+			Assert.Equal("literal _x0041_", loaded.Worksheets[0].GetCell("A2").Value?.ToString());
+			Assert.Equal("h\u0002", loaded.Worksheets[0].PrintOptions.Header);
+			Assert.Equal("t\u0003", loaded.DocumentProperties.Title);
+		}
 	}
 }

@@ -11,5 +11,6 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel
 		s,
 		str,
 		inlineStr,
+		d,
 	}
 }

@@ -18,6 +18,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 
 		private readonly WorkbookSaveOptions _saveOptions;
 		private readonly Stream _stream;
+		private int _sharedGroupCount;
 
 		#endregion //Member Variables
 
@@ -59,6 +60,17 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 		}
 
 		#endregion //InitReferences
+
+		#region PrepareShapeForSerialization
+
+		/// <summary>
+		/// A group is saved as itself, even when it holds one shape: the drawing part writes it as its anchor alone.
+		/// </summary>
+		protected override void PrepareShapeForSerialization( ref WorksheetShape shape )
+		{
+		}
+
+		#endregion //PrepareShapeForSerialization
 
 		#region SaveCore
 
@@ -115,20 +127,10 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 				type = ST_CellType.e;
 				text = value.ToString();
 			}
-			else if ( value is SharedStringIndex )
-			{
-				type = ST_CellType.s;
-				text = ( (SharedStringIndex)value ).Index.ToString( CultureInfo.InvariantCulture );
-			}
 			else if ( value is string || value is StringElement )
 			{
 				type = ST_CellType.str;
 				text = value is StringElement ? ( (StringElement)value ).UnformattedString : (string)value;
-			}
-			else if ( value is DateTime )
-			{
-				type = ST_CellType.n;
-				text = ( (DateTime)value ).ToOADate().ToString( "R", CultureInfo.InvariantCulture );
 			}
 			else
 			{
@@ -158,13 +160,15 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 		#region GetSharedGroupIndex
 
 		/// <summary>
-		/// Formulas are saved one by one, never as a shared group: every formula is the first of its own group 0.
+		/// Formulas are saved one by one, never sharing a group: a shared formula is the first of a group of its own, whose
+		/// region is the cell it was made for.
 		/// </summary>
 		public int GetSharedGroupIndex( Worksheet worksheet, SingleTargetFormula formula, out bool isFirstInGroup, out WorksheetRegion sharedFormulaRegion )
 		{
+			WorksheetCellAddress origin = formula.SharedFormulaOrigin;
 			isFirstInGroup = true;
-			sharedFormulaRegion = null;
-			return 0;
+			sharedFormulaRegion = worksheet.GetCachedRegion( origin.RowIndex, origin.ColumnIndex, origin.RowIndex, origin.ColumnIndex );
+			return _sharedGroupCount++;
 		}
 
 		#endregion //GetSharedGroupIndex

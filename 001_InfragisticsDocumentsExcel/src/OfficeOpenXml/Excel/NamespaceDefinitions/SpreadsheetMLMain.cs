@@ -80,7 +80,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		private static void WriteValue(XmlPartManagerBase pm, string value)
 		{
 			if (value != null)
-				pm.XmlWriteManager.WriteString(value);
+				pm.XmlWriteManager.WriteString(ST_Xstring.Encode(value));
 		}
 
 		private static string ToXmlBoolean(bool value)
@@ -368,7 +368,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			ca = ReadBoolean(pm, "ca", false);
 			si = ReadNullableUInt(pm, "si");
 			bx = ReadBoolean(pm, "bx", false);
-			value = pm.XmlReadManager.CurrentElementValue;
+			value = ST_Xstring.Decode(pm.XmlReadManager.CurrentElementValue);
 		}
 
 		public static void ReadHeaderFooterElement(XmlPartManagerBase pm, out bool differentOddEven, out bool differentFirst, out bool scaleWithDoc, out bool alignWithMargins)
@@ -410,12 +410,12 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void ReadOddFooterElement(XmlPartManagerBase pm, out string value)
 		{
-			value = pm.XmlReadManager.CurrentElementValue;
+			value = ST_Xstring.Decode(pm.XmlReadManager.CurrentElementValue);
 		}
 
 		public static void ReadOddHeaderElement(XmlPartManagerBase pm, out string value)
 		{
-			value = pm.XmlReadManager.CurrentElementValue;
+			value = ST_Xstring.Decode(pm.XmlReadManager.CurrentElementValue);
 		}
 
 		public static void ReadOutlinePrElement(XmlPartManagerBase pm, out bool applyStyles, out bool summaryBelow, out bool summaryRight, out bool showOutlineSymbols)

@@ -20,11 +20,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		}
 
 		/// <summary>
-		/// The text of a t element, with its white space as it was written.
+		/// The text of a t element, with its white space as it was written and its escaped characters (_xHHHH_) read.
 		/// </summary>
 		public static void ReadTElement(XmlPartManagerBase pm, out string value)
 		{
-			value = pm.XmlReadManager.CurrentElementValue ?? string.Empty;
+			value = ST_Xstring.Decode(pm.XmlReadManager.CurrentElementValue) ?? string.Empty;
 		}
 
 		#endregion //Shared strings and rich text
@@ -177,7 +177,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		}
 
 		/// <summary>
-		/// Starts a t element and writes its text, keeping white space at either end or any line break with xml:space.
+		/// Starts a t element and writes its escaped text, keeping white space at either end or any line break with xml:space.
 		/// </summary>
 		public static void WriteTElement(XmlPartManagerBase pm, string value)
 		{
@@ -186,7 +186,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			if (value.Length > 0 && (char.IsWhiteSpace(value[0]) || char.IsWhiteSpace(value[value.Length - 1]) || value.IndexOf('\n') >= 0))
 				XmlNamespace.WriteSpacePreserveAttribute(pm.XmlWriteManager);
 
-			pm.XmlWriteManager.WriteString(value);
+			pm.XmlWriteManager.WriteString(ST_Xstring.Encode(value));
 		}
 
 		#endregion //Shared strings and rich text

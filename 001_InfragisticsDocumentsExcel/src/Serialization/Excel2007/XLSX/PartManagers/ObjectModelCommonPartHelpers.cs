@@ -67,11 +67,11 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		/// <summary>
 		/// The value of the current v element, by the type of its cell on the context stack: a number (n, the default), a
-		/// string of the shared string table (s), a boolean (b), an error (e) or a string (str).
+		/// string of the shared string table (s), a boolean (b), an error (e), a string (str) or an ISO 8601 date (d).
 		/// </summary>
 		public static object LoadVElementHelper( XmlPartManagerBase partManager, short columnIndex )
 		{
-			string value = partManager.XmlReadManager.CurrentElementValue;
+			string value = ST_Xstring.Decode( partManager.XmlReadManager.CurrentElementValue );
 			ST_CellType cellType = partManager.ContextStack.Get<ST_CellType?>() ?? ST_CellType.n;
 
 			switch ( cellType )
@@ -95,6 +95,15 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				case ST_CellType.str:
 				case ST_CellType.inlineStr:
 					return value ?? string.Empty;
+
+				case ST_CellType.d:
+					{
+						DateTime date;
+						if ( DateTime.TryParse( value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out date ) )
+							return date;
+
+						return null;
+					}
 
 				default:
 					{

@@ -3,6 +3,7 @@ using Infragistics.Documents.Core;
 using Infragistics.Documents.OfficeOpenXml.Core;
 using Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions;
 using Infragistics.Documents.OfficeOpenXml.Core.PartManagers;
+using Infragistics.Documents.OfficeOpenXml.Excel;
 using CorePropertiesNamespace = Infragistics.Documents.OfficeOpenXml.Core.NamespaceDefinitions.CoreProperties;
 
 namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
@@ -30,13 +31,13 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		private ObjectModelCorePropertiesPartManager()
 		{
-			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "title" ), pm => Properties( pm ).Title = pm.XmlReadManager.CurrentElementValue );
-			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "subject" ), pm => Properties( pm ).Subject = pm.XmlReadManager.CurrentElementValue );
-			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "creator" ), pm => Properties( pm ).Author = pm.XmlReadManager.CurrentElementValue );
-			this.RegisterOnElementLoadedCallback( GetStrictName( CorePropertiesNamespace.Instance, "keywords" ), pm => Properties( pm ).Keywords = pm.XmlReadManager.CurrentElementValue );
-			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "description" ), pm => Properties( pm ).Comments = pm.XmlReadManager.CurrentElementValue );
-			this.RegisterOnElementLoadedCallback( GetStrictName( CorePropertiesNamespace.Instance, "category" ), pm => Properties( pm ).Category = pm.XmlReadManager.CurrentElementValue );
-			this.RegisterOnElementLoadedCallback( GetStrictName( CorePropertiesNamespace.Instance, "contentStatus" ), pm => Properties( pm ).Status = pm.XmlReadManager.CurrentElementValue );
+			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "title" ), pm => Properties( pm ).Title = ReadValue( pm ) );
+			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "subject" ), pm => Properties( pm ).Subject = ReadValue( pm ) );
+			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "creator" ), pm => Properties( pm ).Author = ReadValue( pm ) );
+			this.RegisterOnElementLoadedCallback( GetStrictName( CorePropertiesNamespace.Instance, "keywords" ), pm => Properties( pm ).Keywords = ReadValue( pm ) );
+			this.RegisterOnElementLoadedCallback( GetStrictName( DcElements.Instance, "description" ), pm => Properties( pm ).Comments = ReadValue( pm ) );
+			this.RegisterOnElementLoadedCallback( GetStrictName( CorePropertiesNamespace.Instance, "category" ), pm => Properties( pm ).Category = ReadValue( pm ) );
+			this.RegisterOnElementLoadedCallback( GetStrictName( CorePropertiesNamespace.Instance, "contentStatus" ), pm => Properties( pm ).Status = ReadValue( pm ) );
 		}
 
 		#endregion //Constructor
@@ -120,7 +121,15 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		}
 
 		/// <summary>
-		/// Writes an element holding the value of a property which is set.
+		/// The value of the property element being loaded, its escaped characters (_xHHHH_) read.
+		/// </summary>
+		internal static string ReadValue( XmlPartManagerBase partManager )
+		{
+			return ST_Xstring.Decode( partManager.XmlReadManager.CurrentElementValue );
+		}
+
+		/// <summary>
+		/// Writes an element holding the escaped value of a property which is set.
 		/// </summary>
 		internal static void WriteProperty( XmlPartManagerBase partManager, XmlNamespaceDefinitionBase namespaceDefinition, string localName, string value )
 		{
@@ -128,7 +137,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				return;
 
 			partManager.XmlWriteManager.WriteStartElement( namespaceDefinition, localName );
-			partManager.XmlWriteManager.WriteString( value );
+			partManager.XmlWriteManager.WriteString( ST_Xstring.Encode( value ) );
 			partManager.XmlWriteManager.WriteEndElement();
 		}
 

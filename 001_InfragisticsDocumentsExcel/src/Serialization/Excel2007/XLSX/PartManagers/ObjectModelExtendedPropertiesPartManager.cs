@@ -22,9 +22,9 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		private ObjectModelExtendedPropertiesPartManager()
 		{
 			this.RegisterOnElementLoadedCallback( ObjectModelCorePropertiesPartManager.GetStrictName( OfficeDocumentExtendedProperties.Instance, "Manager" ),
-				pm => ObjectModelCorePropertiesPartManager.Properties( pm ).Manager = pm.XmlReadManager.CurrentElementValue );
+				pm => ObjectModelCorePropertiesPartManager.Properties( pm ).Manager = ObjectModelCorePropertiesPartManager.ReadValue( pm ) );
 			this.RegisterOnElementLoadedCallback( ObjectModelCorePropertiesPartManager.GetStrictName( OfficeDocumentExtendedProperties.Instance, "Company" ),
-				pm => ObjectModelCorePropertiesPartManager.Properties( pm ).Company = pm.XmlReadManager.CurrentElementValue );
+				pm => ObjectModelCorePropertiesPartManager.Properties( pm ).Company = ObjectModelCorePropertiesPartManager.ReadValue( pm ) );
 		}
 
 		#endregion //Constructor

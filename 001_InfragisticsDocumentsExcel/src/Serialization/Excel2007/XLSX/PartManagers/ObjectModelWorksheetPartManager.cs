@@ -2694,6 +2694,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
         private void LoadWorksheetElement()
         {
+            this._worksheet.IsLoading = true;
             this._worksheet.ShowExpansionIndicatorBelowGroup = true;
             base.ContextStack.Push(this._worksheet.PrintOptions);
         }
@@ -2711,6 +2712,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		{
 			// remove unknown shapes which really are not shapes but are just comments 
 			this._worksheet.Shapes.RemoveInvalidShapes();
+			this._worksheet.IsLoading = false;
 		}
 		#endregion // LoadWorksheetEndElement
 
@@ -3377,7 +3379,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
             string hyperlinkPartUri = null;
 
-            if (uriString != null)
+            if (!string.IsNullOrEmpty(uriString))
                 hyperlinkPartUri = base.DocumentManager.CreateExternalRelationship(uriString, this.ExcelDocumentManager.GetHyperlinkRelationshipType());
 
             string reference = hyperlink.SourceCell != null
