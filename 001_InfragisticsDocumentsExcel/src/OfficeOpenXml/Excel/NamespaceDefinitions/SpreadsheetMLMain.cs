@@ -1,5 +1,3 @@
-// The members of the controls, data validations and external links still read and write nothing
-// (their Read* members give empty values: nulls, zeros, false).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -143,6 +141,19 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			WriteAttribute(pm, "spinCount", spinCount);
 		}
 
+		// Starts a CT_Color element (tabColor, and the colours of the styles part) with its attributes.
+		private static void StartColorElement(XmlPartManagerBase pm, string localName, bool? auto, uint? indexed, string rgb, uint? theme, double tint)
+		{
+			StartElement(pm, localName);
+			if (auto.HasValue)
+				pm.XmlWriteManager.WriteAttribute("auto", ToXmlBoolean(auto.Value));
+			WriteAttribute(pm, "indexed", indexed);
+			pm.XmlWriteManager.WriteAttribute("rgb", rgb);
+			WriteAttribute(pm, "theme", theme);
+			if (tint != 0)
+				WriteAttribute(pm, "tint", tint);
+		}
+
 		private static void WritePageBreakElement(XmlPartManagerBase pm, string localName, uint count, uint manualBreakCount)
 		{
 			StartElement(pm, localName);
@@ -232,22 +243,6 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			return value == null ? default(ST_Guid) : (ST_Guid)new Guid(value);
 		}
 
-		// The workbook and styles parts read leniently: a value other than 1 or true is false, and a number that cannot be
-		// read is none.
-
-		private static bool ReadLenientBoolean(XmlPartManagerBase pm, string localName, bool defaultValue)
-		{
-			string value = ReadAttribute(pm, localName);
-			return value == null ? defaultValue : value == "1" || value == "true";
-		}
-
-		private static uint? ReadLenientUInt(XmlPartManagerBase pm, string localName)
-		{
-			uint result;
-			string value = ReadAttribute(pm, localName);
-			return value != null && uint.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : (uint?)null;
-		}
-
 		private static double ReadDouble(XmlPartManagerBase pm, string localName, double defaultValue)
 		{
 			return ReadNullableDouble(pm, localName) ?? defaultValue;
@@ -299,6 +294,17 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		{
 			count = ReadUInt(pm, "count", 0);
 			manualBreakCount = ReadUInt(pm, "manualBreakCount", 0);
+		}
+
+		// The attributes of a CT_Color element (tabColor, and the colours of the styles part).
+		private static void ReadColorAttributes(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
+		{
+			string autoValue = ReadAttribute(pm, "auto");
+			auto = autoValue == null ? (bool?)null : XmlConvert.ToBoolean(autoValue);
+			indexed = ReadNullableUInt(pm, "indexed");
+			rgb = ReadAttribute(pm, "rgb");
+			theme = ReadNullableUInt(pm, "theme");
+			tint = ReadDouble(pm, "tint", 0);
 		}
 
 		private static void ReadProtectedRangeAttributes(XmlPartManagerBase pm, out string securityDescriptor, out string sqref, out string name)
@@ -671,12 +677,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void ReadTabColorElement(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
 		{
-			string autoValue = ReadAttribute(pm, "auto");
-			auto = autoValue == null ? (bool?)null : XmlConvert.ToBoolean(autoValue);
-			indexed = ReadNullableUInt(pm, "indexed");
-			rgb = ReadAttribute(pm, "rgb");
-			theme = ReadNullableUInt(pm, "theme");
-			tint = ReadDouble(pm, "tint", 0);
+			ReadColorAttributes(pm, out auto, out indexed, out rgb, out theme, out tint);
 		}
 
 		public static void ReadTablePartElement(XmlPartManagerBase pm, out string id)
@@ -690,83 +691,6 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		}
 
 		#endregion // Read
-
-		#region Read (stand-ins: controls, data validations)
-
-		public static void ReadControlElement(XmlPartManagerBase pm, out uint shapeId, out string id, out string name)
-		{
-			shapeId = 0; id = name = null;
-		}
-
-		public static void ReadControlPrElement(XmlPartManagerBase pm, out bool autoFill, out bool autoLine, out bool autoPict, out bool defaultSize, out bool disabled, out bool locked, out bool print, out bool recalcAlways, out bool uiObject,
-			out string linkedCell, out string listFillRange, out string macro, out string pict, out string drawHatch, out string objectType)
-		{
-			autoFill = autoLine = autoPict = defaultSize = disabled = locked = print = recalcAlways = uiObject = false;
-			linkedCell = listFillRange = macro = pict = drawHatch = objectType = null;
-		}
-
-		public static void ReadDataValidationElement(XmlPartManagerBase pm, out string sqref, out ST_DataValidationType type, out ST_DataValidationErrorStyle errorStyle, out ST_DataValidationImeMode imeMode, out ST_DataValidationOperator @operator,
-			out bool allowBlank, out bool showDropDown, out bool showInputMessage, out bool showErrorMessage, out string errorTitle, out string error, out string promptTitle, out string prompt)
-		{
-			sqref = null;
-			SpreadsheetML2009Main.ReadDataValidationElement(pm, out type, out errorStyle, out imeMode, out @operator, out allowBlank, out showDropDown, out showInputMessage, out showErrorMessage, out errorTitle, out error, out promptTitle, out prompt);
-		}
-
-		public static void ReadDataValidationsElement(XmlPartManagerBase pm, out bool disablePrompts, out uint? xWindow, out uint? yWindow, out uint? count)
-		{
-			disablePrompts = false; xWindow = yWindow = count = null;
-		}
-
-		public static void ReadFormula1Element(XmlPartManagerBase pm, out string value)
-		{
-			value = null;
-		}
-
-		public static void ReadFormula2Element(XmlPartManagerBase pm, out string value)
-		{
-			value = null;
-		}
-
-		#endregion // Read (stand-ins: controls, data validations)
-
-		#region Read (external links)
-
-		public static void ReadCellElement(XmlPartManagerBase pm, out string r, out ST_CellType t, out uint? s)
-		{
-			r = null; t = default(ST_CellType); s = null;
-		}
-
-		public static void ReadExternalBookElement(XmlPartManagerBase pm, out string id)
-		{
-			id = null;
-		}
-
-		public static void ReadOleItemElement(XmlPartManagerBase pm, out string name, out bool icon, out bool advise, out bool preferPic)
-		{
-			name = null; icon = advise = preferPic = false;
-		}
-
-		public static void ReadOleLinkElement(XmlPartManagerBase pm, out string id, out string progId)
-		{
-			id = progId = null;
-		}
-
-		public static void ReadRowElement(XmlPartManagerBase pm, out uint r)
-		{
-			r = 0;
-		}
-
-		public static void ReadSheetDataElement(XmlPartManagerBase pm, out uint sheetId, out bool refreshError)
-		{
-			sheetId = 0; refreshError = false;
-		}
-
-		public static void ReadSheetNameElement(XmlPartManagerBase pm, out string val)
-		{
-			val = null;
-		}
-
-		#endregion // Read (external links)
 
 		#region Write
 
@@ -1172,14 +1096,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteTabColorElement(XmlPartManagerBase pm, bool? auto, uint? indexed, string rgb, uint? theme, double tint)
 		{
-			StartElement(pm, "tabColor");
-			if (auto.HasValue)
-				pm.XmlWriteManager.WriteAttribute("auto", ToXmlBoolean(auto.Value));
-			WriteAttribute(pm, "indexed", indexed);
-			pm.XmlWriteManager.WriteAttribute("rgb", rgb);
-			WriteAttribute(pm, "theme", theme);
-			if (tint != 0)
-				WriteAttribute(pm, "tint", tint);
+			StartColorElement(pm, "tabColor", auto, indexed, rgb, theme, tint);
 		}
 
 		public static void WriteTablePartElement(XmlPartManagerBase pm, string id)
@@ -1211,50 +1128,5 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		}
 
 		#endregion // Write
-
-		#region Write (stand-ins: controls, data validations)
-
-		public static void WriteControlElement(XmlPartManagerBase pm, uint shapeId, string id, string name) { }
-
-		public static void WriteControlsElement(XmlPartManagerBase pm) { }
-
-		public static void WriteDataValidationElement(XmlPartManagerBase pm, string sqref, ST_DataValidationType type, ST_DataValidationErrorStyle errorStyle, ST_DataValidationImeMode imeMode, ST_DataValidationOperator @operator,
-			bool allowBlank, bool showDropDown, bool showInputMessage, bool showErrorMessage, string errorTitle, string error, string promptTitle, string prompt) { }
-
-		public static void WriteDataValidationsElement(XmlPartManagerBase pm, bool disablePrompts, uint? xWindow, uint? yWindow, uint? count) { }
-
-		public static void WriteFormula1Element(XmlPartManagerBase pm, string value) { }
-
-		public static void WriteFormula2Element(XmlPartManagerBase pm, string value) { }
-
-		#endregion // Write (stand-ins: controls, data validations)
-
-		#region Write (external links)
-
-		public static void WriteCellElement(XmlPartManagerBase pm, string r, ST_CellType t, int s) { }
-
-		public static void WriteExternalBookElement(XmlPartManagerBase pm, string id) { }
-
-		public static void WriteExternalLinkElement(XmlPartManagerBase pm) { }
-
-		public static void WriteOleItemElement(XmlPartManagerBase pm, string name, bool icon, bool advise, bool preferPic) { }
-
-		public static void WriteOleItemsElement(XmlPartManagerBase pm) { }
-
-		public static void WriteOleLinkElement(XmlPartManagerBase pm, string id, string progId) { }
-
-		public static void WriteRowElement(XmlPartManagerBase pm, uint r) { }
-
-		public static void WriteSheetDataElement(XmlPartManagerBase pm, uint sheetId, bool refreshError) { }
-
-		public static void WriteSheetDataSetElement(XmlPartManagerBase pm) { }
-
-		public static void WriteSheetNameElement(XmlPartManagerBase pm, string val) { }
-
-		public static void WriteSheetNamesElement(XmlPartManagerBase pm) { }
-
-		public static void WriteVElement(XmlPartManagerBase pm, string value) { }
-
-		#endregion // Write (external links)
 	}
 }

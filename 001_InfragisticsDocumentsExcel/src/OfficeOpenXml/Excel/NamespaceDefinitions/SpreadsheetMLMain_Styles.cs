@@ -13,12 +13,6 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		#region Shared strings and rich text
 
-		public static void ReadSstElement(XmlPartManagerBase pm, out uint? count, out uint? uniqueCount)
-		{
-			count = ReadLenientUInt(pm, "count");
-			uniqueCount = ReadLenientUInt(pm, "uniqueCount");
-		}
-
 		/// <summary>
 		/// The text of a t element, with its white space as it was written and its escaped characters (_xHHHH_) read.
 		/// </summary>
@@ -27,24 +21,24 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			value = ST_Xstring.Decode(pm.XmlReadManager.CurrentElementValue) ?? string.Empty;
 		}
 
-		#endregion //Shared strings and rich text
+		#endregion // Shared strings and rich text
 
 		#region Fonts
 
 		// b, i and strike are CT_BooleanProperty: val defaults to true.
 		public static void ReadBElement(XmlPartManagerBase pm, out bool val)
 		{
-			val = ReadLenientBoolean(pm, "val", true);
+			val = ReadBoolean(pm, "val", true);
 		}
 
 		public static void ReadIElement(XmlPartManagerBase pm, out bool val)
 		{
-			val = ReadLenientBoolean(pm, "val", true);
+			val = ReadBoolean(pm, "val", true);
 		}
 
 		public static void ReadStrikeElement(XmlPartManagerBase pm, out bool val)
 		{
-			val = ReadLenientBoolean(pm, "val", true);
+			val = ReadBoolean(pm, "val", true);
 		}
 
 		/// <summary>
@@ -65,7 +59,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void ReadSzElement(XmlPartManagerBase pm, out double val)
 		{
-			double.TryParse(ReadAttribute(pm, "val"), NumberStyles.Float, CultureInfo.InvariantCulture, out val);
+			val = ReadDouble(pm, "val", 0);
 		}
 
 		public static void ReadNameElement(XmlPartManagerBase pm, out string val)
@@ -73,24 +67,18 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			val = ReadAttribute(pm, "val");
 		}
 
-		// The font name of a run property (rPr) is an rFont element.
-		public static void ReadRFontElement(XmlPartManagerBase pm, out string val)
-		{
-			val = ReadAttribute(pm, "val");
-		}
-
 		public static void ReadColorElement(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
 		{
-			ReadStylesColorAttributes(pm, out auto, out indexed, out rgb, out theme, out tint);
+			ReadColorAttributes(pm, out auto, out indexed, out rgb, out theme, out tint);
 		}
 
-		#endregion //Fonts
+		#endregion // Fonts
 
 		#region Number formats, fills, formats and styles
 
 		public static void ReadNumFmtElement(XmlPartManagerBase pm, out uint numFmtId, out string formatCode)
 		{
-			numFmtId = ReadLenientUInt(pm, "numFmtId") ?? 0;
+			numFmtId = ReadUInt(pm, "numFmtId", 0);
 			formatCode = ReadAttribute(pm, "formatCode") ?? string.Empty;
 		}
 
@@ -104,12 +92,12 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void ReadFgColorElement(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
 		{
-			ReadStylesColorAttributes(pm, out auto, out indexed, out rgb, out theme, out tint);
+			ReadColorAttributes(pm, out auto, out indexed, out rgb, out theme, out tint);
 		}
 
 		public static void ReadBgColorElement(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
 		{
-			ReadStylesColorAttributes(pm, out auto, out indexed, out rgb, out theme, out tint);
+			ReadColorAttributes(pm, out auto, out indexed, out rgb, out theme, out tint);
 		}
 
 		/// <summary>
@@ -117,43 +105,28 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		/// </summary>
 		public static void ReadXfElement(XmlPartManagerBase pm, out uint numFmtId, out uint fontId, out uint fillId, out uint borderId, out uint? xfId)
 		{
-			numFmtId = ReadLenientUInt(pm, "numFmtId") ?? 0;
-			fontId = ReadLenientUInt(pm, "fontId") ?? 0;
-			fillId = ReadLenientUInt(pm, "fillId") ?? 0;
-			borderId = ReadLenientUInt(pm, "borderId") ?? 0;
-			xfId = ReadLenientUInt(pm, "xfId");
+			numFmtId = ReadUInt(pm, "numFmtId", 0);
+			fontId = ReadUInt(pm, "fontId", 0);
+			fillId = ReadUInt(pm, "fillId", 0);
+			borderId = ReadUInt(pm, "borderId", 0);
+			xfId = ReadNullableUInt(pm, "xfId");
 		}
 
 		public static void ReadAlignmentElement(XmlPartManagerBase pm, out bool wrapText)
 		{
-			wrapText = ReadLenientBoolean(pm, "wrapText", false);
+			wrapText = ReadBoolean(pm, "wrapText", false);
 		}
 
 		public static void ReadCellStyleElement(XmlPartManagerBase pm, out string name, out uint xfId, out uint? builtinId)
 		{
 			name = ReadAttribute(pm, "name");
-			xfId = ReadLenientUInt(pm, "xfId") ?? 0;
-			builtinId = ReadLenientUInt(pm, "builtinId");
+			xfId = ReadUInt(pm, "xfId", 0);
+			builtinId = ReadNullableUInt(pm, "builtinId");
 		}
 
-		#endregion //Number formats, fills, formats and styles
+		#endregion // Number formats, fills, formats and styles
 
-		#region Attribute helpers
-
-		// The attributes of a CT_Color element (color, fgColor, bgColor).
-		private static void ReadStylesColorAttributes(XmlPartManagerBase pm, out bool? auto, out uint? indexed, out string rgb, out uint? theme, out double tint)
-		{
-			auto = ReadAttribute(pm, "auto") == null ? (bool?)null : ReadLenientBoolean(pm, "auto", false);
-			indexed = ReadLenientUInt(pm, "indexed");
-			rgb = ReadAttribute(pm, "rgb");
-			theme = ReadLenientUInt(pm, "theme");
-			if (!double.TryParse(ReadAttribute(pm, "tint"), NumberStyles.Float, CultureInfo.InvariantCulture, out tint))
-				tint = 0;
-		}
-
-		#endregion //Attribute helpers
-
-		#endregion //Read
+		#endregion // Read
 
 		#region Write
 
@@ -162,18 +135,13 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		public static void WriteSstElement(XmlPartManagerBase pm, uint count, uint uniqueCount)
 		{
 			pm.XmlWriteManager.WriteStartElement(Instance, "sst", true);
-			pm.XmlWriteManager.WriteAttribute("count", ToStylesString(count));
-			pm.XmlWriteManager.WriteAttribute("uniqueCount", ToStylesString(uniqueCount));
+			WriteAttribute(pm, "count", count);
+			WriteAttribute(pm, "uniqueCount", uniqueCount);
 		}
 
 		public static void WriteSiElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "si");
-		}
-
-		public static void WriteRElement(XmlPartManagerBase pm)
-		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "r");
+			StartElement(pm, "si");
 		}
 
 		/// <summary>
@@ -181,7 +149,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		/// </summary>
 		public static void WriteTElement(XmlPartManagerBase pm, string value)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "t");
+			StartElement(pm, "t");
 
 			if (value.Length > 0 && (char.IsWhiteSpace(value[0]) || char.IsWhiteSpace(value[value.Length - 1]) || value.IndexOf('\n') >= 0))
 				XmlNamespace.WriteSpacePreserveAttribute(pm.XmlWriteManager);
@@ -189,7 +157,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 			pm.XmlWriteManager.WriteString(ST_Xstring.Encode(value));
 		}
 
-		#endregion //Shared strings and rich text
+		#endregion // Shared strings and rich text
 
 		#region Style sheet
 
@@ -205,8 +173,8 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteNumFmtElement(XmlPartManagerBase pm, uint numFmtId, string formatCode)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "numFmt");
-			pm.XmlWriteManager.WriteAttribute("numFmtId", ToStylesString(numFmtId));
+			StartElement(pm, "numFmt");
+			WriteAttribute(pm, "numFmtId", numFmtId);
 			pm.XmlWriteManager.WriteAttribute("formatCode", formatCode);
 		}
 
@@ -217,28 +185,28 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteFontElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "font");
+			StartElement(pm, "font");
 		}
 
 		// b, i and strike are written only when set, so their val stays at its default (true).
 		public static void WriteBElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "b");
+			StartElement(pm, "b");
 		}
 
 		public static void WriteIElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "i");
+			StartElement(pm, "i");
 		}
 
 		public static void WriteStrikeElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "strike");
+			StartElement(pm, "strike");
 		}
 
 		public static void WriteUElement(XmlPartManagerBase pm, string val)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "u");
+			StartElement(pm, "u");
 			pm.XmlWriteManager.WriteAttribute("val", val == "single" ? null : val);
 		}
 
@@ -254,7 +222,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteColorElement(XmlPartManagerBase pm, bool? auto, uint? indexed, string rgb, uint? theme, double tint)
 		{
-			WriteStylesColorElement(pm, "color", auto, indexed, rgb, theme, tint);
+			StartColorElement(pm, "color", auto, indexed, rgb, theme, tint);
 		}
 
 		public static void WriteNameElement(XmlPartManagerBase pm, string val)
@@ -269,18 +237,18 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteFillElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "fill");
+			StartElement(pm, "fill");
 		}
 
 		public static void WritePatternFillElement(XmlPartManagerBase pm, string patternType)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "patternFill");
+			StartElement(pm, "patternFill");
 			pm.XmlWriteManager.WriteAttribute("patternType", patternType);
 		}
 
 		public static void WriteFgColorElement(XmlPartManagerBase pm, bool? auto, uint? indexed, string rgb, uint? theme, double tint)
 		{
-			WriteStylesColorElement(pm, "fgColor", auto, indexed, rgb, theme, tint);
+			StartColorElement(pm, "fgColor", auto, indexed, rgb, theme, tint);
 		}
 
 		public static void WriteBordersElement(XmlPartManagerBase pm, uint count)
@@ -293,11 +261,11 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		/// </summary>
 		public static void WriteBorderElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "border");
+			StartElement(pm, "border");
 
 			foreach (string side in new[] { "left", "right", "top", "bottom", "diagonal" })
 			{
-				pm.XmlWriteManager.WriteStartElement(Instance, side);
+				StartElement(pm, side);
 				pm.XmlWriteManager.WriteEndElement();
 			}
 		}
@@ -319,22 +287,22 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 		public static void WriteXfElement(XmlPartManagerBase pm, uint numFmtId, uint fontId, uint fillId, uint borderId, uint? xfId,
 			bool applyNumberFormat, bool applyFont, bool applyFill, bool applyAlignment)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "xf");
-			pm.XmlWriteManager.WriteAttribute("numFmtId", ToStylesString(numFmtId));
-			pm.XmlWriteManager.WriteAttribute("fontId", ToStylesString(fontId));
-			pm.XmlWriteManager.WriteAttribute("fillId", ToStylesString(fillId));
-			pm.XmlWriteManager.WriteAttribute("borderId", ToStylesString(borderId));
-			pm.XmlWriteManager.WriteAttribute("xfId", xfId == null ? null : ToStylesString(xfId.Value));
-			pm.XmlWriteManager.WriteAttribute("applyNumberFormat", applyNumberFormat ? "1" : null);
-			pm.XmlWriteManager.WriteAttribute("applyFont", applyFont ? "1" : null);
-			pm.XmlWriteManager.WriteAttribute("applyFill", applyFill ? "1" : null);
-			pm.XmlWriteManager.WriteAttribute("applyAlignment", applyAlignment ? "1" : null);
+			StartElement(pm, "xf");
+			WriteAttribute(pm, "numFmtId", numFmtId);
+			WriteAttribute(pm, "fontId", fontId);
+			WriteAttribute(pm, "fillId", fillId);
+			WriteAttribute(pm, "borderId", borderId);
+			WriteAttribute(pm, "xfId", xfId);
+			WriteAttribute(pm, "applyNumberFormat", applyNumberFormat, false);
+			WriteAttribute(pm, "applyFont", applyFont, false);
+			WriteAttribute(pm, "applyFill", applyFill, false);
+			WriteAttribute(pm, "applyAlignment", applyAlignment, false);
 		}
 
 		public static void WriteAlignmentElement(XmlPartManagerBase pm, bool wrapText)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "alignment");
-			pm.XmlWriteManager.WriteAttribute("wrapText", wrapText ? "1" : null);
+			StartElement(pm, "alignment");
+			WriteAttribute(pm, "wrapText", wrapText, false);
 		}
 
 		public static void WriteCellStylesElement(XmlPartManagerBase pm, uint count)
@@ -344,10 +312,10 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteCellStyleElement(XmlPartManagerBase pm, string name, uint xfId, uint? builtinId)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "cellStyle");
+			StartElement(pm, "cellStyle");
 			pm.XmlWriteManager.WriteAttribute("name", name);
-			pm.XmlWriteManager.WriteAttribute("xfId", ToStylesString(xfId));
-			pm.XmlWriteManager.WriteAttribute("builtinId", builtinId == null ? null : ToStylesString(builtinId.Value));
+			WriteAttribute(pm, "xfId", xfId);
+			WriteAttribute(pm, "builtinId", builtinId);
 		}
 
 		public static void WriteDxfsElement(XmlPartManagerBase pm, uint count)
@@ -357,42 +325,27 @@ namespace Infragistics.Documents.OfficeOpenXml.Excel.NamespaceDefinitions
 
 		public static void WriteDxfElement(XmlPartManagerBase pm)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, "dxf");
+			StartElement(pm, "dxf");
 		}
 
-		#endregion //Style sheet
+		#endregion // Style sheet
 
 		#region Write helpers
 
-		private static string ToStylesString(uint value)
-		{
-			return value.ToString(CultureInfo.InvariantCulture);
-		}
-
 		private static void WriteStylesCollectionElement(XmlPartManagerBase pm, string localName, uint count)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, localName);
-			pm.XmlWriteManager.WriteAttribute("count", ToStylesString(count));
+			StartElement(pm, localName);
+			WriteAttribute(pm, "count", count);
 		}
 
 		private static void WriteStylesValElement(XmlPartManagerBase pm, string localName, string val)
 		{
-			pm.XmlWriteManager.WriteStartElement(Instance, localName);
+			StartElement(pm, localName);
 			pm.XmlWriteManager.WriteAttribute("val", val);
 		}
 
-		private static void WriteStylesColorElement(XmlPartManagerBase pm, string localName, bool? auto, uint? indexed, string rgb, uint? theme, double tint)
-		{
-			pm.XmlWriteManager.WriteStartElement(Instance, localName);
-			pm.XmlWriteManager.WriteAttribute("auto", auto == null ? null : (auto.Value ? "1" : "0"));
-			pm.XmlWriteManager.WriteAttribute("indexed", indexed == null ? null : ToStylesString(indexed.Value));
-			pm.XmlWriteManager.WriteAttribute("rgb", rgb);
-			pm.XmlWriteManager.WriteAttribute("theme", theme == null ? null : ToStylesString(theme.Value));
-			pm.XmlWriteManager.WriteAttribute("tint", tint == 0 ? null : tint.ToString("R", CultureInfo.InvariantCulture));
-		}
+		#endregion // Write helpers
 
-		#endregion //Write helpers
-
-		#endregion //Write
+		#endregion // Write
 	}
 }
