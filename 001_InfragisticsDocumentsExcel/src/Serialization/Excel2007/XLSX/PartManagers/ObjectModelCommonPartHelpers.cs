@@ -157,8 +157,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		#region SaveColorInfo
 
 		/// <summary>
-		/// Writes the colour with the element writer: the automatic colour, a theme colour with its tint, or an explicit
-		/// colour; nothing for no colour.
+		/// Writes the colour's element with the element writer, and ends it: the automatic colour, a theme colour with its
+		/// tint, or an explicit colour; nothing for no colour.
 		/// </summary>
 		public static void SaveColorInfo( XmlPartManagerBase partManager, WorkbookColorInfo colorInfo, ColorableItem item, WriteColorElementCallback writeColorElement )
 		{
@@ -179,6 +179,12 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 				string rgb = string.Format( CultureInfo.InvariantCulture, "{0:X2}{1:X2}{2:X2}{3:X2}", color.A, color.R, color.G, color.B );
 				writeColorElement( partManager, null, null, rgb, null, 0 );
 			}
+			else
+			{
+				return;
+			}
+
+			partManager.XmlWriteManager.WriteEndElement();
 		}
 
 		#endregion //SaveColorInfo

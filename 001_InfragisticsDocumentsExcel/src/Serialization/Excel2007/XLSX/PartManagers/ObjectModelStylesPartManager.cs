@@ -194,7 +194,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			if (font.ColorInfo != null)
 			{
 				ObjectModelCommonPartHelpers.SaveColorInfo(this, font.ColorInfo, ColorableItem.CellFont, SpreadsheetMLMain.WriteColorElement);
-				this.XmlWriteManager.WriteEndElement();
 			}
 
 			if (font.Name != null)
@@ -229,7 +228,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			{
 				SpreadsheetMLMain.WritePatternFillElement(this, "solid");
 				ObjectModelCommonPartHelpers.SaveColorInfo(this, patternFill.BackgroundColorInfo, ColorableItem.CellFont, SpreadsheetMLMain.WriteFgColorElement);
-				this.XmlWriteManager.WriteEndElement();
 			}
 			else
 			{

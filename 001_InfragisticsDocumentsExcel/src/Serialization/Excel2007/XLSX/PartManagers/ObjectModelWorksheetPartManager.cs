@@ -4070,7 +4070,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                 return;
 
             ObjectModelCommonPartHelpers.SaveColorInfo(this, _worksheet.DisplayOptions.TabColorInfo, ColorableItem.WorksheetTab, SpreadsheetMLMain.WriteTabColorElement);
-            base.XmlWriteManager.WriteEndElement();
         }
 
         #endregion // SaveTabColorElement
