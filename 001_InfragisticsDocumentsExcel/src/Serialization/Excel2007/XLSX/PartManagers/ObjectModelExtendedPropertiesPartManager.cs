@@ -15,19 +15,19 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
 		public static readonly ObjectModelExtendedPropertiesPartManager Instance = new ObjectModelExtendedPropertiesPartManager();
 
-		#endregion //Static Members
+		#endregion // Static Members
 
 		#region Constructor
 
 		private ObjectModelExtendedPropertiesPartManager()
 		{
-			this.RegisterOnElementLoadedCallback( ObjectModelCorePropertiesPartManager.GetStrictName( OfficeDocumentExtendedProperties.Instance, "Manager" ),
-				pm => ObjectModelCorePropertiesPartManager.Properties( pm ).Manager = ObjectModelCorePropertiesPartManager.ReadValue( pm ) );
-			this.RegisterOnElementLoadedCallback( ObjectModelCorePropertiesPartManager.GetStrictName( OfficeDocumentExtendedProperties.Instance, "Company" ),
-				pm => ObjectModelCorePropertiesPartManager.Properties( pm ).Company = ObjectModelCorePropertiesPartManager.ReadValue( pm ) );
+			this.RegisterOnElementLoadedCallback(ObjectModelCorePropertiesPartManager.GetStrictName(OfficeDocumentExtendedProperties.Instance, "Manager"),
+				pm => ObjectModelCorePropertiesPartManager.Properties(pm).Manager = ObjectModelCorePropertiesPartManager.ReadValue(pm));
+			this.RegisterOnElementLoadedCallback(ObjectModelCorePropertiesPartManager.GetStrictName(OfficeDocumentExtendedProperties.Instance, "Company"),
+				pm => ObjectModelCorePropertiesPartManager.Properties(pm).Company = ObjectModelCorePropertiesPartManager.ReadValue(pm));
 		}
 
-		#endregion //Constructor
+		#endregion // Constructor
 
 		#region Base Class Overrides
 
@@ -39,38 +39,38 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 		/// <summary>
 		/// The properties inside the root element are loaded.
 		/// </summary>
-		public override UnknownElementAction GetUnknownElementAction( string strictElementName )
+		public override UnknownElementAction GetUnknownElementAction(string strictElementName)
 		{
-			if ( strictElementName == ObjectModelCorePropertiesPartManager.GetStrictName( OfficeDocumentExtendedProperties.Instance, "Properties" ) )
+			if (strictElementName == ObjectModelCorePropertiesPartManager.GetStrictName(OfficeDocumentExtendedProperties.Instance, "Properties"))
 				return UnknownElementAction.LoadChildrenNormally;
 
-			return base.GetUnknownElementAction( strictElementName );
+			return base.GetUnknownElementAction(strictElementName);
 		}
 
-		public override string GetPartName( OfficeApplication application )
+		public override string GetPartName(OfficeApplication application)
 		{
 			return "/docProps/app.xml";
 		}
 
-		public override string GetRelationshipType( ST_ConformanceClass conformance )
+		public override string GetRelationshipType(ST_ConformanceClass conformance)
 		{
 			return conformance == ST_ConformanceClass.strict
 				? "http://purl.oclc.org/ooxml/officeDocument/relationships/extendedProperties"
 				: "http://schemas.openxmlformats.org/officeDocument/2006/relationships/extended-properties";
 		}
 
-		protected override WorkItem SaveCore( object context )
+		protected override WorkItem SaveCore(object context)
 		{
 			DocumentProperties properties = (DocumentProperties)context;
 
-			this.XmlWriteManager.WriteStartElement( OfficeDocumentExtendedProperties.Instance, "Properties", true );
-			this.XmlWriteManager.WriteNamespaceDeclaration( OfficeDocumentDocPropsVTypes.Instance, false );
-			ObjectModelCorePropertiesPartManager.WriteProperty( this, OfficeDocumentExtendedProperties.Instance, "Manager", properties.Manager );
-			ObjectModelCorePropertiesPartManager.WriteProperty( this, OfficeDocumentExtendedProperties.Instance, "Company", properties.Company );
+			this.XmlWriteManager.WriteStartElement(OfficeDocumentExtendedProperties.Instance, "Properties", true);
+			this.XmlWriteManager.WriteNamespaceDeclaration(OfficeDocumentDocPropsVTypes.Instance, false);
+			ObjectModelCorePropertiesPartManager.WriteProperty(this, OfficeDocumentExtendedProperties.Instance, "Manager", properties.Manager);
+			ObjectModelCorePropertiesPartManager.WriteProperty(this, OfficeDocumentExtendedProperties.Instance, "Company", properties.Company);
 			this.XmlWriteManager.WriteEndElement();
 			return null;
 		}
 
-		#endregion //Base Class Overrides
+		#endregion // Base Class Overrides
 	}
 }
