@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using Infragistics.Documents.OfficeOpenXml.Core;
+using Infragistics.Documents.OfficeOpenXml.Excel;
 
 namespace Infragistics.Documents.Excel
 {
@@ -31,5 +32,39 @@ namespace Infragistics.Documents.Excel
 		}
 
 		#endregion //GetCT_Transform2D
+
+		#region ToShapePositioningMode
+
+		/// <summary>
+		/// The positioning mode of a shape whose two-cell anchor has the editAs value.
+		/// </summary>
+		public static ShapePositioningMode ToShapePositioningMode(ST_EditAs? value)
+		{
+			switch (value)
+			{
+				case ST_EditAs.oneCell: return ShapePositioningMode.MoveWithCells;
+				case ST_EditAs.absolute: return ShapePositioningMode.DontMoveOrSizeWithCells;
+				default: return ShapePositioningMode.MoveAndSizeWithCells;
+			}
+		}
+
+		#endregion //ToShapePositioningMode
+
+		#region ToST_EditAs
+
+		/// <summary>
+		/// The editAs value of the two-cell anchor of a shape with the positioning mode.
+		/// </summary>
+		public static ST_EditAs ToST_EditAs(ShapePositioningMode value)
+		{
+			switch (value)
+			{
+				case ShapePositioningMode.MoveWithCells: return ST_EditAs.oneCell;
+				case ShapePositioningMode.DontMoveOrSizeWithCells: return ST_EditAs.absolute;
+				default: return ST_EditAs.twoCell;
+			}
+		}
+
+		#endregion //ToST_EditAs
 	}
 }

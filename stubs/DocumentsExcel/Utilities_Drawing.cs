@@ -1,6 +1,6 @@
-// Stand-in for the conversions between shapes and the DrawingML elements of the XLSX part framework: the anchors and
-// the text settings are mapped value for value; a group's transform carries only its flips, not its offset and size,
-// and a cell format value is copied by name.
+// Stand-in for the conversions between shapes and the DrawingML elements of the XLSX part framework: the text settings
+// are mapped value for value; a group's transform carries only its flips, not its offset and size, and a cell format
+// value is copied by name.
 using System;
 using System.Drawing;
 using Infragistics.Documents.OfficeOpenXml.Core;
@@ -42,26 +42,6 @@ namespace Infragistics.Documents.Excel
 				case ST_TextAlignType.dist:
 				case ST_TextAlignType.thaiDist: return HorizontalTextAlignment.Distributed;
 				default: return HorizontalTextAlignment.Left;
-			}
-		}
-
-		public static ShapePositioningMode ToShapePositioningMode(ST_EditAs? value)
-		{
-			switch (value)
-			{
-				case ST_EditAs.oneCell: return ShapePositioningMode.MoveWithCells;
-				case ST_EditAs.absolute: return ShapePositioningMode.DontMoveOrSizeWithCells;
-				default: return ShapePositioningMode.MoveAndSizeWithCells;
-			}
-		}
-
-		public static ST_EditAs ToST_EditAs(ShapePositioningMode value)
-		{
-			switch (value)
-			{
-				case ShapePositioningMode.MoveWithCells: return ST_EditAs.oneCell;
-				case ShapePositioningMode.DontMoveOrSizeWithCells: return ST_EditAs.absolute;
-				default: return ST_EditAs.twoCell;
 			}
 		}
 
