@@ -93,7 +93,8 @@ namespace Documents.Excel.Tests
 		[Fact]
 		public void ASavedWorkbookHoldsItsValuesAndSettingsInThePartsOfItsPackage()
 		{
-			using (MemoryStream stream = Save(CreateWorkbookWithSavedSettings()))
+			Workbook saved = CreateWorkbookWithSavedSettings();
+			using (MemoryStream stream = Save(saved))
 			using (Package package = Package.Open(stream, FileMode.Open, FileAccess.Read))
 			{
 				XmlDocument workbook = Part(package, "/xl/workbook.xml");
@@ -115,6 +116,8 @@ namespace Documents.Excel.Tests
 				Assert.Equal("1", Value(sheet, "//x:c[@r='D1' and @t='b']/x:v"));
 				Assert.Equal("#DIV/0!", Value(sheet, "//x:c[@r='E1' and @t='e']/x:v"));
 				Assert.Equal("45352", Value(sheet, "//x:c[@r='F1']/x:v"));
+				int dateXf = int.Parse(Value(sheet, "//x:c[@r='F1']/@s"));
+				Assert.Equal("14", Value(Part(package, "/xl/styles.xml"), "//x:cellXfs/x:xf[" + (dateXf + 1) + "]/@numFmtId"));
 				Assert.Equal("30", Value(sheet, "//x:row[@r='3']/@ht"));
 				Assert.Equal("1", Value(sheet, "//x:row[@r='4']/@hidden"));
 				Assert.NotNull(Value(sheet, "//x:col[@min='2' and @max='2']/@width"));
@@ -135,6 +138,9 @@ namespace Documents.Excel.Tests
 				Assert.Equal("A. Writer", Value(Part(package, "/docProps/core.xml"), "//dc:creator"));
 				Assert.Equal("Example Ltd", Value(Part(package, "/docProps/app.xml"), "//ap:Company"));
 			}
+
+			// the date cell's own format is not changed by the save
+			Assert.Null(saved.Worksheets[0].Rows[0].TryGetCellFormat(5));
 		}
 
 		[Fact]

@@ -9,14 +9,15 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 	{
 		#region Constants
 
-		// The format a date gets when its cell has no number format: the built-in short date format.
-		private const string DefaultDateFormat = "m/d/yyyy";
+		// The number format a date gets when its cell's format has none: the built-in short date format.
+		private const int ShortDateFormatIndex = 14;
 
 		#endregion //Constants
 
 		#region Member Variables
 
 		private readonly Dictionary<WorksheetCellFormatData, ushort> _cellFormatIndexes = new Dictionary<WorksheetCellFormatData, ushort>();
+		private readonly Dictionary<WorksheetCellFormatData, ushort> _dateCellFormatIndexes = new Dictionary<WorksheetCellFormatData, ushort>();
 		private readonly Dictionary<FormatInfo, ushort> _cellXfIndexes = new Dictionary<FormatInfo, ushort>();
 		private readonly List<FormatInfo> _cellXfsToSave = new List<FormatInfo>();
 		private readonly List<FormatInfo> _cellStyleXfsToSave = new List<FormatInfo>();
@@ -58,6 +59,27 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 			return index;
 		}
 
+		/// <summary>
+		/// The index in cellXfs of a cell's format; a date whose format has no number format is written with a copy of the
+		/// format that has the short date format, and the cell keeps its own.
+		/// </summary>
+		public ushort GetCellFormatIndex(WorksheetCellFormatData cellFormat, bool isDate)
+		{
+			if (isDate == false || cellFormat == null || cellFormat.FormatString != null)
+				return this.GetCellFormatIndex(cellFormat);
+
+			ushort index;
+			if (_dateCellFormatIndexes.TryGetValue(cellFormat, out index) == false)
+			{
+				WorksheetCellFormatData dateFormat = cellFormat.CloneInternal();
+				dateFormat.FormatString = this.Workbook.Formats[ShortDateFormatIndex];
+				index = this.GetCellFormatIndex(dateFormat);
+				_dateCellFormatIndexes.Add(cellFormat, index);
+			}
+
+			return index;
+		}
+
 		#endregion //GetCellFormatIndex
 
 		#region GetStyleFormatIndex
@@ -78,7 +100,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 
 		/// <summary>
 		/// Gives indexes to the cell styles of the workbook and to the formats of the saved columns, rows and cells, the
-		/// workbook's default format first. A date in a cell without a number format gets the short date format.
+		/// workbook's default format first.
 		/// </summary>
 		public override void InitializeCellFormats()
 		{
@@ -109,17 +131,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 						this.GetCellFormatIndex(row.CellFormatInternal.Element);
 
 					foreach (CellDataContext cellDataContext in row.GetCellsWithData(0, int.MaxValue))
-					{
-						WorksheetCellBlock block = cellDataContext.CellBlock;
-						if (block != null && block.GetCellValueRaw(row, cellDataContext.ColumnIndex) is DateTime)
-						{
-							WorksheetCellFormatData dateFormat = row.GetCellFormat(cellDataContext.ColumnIndex);
-							if (dateFormat.FormatString == null)
-								dateFormat.FormatString = DefaultDateFormat;
-						}
-
 						this.GetCellFormatIndex(row.TryGetCellFormat(cellDataContext.ColumnIndex));
-					}
 				}
 			}
 		}

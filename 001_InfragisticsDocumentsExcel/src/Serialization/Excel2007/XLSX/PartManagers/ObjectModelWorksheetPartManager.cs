@@ -2824,7 +2824,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             SpreadsheetMLMain.WriteCElement(
                 this,
                 GetColumnString(cellDataContext.ColumnIndex) + rowReferenceString,
-                (uint)saveManager.GetCellFormatIndex(cellDataContext.CellFormatData),
+                (uint)saveManager.GetCellFormatIndex(cellDataContext.CellFormatData, block != null && block.GetCellValueRaw(row, cellDataContext.ColumnIndex) is DateTime),
                 type,
                 0,
                 0,
