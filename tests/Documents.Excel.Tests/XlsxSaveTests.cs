@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Packaging;
 using System.Linq;
@@ -237,20 +238,28 @@ namespace Documents.Excel.Tests
 		public void DatesAreSavedAsSerialDatesOfTheWorkbooksDateSystem()
 		{
 			Workbook from1904 = new Workbook(WorkbookFormat.Excel2007) { DateSystem = DateSystem.From1904 };
-			from1904.Worksheets.Add("Dates").GetCell("A1").Value = new DateTime(2024, 1, 1);
+			Worksheet dates1904 = from1904.Worksheets.Add("Dates");
+			dates1904.GetCell("A1").Value = new DateTime(2024, 1, 1);
+			dates1904.GetCell("A2").Value = new DateTime(1, 1, 1, 9, 30, 0);
 			Workbook from1900 = new Workbook(WorkbookFormat.Excel2007);
 			Worksheet sheet = from1900.Worksheets.Add("Dates");
 			sheet.GetCell("A1").Value = new DateTime(1900, 1, 15);
 			sheet.GetCell("A2").Value = new DateTime(1900, 3, 1);
+			sheet.GetCell("A3").Value = DateTime.MinValue.AddHours(18);
 
 			using (Package package = Package.Open(Save(from1904), FileMode.Open, FileAccess.Read))
-				Assert.Equal("43830", Value(Part(package, "/xl/worksheets/sheet1.xml"), "//x:c[@r='A1']/x:v"));
+			{
+				XmlDocument dates = Part(package, "/xl/worksheets/sheet1.xml");
+				Assert.Equal("43830", Value(dates, "//x:c[@r='A1']/x:v"));
+				Assert.Equal(9.5 / 24, double.Parse(Value(dates, "//x:c[@r='A2']/x:v"), CultureInfo.InvariantCulture));
+			}
 
 			using (Package package = Package.Open(Save(from1900), FileMode.Open, FileAccess.Read))
 			{
 				XmlDocument dates = Part(package, "/xl/worksheets/sheet1.xml");
 				Assert.Equal("15", Value(dates, "//x:c[@r='A1']/x:v"));
 				Assert.Equal("61", Value(dates, "//x:c[@r='A2']/x:v"));
+				Assert.Equal("0.75", Value(dates, "//x:c[@r='A3']/x:v"));
 			}
 		}
 

@@ -556,6 +556,10 @@ namespace Infragistics.Documents.Excel.CalcEngine
 		{
 			double serial = dateTime.ToOADate();
 
+			// A time of day alone has no date part: it is its fraction of a day in both date systems.
+			if (0 <= serial && serial < 1)
+				return serial;
+
 			if (is1904DateSystem)
 				return serial - Days1900To1904;
 
