@@ -59,27 +59,6 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 			return index;
 		}
 
-		/// <summary>
-		/// The index in cellXfs of a cell's format; a date whose format has no number format is written with a copy of the
-		/// format that has the short date format, and the cell keeps its own.
-		/// </summary>
-		public ushort GetCellFormatIndex(WorksheetCellFormatData cellFormat, bool isDate)
-		{
-			if (isDate == false || cellFormat == null || cellFormat.FormatString != null)
-				return this.GetCellFormatIndex(cellFormat);
-
-			ushort index;
-			if (_dateCellFormatIndexes.TryGetValue(cellFormat, out index) == false)
-			{
-				WorksheetCellFormatData dateFormat = cellFormat.CloneInternal();
-				dateFormat.FormatString = this.Workbook.Formats[ShortDateFormatIndex];
-				index = this.GetCellFormatIndex(dateFormat);
-				_dateCellFormatIndexes.Add(cellFormat, index);
-			}
-
-			return index;
-		}
-
 		#endregion //GetCellFormatIndex
 
 		#region GetStyleFormatIndex
@@ -141,6 +120,27 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007
 		#endregion //Base Class Overrides
 
 		#region Methods
+
+		/// <summary>
+		/// The index in cellXfs of a cell's format; a date whose format has no number format is written with a copy of the
+		/// format that has the short date format, and the cell keeps its own.
+		/// </summary>
+		public ushort GetCellFormatIndex(WorksheetCellFormatData cellFormat, bool isDate)
+		{
+			if (isDate == false || cellFormat == null || cellFormat.FormatString != null)
+				return this.GetCellFormatIndex(cellFormat);
+
+			ushort index;
+			if (_dateCellFormatIndexes.TryGetValue(cellFormat, out index) == false)
+			{
+				WorksheetCellFormatData dateFormat = cellFormat.CloneInternal();
+				dateFormat.FormatString = this.Workbook.Formats[ShortDateFormatIndex];
+				index = this.GetCellFormatIndex(dateFormat);
+				_dateCellFormatIndexes.Add(cellFormat, index);
+			}
+
+			return index;
+		}
 
 		/// <summary>
 		/// The styles-part entry of a cell format (or of a cell style, when the format is null): the indexes of its font (the
