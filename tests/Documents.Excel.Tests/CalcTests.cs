@@ -91,7 +91,7 @@ namespace Documents.Excel.Tests
 		#region Built-in functions
 
 		[Fact]
-		public void E1_EveryBuiltInFunctionIsReachedByNameAndEvaluates()
+		public void EveryBuiltInFunctionIsReachedByNameAndEvaluates()
 		{
 			Type baseType = typeof(ExcelCalcFunction);
 			Type[] types;

@@ -53,7 +53,7 @@ namespace Documents.Excel.Tests
 					Assert.Equal(expected.GetPixel(x, y).ToArgb(), bitmap.GetPixel(x, y).ToArgb());
 		}
 
-		// X3: two pictures, one moving and sizing with the cells and one with a fill and an outline that does not move, are
+		// Two pictures, one moving and sizing with the cells and one with a fill and an outline that does not move, are
 		// saved to a drawing part with two image parts and come back with their anchors, mode, pixels, fill and outline.
 		[Fact]
 		public void PicturesRoundTrip()

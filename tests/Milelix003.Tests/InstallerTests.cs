@@ -9,7 +9,7 @@ namespace Milelix003.Tests
     public class InstallerTests : HostTest
     {
         [Fact]
-        public void M1_Install_CreatesTheServiceWithItsValues_AndLogsBesideTheDll()
+        public void Install_CreatesTheServiceWithItsValues_AndLogsBesideTheDll()
         {
             Install(new Installer1());
 
@@ -24,7 +24,7 @@ namespace Milelix003.Tests
         }
 
         [Fact]
-        public void M2_Install_OverARunningService_StopsItAndUpdatesWithoutASecondCreate()
+        public void Install_OverARunningService_StopsItAndUpdatesWithoutASecondCreate()
         {
             var service = new WindowsDienstService(Logger);
             service.InstallService(Name, "/old/SroService64.exe");
@@ -42,7 +42,7 @@ namespace Milelix003.Tests
         }
 
         [Fact]
-        public void M3_CommitAndRollback_Log()
+        public void CommitAndRollback_Log()
         {
             var installer = new Installer1();
             installer.Commit(new Hashtable());
@@ -53,7 +53,7 @@ namespace Milelix003.Tests
         }
 
         [Fact]
-        public void M4_Uninstall_StopsARunningServiceAndDeletesIt()
+        public void Uninstall_StopsARunningServiceAndDeletesIt()
         {
             IDictionary state = Install(new Installer1());
             var installer = new Installer1();

@@ -9,7 +9,7 @@ namespace Milelix003.Tests
     public class LibraryTests : HostTest
     {
         [Fact]
-        public void M5_WindowsDienstService_CreatesConfiguresStartsStopsAndDeletes()
+        public void WindowsDienstService_CreatesConfiguresStartsStopsAndDeletes()
         {
             var service = new WindowsDienstService(Logger);
             Assert.Equal("Service not found", service.GetServiceStatus("svc"));
@@ -31,7 +31,7 @@ namespace Milelix003.Tests
         }
 
         [Fact]
-        public void M5_FailingScCall_LogsItsExitCode()
+        public void FailingScCall_LogsItsExitCode()
         {
             new WindowsDienstService(Logger).StartService("missing");
             new WindowsDienstService(Logger).SetDescription("missing", "x");
@@ -41,7 +41,7 @@ namespace Milelix003.Tests
         }
 
         [Fact]
-        public void M6_FolderPermissionService_EveryoneSid_AndPermissionOutcomeLogged()
+        public void FolderPermissionService_EveryoneSid_AndPermissionOutcomeLogged()
         {
             var permission = new FolderPermissionService(Logger);
             var sid = permission.GetSidForEveryone();
@@ -52,7 +52,7 @@ namespace Milelix003.Tests
         }
 
         [Fact]
-        public void M7_DeleteFile_DeletesAndLogsTheName()
+        public void DeleteFile_DeletesAndLogsTheName()
         {
             string file = Path.Combine(Temp, "old.dat");
             File.WriteAllText(file, "x");
@@ -64,7 +64,7 @@ namespace Milelix003.Tests
         }
 
         [Fact]
-        public void M7_DeleteFile_MissingFileOrFailure_IsLoggedNotThrown()
+        public void DeleteFile_MissingFileOrFailure_IsLoggedNotThrown()
         {
             string folder = Path.Combine(Temp, "a-folder");
             Directory.CreateDirectory(folder);
@@ -80,7 +80,7 @@ namespace Milelix003.Tests
         }
 
         [Fact]
-        public void M8_Logger2Txt_AppendsDatedSourceLines_CreatingTheFolder()
+        public void Logger2Txt_AppendsDatedSourceLines_CreatingTheFolder()
         {
             string file = Path.Combine(Temp, "new", "sub", "log.txt");
             var logger = new Logger2Txt("src", file);
@@ -94,7 +94,7 @@ namespace Milelix003.Tests
         }
 
         [Fact]
-        public void M8_Logger2Txt_UnwritablePath_DoesNotThrow()
+        public void Logger2Txt_UnwritablePath_DoesNotThrow()
         {
             string blocker = Path.Combine(Temp, "a-file");
             File.WriteAllText(blocker, "");

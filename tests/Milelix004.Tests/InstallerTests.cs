@@ -10,7 +10,7 @@ namespace Milelix004.Tests
     public class InstallerTests : HostTest
     {
         [Fact]
-        public void M1_Install_CreatesTheServiceWithItsValues_AndLogsBesideTheDll()
+        public void Install_CreatesTheServiceWithItsValues_AndLogsBesideTheDll()
         {
             Install(new Installer1());
 
@@ -25,7 +25,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M2_Install_OverARunningService_StopsItAndUpdatesWithoutASecondCreate()
+        public void Install_OverARunningService_StopsItAndUpdatesWithoutASecondCreate()
         {
             var service = new WindowsDienstService(Logger);
             service.InstallService(Name, "/old/SroService64.exe");
@@ -43,7 +43,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M3_Commit_LogsTheStartMessageOnlyWhenTheSavedFlagIsTrue_AndRollbackLogs()
+        public void Commit_LogsTheStartMessageOnlyWhenTheSavedFlagIsTrue_AndRollbackLogs()
         {
             var logger = new Logger2List();
             var installer = new Installer1(logger, Temp);
@@ -61,7 +61,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M4_Uninstall_StopsARunningServiceAndDeletesIt()
+        public void Uninstall_StopsARunningServiceAndDeletesIt()
         {
             IDictionary state = Install(new Installer1());
             var installer = new Installer1();
@@ -76,7 +76,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M9_Installer1_RunsTheSameStepsWithTheCallersLoggerAndFolder()
+        public void Installer1_RunsTheSameStepsWithTheCallersLoggerAndFolder()
         {
             var logger = new Logger2List();
             var installer = new Installer1(logger, Path.Combine(Temp, "first"));

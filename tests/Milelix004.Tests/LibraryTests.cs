@@ -10,7 +10,7 @@ namespace Milelix004.Tests
     public class LibraryTests : HostTest
     {
         [Fact]
-        public void M5_WindowsDienstService_CreatesConfiguresStartsStopsAndDeletes()
+        public void WindowsDienstService_CreatesConfiguresStartsStopsAndDeletes()
         {
             var service = new WindowsDienstService(Logger);
             Assert.Equal("Service not found", service.GetServiceStatus("svc"));
@@ -32,7 +32,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M5_FailingScCall_LogsItsExitCode()
+        public void FailingScCall_LogsItsExitCode()
         {
             new WindowsDienstService(Logger).StartService("missing");
 
@@ -40,7 +40,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M6_FolderPermissionService_EveryoneSid_AndPermissionOutcomeLogged()
+        public void FolderPermissionService_EveryoneSid_AndPermissionOutcomeLogged()
         {
             var permission = new FolderPermissionService(Logger);
             var sid = permission.GetSidForEveryone();
@@ -51,7 +51,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M7_DeleteFile_DeletesAndLogsTheName()
+        public void DeleteFile_DeletesAndLogsTheName()
         {
             string file = Path.Combine(Temp, "old.dat");
             File.WriteAllText(file, "x");
@@ -63,7 +63,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M7_DeleteFile_MissingFileOrFailure_IsLoggedNotThrown()
+        public void DeleteFile_MissingFileOrFailure_IsLoggedNotThrown()
         {
             string folder = Path.Combine(Temp, "a-folder");
             Directory.CreateDirectory(folder);
@@ -79,7 +79,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M8_Logger2Txt_AppendsDatedSourceLines_CreatingTheFolder()
+        public void Logger2Txt_AppendsDatedSourceLines_CreatingTheFolder()
         {
             string file = Path.Combine(Temp, "new", "sub", "log.txt");
             var logger = new Logger2Txt(file);
@@ -93,7 +93,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M8_Logger2List_AddsLogEntries_KeepingTheLastSource()
+        public void Logger2List_AddsLogEntries_KeepingTheLastSource()
         {
             var logger = new Logger2List();
             logger.Log("src", "one");
@@ -106,7 +106,7 @@ namespace Milelix004.Tests
         }
 
         [Fact]
-        public void M8_Logger2Txt_UnwritablePath_DoesNotThrow()
+        public void Logger2Txt_UnwritablePath_DoesNotThrow()
         {
             string blocker = Path.Combine(Temp, "a-file");
             File.WriteAllText(blocker, "");
