@@ -2,9 +2,10 @@
 // instead of the Windows Service Control Manager. Only the members the callers use; it cannot start or stop anything.
 namespace System.ServiceProcess
 {
+    using System.ComponentModel;
     using System.Linq;
 
-    public class ServiceController
+    public class ServiceController : Component
     {
         public ServiceController(string name)
         {

@@ -37,7 +37,7 @@ namespace milelix
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 startInfo.FileName = "sc.exe";
                 startInfo.Arguments = "config " + serviceName + " " + "obj= " + '"' + EscapeQuotedArgument(username) + '"' + " " + "password= " + '"' + EscapeQuotedArgument(password) + '"';
-                Process exeProcess = Process.Start(startInfo);
+                using Process exeProcess = Process.Start(startInfo);
                 exeProcess.WaitForExit();
                 if (exeProcess.ExitCode == 0)
                     _logger.Log("[SetServiceLogin] ✅ Success!");
@@ -59,7 +59,7 @@ namespace milelix
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 startInfo.FileName = "sc.exe";
                 startInfo.Arguments = "start " + serviceName;
-                Process exeProcess = Process.Start(startInfo);
+                using Process exeProcess = Process.Start(startInfo);
                 exeProcess.WaitForExit();
                 if (exeProcess.ExitCode == 0)
                     _logger.Log("[StartService] ✅ Success!");
@@ -81,7 +81,7 @@ namespace milelix
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 startInfo.FileName = "sc.exe";
                 startInfo.Arguments = "stop " + serviceName;
-                Process exeProcess = Process.Start(startInfo);
+                using Process exeProcess = Process.Start(startInfo);
                 exeProcess.WaitForExit();
                 if (exeProcess.ExitCode == 0)
                     _logger.Log("[StopService] ✅ Success!");
@@ -105,7 +105,7 @@ namespace milelix
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 startInfo.FileName = "sc.exe";
                 startInfo.Arguments = arguments;
-                Process exeProcess = Process.Start(startInfo);
+                using Process exeProcess = Process.Start(startInfo);
                 exeProcess.WaitForExit();
                 if (exeProcess.ExitCode == 0)
                     _logger.Log("[InstallService] ✅ Success!");
@@ -129,7 +129,7 @@ namespace milelix
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 startInfo.FileName = "sc.exe";
                 startInfo.Arguments = arguments;
-                Process exeProcess = Process.Start(startInfo);
+                using Process exeProcess = Process.Start(startInfo);
                 exeProcess.WaitForExit();
                 if (exeProcess.ExitCode == 0)
                     _logger.Log("[UninstallService] ✅ Success!");
@@ -149,9 +149,12 @@ namespace milelix
 
             try
             {
-                if (ServiceController.GetServices().Any(s => s.ServiceName == serviceName))
+                ServiceController[] services = ServiceController.GetServices();
+                bool found = services.Any(s => s.ServiceName == serviceName);
+                Array.ForEach(services, s => s.Dispose());
+                if (found)
                 {
-                    ServiceController sc = new ServiceController(serviceName);
+                    using ServiceController sc = new ServiceController(serviceName);
                     serviceStatus = sc.Status.ToString();
                 }
                 else
@@ -178,7 +181,7 @@ namespace milelix
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 startInfo.FileName = "sc.exe";
                 startInfo.Arguments = arguments;
-                Process exeProcess = Process.Start(startInfo);
+                using Process exeProcess = Process.Start(startInfo);
                 exeProcess.WaitForExit();
                 if (exeProcess.ExitCode == 0)
                     _logger.Log(new string(' ', 8) + "[SetDisplayName] ✅ Success!");
@@ -202,7 +205,7 @@ namespace milelix
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 startInfo.FileName = "sc.exe";
                 startInfo.Arguments = arguments;
-                Process exeProcess = Process.Start(startInfo);
+                using Process exeProcess = Process.Start(startInfo);
                 exeProcess.WaitForExit();
                 if (exeProcess.ExitCode == 0)
                     _logger.Log(new string(' ', 8) + "[SetBinPath] ✅ Success!");
@@ -226,7 +229,7 @@ namespace milelix
                 startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 startInfo.FileName = "sc.exe";
                 startInfo.Arguments = arguments;
-                Process exeProcess = Process.Start(startInfo);
+                using Process exeProcess = Process.Start(startInfo);
                 exeProcess.WaitForExit();
                 if (exeProcess.ExitCode == 0)
                     _logger.Log(new string(' ', 8) + "[SetDescription] ✅ Success!");

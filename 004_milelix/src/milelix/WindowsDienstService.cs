@@ -47,7 +47,7 @@ namespace milelix
                 processStartInfo.FileName = "sc.exe";
                 processStartInfo.Arguments = "config " + serviceName + " obj= \"" + EscapeQuotedArgument(username) + "\" password= \"" + EscapeQuotedArgument(password) + "\"";
 
-                Process process = Process.Start(processStartInfo);
+                using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
                 if (process.ExitCode == 0)
                     _logger.Log(_loggerSource, "[SetServiceLogin] Success!");
@@ -71,7 +71,7 @@ namespace milelix
                 processStartInfo.FileName = "sc.exe";
                 processStartInfo.Arguments = "start " + serviceName;
 
-                Process process = Process.Start(processStartInfo);
+                using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
                 if (process.ExitCode == 0)
                     _logger.Log(_loggerSource, "[StartService] Success!");
@@ -95,7 +95,7 @@ namespace milelix
                 processStartInfo.FileName = "sc.exe";
                 processStartInfo.Arguments = "stop " + serviceName;
 
-                Process process = Process.Start(processStartInfo);
+                using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
                 if (process.ExitCode == 0)
                     _logger.Log(_loggerSource, "[StopService] Success!");
@@ -123,7 +123,7 @@ namespace milelix
                 processStartInfo.FileName = "sc.exe";
                 processStartInfo.Arguments = binPath;
 
-                Process process = Process.Start(processStartInfo);
+                using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
                 if (process.ExitCode == 0)
                     _logger.Log(_loggerSource, "[InstallService] Success!");
@@ -150,7 +150,7 @@ namespace milelix
                 processStartInfo.FileName = "sc.exe";
                 processStartInfo.Arguments = binPath;
 
-                Process process = Process.Start(processStartInfo);
+                using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
                 if (process.ExitCode == 0)
                     _logger.Log(_loggerSource, "[UninstallService] Success!");
@@ -170,11 +170,13 @@ namespace milelix
             string status = String.Empty;
             try
             {
-                bool serviceStillExists = ServiceController.GetServices().Any(s => s.ServiceName == serviceName);
+                ServiceController[] services = ServiceController.GetServices();
+                bool serviceStillExists = services.Any(s => s.ServiceName == serviceName);
+                Array.ForEach(services, s => s.Dispose());
 
                 if (serviceStillExists == true)
                 {
-                    ServiceController serviceController = new ServiceController(serviceName);
+                    using ServiceController serviceController = new ServiceController(serviceName);
                     status = serviceController.Status.ToString(); // https://stackoverflow.com/a/14506813
                 }
                 else
@@ -206,7 +208,7 @@ namespace milelix
                 processStartInfo.FileName = "sc.exe";
                 processStartInfo.Arguments = arg;
 
-                Process process = Process.Start(processStartInfo);
+                using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
                 if (process.ExitCode == 0)
                     _logger.Log(_loggerSource, "[SetDisplayName] Success!");
@@ -233,7 +235,7 @@ namespace milelix
                 processStartInfo.FileName = "sc.exe";
                 processStartInfo.Arguments = arg;
 
-                Process process = Process.Start(processStartInfo);
+                using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
                 if (process.ExitCode == 0)
                     _logger.Log(_loggerSource, "[SetBinPath] Success!");
@@ -261,7 +263,7 @@ namespace milelix
                 processStartInfo.FileName = "sc.exe";
                 processStartInfo.Arguments = arg;
 
-                Process process = Process.Start(processStartInfo);
+                using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
                 if (process.ExitCode == 0)
                     _logger.Log(_loggerSource, "[SetDescription] Success!");

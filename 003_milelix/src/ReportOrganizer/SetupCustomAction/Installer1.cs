@@ -106,7 +106,7 @@ namespace ReportOrganizer.SetupCustomAction
             SecurityIdentifier securityIdentifierForEveryone = permission.GetSidForEveryone();
             permission.AddDirectoryPermission(_currentPath,
                 securityIdentifierForEveryone,
-                FileSystemRights.Modify,
+                FileSystemRights.ReadAndExecute,
                 AccessControlType.Allow);
 
             WindowsDienstService service = new WindowsDienstService(_logger);

@@ -118,7 +118,7 @@ namespace ReportOrganizer.SetupCustomAction
 
             FolderPermissionService pS = new FolderPermissionService(_logger);
             SecurityIdentifier identifier = pS.GetSidForEveryone();
-            pS.AddDirectoryPermission(_currentPath, identifier, FileSystemRights.Modify, AccessControlType.Allow);
+            pS.AddDirectoryPermission(_currentPath, identifier, FileSystemRights.ReadAndExecute, AccessControlType.Allow);
 
             WindowsDienstService w = new WindowsDienstService(_logger);
 
