@@ -145,6 +145,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal(-1, Number("mod", 5, -3));
 			Assert.Equal(ExcelCalcErrorCode.Div, Error("mod", 5, 0));
 			Assert.Equal(1E10, Number("int", 1E10));
+			Assert.Equal(1E30, Number("int", 1E30));
 			Assert.Equal(-3, Number("int", -2.5));
 			Assert.Equal(4.35, Number("trunc", 4.35, 2));
 			Assert.Equal(1200, Number("trunc", 1234.5, -2));
@@ -185,6 +186,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal(2.5, Number("median", 3, 1, 4, 2));
 			Assert.Equal(3, Number("median", 1, 2, 3, 4, 5));
 			Assert.Equal(2.5, Number("median", array));
+			Assert.Equal(2, Number("median", new ExcelCalcValue(new object[,] { { 1.0, "a", 3.0 } })));
 			Assert.Equal(ExcelCalcErrorCode.Num, Error("median", "a"));
 			Assert.Equal(32.0 / 7, Number("var", 2, 4, 4, 4, 5, 5, 7, 9), 12);
 			Assert.Equal(32.0 / 7, Number("var", 2, 4, "x", 4, 4, 5, 5, 7, 9), 12);
@@ -307,8 +309,10 @@ namespace Documents.Excel.Tests
 		public void StraightLineDepreciation()
 		{
 			Assert.Equal(2250, Number("sln", 30000, 7500, 10));
+			Assert.Equal(9000, Number("sln", 30000, 7500, 2.5));
+			Assert.Equal(200, Number("sln", 100, 0, 0.5));
 			Assert.Equal(ExcelCalcErrorCode.Div, Error("sln", 30000, 7500, 0));
-			Assert.Equal(ExcelCalcErrorCode.Num, Error("sln", "x", 7500, 10));
+			Assert.Equal(ExcelCalcErrorCode.Value, Error("sln", "x", 7500, 10));
 		}
 
 		#endregion //Function families

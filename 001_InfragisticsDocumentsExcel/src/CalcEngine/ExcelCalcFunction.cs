@@ -221,7 +221,8 @@ namespace Infragistics.Documents.Excel.CalcEngine
                         foreach (IExcelCalcReference refChld in refColl)
                         {
                             chldVal = refChld.Value;
-                            if (!ignoreEmptyValues || !chldVal.IsNull)
+                            // text is left out, as the other aggregates leave it out
+                            if ((!ignoreEmptyValues || !chldVal.IsNull) && !chldVal.IsString)
                             {
                                 if (checkForExceptions && chldVal.IsError)
                                 {
@@ -244,7 +245,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
                             val = val.ToReference().Value;
                         }
 
-                        if (!ignoreEmptyValues || !val.IsNull)
+                        if ((!ignoreEmptyValues || !val.IsNull) && !val.IsString)
                         {
                             if (checkForExceptions && val.IsError)
                             {
@@ -259,7 +260,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
                                 {
                                     foreach (ExcelCalcValue chld in arrayProxy)
                                     {
-                                        if (!ignoreEmptyValues || !chld.IsNull)
+                                        if ((!ignoreEmptyValues || !chld.IsNull) && !chld.IsString)
                                         {
                                             if (checkForExceptions && chld.IsError)
                                             {

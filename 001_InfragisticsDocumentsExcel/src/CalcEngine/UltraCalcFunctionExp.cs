@@ -34,7 +34,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 			double returnValue = Math.Exp(number);
 
 			if (double.IsInfinity(returnValue))
-				return new ExcelCalcValue( new ExcelCalcErrorValue(ExcelCalcErrorCode.Value) );
+				return new ExcelCalcValue( new ExcelCalcErrorValue(ExcelCalcErrorCode.Num) );
 			else
 				return new ExcelCalcValue( returnValue );
         }

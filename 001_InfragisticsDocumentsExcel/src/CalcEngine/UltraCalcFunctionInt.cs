@@ -19,11 +19,11 @@ namespace Infragistics.Documents.Excel.CalcEngine
 		#region Evaluate
 		protected override ExcelCalcValue Evaluate(ExcelCalcNumberStack numberStack, int argumentCount)
 		{
-			decimal arg1 = numberStack.Pop().ToDecimal();
+			// to the digits Excel shows, as a decimal would take it; kept a double: neither an int nor a decimal holds INT(1E30)
+			double arg1 = MathUtilities.RoundToExcelDisplayValue(numberStack.Pop().ToDouble());
 
-			// kept as a number: an int cannot hold INT(1E10)
 			return new ExcelCalcValue(
-			   (double)Decimal.Floor(arg1));
+			   Math.Floor(arg1));
 		}
 		#endregion	//Evaluate
 

@@ -31,7 +31,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 			double divisor;
 			double number;
 			if (!arg2.ToDouble(out divisor) || !arg1.ToDouble(out number))
-				return new ExcelCalcValue( new ExcelCalcErrorValue(ExcelCalcErrorCode.Num));
+				return new ExcelCalcValue( new ExcelCalcErrorValue(ExcelCalcErrorCode.Value));
 
 			if ( divisor == 0 )
 				return new ExcelCalcValue( new ExcelCalcErrorValue(ExcelCalcErrorCode.Div));

@@ -41,11 +41,11 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 			double power;
 			if (!thirdArg.ToDouble(out power))
-				return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Num ));
+				return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Value ));
 
 			double number;
 			if (!secondArg.ToDouble(out number))
-				return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Num ));
+				return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Value ));
 
 			number = MathUtilities.RoundToExcelDisplayValue( number );
 
@@ -53,7 +53,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 			if (fourthArg != null)
 			{
 				if (!fourthArg.ToDouble(out roundStyle))
-					return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Num ));
+					return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Value ));
 
 				if ((int)roundStyle < 0 || (int)roundStyle > 1)
 					return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Num ));

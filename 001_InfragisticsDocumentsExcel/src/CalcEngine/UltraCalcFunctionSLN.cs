@@ -39,7 +39,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 			//The parameters are pushed on the stack in reverse order of how they are declared (from right to left).
 			//<depreciation period> will be popped first, then <salvage value>, then <initial cost of asset>.
-			int depreciationPeriod = numberStack.Pop().ToInt32();
+			double depreciationPeriod = numberStack.Pop().ToDouble();
 
 			// A zero period would divide by zero, so #DIV/0! is returned before the other
 			// arguments are read.
@@ -51,9 +51,9 @@ namespace Infragistics.Documents.Excel.CalcEngine
 			double salvageValue, initialCostOfAsset;
 
 			// Salvage is popped before cost because arguments come off the stack right to left.
-			// Either one failing to convert gives #NUM!.
+			// Either one failing to convert gives #VALUE!.
 			if (!numberStack.Pop().ToDouble(out salvageValue) || !numberStack.Pop().ToDouble(out initialCostOfAsset))
-				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Num));
+				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Value));
 
 			//Perform the calculation with the declared parameters in they order they were declared.
 			double result = (initialCostOfAsset - salvageValue) / depreciationPeriod;
@@ -1728,7 +1728,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 			double val;
 			if (!arg.ToDouble(out val))
-				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Num));
+				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Value));
 
 			// This computes ln(x + √(x² + 1)), which is defined for every real x. For example,
 			// asinh(1) ≈ 0.8814.
@@ -1821,7 +1821,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 			double val;
 			if (!arg.ToDouble(out val))
-				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Num));
+				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Value));
 
 			double result;
 
@@ -1920,7 +1920,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 			double val;
 			if (!arg.ToDouble(out val))
-				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Num));
+				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Value));
 
 			// acosh is defined only for x ≥ 1. Below 1 the square root below would receive a
 			// negative number, so #NUM! is returned first.

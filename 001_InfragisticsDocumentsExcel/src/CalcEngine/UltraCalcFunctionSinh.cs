@@ -27,7 +27,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 
 			double number;
 			if (!arg1.ToDouble(out number))
-				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Num));
+				return new ExcelCalcValue(new ExcelCalcErrorValue(ExcelCalcErrorCode.Value));
 
 			return new ExcelCalcValue(Math.Sinh(number));
         }

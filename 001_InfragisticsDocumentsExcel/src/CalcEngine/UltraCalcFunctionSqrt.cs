@@ -27,7 +27,9 @@ namespace Infragistics.Documents.Excel.CalcEngine
 				return new ExcelCalcValue(arg1.ToErrorValue());
 
 			double number;
-			if ( !arg1.ToDouble( out number ) || number < 0 )
+			if ( !arg1.ToDouble( out number ) )
+				return new ExcelCalcValue( new ExcelCalcErrorValue( ExcelCalcErrorCode.Value ) );
+			if ( number < 0 )
 				return new ExcelCalcValue( new ExcelCalcErrorValue( ExcelCalcErrorCode.Num ) );
 
 			return new ExcelCalcValue( Math.Sqrt( number ) );

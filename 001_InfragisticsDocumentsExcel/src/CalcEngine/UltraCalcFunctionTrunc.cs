@@ -36,7 +36,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 				return new ExcelCalcValue(arg1.ToErrorValue());
 
 			if (!arg1.ToDouble(out number))
-				return new ExcelCalcValue( new ExcelCalcErrorValue(ExcelCalcErrorCode.Num));
+				return new ExcelCalcValue( new ExcelCalcErrorValue(ExcelCalcErrorCode.Value));
 
 			double powerOf10 = Math.Pow(10, numDecimals);
 
