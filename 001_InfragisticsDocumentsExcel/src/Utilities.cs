@@ -554,7 +554,7 @@ namespace Infragistics.Documents.Excel
 		public static string GetResolvedPath(Workbook workbook, Uri uri)
 		{
 			if (uri.IsAbsoluteUri)
-				return Uri.UnescapeDataString(uri.AbsoluteUri);
+				return uri.IsFile ? uri.LocalPath : Uri.UnescapeDataString(uri.AbsoluteUri); // a file is opened by its path, not its URI
 
 			string workbookPath = workbook.LoadingPath;
 			string path = uri.OriginalString;
@@ -590,7 +590,8 @@ namespace Infragistics.Documents.Excel
 
 			Uri newUri;
 
-			if (Uri.TryCreate(Path.Combine(root, path), UriKind.RelativeOrAbsolute, out newUri))
+			// Path.Combine drops the root when the path starts with a slash, so the slash goes.
+			if (Uri.TryCreate(Path.Combine(root, path.TrimStart('/')), UriKind.RelativeOrAbsolute, out newUri))
 			{
 				return Uri.UnescapeDataString(newUri.LocalPath);
 			}

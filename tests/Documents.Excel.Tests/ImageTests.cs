@@ -55,6 +55,9 @@ namespace Documents.Excel.Tests
 					Assert.NotNull(data);
 					Bitmap image = Utilities.GetImageHolder(data).Image;
 					Assert.Equal(new Size(5, 4), image.Size);
+
+					// the full path as a link, as a relationship's target holds it
+					Assert.NotNull(Utilities.LoadImageFromUri(workbook, new Uri(file, UriKind.RelativeOrAbsolute)));
 				}
 
 				Assert.Null(Utilities.LoadImageFromUri(workbook, new Uri("missing.png", UriKind.Relative)));
