@@ -337,6 +337,8 @@ namespace Infragistics.Documents.Excel
             if(forceSingleLine)
             {
                 flags = flags | TextFormatFlags.SingleLine;
+                // The line breaks go, as in MeasureTextSafe: Mono's TextRenderer still breaks lines at them under SingleLine.
+                text = text.Replace("\r", string.Empty).Replace("\n", string.Empty);
             }
             Font font = this.GetFont(format);
             Size size = WinFormsTextMetricsProvider.MeasureTextCore(_graphics, text, font, flags, proposedSize);
@@ -429,10 +431,11 @@ namespace Infragistics.Documents.Excel
             }
             finally
             {
-                // The regions are disposed even if GetBounds throws, since each one wraps a GDI+
-                // handle.
+                // The regions and the string format are disposed even if GetBounds throws, since
+                // each one wraps a GDI+ handle.
                 for (int i = 0; i < regions.Length; i++)
                     regions[i].Dispose();
+                format.Dispose();
             }
         }
     }

@@ -46,9 +46,9 @@ namespace Documents.Excel.Tests
 				Assert.True(shortWidth > 0);
 				Assert.True(longWidth > shortWidth);
 
-				// a line break adds 8 pixels to the width of the longest line's measure
+				// a cell that does not wrap shows its lines on one line, with 8 pixels for each line break
 				double brokenWidth = context.GetAutoFitWidth(format, "abc\r\nabc", 300, 64);
-				Assert.True(brokenWidth > shortWidth);
+				Assert.Equal(context.GetAutoFitWidth(format, "abcabc", 300, 64) + 8, brokenWidth);
 			}
 		}
 
