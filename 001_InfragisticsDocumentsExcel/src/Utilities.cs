@@ -391,11 +391,13 @@ namespace Infragistics.Documents.Excel
 			if (Utilities._canDeepCopyBitmap)
 			{
 				var pixelFormat = src.PixelFormat;
+				Bitmap dest = null;
+				BitmapData bmData = null;
 				try
 				{
 					var rect = new Rectangle(0, 0, src.Width, src.Height);
-					var dest = new Bitmap(src.Width, src.Height, pixelFormat);
-					var bmData = src.LockBits(rect, ImageLockMode.ReadOnly, pixelFormat);
+					dest = new Bitmap(src.Width, src.Height, pixelFormat);
+					bmData = src.LockBits(rect, ImageLockMode.ReadOnly, pixelFormat);
 
 					var bmDestData = dest.LockBits(rect, ImageLockMode.WriteOnly, pixelFormat);
 
@@ -445,6 +447,7 @@ namespace Infragistics.Documents.Excel
 					}
 
 					src.UnlockBits(bmData);
+					bmData = null;
 					dest.UnlockBits(bmDestData);
 
 					if (src.Palette != null && src.Palette.Entries.Length > 0)
@@ -461,6 +464,12 @@ namespace Infragistics.Documents.Excel
 				catch (Exception)
 				{
 				}
+
+				// A failed copy leaves neither the source locked nor the new bitmap undisposed.
+				if (bmData != null)
+					src.UnlockBits(bmData);
+				if (dest != null)
+					dest.Dispose();
 			}
 
 			return null;
@@ -530,15 +539,16 @@ namespace Infragistics.Documents.Excel
 			// Surrounded with a try/catch because we should not assume registry access will be allowed.
 			try
 			{
-				Win32.RegistryKey key = Win32.Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop\WindowMetrics");
-
-				if (key != null)
+				using (Win32.RegistryKey key = Win32.Registry.CurrentUser.OpenSubKey(@"Control Panel\Desktop\WindowMetrics"))
 				{
-					int? resolution = key.GetValue("AppliedDPI") as int?;
-					if (resolution.HasValue)
+					if (key != null)
 					{
-						dpi = new SizeF(resolution.Value, resolution.Value);
-						return;
+						int? resolution = key.GetValue("AppliedDPI") as int?;
+						if (resolution.HasValue)
+						{
+							dpi = new SizeF(resolution.Value, resolution.Value);
+							return;
+						}
 					}
 				}
 			}
@@ -809,6 +819,7 @@ namespace Infragistics.Documents.Excel
 			finally
 			{
 				graphics.ReleaseHdc();
+				graphics.Dispose();
 
 				if (pLogFont != IntPtr.Zero)
 				{
