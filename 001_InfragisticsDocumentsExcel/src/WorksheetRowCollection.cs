@@ -1586,7 +1586,7 @@ namespace Infragistics.Documents.Excel
                 info.OnAfterChange( this.Worksheet.Workbook, shiftOperationOverride.BeginReturnValue );
             }
 
-            foreach ( var row in this.GetItemsInRange( index + count, this.MaxCount - 1 ) )
+            foreach ( var row in this.GetItemsInRange( index, this.MaxCount - 1 ) ) // the rows below moved up to index
             {
                 row.DirtyCellCalcReferences();
             }

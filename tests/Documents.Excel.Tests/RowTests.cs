@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Infragistics.Documents.Excel;
+using Infragistics.Documents.Excel.FormulaUtilities.CalcEngine;
 using Xunit;
 
 namespace Documents.Excel.Tests
@@ -75,10 +76,12 @@ namespace Documents.Excel.Tests
 			Worksheet sheet = NewSheet();
 			WorksheetRow row4 = sheet.Rows[4];
 			sheet.Rows[9].Cells[0].Value = 9.0;
+			CellCalcReference movedUp = sheet.Rows[5].GetCellCalcReference(0);
 
 			sheet.Rows.Remove(4);
 
 			Assert.NotSame(row4, sheet.Rows[4]);
+			Assert.True(movedUp.IsDirty);
 			Assert.Equal(9.0, Value(sheet, 8));
 			Assert.Null(sheet.Rows.GetIfCreated(9));
 		}
