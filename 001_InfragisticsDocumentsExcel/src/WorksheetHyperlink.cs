@@ -421,7 +421,7 @@ namespace Infragistics.Documents.Excel
         {
             if (_sourceRegion.IsSingleCell)
             {
-                if (_sourceCell == null || _sourceCell.Worksheet == null)
+                if (_sourceCell == null || _sourceCell.Worksheet == null || !_sourceRegion.Contains(_sourceCell.Row, _sourceCell.ColumnIndexInternal))
                 {
                     _sourceCell = _sourceRegion.TopRow.Cells[_sourceRegion.FirstColumn];
                 }

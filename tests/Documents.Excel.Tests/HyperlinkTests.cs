@@ -105,6 +105,10 @@ namespace Documents.Excel.Tests
 			Assert.Same(Cell(sheet, "A5"), link.SourceCell);
 			Assert.Equal(BuiltInStyleType.Normal, StyleOf(sheet, "B2"));
 			Assert.Equal(BuiltInStyleType.Hyperlink, StyleOf(sheet, "A5"));
+
+			link.SourceRegion = sheet.GetRegion("B6", CellReferenceMode.A1);
+			Assert.Same(Cell(sheet, "B6"), link.SourceCell);
+			Assert.Equal("R6C2", link.SourceAddress);
 		}
 
 		[Fact]
