@@ -586,8 +586,11 @@ namespace Infragistics.Documents.Excel
             {
                 _isSourceSpecifiedAsString = true;
 
-                _sourceCell = null;
-                _sourceRegion = null;
+                if (_worksheet == null) // an attached link keeps the cell or region its address names
+                {
+                    _sourceCell = null;
+                    _sourceRegion = null;
+                }
                 return;
             }
 
