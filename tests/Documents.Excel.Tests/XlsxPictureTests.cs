@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.IO.Packaging;
+using System.Linq;
 using System.Text;
 using Infragistics.Documents.Excel;
 using Xunit;
@@ -143,6 +144,45 @@ namespace Documents.Excel.Tests
 			WorksheetShape absolute = sheet.Shapes[2];
 			Assert.Equal(ShapePositioningMode.DontMoveOrSizeWithCells, absolute.PositioningMode);
 			Assert.Equal(new Rectangle(1440, 720, 2880, 1440), absolute.GetBoundsInTwips());
+		}
+
+		// A picture that links its image instead of embedding it is loaded with the image file found beside the workbook.
+		[Fact]
+		public void ALinkedPictureLoadsItsImageFromBesideTheWorkbook()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				var workbook = new Workbook(WorkbookFormat.Excel2007);
+				AddPicture(workbook.Worksheets.Add("Sheet1"), Color.Red, ShapePositioningMode.MoveAndSizeWithCells, "A1", "B2");
+				string file = Path.Combine(folder, "book.xlsx");
+				workbook.Save(file);
+				Bitmap linked = CreateBitmap(Color.Green);
+				linked.Save(Path.Combine(folder, "linked.png"), System.Drawing.Imaging.ImageFormat.Png);
+
+				using (Package package = Package.Open(file, FileMode.Open, FileAccess.ReadWrite))
+				{
+					PackagePart drawing = package.GetPart(new Uri("/xl/drawings/drawing1.xml", UriKind.Relative));
+					PackageRelationship image = drawing.GetRelationships().Single();
+					drawing.DeleteRelationship(image.Id);
+					drawing.CreateRelationship(new Uri("linked.png", UriKind.Relative), TargetMode.External, image.RelationshipType, image.Id);
+
+					string xml;
+					using (var reader = new StreamReader(drawing.GetStream()))
+						xml = reader.ReadToEnd();
+					using (var writer = new StreamWriter(drawing.GetStream(FileMode.Create)))
+						writer.Write(xml.Replace(":embed=", ":link="));
+				}
+
+				WorksheetShapeCollection shapes = Workbook.Load(file).Worksheets[0].Shapes;
+				Assert.Equal(1, shapes.Count);
+				AssertPixels(linked, ((WorksheetImage)shapes[0]).Image);
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
 		}
 
 		// A group is written as its anchor alone, whether it holds two pictures or one, which it places.
