@@ -5,8 +5,8 @@ namespace Infragistics.Documents.Excel
 {
 	/// <summary>
 	/// Describes one tracked property or operation of an object model type. Setters route their changes
-	/// through it so that the field is written once, equal values change nothing and property change
-	/// notifications carry the tracked name.
+	/// through it so that the field is written once, an equal field value changes nothing and property
+	/// change notifications carry the tracked name.
 	/// </summary>
 	internal abstract partial class ChangeInfo
 	{
@@ -83,7 +83,8 @@ namespace Infragistics.Documents.Excel
 
 		/// <summary>
 		/// Applies the new value through the core setter (never the public setter, which would call
-		/// back into this method). An equal value changes nothing.
+		/// back into this method). An equal value reaches the core setter too: a hyperlink's source
+		/// setters pass one to switch between an address and a cell or region source.
 		/// </summary>
 		internal void UpdateProperty<TContext, TValue>( TContext context, TValue newValue )
 			where TContext : IChangeInfoContext
@@ -91,8 +92,6 @@ namespace Infragistics.Documents.Excel
 			ChangeInfo<TContext, TValue> changeInfo = (ChangeInfo<TContext, TValue>)this;
 
 			TValue oldValue = changeInfo.GetValue( context );
-			if ( EqualityComparer<TValue>.Default.Equals( oldValue, newValue ) )
-				return;
 
 			object changeContext = this.OnBeforeChange( context.Workbook, context.Worksheet, this.name );
 

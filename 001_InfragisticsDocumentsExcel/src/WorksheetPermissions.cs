@@ -13,6 +13,7 @@ namespace Infragistics.Documents.Excel
 		EditScenarios = 0x2,
 		FormatCells = 0x4,
 		FormatColumns = 0x8,
+		FormatRows = 0x10,
 		InsertRows = 0x40,
 		DeleteRows = 0x200,
 	}

@@ -6,7 +6,7 @@ namespace Infragistics.Documents.Excel
 	{
 		#region Static Members
 
-		private static readonly ChangeInfo[] _ChangeInfos = CreateChangeInfos(ExcelChangeAction.RowFormat, WorksheetPermissions.FormatCells | WorksheetPermissions.FormatColumns);
+		private static readonly ChangeInfo[] _ChangeInfos = CreateChangeInfos(ExcelChangeAction.RowFormat, WorksheetPermissions.FormatCells | WorksheetPermissions.FormatRows);
 
 		#endregion Static Members
 

@@ -124,6 +124,13 @@ namespace Documents.Excel.Tests
 			Assert.Equal("B2", link.SourceAddress);
 			Assert.True(sheet.Hyperlinks.Remove(link));
 			Assert.Equal(BuiltInStyleType.Normal, StyleOf(sheet, "B2"));
+
+			// a detached link made from a cell keeps the address alone, so another sheet takes it
+			WorksheetHyperlink moved = new WorksheetHyperlink(Cell(sheet, "C3"), "http://c/");
+			moved.SourceAddress = "C3";
+			Worksheet other = sheet.Workbook.Worksheets.Add("Other");
+			other.Hyperlinks.Add(moved);
+			Assert.Same(Cell(other, "C3"), moved.SourceCell);
 		}
 
 		[Fact]
