@@ -64,7 +64,7 @@ namespace ReportOrganizer.SetupCustomAction
 
         private void Init()
         {
-            _logger.Log(_loggerSource ?? "", $"[Init]...");
+            _logger.Log(_loggerSource, $"[Init]...");
 
             _bit = IntPtr.Size == 8 ? "64-BIT" : "32-BIT"; // https://stackoverflow.com/a/336477
 
@@ -83,61 +83,61 @@ namespace ReportOrganizer.SetupCustomAction
                 _serviceBinPath = Path.Combine(_currentPath, "SroService64.exe");
             }
 
-            WindowsDienstService w = new WindowsDienstService(_logger);
+            WindowsDienstService service = new WindowsDienstService(_logger);
 
             
-            string status = w.GetServiceStatus(_serviceName);
+            string status = service.GetServiceStatus(_serviceName);
             if (status == "Running")
             {
-                TimeSpan timeSpan = TimeSpan.FromMinutes(1.0);
-                DateTime dateTime = DateTime.Now + timeSpan;
-                w.StopService(_serviceName);
+                TimeSpan timeout = TimeSpan.FromMinutes(1.0);
+                DateTime expire = DateTime.Now + timeout;
+                service.StopService(_serviceName);
                 do
                 {
                     Thread.Sleep(1000);
-                    status = w.GetServiceStatus(_serviceName);
+                    status = service.GetServiceStatus(_serviceName);
                 }
-                while (status != "Stopped" && DateTime.Now < dateTime);
+                while (status != "Stopped" && DateTime.Now < expire);
             }
 
-            _logger.Log(_loggerSource ?? "", "[Init] Success!");
+            _logger.Log(_loggerSource, "[Init] Success!");
         }
 
         public void SetCurrentPath(string path)
         {
-            _logger.Log(_loggerSource ?? "", $"[SetCurrentPath]... ({path})");
+            _logger.Log(_loggerSource, $"[SetCurrentPath]... ({path})");
             _currentPath = path;
-            _logger.Log(_loggerSource ?? "", "[SetCurrentPath] Success!");
+            _logger.Log(_loggerSource, "[SetCurrentPath] Success!");
         }
 
         public override void Install(IDictionary stateSaver)
         {
             base.Install(stateSaver);
 
-            _logger.Log(_loggerSource ?? "", $"[Install]... ({_bit})");
+            _logger.Log(_loggerSource, $"[Install]... ({_bit})");
 
             FolderPermissionService pS = new FolderPermissionService(_logger);
             SecurityIdentifier identifier = pS.GetSidForEveryone();
             pS.AddDirectoryPermission(_currentPath, identifier, FileSystemRights.ReadAndExecute, AccessControlType.Allow);
 
-            WindowsDienstService w = new WindowsDienstService(_logger);
+            WindowsDienstService service = new WindowsDienstService(_logger);
 
-            string status = w.GetServiceStatus(_serviceName);
+            string status = service.GetServiceStatus(_serviceName);
             if (status == "Service not found")
-                w.InstallService(_serviceName, _serviceBinPath);
+                service.InstallService(_serviceName, _serviceBinPath);
 
-            w.SetBinPath(_serviceName, _serviceBinPath);
-            w.SetDisplayName(_serviceName, _serviceDisplayName);
-            w.SetDescription(_serviceName, _serviceDescription);
+            service.SetBinPath(_serviceName, _serviceBinPath);
+            service.SetDisplayName(_serviceName, _serviceDisplayName);
+            service.SetDescription(_serviceName, _serviceDescription);
 
-            _logger.Log(_loggerSource ?? "", $"[Install] Success!");
+            _logger.Log(_loggerSource, $"[Install] Success!");
         }
 
         public override  void Commit(IDictionary savedState)
         {
             base.Commit(savedState);
 
-            _logger.Log(_loggerSource ?? "", $"[Commit]...");
+            _logger.Log(_loggerSource, $"[Commit]...");
 
             // https://stackoverflow.com/a/7423723
             var pair = savedState.Cast<DictionaryEntry>().Where(p => p.Key.Equals("StartWindowsServiceAfterCommit")).FirstOrDefault();
@@ -147,42 +147,42 @@ namespace ReportOrganizer.SetupCustomAction
                 startWindowsServiceAfterCommit = (bool)pair.Value;
 
             if (startWindowsServiceAfterCommit == true)
-                _logger.Log(_loggerSource ?? "", "[Commit] Windows Dienst sollte gestartet werden!!!");
+                _logger.Log(_loggerSource, "[Commit] Windows Dienst sollte gestartet werden!!!");
 
-            _logger.Log(_loggerSource ?? "", "[Commit] Success!");
+            _logger.Log(_loggerSource, "[Commit] Success!");
         }
 
         public override void Rollback(IDictionary savedState)
         {
             base.Rollback(savedState);
 
-            _logger.Log(_loggerSource ?? "", $"[Rollback]... ({_bit})");
+            _logger.Log(_loggerSource, $"[Rollback]... ({_bit})");
 
-            _logger.Log(_loggerSource ?? "", $"[Rollback] Success!");
+            _logger.Log(_loggerSource, $"[Rollback] Success!");
         }
 
         public override void Uninstall(IDictionary savedState)
         {
             base.Uninstall(savedState);
             
-            _logger.Log(_loggerSource ?? "", "[Uninstall]...");
+            _logger.Log(_loggerSource, "[Uninstall]...");
             
-            WindowsDienstService w = new WindowsDienstService(_logger);
-            string status = w.GetServiceStatus(_serviceName);
+            WindowsDienstService service = new WindowsDienstService(_logger);
+            string status = service.GetServiceStatus(_serviceName);
             if (status == "Running")
-                w.StopService(_serviceName);
-            w.UninstallService(_serviceName);
+                service.StopService(_serviceName);
+            service.UninstallService(_serviceName);
 
-            _logger.Log(_loggerSource ?? "", "[Uninstall] Success!");
+            _logger.Log(_loggerSource, "[Uninstall] Success!");
         }
 
         private void Installer1_BeforeInstall(object sender, InstallEventArgs e)
         {
-            _logger.Log(_loggerSource ?? "", "[BeforeInstall]...");
+            _logger.Log(_loggerSource, "[BeforeInstall]...");
 
             Init();
 
-            _logger.Log(_loggerSource ?? "", "[BeforeInstall] Success!");
+            _logger.Log(_loggerSource, "[BeforeInstall] Success!");
         }
     }
 }
