@@ -116,12 +116,12 @@ namespace milelix
             {
                 // https://stackoverflow.com/a/15891201
                 // https://stackoverflow.com/a/55324019
-                string binPath = "create " + serviceName + " binPath=\"" + "\\\"" + serviceBinPath + "\\\"" + "\"";
+                string arg = "create " + serviceName + " binPath=\"" + "\\\"" + serviceBinPath + "\\\"" + "\"";
 
                 ProcessStartInfo processStartInfo = new ProcessStartInfo();
                 processStartInfo.WindowStyle = ProcessWindowStyle.Hidden; // https://stackoverflow.com/a/3237314
                 processStartInfo.FileName = "sc.exe";
-                processStartInfo.Arguments = binPath;
+                processStartInfo.Arguments = arg;
 
                 using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
@@ -143,12 +143,12 @@ namespace milelix
             try
             {
                 // https://stackoverflow.com/a/55324019
-                string binPath = "delete " + serviceName;
+                string arg = "delete " + serviceName;
 
                 ProcessStartInfo processStartInfo = new ProcessStartInfo();
                 processStartInfo.WindowStyle = ProcessWindowStyle.Hidden; // https://stackoverflow.com/a/3237314
                 processStartInfo.FileName = "sc.exe";
-                processStartInfo.Arguments = binPath;
+                processStartInfo.Arguments = arg;
 
                 using Process process = Process.Start(processStartInfo);
                 process.WaitForExit();
