@@ -539,8 +539,8 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 				}
 			}
 
-			string extension2 = System.IO.Path.GetExtension(basePartName);
-			string basePartNameWithoutExtension = basePartName.Substring(0, basePartName.Length - extension2.Length);
+			string baseExtension = System.IO.Path.GetExtension(basePartName);
+			string basePartNameWithoutExtension = basePartName.Substring(0, basePartName.Length - baseExtension.Length);
 
 			int suffixNumber = 1;
 			while (true)
@@ -550,12 +550,12 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 					string testPartPath = basePartNameWithoutExtension + suffixNumber;
 					if (ignoreOtherParts || !existingPartNames.Contains(testPartPath))
 					{
-						return testPartPath + extension2;
+						return testPartPath + baseExtension;
 					}
 				}
 				else
 				{
-					string testPartPath = basePartNameWithoutExtension + suffixNumber + extension2;
+					string testPartPath = basePartNameWithoutExtension + suffixNumber + baseExtension;
 					if (ignoreOtherParts || !this._zipPackage.PartExists(new Uri(testPartPath, UriKind.RelativeOrAbsolute)))
 					{
 						return testPartPath;
@@ -707,8 +707,8 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 								case RelationshipTargetMode.Internal:
 									if (sourcePartManagerPrototype != null)
 									{
-										PartManagerBase targetPartManagerPrototype = this.GetPartManagerPrototypeForRelationshipType(relationship.RelationshipType);
-										bool shouldTargetBeLoadedBeforeSource = targetPartManagerPrototype != null && sourcePartManagerPrototype.ShouldBeLoadedBeforeTarget(targetPartManagerPrototype);
+										PartManagerBase relationshipPartManagerPrototype = this.GetPartManagerPrototypeForRelationshipType(relationship.RelationshipType);
+										bool shouldTargetBeLoadedBeforeSource = relationshipPartManagerPrototype != null && sourcePartManagerPrototype.ShouldBeLoadedBeforeTarget(relationshipPartManagerPrototype);
 										if (hasSourcePartBeenLoaded != shouldTargetBeLoadedBeforeSource)
 										{
 											wereRelationshipsSkipped = true;
@@ -719,13 +719,13 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 									Uri targetPartUri = PackageUtilities.GetTargetPartPath(relationship);
 									IPackagePart targetPart = this._zipPackage.GetPart(targetPartUri);
 
-									PartManagerBase targetPartManagerPrototype2 = null;
+									PartManagerBase targetPartManagerPrototype = null;
 									if (sourcePartManagerPrototype != null)
 									{
-										targetPartManagerPrototype2 = sourcePartManagerPrototype.GetPreferredPartManager(targetPart, relationship);
+										targetPartManagerPrototype = sourcePartManagerPrototype.GetPreferredPartManager(targetPart, relationship);
 									}
 
-									if (targetPartManagerPrototype2 == null && targetPart != null && targetPart.ContentType == "application/xml")
+									if (targetPartManagerPrototype == null && targetPart != null && targetPart.ContentType == "application/xml")
 									{
 										PartManagerBase relationshipPartManagerPrototype = this.GetPartManagerPrototypeForRelationshipType(relationship.RelationshipType);
 										if (relationshipPartManagerPrototype != null && relationshipPartManagerPrototype.ContentType != targetPart.ContentType)
@@ -733,14 +733,14 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 											targetPart = new OverrideContentTypePart(targetPart, relationshipPartManagerPrototype.ContentType);
 										}
 
-										targetPartManagerPrototype2 = relationshipPartManagerPrototype;
+										targetPartManagerPrototype = relationshipPartManagerPrototype;
 									}
 
 									// A relationship may lead to a part the package does not hold.
 									if (targetPart == null)
 										return null;
 
-									return this.LoadPart(targetPart, targetPartManagerPrototype2);
+									return this.LoadPart(targetPart, targetPartManagerPrototype);
 								case RelationshipTargetMode.External:
 								default:
 									return null;
