@@ -794,7 +794,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 
 		public ST_ConformanceClass Conformance
 		{
-			get { return this._conformance ?? 0; }
+			get { return this._conformance ?? ST_ConformanceClass.transitional; }
 		}
 
 		public bool IsLoading
