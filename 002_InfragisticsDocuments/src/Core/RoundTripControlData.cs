@@ -62,7 +62,6 @@ namespace Infragistics.Documents.Core
                 {
                     var uri = rel.GetTargetPartPath();
                     var targetPart = manager.GetPart(uri);
-                    var tp = rel.GetTargetPartPath().ToString();
                     result._relationships.Add(new RoundTripPartData
                                            {
                                                ContentType = targetPart.ContentType,

@@ -381,7 +381,7 @@ namespace Infragistics.Documents.OfficeOpenXml.Core
 			return this.LoadPartRelationships(null, null, this._zipPackage.GetRelationships(), false)
 				.Then((t) =>
 				{
-					var unused = t.GetResult();
+					t.GetResult();
 
 					return Async.If(this._themePartManagerPrototype != null && !this.IsThemePartLoaded, () =>
                            {
