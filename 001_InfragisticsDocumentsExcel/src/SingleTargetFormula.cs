@@ -142,26 +142,26 @@ namespace Infragistics.Documents.Excel
 
 		private int BinarySearchDynamicCells(CellCalcReference cellReference)
 		{
-			int i = this.GetTotalIndex(0);
-			int num2 = _references.Count - 1;
-			while (i <= num2)
+			int low = this.GetTotalIndex(0);
+			int high = _references.Count - 1;
+			while (low <= high)
 			{
-				int index = i + ((num2 - i) / 2);
-				int num4 = CompareCells(cellReference, _references[index] as CellCalcReference);
-				if (num4 == 0)
+				int index = low + ((high - low) / 2);
+				int comparison = CompareCells(cellReference, _references[index] as CellCalcReference);
+				if (comparison == 0)
 				{
 					return index;
 				}
-				if (num4 < 0)
+				if (comparison < 0)
 				{
-					i = index + 1;
+					low = index + 1;
 				}
 				else
 				{
-					num2 = index - 1;
+					high = index - 1;
 				}
 			}
-			return ~i;
+			return ~low;
 		}
 
 		#endregion //BinarySearchDynamicCells
@@ -325,8 +325,8 @@ namespace Infragistics.Documents.Excel
 				int dynamicIndex = 0;
 				while (totalIndex < totalCount)
 				{
-					IExcelCalcReference reference2 = _references[totalIndex];
-					if (!(reference2 is CellCalcReference) && reference2.Equals(resolvedReference))
+					IExcelCalcReference existingReference = _references[totalIndex];
+					if (!(existingReference is CellCalcReference) && existingReference.Equals(resolvedReference))
 					{
 						this.OnDynamicReferenceUsed(dynamicIndex);
 						return false;
@@ -866,7 +866,7 @@ namespace Infragistics.Documents.Excel
                                 // Row intersection so replace the first column in the region with our foruma cell.
                                 else if (region.FirstColumn <= formulasColumnIndex && region.LastColumn >= formulasColumnIndex)
                                 {
-                                    concreteReference = region.Worksheet.Rows[region.FirstRow].GetCellCalcReference((short)formulasColumnIndex);
+                                    concreteReference = region.Worksheet.Rows[region.FirstRow].GetCellCalcReference(formulasColumnIndex);
                                 }
                             }
                         }
