@@ -256,12 +256,12 @@ namespace Infragistics.Documents.Excel.FormulaUtilities.CalcEngine
 
 		protected override bool EqualsReferenceHelper(IExcelCalcReference resolvedReference)
 		{
-			var iCellRef = resolvedReference as CellCalcReference;
+			var cellReference = resolvedReference as CellCalcReference;
 
-			if (iCellRef == null)
+			if (cellReference == null)
 				return false;
 
-			return (_row == iCellRef._row && this._columnIndex == iCellRef._columnIndex);
+			return (_row == cellReference._row && this._columnIndex == cellReference._columnIndex);
 		}
 		#endregion //EqualsReference
 

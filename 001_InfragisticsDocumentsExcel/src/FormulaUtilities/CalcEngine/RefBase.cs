@@ -51,11 +51,11 @@ namespace Infragistics.Documents.Excel.FormulaUtilities.CalcEngine
 
 		public sealed override bool Equals(object obj)
 		{
-			var resolvedReference = obj as IExcelCalcReference;
-			if (resolvedReference == null)
+			var reference = obj as IExcelCalcReference;
+			if (reference == null)
 				return false;
 
-			return this.EqualsReferenceHelper(ExcelCalcEngine.GetResolvedReference(resolvedReference));
+			return this.EqualsReferenceHelper(ExcelCalcEngine.GetResolvedReference(reference));
 		}
 
 		#endregion //sealed - Equals
@@ -195,8 +195,7 @@ namespace Infragistics.Documents.Excel.FormulaUtilities.CalcEngine
 
 			this.SetFormula(newFormula);
 			
-			bool shouldAdd = this.ShouldAddFormulaToCalcNetwork;
-			if (shouldAdd)
+			if (this.ShouldAddFormulaToCalcNetwork)
 				workbook.AddFormula(newFormula);
 
 			// we need to ensure that if its being set that we reset the calc network so the next time we
@@ -498,9 +497,9 @@ namespace Infragistics.Documents.Excel.FormulaUtilities.CalcEngine
 		{
 			get
 			{
-				Worksheet wbook = this.Worksheet;
-				if (wbook != null)
-					return wbook.Workbook;
+				Worksheet worksheet = this.Worksheet;
+				if (worksheet != null)
+					return worksheet.Workbook;
 				else
 					return null;
 			}
