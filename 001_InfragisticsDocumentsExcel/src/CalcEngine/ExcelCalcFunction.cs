@@ -965,10 +965,10 @@ namespace Infragistics.Documents.Excel.CalcEngine
                 return new ExcelCalcValue(rightArgumentVal.ToErrorValue());
             }
 
-            string arg1 = rightArgumentVal.ToString();
-            string arg2 = leftArgumentVal.ToString();
+            string rightText = rightArgumentVal.ToString();
+            string leftText = leftArgumentVal.ToString();
 
-            return new ExcelCalcValue(arg2 + arg1);
+            return new ExcelCalcValue(leftText + rightText);
         }
 
         public override string Name

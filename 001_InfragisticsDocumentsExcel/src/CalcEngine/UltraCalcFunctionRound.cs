@@ -21,38 +21,38 @@ namespace Infragistics.Documents.Excel.CalcEngine
         
 		protected override ExcelCalcValue Evaluate(ExcelCalcNumberStack numberStack, int argumentCount)
         {
-			ExcelCalcValue fourthArg;
+			ExcelCalcValue roundStyleArg;
 			if (argumentCount == 3)
-				fourthArg = numberStack.Pop();
+				roundStyleArg = numberStack.Pop();
 			else
-				fourthArg = null;
+				roundStyleArg = null;
 
-			ExcelCalcValue thirdArg = numberStack.Pop();
-			ExcelCalcValue secondArg = numberStack.Pop();
+			ExcelCalcValue powerArg = numberStack.Pop();
+			ExcelCalcValue numberArg = numberStack.Pop();
 
-			if (thirdArg.IsError)
-				return new ExcelCalcValue(thirdArg.ToErrorValue());
+			if (powerArg.IsError)
+				return new ExcelCalcValue(powerArg.ToErrorValue());
 
-			if (secondArg.IsError)
-				return new ExcelCalcValue(secondArg.ToErrorValue());
+			if (numberArg.IsError)
+				return new ExcelCalcValue(numberArg.ToErrorValue());
 
-			if (fourthArg != null && fourthArg.IsError)
-				return new ExcelCalcValue(fourthArg.ToErrorValue());
+			if (roundStyleArg != null && roundStyleArg.IsError)
+				return new ExcelCalcValue(roundStyleArg.ToErrorValue());
 
 			double power;
-			if (!thirdArg.ToDouble(out power))
+			if (!powerArg.ToDouble(out power))
 				return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Value ));
 
 			double number;
-			if (!secondArg.ToDouble(out number))
+			if (!numberArg.ToDouble(out number))
 				return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Value ));
 
 			number = MathUtilities.RoundToExcelDisplayValue( number );
 
 			double roundStyle = 0;
-			if (fourthArg != null)
+			if (roundStyleArg != null)
 			{
-				if (!fourthArg.ToDouble(out roundStyle))
+				if (!roundStyleArg.ToDouble(out roundStyle))
 					return new ExcelCalcValue(new ExcelCalcErrorValue( ExcelCalcErrorCode.Value ));
 
 				if ((int)roundStyle < 0 || (int)roundStyle > 1)
