@@ -1155,9 +1155,7 @@ namespace Infragistics.Documents.Excel.CalcEngine
 			}
 			else // if even
 			{
-				double r = (argsList[mid - 1] + argsList[mid])/2.0;
-
-				result = r;
+				result = (argsList[mid - 1] + argsList[mid])/2.0;
 			}
 			return new ExcelCalcValue(result);
 		}
