@@ -16,98 +16,98 @@ namespace Infragistics.Documents.Excel
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Alpha(ColorTransform_Alpha value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.A, () => 255 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.A, () => 255 * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_AlphaMod(ColorTransform_AlphaMod value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.A, () => color.A * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.A, () => color.A * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_AlphaOff(ColorTransform_AlphaOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.A, () => color.A + 255 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.A, () => color.A + 255 * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Red(ColorTransform_Red value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.R, () => 255 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.R, () => 255 * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_RedMod(ColorTransform_RedMod value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.R, () => color.R * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.R, () => color.R * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_RedOff(ColorTransform_RedOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.R, () => color.R + 255 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.R, () => color.R + 255 * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Green(ColorTransform_Green value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.G, () => 255 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.G, () => 255 * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_GreenMod(ColorTransform_GreenMod value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.G, () => color.G * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.G, () => color.G * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_GreenOff(ColorTransform_GreenOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.G, () => color.G + 255 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.G, () => color.G + 255 * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Blue(ColorTransform_Blue value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.B, () => 255 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.B, () => 255 * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_BlueMod(ColorTransform_BlueMod value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.B, () => color.B * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.B, () => color.B * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_BlueOff(ColorTransform_BlueOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.B, () => color.B + 255 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.B, () => color.B + 255 * (value.Value / 100));
 			}
 
 			// Angles are in degrees; a full turn of 360 is the whole hue scale of 240.
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Hue(ColorTransform_Hue value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.H, h => (double)value.Value * 240 / 360);
+				return UpdateChannel(color, ColorChannelHSL.H, h => value.Value * 240 / 360);
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_HueMod(ColorTransform_HueMod value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.H, h => h * ((double)value.Value / 100) % 240);
+				return UpdateChannel(color, ColorChannelHSL.H, h => h * (value.Value / 100) % 240);
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_HueOff(ColorTransform_HueOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.H, h => (h + (double)value.Value * 240 / 360 % 240 + 240) % 240);
+				return UpdateChannel(color, ColorChannelHSL.H, h => (h + value.Value * 240 / 360 % 240 + 240) % 240);
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Sat(ColorTransform_Sat value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.S, s => 240 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelHSL.S, s => 240 * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Lum(ColorTransform_Lum value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.L, l => 240 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelHSL.L, l => 240 * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_LumMod(ColorTransform_LumMod value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.L, l => l * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelHSL.L, l => l * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_LumOff(ColorTransform_LumOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.L, l => l + 240 * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelHSL.L, l => l + 240 * (value.Value / 100));
 			}
 
 			// The complement is the hue half a turn away.
