@@ -16,7 +16,7 @@ namespace Infragistics.Documents.Excel
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Alpha(ColorTransform_Alpha value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.A, () => 255 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.A, () => RGBMAX * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_AlphaMod(ColorTransform_AlphaMod value, Color color)
@@ -26,12 +26,12 @@ namespace Infragistics.Documents.Excel
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_AlphaOff(ColorTransform_AlphaOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.A, () => color.A + 255 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.A, () => color.A + RGBMAX * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Red(ColorTransform_Red value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.R, () => 255 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.R, () => RGBMAX * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_RedMod(ColorTransform_RedMod value, Color color)
@@ -41,12 +41,12 @@ namespace Infragistics.Documents.Excel
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_RedOff(ColorTransform_RedOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.R, () => color.R + 255 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.R, () => color.R + RGBMAX * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Green(ColorTransform_Green value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.G, () => 255 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.G, () => RGBMAX * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_GreenMod(ColorTransform_GreenMod value, Color color)
@@ -56,12 +56,12 @@ namespace Infragistics.Documents.Excel
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_GreenOff(ColorTransform_GreenOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.G, () => color.G + 255 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.G, () => color.G + RGBMAX * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Blue(ColorTransform_Blue value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.B, () => 255 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.B, () => RGBMAX * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_BlueMod(ColorTransform_BlueMod value, Color color)
@@ -71,33 +71,33 @@ namespace Infragistics.Documents.Excel
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_BlueOff(ColorTransform_BlueOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelRGB.B, () => color.B + 255 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelRGB.B, () => color.B + RGBMAX * (value.Value / 100));
 			}
 
 			// Angles are in degrees; a full turn of 360 is the whole hue scale of 240.
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Hue(ColorTransform_Hue value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.H, h => value.Value * 240 / 360);
+				return UpdateChannel(color, ColorChannelHSL.H, h => value.Value * HLSMAX / 360);
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_HueMod(ColorTransform_HueMod value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.H, h => h * (value.Value / 100) % 240);
+				return UpdateChannel(color, ColorChannelHSL.H, h => h * (value.Value / 100) % HLSMAX);
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_HueOff(ColorTransform_HueOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.H, h => (h + value.Value * 240 / 360 % 240 + 240) % 240);
+				return UpdateChannel(color, ColorChannelHSL.H, h => (h + value.Value * HLSMAX / 360 % HLSMAX + HLSMAX) % HLSMAX);
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Sat(ColorTransform_Sat value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.S, s => 240 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelHSL.S, s => HLSMAX * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Lum(ColorTransform_Lum value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.L, l => 240 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelHSL.L, l => HLSMAX * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_LumMod(ColorTransform_LumMod value, Color color)
@@ -107,20 +107,20 @@ namespace Infragistics.Documents.Excel
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_LumOff(ColorTransform_LumOff value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.L, l => l + 240 * (value.Value / 100));
+				return UpdateChannel(color, ColorChannelHSL.L, l => l + HLSMAX * (value.Value / 100));
 			}
 
 			// The complement is the hue half a turn away.
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Comp(ColorTransform_Comp value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.H, h => (h + 120) % 240);
+				return UpdateChannel(color, ColorChannelHSL.H, h => (h + HLSMAX / 2) % HLSMAX);
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Inv(ColorTransform_Inv value, Color color)
 			{
-				color = UpdateChannel(color, ColorChannelRGB.R, () => 255 - color.R);
-				color = UpdateChannel(color, ColorChannelRGB.G, () => 255 - color.G);
-				return UpdateChannel(color, ColorChannelRGB.B, () => 255 - color.B);
+				color = UpdateChannel(color, ColorChannelRGB.R, () => RGBMAX - color.R);
+				color = UpdateChannel(color, ColorChannelRGB.G, () => RGBMAX - color.G);
+				return UpdateChannel(color, ColorChannelRGB.B, () => RGBMAX - color.B);
 			}
 
 			// Each channel takes the colour's weighted luminance.
