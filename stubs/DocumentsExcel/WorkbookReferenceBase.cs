@@ -2,6 +2,7 @@
 // worksheet and named references asked for by index and name, but resolves no reference to cells.
 using System;
 using System.Collections.Generic;
+using Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords;
 
 namespace Infragistics.Documents.Excel
 {
@@ -62,7 +63,7 @@ namespace Infragistics.Documents.Excel
 			WorksheetReferenceSingle reference;
 			if (!_worksheetReferences.TryGetValue(worksheetIndex, out reference))
 			{
-				reference = worksheetIndex == -2
+				reference = worksheetIndex == EXTERNSHEETRecord.WorkbookLevelReferenceIndex
 					? new Serialization.WorksheetReferenceToWorkbook(this)
 					: this.CreateWorksheetReference(worksheetIndex);
 
