@@ -202,8 +202,7 @@ namespace Infragistics.Documents.Excel
 				object value = block != null ? block.GetCellValueRaw( this, column ) : null;
 				WorksheetCellFormatData format = this.TryGetCellFormat( column );
 
-				WorksheetCellBlock.CellValue cellValue = new WorksheetCellBlock.CellValue();
-				yield return new CellDataContext( column, block, format, format != null, WorksheetCellBlock.GetDataType( value ), cellValue );
+				yield return new CellDataContext( column, block, format, format != null, WorksheetCellBlock.GetDataType( value ), new WorksheetCellBlock.CellValue() );
 			}
 		}
 
