@@ -59,12 +59,12 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 			WorksheetProtection p = worksheet.Protection;
 
 			// bit:0 -1Locked objects cannot be edited.
-			byte b2 = (byte)((p.AllowEditObjects ? 1:0) | (p.AllowEditScenarios ? 2:0) | (p.AllowFormattingCells ? 4 : 0) |
+			byte firstFlags = (byte)((p.AllowEditObjects ? 1:0) | (p.AllowEditScenarios ? 2:0) | (p.AllowFormattingCells ? 4 : 0) |
 						(p.AllowFormattingColumns ? 8 : 0) | (p.AllowFormattingRows ? 16 : 0) | (p.AllowInsertingColumns ? 32 : 0) | (p.AllowInsertingRows ? 64 : 0) | (p.AllowInsertingHyperlinks ? 128 : 0));
-			byte b3 = (byte)((p.AllowDeletingColumns ? 1 : 0) | (p.AllowDeletingRows ? 2 : 0) | (p.SelectLockedCells ? 4 : 0) | (p.AllowSorting ? 8 : 0) | (p.AllowFiltering ? 16 : 0) | (p.AllowUsingPivotTables ? 32 : 0) | (p.SelectUnlockedCells? 64:0));
+			byte secondFlags = (byte)((p.AllowDeletingColumns ? 1 : 0) | (p.AllowDeletingRows ? 2 : 0) | (p.SelectLockedCells ? 4 : 0) | (p.AllowSorting ? 8 : 0) | (p.AllowFiltering ? 16 : 0) | (p.AllowUsingPivotTables ? 32 : 0) | (p.SelectUnlockedCells? 64:0));
 			
-			saveManager.CurrentRecordStream.WriteByte(b2);
-			saveManager.CurrentRecordStream.WriteByte(b3);
+			saveManager.CurrentRecordStream.WriteByte(firstFlags);
+			saveManager.CurrentRecordStream.WriteByte(secondFlags);
 			saveManager.CurrentRecordStream.WriteByte(0x00);
 			saveManager.CurrentRecordStream.WriteByte(0x00);
 		}

@@ -8,7 +8,7 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 		public override void Load(WorkbookLoadManagerExcel2003 loadManager) {
 			FONTRecordInfo info = new FONTRecordInfo();
 			info.dyHeight = loadManager.CurrentRecordStream.ReadUInt16();
-			info.temp1 = loadManager.CurrentRecordStream.ReadUInt16();
+			info.grbit = loadManager.CurrentRecordStream.ReadUInt16();
 			info.icv = loadManager.CurrentRecordStream.ReadUInt16();
 			info.bls = loadManager.CurrentRecordStream.ReadUInt16();
 			info.sss = loadManager.CurrentRecordStream.ReadUInt16();
@@ -27,8 +27,8 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 				info.dyHeight = 20;
 			}
 			font.Height = info.dyHeight;
-			font.Italic = (info.temp1 & 2) == 2 ? ExcelDefaultableBoolean.True : ExcelDefaultableBoolean.False;
-			font.Strikeout = (info.temp1 & 8) == 8 ? ExcelDefaultableBoolean.True : ExcelDefaultableBoolean.False;
+			font.Italic = (info.grbit & 2) == 2 ? ExcelDefaultableBoolean.True : ExcelDefaultableBoolean.False;
+			font.Strikeout = (info.grbit & 8) == 8 ? ExcelDefaultableBoolean.True : ExcelDefaultableBoolean.False;
 			font.ColorInfo = new WorkbookColorInfo(loadManager.Workbook, info.icv);
 			font.Bold = (info.bls < 700 ? ExcelDefaultableBoolean.False : ExcelDefaultableBoolean.True);
 			font.SuperscriptSubscriptStyle = (FontSuperscriptSubscriptStyle)info.sss;
@@ -83,7 +83,7 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 
 	internal class FONTRecordInfo {
 		public ushort dyHeight;
-		public ushort temp1;
+		public ushort grbit;
 		public ushort icv;
 		public ushort bls;
 		public ushort sss;
