@@ -81,7 +81,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal("0.0%", this.loaded.Formats[170]);
 
 			// FONT
-			WorkbookFontData font = (WorkbookFontData)this.saved.CreateNewWorkbookFont();
+			WorkbookFontData font = this.saved.CreateNewWorkbookFont();
 			font.Name = "Arial";
 			font.Height = 240;
 			font.Bold = ExcelDefaultableBoolean.True;

@@ -25,8 +25,8 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 			saveManager.CurrentRecordStream.WriteFrtHeader();
 			saveManager.CurrentRecordStream.Write((ushort)5);
 			saveManager.CurrentRecordStream.WriteByte((byte)1);		// unused fbAll
-			saveManager.CurrentRecordStream.Write((uint)0xFFFFFFFF);	// unused
-			saveManager.CurrentRecordStream.Write((uint)0xFFFFFFFF);	// unused Excel 2007 : always 0xFFFFFFFF but some apps use 0x00000000: It is recommended that this be written as 0xFFFFFFFF, but it SHOULD be ignored when the rt of the GlobalRecord is BIFF12 (0x0896)
+			saveManager.CurrentRecordStream.Write(0xFFFFFFFF);	// unused
+			saveManager.CurrentRecordStream.Write(0xFFFFFFFF);	// unused Excel 2007 : always 0xFFFFFFFF but some apps use 0x00000000: It is recommended that this be written as 0xFFFFFFFF, but it SHOULD be ignored when the rt of the GlobalRecord is BIFF12 (0x0896)
 			saveManager.CurrentRecordStream.Write(saveManager.Workbook.NextTableId);
 			saveManager.CurrentRecordStream.Write((ushort)0);		// unused
 		}

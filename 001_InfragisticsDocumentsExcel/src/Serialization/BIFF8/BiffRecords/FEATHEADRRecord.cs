@@ -54,7 +54,7 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 			/*fbAll - Whether worksheet unprotection does not require user authentication*/
 			saveManager.CurrentRecordStream.WriteByte((byte)1);
 			/*unused reserved (4 bytes) -This value MUST be 0xFFFFFFFF.*/
-			saveManager.CurrentRecordStream.Write((int)-1);
+			saveManager.CurrentRecordStream.Write(-1);
 			
 			WorksheetProtection p = worksheet.Protection;
 

@@ -12,9 +12,9 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 			info.icv = loadManager.CurrentRecordStream.ReadUInt16();
 			info.bls = loadManager.CurrentRecordStream.ReadUInt16();
 			info.sss = loadManager.CurrentRecordStream.ReadUInt16();
-			info.uls = (byte)loadManager.CurrentRecordStream.ReadByte();
-			info.bFamily = (byte)loadManager.CurrentRecordStream.ReadByte();
-			info.bCharSet = (byte)loadManager.CurrentRecordStream.ReadByte();
+			info.uls = loadManager.CurrentRecordStream.ReadByte();
+			info.bFamily = loadManager.CurrentRecordStream.ReadByte();
+			info.bCharSet = loadManager.CurrentRecordStream.ReadByte();
 			loadManager.CurrentRecordStream.ReadByte();	// ignore
 			info.fontName = loadManager.CurrentRecordStream.ReadFormattedString(LengthType.EightBit).UnformattedString;
 
@@ -22,7 +22,7 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 		}
 
 		public static void LoadHelper(WorkbookLoadManagerExcel2003 loadManager, FONTRecordInfo info) {
-			WorkbookFontData font = (WorkbookFontData )loadManager.Workbook.CreateNewWorkbookFont();
+			WorkbookFontData font = loadManager.Workbook.CreateNewWorkbookFont();
 			if (info.dyHeight < 20) {
 				info.dyHeight = 20;
 			}
@@ -57,18 +57,18 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 					flags |= 2;
 				if (font.Strikeout == ExcelDefaultableBoolean.True)
 					flags |= 8;
-				saveManager.CurrentRecordStream.Write((ushort)flags);
+				saveManager.CurrentRecordStream.Write(flags);
 
 				//User-defined default color: 0x7FFF
 				//Automatic font color: 0x0000
 				saveManager.CurrentRecordStream.Write((ushort)font.ColorInfo.GetIndex(saveManager.Workbook, ColorableItem.CellFont));
 
 				ushort weight = (ushort)(font.Bold == ExcelDefaultableBoolean.True ? 700 : 400);
-				saveManager.CurrentRecordStream.Write((ushort)weight); //  700 --If True
+				saveManager.CurrentRecordStream.Write(weight); //  700 --If True
 				saveManager.CurrentRecordStream.Write((ushort)font.SuperscriptSubscriptStyle);
 
 				saveManager.CurrentRecordStream.Write((byte)font.UnderlineStyle);
-				saveManager.CurrentRecordStream.Write((byte)Utilities.GetFontFamilyInternal(font.Name));
+				saveManager.CurrentRecordStream.Write(Utilities.GetFontFamilyInternal(font.Name));
 				saveManager.CurrentRecordStream.Write((byte)0); // chCharSet
 				saveManager.CurrentRecordStream.Write((byte)0);		// unused
 				saveManager.CurrentRecordStream.Write(font.Name, LengthType.EightBit, false);
