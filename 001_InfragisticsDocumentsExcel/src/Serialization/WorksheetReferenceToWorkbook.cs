@@ -1,5 +1,6 @@
 using Infragistics.Documents.Excel.CalcEngine;
 using Infragistics.Documents.Excel.FormulaUtilities.CalcEngine;
+using Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords;
 
 namespace Infragistics.Documents.Excel.Serialization
 {
@@ -34,7 +35,7 @@ namespace Infragistics.Documents.Excel.Serialization
 		public override int FirstWorksheetIndex
 		{
 			// Always -2 rather than a real sheet position, because this reference names no sheet.
-			get { return -2; }
+			get { return EXTERNSHEETRecord.WorkbookLevelReferenceIndex; }
 		}
 
 		/// <summary>
