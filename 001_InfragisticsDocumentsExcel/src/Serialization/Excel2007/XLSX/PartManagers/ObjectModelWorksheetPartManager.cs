@@ -146,7 +146,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
             this._parsedNormalFormulas = new Dictionary<string, Formula>();
 
             var excelDMgr = this.ExcelDocumentManager;
-            var partUriString = ((OfficeOpenXmlCore.OfficeDocumentManager)excelDMgr).ActivePart.Uri.ToString();
+            var partUriString = excelDMgr.ActivePart.Uri.ToString();
             this._worksheet = excelDMgr.LoadManager.GetWorksheet(partUriString);
             if (this._worksheet == null)
                 return null;
@@ -325,17 +325,17 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                     {
                         string text = null;
 
-                        var r1 = region as WorksheetCell;
-                        if (r1 != null)
+                        var cell = region as WorksheetCell;
+                        if (cell != null)
                         {
-                            if (r1.Worksheet != null)
-                                text = r1.ToString(CellReferenceMode.A1, false, true, true);
+                            if (cell.Worksheet != null)
+                                text = cell.ToString(CellReferenceMode.A1, false, true, true);
                         }
                         else
                         {
-                            var r2 = (WorksheetRegion) region;
-                            if (r2.Worksheet != null)
-                                text = r2.ToString(CellReferenceMode.A1, false, true, true);
+                            var worksheetRegion = (WorksheetRegion) region;
+                            if (worksheetRegion.Worksheet != null)
+                                text = worksheetRegion.ToString(CellReferenceMode.A1, false, true, true);
                         }
 
                         if (text != null)
@@ -983,8 +983,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
                     return;
 
                 var unfrozen = display.UnfrozenPaneSettings;
-                unfrozen.FirstRowInTopPane = (int)row;
-                unfrozen.FirstColumnInLeftPane = (short)col;
+                unfrozen.FirstRowInTopPane = row;
+                unfrozen.FirstColumnInLeftPane = col;
             }
         }
 
@@ -2556,7 +2556,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 
             int magPageBreakInt = (int)zoomScalePageBreak;
             Utilities.EnsureMagnificationIsValid(ref magPageBreakInt);
-            displayOptions.MagnificationInPageBreakView = (int)magPageBreakInt;
+            displayOptions.MagnificationInPageBreakView = magPageBreakInt;
 
             displayOptions.CurrentMagnificationLevel = (int)zoomScale;
         }
