@@ -1379,8 +1379,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
         {
             Rectangle bounds = shape.GetBoundsInTwips();
             ExcelNamespaceDefinitions.DrawingMLSpreadsheetDrawing.WriteExtElement(this,
-                new ST_PositiveCoordinate((long)Utilities.TwipsToEMU(bounds.Width)),
-                new ST_PositiveCoordinate((long)Utilities.TwipsToEMU(bounds.Height)));
+                new ST_PositiveCoordinate(Utilities.TwipsToEMU(bounds.Width)),
+                new ST_PositiveCoordinate(Utilities.TwipsToEMU(bounds.Height)));
 
             this.XmlWriteManager.WriteEndElement();
         }
@@ -1424,8 +1424,8 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
         {
             Rectangle bounds = shape.GetBoundsInTwips();
             ExcelNamespaceDefinitions.DrawingMLSpreadsheetDrawing.WritePosElement(this,
-                new ST_Coordinate((ST_CoordinateUnqualified)(long)Utilities.TwipsToEMU(bounds.X)),
-                new ST_Coordinate((ST_CoordinateUnqualified)(long)Utilities.TwipsToEMU(bounds.Y)));
+                new ST_Coordinate((ST_CoordinateUnqualified)Utilities.TwipsToEMU(bounds.X)),
+                new ST_Coordinate((ST_CoordinateUnqualified)Utilities.TwipsToEMU(bounds.Y)));
 
             this.XmlWriteManager.WriteEndElement();
         }
