@@ -61,9 +61,7 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 			if (pivotCacheDefinitionData == null)
 				return null;
 
-			WorkItem workItem = pivotCacheDefinitionData.Save(this.ExcelDocumentManager, this.PartStream, false);
-
-			return workItem;
+			return pivotCacheDefinitionData.Save(this.ExcelDocumentManager, this.PartStream, false);
 		}
 
 		#endregion // Save

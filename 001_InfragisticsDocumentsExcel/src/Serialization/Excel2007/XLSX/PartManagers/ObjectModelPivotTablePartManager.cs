@@ -209,10 +209,10 @@ namespace Infragistics.Documents.Excel.Serialization.Excel2007.XLSX.PartManagers
 						break;
 
 					WorksheetCellFormatData dxf;
-					foreach (UnknownElementCache wsFormatData in formatsElement.GetChildren(NamespaceDefinitions.SpreadsheetMLMain.FormatTag, excelDocumentManager))
+					foreach (UnknownElementCache formatElement in formatsElement.GetChildren(NamespaceDefinitions.SpreadsheetMLMain.FormatTag, excelDocumentManager))
 					{
-						if (WorkbookLoadManagerExcel2007.TryGetDxf(wsFormatData, excelDocumentManager, out dxf))
-							wsFormatData.RoundTripTag = dxf;
+						if (WorkbookLoadManagerExcel2007.TryGetDxf(formatElement, excelDocumentManager, out dxf))
+							formatElement.RoundTripTag = dxf;
 					}
 					break;
 			}
