@@ -19,23 +19,23 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 				byte isfFBAll = s.ReadByte();
 				int password = s.ReadInt32();
 				if (password == -1) {
-					byte[] rgbPasswords = s.ReadBytes((int)(s.Length - s.Position));
+					byte[] protectionFlags = s.ReadBytes((int)(s.Length - s.Position));
 					// setting properties as recommended by the documentation: This value MUST be 0xFFFFFFFF. http://msdn.microsoft.com/en-us/library/dd906440(v=office.12).aspx
-					worksheet.Protection.AllowEditObjects = (rgbPasswords[0] & 0x01) == 0 ? false:true;
-					worksheet.Protection.AllowEditScenarios = (rgbPasswords[0] & 0x02) == 0 ? false : true;
-					worksheet.Protection.AllowFormattingCells = (rgbPasswords[0] & 0x04) == 0 ? false : true;
-					worksheet.Protection.AllowFormattingColumns = (rgbPasswords[0] & 0x08) == 0 ? false : true;
-					worksheet.Protection.AllowFormattingRows = (rgbPasswords[0] & 0x10) == 0 ? false : true;
-					worksheet.Protection.AllowInsertingColumns = (rgbPasswords[0] & 0x20) == 0 ? false : true;
-					worksheet.Protection.AllowInsertingRows = (rgbPasswords[0] & 0x40) == 0 ? false : true;
-					worksheet.Protection.AllowInsertingHyperlinks = (rgbPasswords[0] & 0x80) == 0 ? false : true;
-					worksheet.Protection.AllowDeletingColumns = (rgbPasswords[1] & 0x01) == 0 ? false : true;
-					worksheet.Protection.AllowDeletingRows = (rgbPasswords[1] & 0x02) == 0 ? false : true;
-					bool selectLockedCells = (rgbPasswords[1] & 0x04) == 0 ? false : true;
-					worksheet.Protection.AllowSorting = (rgbPasswords[1] & 0x08) == 0 ? false : true;
-					worksheet.Protection.AllowFiltering = (rgbPasswords[1] & 0x10) == 0 ? false : true;
-					worksheet.Protection.AllowUsingPivotTables = (rgbPasswords[1] & 0x20) == 0 ? false : true;
-					bool selectUnlockedCells = (rgbPasswords[1] & 0x40) == 0 ? false : true;
+					worksheet.Protection.AllowEditObjects = (protectionFlags[0] & 0x01) == 0 ? false:true;
+					worksheet.Protection.AllowEditScenarios = (protectionFlags[0] & 0x02) == 0 ? false : true;
+					worksheet.Protection.AllowFormattingCells = (protectionFlags[0] & 0x04) == 0 ? false : true;
+					worksheet.Protection.AllowFormattingColumns = (protectionFlags[0] & 0x08) == 0 ? false : true;
+					worksheet.Protection.AllowFormattingRows = (protectionFlags[0] & 0x10) == 0 ? false : true;
+					worksheet.Protection.AllowInsertingColumns = (protectionFlags[0] & 0x20) == 0 ? false : true;
+					worksheet.Protection.AllowInsertingRows = (protectionFlags[0] & 0x40) == 0 ? false : true;
+					worksheet.Protection.AllowInsertingHyperlinks = (protectionFlags[0] & 0x80) == 0 ? false : true;
+					worksheet.Protection.AllowDeletingColumns = (protectionFlags[1] & 0x01) == 0 ? false : true;
+					worksheet.Protection.AllowDeletingRows = (protectionFlags[1] & 0x02) == 0 ? false : true;
+					bool selectLockedCells = (protectionFlags[1] & 0x04) == 0 ? false : true;
+					worksheet.Protection.AllowSorting = (protectionFlags[1] & 0x08) == 0 ? false : true;
+					worksheet.Protection.AllowFiltering = (protectionFlags[1] & 0x10) == 0 ? false : true;
+					worksheet.Protection.AllowUsingPivotTables = (protectionFlags[1] & 0x20) == 0 ? false : true;
+					bool selectUnlockedCells = (protectionFlags[1] & 0x40) == 0 ? false : true;
 
 					worksheet.Protection.InitializeSelectionMode(selectLockedCells,selectUnlockedCells);
 				}
