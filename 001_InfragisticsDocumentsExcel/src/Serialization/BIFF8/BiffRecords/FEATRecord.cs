@@ -63,9 +63,9 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 
 			saveManager.CurrentRecordStream.WriteFeatProtection(protectedRange);
 		}
-		private void writeUnusedFeatData(Biff8RecordStream saveManager) {
-			saveManager.Write((uint)0);
-			saveManager.Write((ushort)0);
+		private void writeUnusedFeatData(Biff8RecordStream stream) {
+			stream.Write((uint)0);
+			stream.Write((ushort)0);
 		}
 		public override BIFF8RecordType Type {
 			get { return BIFF8RecordType.FEAT; }
