@@ -19,23 +19,23 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 				byte isfFBAll = s.ReadByte();
 				int password = s.ReadInt32();
 				if (password == -1) {
-					byte[] rgbPasswords = s.ReadBytes((int)(s.Length - s.Position));
+					byte[] protectionFlags = s.ReadBytes((int)(s.Length - s.Position));
 					// setting properties as recommended by the documentation: This value MUST be 0xFFFFFFFF. http://msdn.microsoft.com/en-us/library/dd906440(v=office.12).aspx
-					worksheet.Protection.AllowEditObjects = (rgbPasswords[0] & 0x01) == 0 ? false:true;
-					worksheet.Protection.AllowEditScenarios = (rgbPasswords[0] & 0x02) == 0 ? false : true;
-					worksheet.Protection.AllowFormattingCells = (rgbPasswords[0] & 0x04) == 0 ? false : true;
-					worksheet.Protection.AllowFormattingColumns = (rgbPasswords[0] & 0x08) == 0 ? false : true;
-					worksheet.Protection.AllowFormattingRows = (rgbPasswords[0] & 0x10) == 0 ? false : true;
-					worksheet.Protection.AllowInsertingColumns = (rgbPasswords[0] & 0x20) == 0 ? false : true;
-					worksheet.Protection.AllowInsertingRows = (rgbPasswords[0] & 0x40) == 0 ? false : true;
-					worksheet.Protection.AllowInsertingHyperlinks = (rgbPasswords[0] & 0x80) == 0 ? false : true;
-					worksheet.Protection.AllowDeletingColumns = (rgbPasswords[1] & 0x01) == 0 ? false : true;
-					worksheet.Protection.AllowDeletingRows = (rgbPasswords[1] & 0x02) == 0 ? false : true;
-					bool selectLockedCells = (rgbPasswords[1] & 0x04) == 0 ? false : true;
-					worksheet.Protection.AllowSorting = (rgbPasswords[1] & 0x08) == 0 ? false : true;
-					worksheet.Protection.AllowFiltering = (rgbPasswords[1] & 0x10) == 0 ? false : true;
-					worksheet.Protection.AllowUsingPivotTables = (rgbPasswords[1] & 0x20) == 0 ? false : true;
-					bool selectUnlockedCells = (rgbPasswords[1] & 0x40) == 0 ? false : true;
+					worksheet.Protection.AllowEditObjects = (protectionFlags[0] & 0x01) == 0 ? false:true;
+					worksheet.Protection.AllowEditScenarios = (protectionFlags[0] & 0x02) == 0 ? false : true;
+					worksheet.Protection.AllowFormattingCells = (protectionFlags[0] & 0x04) == 0 ? false : true;
+					worksheet.Protection.AllowFormattingColumns = (protectionFlags[0] & 0x08) == 0 ? false : true;
+					worksheet.Protection.AllowFormattingRows = (protectionFlags[0] & 0x10) == 0 ? false : true;
+					worksheet.Protection.AllowInsertingColumns = (protectionFlags[0] & 0x20) == 0 ? false : true;
+					worksheet.Protection.AllowInsertingRows = (protectionFlags[0] & 0x40) == 0 ? false : true;
+					worksheet.Protection.AllowInsertingHyperlinks = (protectionFlags[0] & 0x80) == 0 ? false : true;
+					worksheet.Protection.AllowDeletingColumns = (protectionFlags[1] & 0x01) == 0 ? false : true;
+					worksheet.Protection.AllowDeletingRows = (protectionFlags[1] & 0x02) == 0 ? false : true;
+					bool selectLockedCells = (protectionFlags[1] & 0x04) == 0 ? false : true;
+					worksheet.Protection.AllowSorting = (protectionFlags[1] & 0x08) == 0 ? false : true;
+					worksheet.Protection.AllowFiltering = (protectionFlags[1] & 0x10) == 0 ? false : true;
+					worksheet.Protection.AllowUsingPivotTables = (protectionFlags[1] & 0x20) == 0 ? false : true;
+					bool selectUnlockedCells = (protectionFlags[1] & 0x40) == 0 ? false : true;
 
 					worksheet.Protection.InitializeSelectionMode(selectLockedCells,selectUnlockedCells);
 				}
@@ -54,17 +54,17 @@ namespace Infragistics.Documents.Excel.Serialization.BIFF8.BiffRecords {
 			/*fbAll - Whether worksheet unprotection does not require user authentication*/
 			saveManager.CurrentRecordStream.WriteByte((byte)1);
 			/*unused reserved (4 bytes) -This value MUST be 0xFFFFFFFF.*/
-			saveManager.CurrentRecordStream.Write((int)-1);
+			saveManager.CurrentRecordStream.Write(-1);
 			
 			WorksheetProtection p = worksheet.Protection;
 
 			// bit:0 -1Locked objects cannot be edited.
-			byte b2 = (byte)((p.AllowEditObjects ? 1:0) | (p.AllowEditScenarios ? 2:0) | (p.AllowFormattingCells ? 4 : 0) |
+			byte firstFlags = (byte)((p.AllowEditObjects ? 1:0) | (p.AllowEditScenarios ? 2:0) | (p.AllowFormattingCells ? 4 : 0) |
 						(p.AllowFormattingColumns ? 8 : 0) | (p.AllowFormattingRows ? 16 : 0) | (p.AllowInsertingColumns ? 32 : 0) | (p.AllowInsertingRows ? 64 : 0) | (p.AllowInsertingHyperlinks ? 128 : 0));
-			byte b3 = (byte)((p.AllowDeletingColumns ? 1 : 0) | (p.AllowDeletingRows ? 2 : 0) | (p.SelectLockedCells ? 4 : 0) | (p.AllowSorting ? 8 : 0) | (p.AllowFiltering ? 16 : 0) | (p.AllowUsingPivotTables ? 32 : 0) | (p.SelectUnlockedCells? 64:0));
+			byte secondFlags = (byte)((p.AllowDeletingColumns ? 1 : 0) | (p.AllowDeletingRows ? 2 : 0) | (p.SelectLockedCells ? 4 : 0) | (p.AllowSorting ? 8 : 0) | (p.AllowFiltering ? 16 : 0) | (p.AllowUsingPivotTables ? 32 : 0) | (p.SelectUnlockedCells? 64:0));
 			
-			saveManager.CurrentRecordStream.WriteByte(b2);
-			saveManager.CurrentRecordStream.WriteByte(b3);
+			saveManager.CurrentRecordStream.WriteByte(firstFlags);
+			saveManager.CurrentRecordStream.WriteByte(secondFlags);
 			saveManager.CurrentRecordStream.WriteByte(0x00);
 			saveManager.CurrentRecordStream.WriteByte(0x00);
 		}
