@@ -1,5 +1,5 @@
-// Stand-in for the style tables shared by the XLSX load and save managers: it keeps the lists the styles part
-// would fill; no styles part is read or written.
+// Stand-in for the style tables of the XLSX load manager: it only holds the lists that the styles part fills when a
+// workbook is loaded.
 using System.Collections.Generic;
 using Infragistics.Documents.Excel.Serialization.Excel2007.XLSX;
 
