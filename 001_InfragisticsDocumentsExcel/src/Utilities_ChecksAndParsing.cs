@@ -147,17 +147,17 @@ namespace Infragistics.Documents.Excel
             {
                 if ((!(token is MemOperatorBase) && !(token is UnionOperator)))
                 {
-                    Ref3DToken token2 = token as Ref3DToken;
-                    if (token2 != null)
+                    Ref3DToken refToken = token as Ref3DToken;
+                    if (refToken != null)
                     {
-                        list.Add(new CellAddressRange(token2.CellAddress, token2.CellAddress));
+                        list.Add(new CellAddressRange(refToken.CellAddress, refToken.CellAddress));
                     }
                     else
                     {
-                        Area3DToken token3 = token as Area3DToken;
-                        if (token3 != null)
+                        Area3DToken areaToken = token as Area3DToken;
+                        if (areaToken != null)
                         {
-                            list.Add(token3.CellAddressRange);
+                            list.Add(areaToken.CellAddressRange);
                         }
                     }
                 }
@@ -184,20 +184,20 @@ namespace Infragistics.Documents.Excel
 
         internal static object GetWeakReferenceTarget(WeakReference weakRef)
         {
-            object obj2;
+            object target;
             try
             {
                 if ((weakRef == null) || !weakRef.IsAlive)
                 {
                     return null;
                 }
-                obj2 = weakRef.Target;
+                target = weakRef.Target;
             }
             catch (InvalidOperationException)
             {
                 return null;
             }
-            return obj2;
+            return target;
         }
 
         public static WorkbookFormat GetWorkbookFormat(Stream stream, string parameterName, WorkbookOptionsBase options) => 
@@ -279,7 +279,7 @@ namespace Infragistics.Documents.Excel
         }
 
         public static WorkbookFormat GetWorkbookFormat(string fileName, Stream workbookStream, WorkbookOptionsBase options) => 
-            GetWorkbookFormat(fileName, workbookStream, (string) null, false, options);
+            GetWorkbookFormat(fileName, workbookStream, null, false, options);
 
         public static WorkbookFormat GetWorkbookFormat(string fileName, string parameterName, WorkbookOptionsBase options, Stream associatedStream = null) => 
             GetWorkbookFormat(fileName, associatedStream, parameterName, true, options);
@@ -386,8 +386,7 @@ namespace Infragistics.Documents.Excel
 
         public static bool IsExcelDefaultableBooleanDefined(ExcelDefaultableBoolean value)
         {
-            int num = ToInt(value);
-            switch (num)
+            switch (ToInt(value))
             {
                 case 0:
                 case 1:
@@ -597,7 +596,7 @@ namespace Infragistics.Documents.Excel
 
         public static T MergeObject<T>(T majorObject, T minorObject) where T: class
         {
-            object obj2;
+            object mergedValue;
             if (minorObject == null)
             {
                 return majorObject;
@@ -613,43 +612,43 @@ namespace Infragistics.Documents.Excel
             }
             try
             {
-                T local = (T) Activator.CreateInstance(type);
-                foreach (PropertyInfo info in type.GetProperties())
+                T merged = (T) Activator.CreateInstance(type);
+                foreach (PropertyInfo property in type.GetProperties())
                 {
                     try
                     {
-                        object obj3 = info.GetValue(majorObject, null);
-                        object obj4 = info.GetValue(minorObject, null);
-                        Type propertyType = info.PropertyType;
+                        object majorValue = property.GetValue(majorObject, null);
+                        object minorValue = property.GetValue(minorObject, null);
+                        Type propertyType = property.PropertyType;
                         if (typeof(IList).IsAssignableFrom(propertyType))
                         {
-                            IList list = (IList) obj3;
-                            IList list2 = (IList) obj4;
-                            IList list3 = (list.Count > 0) ? list : list2;
-                            IList list4 = (IList) info.GetValue(local, null);
-                            foreach (object obj5 in list3)
+                            IList majorList = (IList) majorValue;
+                            IList minorList = (IList) minorValue;
+                            IList sourceList = (majorList.Count > 0) ? majorList : minorList;
+                            IList mergedList = (IList) property.GetValue(merged, null);
+                            foreach (object item in sourceList)
                             {
-                                list4.Add(obj5);
+                                mergedList.Add(item);
                             }
                         }
-                        else if (info.CanWrite)
+                        else if (property.CanWrite)
                         {
                             if (IsValueType(propertyType) || (propertyType == typeof(string)))
                             {
-                                obj2 = obj3 ?? obj4;
+                                mergedValue = majorValue ?? minorValue;
                             }
                             else
                             {
-                                obj2 = MergeObject<object>(obj3, obj4);
+                                mergedValue = MergeObject<object>(majorValue, minorValue);
                             }
-                            info.SetValue(local, obj2, null);
+                            property.SetValue(merged, mergedValue, null);
                         }
                     }
                     catch (Exception)
                     {
                     }
                 }
-                return local;
+                return merged;
             }
             catch (Exception)
             {
@@ -670,35 +669,35 @@ namespace Infragistics.Documents.Excel
         {
             columnIndex = 0;
             rowIndex = 0;
-            bool ignoreAddress = false;
-            int n;
-            if (!FormulaParser.ParseColumnAddressA1(valueWithAddress, addressStartIndex, format, culture, ref columnIndex, ref ignoreAddress, out n))
+            bool isColumnRelative = false;
+            int columnLength;
+            if (!FormulaParser.ParseColumnAddressA1(valueWithAddress, addressStartIndex, format, culture, ref columnIndex, ref isColumnRelative, out columnLength))
             {
                 return false;
             }
-            bool flag2 = false;
-            int num2;
-            if (!FormulaParser.ParseRowAddressA1(valueWithAddress, addressStartIndex + n, format, ref rowIndex, ref flag2, out num2))
+            bool isRowRelative = false;
+            int rowLength;
+            if (!FormulaParser.ParseRowAddressA1(valueWithAddress, addressStartIndex + columnLength, format, ref rowIndex, ref isRowRelative, out rowLength))
             {
                 return false;
             }
-            return ((num2 + n) == length);
+            return ((rowLength + columnLength) == length);
         }
 
         public static WorksheetRegion ParseA1RegionAddress(string address, Worksheet worksheet, CultureInfo culture)
         {
-            int num;
-            short num2;
-            int num3;
-            short num4;
-            ParseA1RegionAddress(address, worksheet.CurrentFormat, culture, out num, out num2, out num3, out num4);
-            if (0 <= num3)
+            int firstRowIndex;
+            short firstColumnIndex;
+            int lastRowIndex;
+            short lastColumnIndex;
+            ParseA1RegionAddress(address, worksheet.CurrentFormat, culture, out firstRowIndex, out firstColumnIndex, out lastRowIndex, out lastColumnIndex);
+            if (0 <= lastRowIndex)
             {
-                return worksheet.GetCachedRegion(num, num2, num3, (int)num4);
+                return worksheet.GetCachedRegion(firstRowIndex, firstColumnIndex, lastRowIndex, lastColumnIndex);
             }
-            if (0 <= num)
+            if (0 <= firstRowIndex)
             {
-                return worksheet.GetCachedRegion(num, num2, num, (int)num2);
+                return worksheet.GetCachedRegion(firstRowIndex, firstColumnIndex, firstRowIndex, firstColumnIndex);
             }
             return null;
         }
@@ -713,87 +712,87 @@ namespace Infragistics.Documents.Excel
             int index = address.IndexOf(':');
             if (index >= 0)
             {
-                string valueWithAddress = address.Substring(0, index);
-                valueWithAddress = valueWithAddress.TrimEnd(new char[0]);
-                string str2 = address.Substring(index + 1);
-                str2 = str2.TrimStart(new char[0]);
-                bool flag = false;
-                short columnIndex = 0;
-                int rowIndex = 0;
-                short num4 = 0;
-                int num5 = 0;
-                if (ParseA1CellAddress(valueWithAddress, format, culture, out columnIndex, out rowIndex) && ParseA1CellAddress(str2, format, culture, out num4, out num5))
+                string firstAddress = address.Substring(0, index);
+                firstAddress = firstAddress.TrimEnd(new char[0]);
+                string lastAddress = address.Substring(index + 1);
+                lastAddress = lastAddress.TrimStart(new char[0]);
+                bool isParsed = false;
+                short firstColumn = 0;
+                int firstRow = 0;
+                short lastColumn = 0;
+                int lastRow = 0;
+                if (ParseA1CellAddress(firstAddress, format, culture, out firstColumn, out firstRow) && ParseA1CellAddress(lastAddress, format, culture, out lastColumn, out lastRow))
                 {
-                    flag = true;
+                    isParsed = true;
                 }
-                if (!flag)
+                if (!isParsed)
                 {
-                    int num6;
-                    bool flag2 = false;
-                    if (FormulaParser.ParseColumnAddressA1(valueWithAddress, 0, format, culture, ref columnIndex, ref flag2, out num6))
+                    int length;
+                    bool isRelative = false;
+                    if (FormulaParser.ParseColumnAddressA1(firstAddress, 0, format, culture, ref firstColumn, ref isRelative, out length))
                     {
-                        if (num6 != valueWithAddress.Length)
+                        if (length != firstAddress.Length)
                         {
                             return;
                         }
-                        if (FormulaParser.ParseColumnAddressA1(str2, 0, format, culture, ref num4, ref flag2, out num6))
+                        if (FormulaParser.ParseColumnAddressA1(lastAddress, 0, format, culture, ref lastColumn, ref isRelative, out length))
                         {
-                            if (num6 != str2.Length)
+                            if (length != lastAddress.Length)
                             {
                                 return;
                             }
-                            rowIndex = 0;
-                            num5 = Workbook.GetMaxRowCount(format) - 1;
-                            flag = true;
+                            firstRow = 0;
+                            lastRow = Workbook.GetMaxRowCount(format) - 1;
+                            isParsed = true;
                         }
                     }
                 }
-                if (!flag)
+                if (!isParsed)
                 {
-                    int num7;
-                    bool flag3 = false;
-                    if (FormulaParser.ParseRowAddressA1(valueWithAddress, 0, format, ref rowIndex, ref flag3, out num7))
+                    int length;
+                    bool isRelative = false;
+                    if (FormulaParser.ParseRowAddressA1(firstAddress, 0, format, ref firstRow, ref isRelative, out length))
                     {
-                        if (num7 != valueWithAddress.Length)
+                        if (length != firstAddress.Length)
                         {
                             return;
                         }
-                        if (FormulaParser.ParseRowAddressA1(str2, 0, format, ref num5, ref flag3, out num7))
+                        if (FormulaParser.ParseRowAddressA1(lastAddress, 0, format, ref lastRow, ref isRelative, out length))
                         {
-                            if (num7 != str2.Length)
+                            if (length != lastAddress.Length)
                             {
                                 return;
                             }
-                            columnIndex = 0;
-                            num4 = (short)(Workbook.GetMaxColumnCount(format) - 1);
-                            flag = true;
+                            firstColumn = 0;
+                            lastColumn = (short)(Workbook.GetMaxColumnCount(format) - 1);
+                            isParsed = true;
                         }
                     }
                 }
-                if (flag)
+                if (isParsed)
                 {
-                    if (num4 < columnIndex)
+                    if (lastColumn < firstColumn)
                     {
-                        SwapValues<short>(ref columnIndex, ref num4);
+                        SwapValues<short>(ref firstColumn, ref lastColumn);
                     }
-                    if (num5 < rowIndex)
+                    if (lastRow < firstRow)
                     {
-                        SwapValues<int>(ref rowIndex, ref num5);
+                        SwapValues<int>(ref firstRow, ref lastRow);
                     }
-                    firstRowIndex = rowIndex;
-                    firstColumnIndex = columnIndex;
-                    lastRowIndex = num5;
-                    lastColumnIndex = num4;
+                    firstRowIndex = firstRow;
+                    firstColumnIndex = firstColumn;
+                    lastRowIndex = lastRow;
+                    lastColumnIndex = lastColumn;
                 }
             }
             else
             {
-                short num9;
-                int num10;
-                if (ParseA1CellAddress(address, format, culture, out num9, out num10))
+                short columnIndex;
+                int rowIndex;
+                if (ParseA1CellAddress(address, format, culture, out columnIndex, out rowIndex))
                 {
-                    firstRowIndex = lastRowIndex = num10;
-                    firstColumnIndex = lastColumnIndex = num9;
+                    firstRowIndex = lastRowIndex = rowIndex;
+                    firstColumnIndex = lastColumnIndex = columnIndex;
                 }
             }
         }
@@ -807,17 +806,17 @@ namespace Infragistics.Documents.Excel
             columnNumberIsOffset = false;
             rowNumber = 0;
             rowNumberIsOffset = false;
-            int n;
-            if (!FormulaParser.ParseRowAddressR1C1(valueWithAddress, addressStartIndex, format, ref rowNumber, ref rowNumberIsOffset, out n))
+            int rowLength;
+            if (!FormulaParser.ParseRowAddressR1C1(valueWithAddress, addressStartIndex, format, ref rowNumber, ref rowNumberIsOffset, out rowLength))
             {
                 return false;
             }
-            int num2;
-            if (!FormulaParser.ParseColumnAddressR1C1(valueWithAddress, addressStartIndex + n, format, ref columnNumber, ref columnNumberIsOffset, out num2))
+            int columnLength;
+            if (!FormulaParser.ParseColumnAddressR1C1(valueWithAddress, addressStartIndex + rowLength, format, ref columnNumber, ref columnNumberIsOffset, out columnLength))
             {
                 return false;
             }
-            return ((num2 + n) == length);
+            return ((columnLength + rowLength) == length);
         }
 
         public static void ParseR1C1RegionAddress(string address, WorkbookFormat format, WorksheetRow originCellRow, short originCellColumnIndex, out int firstRowIndex, out short firstColumnIndex, out int lastRowIndex, out short lastColumnIndex)
@@ -830,72 +829,105 @@ namespace Infragistics.Documents.Excel
             int index = address.IndexOf(':');
             if (index >= 0)
             {
-                string valueWithAddress = address.Substring(0, index);
-                valueWithAddress = valueWithAddress.TrimEnd(new char[0]);
-                string str2 = address.Substring(index + 1);
-                str2 = str2.TrimStart(new char[0]);
-                bool flag = false;
-                short columnNumber = 0;
-                bool columnNumberIsOffset = false;
-                int rowNumber = 0;
-                bool rowNumberIsOffset = false;
-                short num5 = 0;
-                bool flag3 = false;
-                int num6 = 0;
-                bool flag4 = false;
-                if (ParseR1C1CellAddress(valueWithAddress, format, out columnNumber, out columnNumberIsOffset, out rowNumber, out rowNumberIsOffset) && ParseR1C1CellAddress(str2, format, out num5, out flag3, out num6, out flag4))
+                string firstAddress = address.Substring(0, index);
+                firstAddress = firstAddress.TrimEnd(new char[0]);
+                string lastAddress = address.Substring(index + 1);
+                lastAddress = lastAddress.TrimStart(new char[0]);
+                bool isParsed = false;
+                short firstColumn = 0;
+                bool firstColumnIsOffset = false;
+                int firstRow = 0;
+                bool firstRowIsOffset = false;
+                short lastColumn = 0;
+                bool lastColumnIsOffset = false;
+                int lastRow = 0;
+                bool lastRowIsOffset = false;
+                if (ParseR1C1CellAddress(firstAddress, format, out firstColumn, out firstColumnIsOffset, out firstRow, out firstRowIsOffset) && ParseR1C1CellAddress(lastAddress, format, out lastColumn, out lastColumnIsOffset, out lastRow, out lastRowIsOffset))
                 {
-                    flag = true;
+                    isParsed = true;
                 }
-                if (!flag)
+                if (!isParsed)
                 {
-                    int num7;
-                    if (FormulaParser.ParseColumnAddressR1C1(valueWithAddress, 0, format, ref columnNumber, ref columnNumberIsOffset, out num7))
+                    int length;
+                    if (FormulaParser.ParseColumnAddressR1C1(firstAddress, 0, format, ref firstColumn, ref firstColumnIsOffset, out length))
                     {
-                        if (num7 != valueWithAddress.Length)
+                        if (length != firstAddress.Length)
                         {
                             return;
                         }
-                        if (FormulaParser.ParseColumnAddressR1C1(str2, 0, format, ref num5, ref flag3, out num7))
+                        if (FormulaParser.ParseColumnAddressR1C1(lastAddress, 0, format, ref lastColumn, ref lastColumnIsOffset, out length))
                         {
-                            if (num7 != str2.Length)
+                            if (length != lastAddress.Length)
                             {
                                 return;
                             }
-                            rowNumber = 0;
-                            rowNumberIsOffset = false;
-                            num6 = Workbook.GetMaxRowCount(format) - 1;
-                            flag4 = false;
-                            flag = true;
+                            firstRow = 0;
+                            firstRowIsOffset = false;
+                            lastRow = Workbook.GetMaxRowCount(format) - 1;
+                            lastRowIsOffset = false;
+                            isParsed = true;
                         }
                     }
                 }
-                if (!flag)
+                if (!isParsed)
                 {
-                    int num8;
-                    if (FormulaParser.ParseRowAddressR1C1(valueWithAddress, 0, format, ref rowNumber, ref rowNumberIsOffset, out num8))
+                    int length;
+                    if (FormulaParser.ParseRowAddressR1C1(firstAddress, 0, format, ref firstRow, ref firstRowIsOffset, out length))
                     {
-                        if (num8 != valueWithAddress.Length)
+                        if (length != firstAddress.Length)
                         {
                             return;
                         }
-                        if (FormulaParser.ParseRowAddressR1C1(str2, 0, format, ref num6, ref flag4, out num8))
+                        if (FormulaParser.ParseRowAddressR1C1(lastAddress, 0, format, ref lastRow, ref lastRowIsOffset, out length))
                         {
-                            if (num8 != str2.Length)
+                            if (length != lastAddress.Length)
                             {
                                 return;
                             }
-                            columnNumber = 0;
-                            columnNumberIsOffset = false;
-                            num5 = (short)(Workbook.GetMaxColumnCount(format) - 1);
-                            flag3 = false;
-                            flag = true;
+                            firstColumn = 0;
+                            firstColumnIsOffset = false;
+                            lastColumn = (short)(Workbook.GetMaxColumnCount(format) - 1);
+                            lastColumnIsOffset = false;
+                            isParsed = true;
                         }
                     }
                 }
-                if (flag)
+                if (isParsed)
                 {
-                    if ((((flag3 || flag4) || columnNumberIsOffset) || rowNumberIsOffset))
+                    if ((((lastColumnIsOffset || lastRowIsOffset) || firstColumnIsOffset) || firstRowIsOffset))
+                    {
+                        if (originCellRow == null)
+                        {
+                            return;
+                        }
+                        firstColumn = (short)GetColumnNumber(firstColumn, firstColumnIsOffset, originCellRow, originCellColumnIndex);
+                        firstRow = GetRowNumber(firstRow, firstRowIsOffset, originCellRow);
+                        lastColumn = (short)GetColumnNumber(lastColumn, lastColumnIsOffset, originCellRow, originCellColumnIndex);
+                        lastRow = GetRowNumber(lastRow, lastRowIsOffset, originCellRow);
+                    }
+                    if (lastColumn < firstColumn)
+                    {
+                        SwapValues<short>(ref firstColumn, ref lastColumn);
+                    }
+                    if (lastRow < firstRow)
+                    {
+                        SwapValues<int>(ref firstRow, ref lastRow);
+                    }
+                    firstRowIndex = firstRow;
+                    firstColumnIndex = firstColumn;
+                    lastRowIndex = lastRow;
+                    lastColumnIndex = lastColumn;
+                }
+            }
+            else
+            {
+                short columnNumber;
+                bool columnNumberIsOffset;
+                int rowNumber;
+                bool rowNumberIsOffset;
+                if (ParseR1C1CellAddress(address, format, out columnNumber, out columnNumberIsOffset, out rowNumber, out rowNumberIsOffset))
+                {
+                    if (columnNumberIsOffset || rowNumberIsOffset)
                     {
                         if (originCellRow == null)
                         {
@@ -903,83 +935,50 @@ namespace Infragistics.Documents.Excel
                         }
                         columnNumber = (short)GetColumnNumber(columnNumber, columnNumberIsOffset, originCellRow, originCellColumnIndex);
                         rowNumber = GetRowNumber(rowNumber, rowNumberIsOffset, originCellRow);
-                        num5 = (short)GetColumnNumber(num5, flag3, originCellRow, originCellColumnIndex);
-                        num6 = GetRowNumber(num6, flag4, originCellRow);
                     }
-                    if (num5 < columnNumber)
-                    {
-                        SwapValues<short>(ref columnNumber, ref num5);
-                    }
-                    if (num6 < rowNumber)
-                    {
-                        SwapValues<int>(ref rowNumber, ref num6);
-                    }
-                    firstRowIndex = rowNumber;
-                    firstColumnIndex = columnNumber;
-                    lastRowIndex = num6;
-                    lastColumnIndex = num5;
-                }
-            }
-            else
-            {
-                short num10;
-                bool flag5;
-                int num11;
-                bool flag7;
-                if (ParseR1C1CellAddress(address, format, out num10, out flag5, out num11, out flag7))
-                {
-                    if (flag5 || flag7)
-                    {
-                        if (originCellRow == null)
-                        {
-                            return;
-                        }
-                        num10 = (short)GetColumnNumber(num10, flag5, originCellRow, originCellColumnIndex);
-                        num11 = GetRowNumber(num11, flag7, originCellRow);
-                    }
-                    firstRowIndex = lastRowIndex = num11;
-                    firstColumnIndex = lastColumnIndex = num10;
+                    firstRowIndex = lastRowIndex = rowNumber;
+                    firstColumnIndex = lastColumnIndex = columnNumber;
                 }
                 else
                 {
-                    int num13;
-                    if (FormulaParser.ParseColumnAddressR1C1(address, 0, format, ref num10, ref flag5, out num13))
+                    int columnLength;
+                    if (FormulaParser.ParseColumnAddressR1C1(address, 0, format, ref columnNumber, ref columnNumberIsOffset, out columnLength))
                     {
-                        if (num13 != address.Length)
+                        if (columnLength != address.Length)
                         {
                             return;
                         }
-                        if (flag5)
+                        if (columnNumberIsOffset)
                         {
                             if (originCellRow == null)
                             {
                                 return;
                             }
-                            num10 = (short)GetColumnNumber(num10, flag5, originCellRow, originCellColumnIndex);
+                            columnNumber = (short)GetColumnNumber(columnNumber, columnNumberIsOffset, originCellRow, originCellColumnIndex);
                         }
                         firstRowIndex = 0;
-                        firstColumnIndex = num10;
+                        firstColumnIndex = columnNumber;
                         lastRowIndex = Workbook.GetMaxRowCount(format) - 1;
-                        lastColumnIndex = num10;
+                        lastColumnIndex = columnNumber;
                     }
-                    int num14;
-                    if (FormulaParser.ParseRowAddressR1C1(address, 0, format, ref num11, ref flag7, out num14))
+                    int rowLength;
+                    if (FormulaParser.ParseRowAddressR1C1(address, 0, format, ref rowNumber, ref rowNumberIsOffset, out rowLength))
                     {
-                        if (num14 != address.Length)
+                        if (rowLength != address.Length)
                         {
                             return;
                         }
-                        if (flag7)
+                        if (rowNumberIsOffset)
                         {
                             if (originCellRow == null)
                             {
                                 return;
                             }
-                            num11 = GetRowNumber(num11, flag7, originCellRow);
+                            rowNumber = GetRowNumber(rowNumber, rowNumberIsOffset, originCellRow);
                         }
-                        firstRowIndex = num11;
+                        firstRowIndex = rowNumber;
                         firstColumnIndex = 0;
-                        lastRowIndex = num11;
+                        lastRowIndex = rowNumber;
                         lastColumnIndex = (short)(Workbook.GetMaxColumnCountInternal(format) - 1);
                     }
                 }
