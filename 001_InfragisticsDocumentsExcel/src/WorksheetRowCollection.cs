@@ -131,7 +131,7 @@ namespace Infragistics.Documents.Excel
 
         private static ChangeInfo[] CreateChangeInfos()
         {
-            ChangeInfo[] infos = new ChangeInfo[ 2 ];
+            ChangeInfo[] infos = new ChangeInfo[ NextID ];
 
 			Utilities.PopulateArray( infos, AddID, CreateChangeInfo<int>( "Add",
 										ExcelChangeAction.WorksheetRows_Add,
@@ -337,10 +337,10 @@ namespace Infragistics.Documents.Excel
 
             private void GetDistanceToBeginningOfItemsInTree( int firstItemIndex, int lastItemIndex, ref long distanceToFirstItem, ref long distanceToLastItem, int defaultItemExtent, int unallocatedItemExtent, bool treatAllAsVisible )
             {
-                long maxHeightOfNodeInUnallocatedTree = unallocatedItemExtent * 32;
+                long maxHeightOfNodeInUnallocatedTree = unallocatedItemExtent * NodeSize;
 
-                int nodeIndexForFirstItem = firstItemIndex - ( firstItemIndex % 32 );
-                int nodeIndexForLastItem = lastItemIndex - ( lastItemIndex % 32 );
+                int nodeIndexForFirstItem = firstItemIndex - ( firstItemIndex % NodeSize );
+                int nodeIndexForLastItem = lastItemIndex - ( lastItemIndex % NodeSize );
 
                 long heightOfRowInUnallocatedTree = unallocatedItemExtent;
 
@@ -352,11 +352,11 @@ namespace Infragistics.Documents.Excel
                 {
                     if ( !foundFirstItem )
                     {
-                        int numberOfUnallocatedItemPacketsFirstNode = ( Math.Min( nodeIndexForFirstItem, rowNode.FirstItemIndex ) - firstItemIndexInPreviousNode ) / 32;
+                        int numberOfUnallocatedItemPacketsFirstNode = ( Math.Min( nodeIndexForFirstItem, rowNode.FirstItemIndex ) - firstItemIndexInPreviousNode ) / NodeSize;
                         distanceToFirstItem = distanceToFirstItem + ( numberOfUnallocatedItemPacketsFirstNode * maxHeightOfNodeInUnallocatedTree );
                     }
 
-                    int numberOfUnallocatedItemPacketsLastItem = ( Math.Min( nodeIndexForLastItem, rowNode.FirstItemIndex ) - firstItemIndexInPreviousNode ) / 32;
+                    int numberOfUnallocatedItemPacketsLastItem = ( Math.Min( nodeIndexForLastItem, rowNode.FirstItemIndex ) - firstItemIndexInPreviousNode ) / NodeSize;
                     distanceToLastItem = distanceToLastItem + ( numberOfUnallocatedItemPacketsLastItem * maxHeightOfNodeInUnallocatedTree );
 
                     if ( itemIndexOfCurrentNode < rowNode.FirstItemIndex )
@@ -383,7 +383,7 @@ namespace Infragistics.Documents.Excel
                         {
                             distanceToFirstItem = distanceToFirstItem + GetDistanceToItemInNode( firstItemIndex, rowNode, defaultItemExtent, unallocatedItemExtent, treatAllAsVisible );
                             foundFirstItem = true;
-                            itemIndexOfCurrentNode = lastItemIndex - ( lastItemIndex % 32 );
+                            itemIndexOfCurrentNode = lastItemIndex - ( lastItemIndex % NodeSize );
                         }
 
                         if ( rowNode.FirstItemIndex == itemIndexOfCurrentNode )
@@ -404,7 +404,7 @@ namespace Infragistics.Documents.Excel
                         distanceToLastItem = distanceToLastItem + nodeExtent;
                     }
 
-                    firstItemIndexInPreviousNode = rowNode.FirstItemIndex + 32;
+                    firstItemIndexInPreviousNode = rowNode.FirstItemIndex + NodeSize;
                 }
 
                 if ( !foundFirstItem )
@@ -422,7 +422,7 @@ namespace Infragistics.Documents.Excel
                 if ( relativeItemIndex == 0 )
                     return 0;
 
-                if ( relativeItemIndex == 32 )
+                if ( relativeItemIndex == NodeSize )
                     return currentNode.GetTotalExtent( defaultItemExtent, unallocatedItemExtent, treatAllAsVisible );
 
                 return currentNode.CalculateCumulativeHeight( relativeItemIndex, defaultItemExtent, unallocatedItemExtent, treatAllAsVisible );
@@ -563,14 +563,14 @@ namespace Infragistics.Documents.Excel
 
             private void GetItemsInRangeInTree( ref long distanceToFirstItem, ref long distanceToLastItem, ref int firstItemIndex, ref int lastItemIndex, int maxItemIndex, int defaultItemExtent, int unallocatedItemExtent, bool treatAllAsVisible )
             {
-                long maxHeightOfNodeInUnallocatedTree = unallocatedItemExtent * 32;
+                long maxHeightOfNodeInUnallocatedTree = unallocatedItemExtent * NodeSize;
                 bool foundFirstNode = false;
                 int nodeEndIndexExclusive = 0;
 
                 foreach ( RowBinaryTreeNode currentNode in this.GetNodesEnumerator() )
                 {
                     // First look to see if what we're looking for is in the unallocated area between the last node and this one
-                    int unallocatedCellCount = (currentNode.FirstItemIndex - nodeEndIndexExclusive) / 32;
+                    int unallocatedCellCount = (currentNode.FirstItemIndex - nodeEndIndexExclusive) / NodeSize;
                     long unallocatedSpaceExtent = unallocatedCellCount * maxHeightOfNodeInUnallocatedTree;
 
                     if ( this.TryFindEndOfBothItems( null,
@@ -605,7 +605,7 @@ namespace Infragistics.Documents.Excel
                         return;
                     }
 
-                    nodeEndIndexExclusive = currentNode.FirstItemIndex + 32;
+                    nodeEndIndexExclusive = currentNode.FirstItemIndex + NodeSize;
                 }
 
                 if ( unallocatedItemExtent == 0 )
@@ -644,10 +644,10 @@ namespace Infragistics.Documents.Excel
 
             private static int GetRelativeItemIndex( RowBinaryTreeNode node, ref long distanceToItem, int defaultItemExtent, int unallocatedItemExtent, bool treatAllAsVisible )
             {
-                var nodeSub = node.Values;
-                for ( int i = 0; i < 32; i++ )
+                var nodeValues = node.Values;
+                for ( int i = 0; i < NodeSize; i++ )
                 {
-                    var item = nodeSub[ i ];
+                    var item = nodeValues[ i ];
                     int height;
 
                     if ( item == null || item.WasRemoved == true )
@@ -713,7 +713,7 @@ namespace Infragistics.Documents.Excel
                     return true;
                 }
 
-                var nodeItemCount = nodeCount * 32;
+                var nodeItemCount = nodeCount * NodeSize;
                 if ( ( itemIndex + nodeItemCount ) == this.MaxItems )
                 {
                     long originalToFirst = ( distanceToItem - ( nodeExtent - 1 ) );
@@ -1167,14 +1167,14 @@ namespace Infragistics.Documents.Excel
                 bool preventUndoUnitCreation = workbook.PreventUndoUnitCreation;
                 workbook.PreventUndoUnitCreation = false;
 
-                var chenterCollection = this.Context._collection;
+                var rowCollection = this.Context._collection;
                 if ( this.IsInsert )
                 {
-                    chenterCollection.InsertItems( this.Index, this.Count );
+                    rowCollection.InsertItems( this.Index, this.Count );
                 }
                 else
                 {
-                    chenterCollection.RemoveItems( this.Index, this.Count );
+                    rowCollection.RemoveItems( this.Index, this.Count );
                 }
 
                 workbook.PreventUndoUnitCreation = preventUndoUnitCreation;
@@ -1379,7 +1379,7 @@ namespace Infragistics.Documents.Excel
                 insertedBottomRow.DirtyThicknesses( false, true );
             }
 			
-			ChangeInfo info = _ChangeInfos[0];
+			ChangeInfo info = _ChangeInfos[AddID];
 			
 			CollectionChangeContext collectionContext = new CollectionChangeContext(this, index, count, oldRows.ToArray());
 
@@ -1545,7 +1545,7 @@ namespace Infragistics.Documents.Excel
                 }
             }
 			
-			ChangeInfo info = _ChangeInfos[ 1 ];
+			ChangeInfo info = _ChangeInfos[ RemoveID ];
 
             CollectionChangeContext collectionContext = new CollectionChangeContext( this, index, count, removingRows.ToArray() );
 
