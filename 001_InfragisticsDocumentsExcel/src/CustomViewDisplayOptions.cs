@@ -15,23 +15,23 @@ namespace Infragistics.Documents.Excel
         /// <summary>
         /// Index of the MagnificationInCurrentView entry in _ChangeInfos.
         /// </summary>
-        private const int MagnificationInNormalViewID = 0;
+        private const int MagnificationInCurrentViewID = 0;
 
         private const int NextID = 1;    // Base derived class on this
 
         private static ChangeInfo[] CreateChangeInfos()
         {
             // The length must equal NextID so that every ID has a slot.
-            ChangeInfo[] ar = new ChangeInfo[1];
+            ChangeInfo[] changeInfos = new ChangeInfo[NextID];
 
-            Utilities.PopulateArray(ar, MagnificationInNormalViewID,
+            Utilities.PopulateArray(changeInfos, MagnificationInCurrentViewID,
                 CreateChangeInfo<int>
                 ("MagnificationInCurrentView",
                     delegate(CustomViewDisplayOptions d) { return d.MagnificationInCurrentView; },
                     delegate(CustomViewDisplayOptions d, int v) { d.MagnificationInCurrentView = v; },
                     null, false, WorksheetPermissions.None));
 
-            return ar;
+            return changeInfos;
         }
 
         private static ChangeInfo CreateChangeInfo<TValue>(string name, 
@@ -168,7 +168,7 @@ namespace Infragistics.Documents.Excel
 
                     // The change goes through the ChangeInfo so that it is tracked as a Zoom
                     // change.
-                    CustomViewDisplayOptions._ChangeInfos[MagnificationInNormalViewID].UpdateField(this, ref this.magnificationInCurrentView, value);
+                    CustomViewDisplayOptions._ChangeInfos[MagnificationInCurrentViewID].UpdateField(this, ref this.magnificationInCurrentView, value);
                 }
             }
         }

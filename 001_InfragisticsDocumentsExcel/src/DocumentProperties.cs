@@ -218,8 +218,7 @@ namespace Infragistics.Documents.Excel {
             {
 				// Goes through the shared ChangeInfo, not a plain assignment, so the change is
 				// tracked against the workbook with the name "Author".
-				var changeInfo = _ChangeInfos[AuthorID];
-				changeInfo.UpdateField( this, ref this._author, value );
+				_ChangeInfos[AuthorID].UpdateField( this, ref this._author, value );
             }
         } 
 
@@ -239,8 +238,7 @@ namespace Infragistics.Documents.Excel {
             }
             set
             {
-				var changeInfo = _ChangeInfos[CategoryID];
-				changeInfo.UpdateField( this, ref this._category, value );
+				_ChangeInfos[CategoryID].UpdateField( this, ref this._category, value );
             }
         } 
 
@@ -260,8 +258,7 @@ namespace Infragistics.Documents.Excel {
             }
             set
             {
-				var changeInfo = _ChangeInfos[CommentsID];
-				changeInfo.UpdateField( this, ref this._comments, value );
+				_ChangeInfos[CommentsID].UpdateField( this, ref this._comments, value );
             }
         } 
 
@@ -281,8 +278,7 @@ namespace Infragistics.Documents.Excel {
             }
             set
             {
-				var changeInfo = _ChangeInfos[CompanyID];
-				changeInfo.UpdateField( this, ref this._company, value );
+				_ChangeInfos[CompanyID].UpdateField( this, ref this._company, value );
             }
         } 
 
@@ -302,8 +298,7 @@ namespace Infragistics.Documents.Excel {
             }
             set
             {
-				var changeInfo = _ChangeInfos[KeywordsID];
-				changeInfo.UpdateField( this, ref this._keywords, value );
+				_ChangeInfos[KeywordsID].UpdateField( this, ref this._keywords, value );
             }
         } 
 
@@ -323,8 +318,7 @@ namespace Infragistics.Documents.Excel {
             }
             set
             {
-				var changeInfo = _ChangeInfos[ManagerID];
-				changeInfo.UpdateField( this, ref this._manager, value );
+				_ChangeInfos[ManagerID].UpdateField( this, ref this._manager, value );
             }
         } 
 
@@ -344,8 +338,7 @@ namespace Infragistics.Documents.Excel {
             }
             set
             {
-				var changeInfo = _ChangeInfos[StatusID];
-				changeInfo.UpdateField( this, ref this._status, value );
+				_ChangeInfos[StatusID].UpdateField( this, ref this._status, value );
             }
         } 
 
@@ -365,8 +358,7 @@ namespace Infragistics.Documents.Excel {
             }
             set
             {
-				var changeInfo = _ChangeInfos[SubjectID];
-				changeInfo.UpdateField( this, ref this._subject, value );
+				_ChangeInfos[SubjectID].UpdateField( this, ref this._subject, value );
             }
         } 
 
@@ -386,8 +378,7 @@ namespace Infragistics.Documents.Excel {
             }
             set
             {
-				var changeInfo = _ChangeInfos[TitleID];
-				changeInfo.UpdateField( this, ref this._title, value );
+				_ChangeInfos[TitleID].UpdateField( this, ref this._title, value );
             }
         } 
 

@@ -358,7 +358,7 @@ namespace Infragistics.Documents.Excel
         private static ChangeInfo[] CreateChangeInfos()
         {
             // Array length equals NextID, so SelectionModeID 0 fills the only slot.
-            var res = new ChangeInfo[NextID - 1 + 1];
+            var res = new ChangeInfo[NextID];
             Utilities.PopulateArray(res, SelectionModeID,
                 CreateChangeInfo("SelectionMode",
                     (d) => d.SelectionMode,
