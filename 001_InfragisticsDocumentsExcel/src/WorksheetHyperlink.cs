@@ -475,39 +475,39 @@ namespace Infragistics.Documents.Excel
                 throw new ArgumentException(Utilities.GetString("LE_ArgumentException_InvalidTarget"), paramName);
             }
 
-            Worksheet reference = _worksheet;
-            if (reference == null)
+            Worksheet worksheet = _worksheet;
+            if (worksheet == null)
             {
                 if (_sourceCell != null)
                 {
-                    reference = _sourceCell.Worksheet;
+                    worksheet = _sourceCell.Worksheet;
                 }
                 else if (_sourceRegion != null)
                 {
-                    reference = _sourceRegion.Worksheet;
+                    worksheet = _sourceRegion.Worksheet;
                 }
             }
 
-            if (reference != null)
+            if (worksheet != null)
             {
                 // Parsing named references depends on using the Worksheet or the Workbook so they must match
-                bool valueMatches = false;
+                bool isFromOtherWorkbook = false;
                 if (namedReference != null)
                 {
-                    valueMatches = namedReference.Workbook != reference.Workbook;
+                    isFromOtherWorkbook = namedReference.Workbook != worksheet.Workbook;
                 }
                 else if (targetCell != null)
                 {
-                    valueMatches = targetCell.Worksheet != null &&
-                                   targetCell.Worksheet.Workbook != reference.Workbook;
+                    isFromOtherWorkbook = targetCell.Worksheet != null &&
+                                          targetCell.Worksheet.Workbook != worksheet.Workbook;
                 }
                 else if (targetRegion != null)
                 {
-                    valueMatches = targetRegion.Worksheet != null &&
-                                   targetRegion.Worksheet.Workbook != reference.Workbook;
+                    isFromOtherWorkbook = targetRegion.Worksheet != null &&
+                                          targetRegion.Worksheet.Workbook != worksheet.Workbook;
                 }
 
-                if (valueMatches)
+                if (isFromOtherWorkbook)
                 {
                     throw new ArgumentException(Utilities.GetString("LE_ArgumentException_HyperlinkTargetFromOtherWorkbook"), paramName);
                 }
