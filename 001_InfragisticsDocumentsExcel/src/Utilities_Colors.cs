@@ -51,7 +51,7 @@ namespace Infragistics.Documents.Excel
 			{
 				try
 				{
-					byte newValue = (byte)Math.Max(0, Math.Min(255, getNewValue().MidpointRoundingAwayFromZero()));
+					byte newValue = (byte)Math.Max(0, Math.Min(RGBMAX, getNewValue().MidpointRoundingAwayFromZero()));
 					switch (channel)
 					{
 						case ColorChannelRGB.A: return Color.FromArgb(newValue, color.R, color.G, color.B);
@@ -85,7 +85,7 @@ namespace Infragistics.Documents.Excel
 							throw new InvalidOperationException("Unrecognized value: " + channel);
 					}
 
-					int newValue = (int)Math.Max(0, Math.Min(240, getNewValueFromOriginal(originalChannelValue).MidpointRoundingAwayFromZero()));
+					int newValue = (int)Math.Max(0, Math.Min(HLSMAX, getNewValueFromOriginal(originalChannelValue).MidpointRoundingAwayFromZero()));
 
 					switch (channel)
 					{
@@ -111,20 +111,20 @@ namespace Infragistics.Documents.Excel
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_SatMod(ColorTransform_SatMod value, Color color)
 			{
-				return UpdateChannel(color, ColorChannelHSL.S, s => s * ((double)value.Value / 100));
+				return UpdateChannel(color, ColorChannelHSL.S, s => s * (value.Value / 100));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_SatOff(ColorTransform_SatOff value, Color color)
 			{
 				const double maximumChannelValue = 240;
-				return UpdateChannel(color, ColorChannelHSL.S, s => s + (maximumChannelValue * ((double)value.Value / 100)));
+				return UpdateChannel(color, ColorChannelHSL.S, s => s + (maximumChannelValue * (value.Value / 100)));
 			}
 
 			Color IEG_ColorTransformVisitor<Color, Color>.VisitColorTransform_Shade(ColorTransform_Shade value, Color color)
 			{
 				try
 				{
-					color = color.ApplyShade((double)value.Value / 100);
+					color = color.ApplyShade(value.Value / 100);
 				}
 				catch (Exception)
 				{
@@ -137,7 +137,7 @@ namespace Infragistics.Documents.Excel
 			{
 				try
 				{
-					color = color.ApplyTint(1.0 - ((double)value.Value / 100));
+					color = color.ApplyTint(1.0 - (value.Value / 100));
 				}
 				catch (Exception)
 				{

@@ -198,10 +198,10 @@ namespace Infragistics.Documents.Excel
 
 						if (lumModTransform != null && lumOffTransform != null)
 						{
-							if (Math.Abs((double)lumModTransform.Value + (double)lumOffTransform.Value - 100.0) < 0.00001) // If equal to 100 then possibly invertibility case
+							if (Math.Abs(lumModTransform.Value + lumOffTransform.Value - 100.0) < 0.00001) // If equal to 100 then possibly invertibility case
 							{
 								// lumMod m then lumOff o give L*m + o*HLSMAX, which is the tint o (= 1 - m): L*(1-t) + t*HLSMAX.
-								color = new WorkbookColorInfo(color.ThemeColorType.Value, (double)lumOffTransform.Value / 100.0);
+								color = new WorkbookColorInfo(color.ThemeColorType.Value, lumOffTransform.Value / 100.0);
 								return;
 							}
 						}
