@@ -238,9 +238,7 @@ namespace Documents.Excel.Tests
 			Assert.Equal(2, sheet.Hyperlinks.Count);
 
 			sheet.Hyperlinks.Add(new WorksheetHyperlink(sheet.GetCell("B3"), "https://example.org", null));
-			MemoryStream saved = new MemoryStream();
-			workbook.Save(saved);
-			saved.Position = 0;
+			MemoryStream saved = XlsxSaveTests.Save(workbook);
 			Assert.Equal("Normal", CellStyleName(saved, "A1"));
 			Assert.Equal("Normal", CellStyleName(saved, "A2"));
 			Assert.Equal("Hyperlink", CellStyleName(saved, "B3"));
@@ -282,9 +280,7 @@ namespace Documents.Excel.Tests
 				+ "<row r=\"2\"><c r=\"A2\"><v>2</v></c><c r=\"B2\"><f t=\"shared\" si=\"0\"/><v>4</v></c></row>"))
 				workbook = Workbook.Load(stream);
 
-			MemoryStream saved = new MemoryStream();
-			workbook.Save(saved);
-			saved.Position = 0;
+			MemoryStream saved = XlsxSaveTests.Save(workbook);
 
 			XmlNamespaceManager ns;
 			XmlNodeList formulas = Part(saved, "/xl/worksheets/sheet1.xml", out ns).SelectNodes("//x:f[@t='shared']", ns);

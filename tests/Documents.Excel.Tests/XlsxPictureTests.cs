@@ -37,14 +37,6 @@ namespace Documents.Excel.Tests
 			return picture;
 		}
 
-		private static MemoryStream Save(Workbook workbook)
-		{
-			var stream = new MemoryStream();
-			workbook.Save(stream);
-			stream.Position = 0;
-			return stream;
-		}
-
 		private static void AssertPixels(Bitmap expected, Image actual)
 		{
 			var bitmap = (Bitmap)actual;
@@ -66,7 +58,7 @@ namespace Documents.Excel.Tests
 			second.Fill = ShapeFill.FromColor(Yellow);
 			second.Outline = ShapeOutline.FromColor(Navy);
 
-			MemoryStream stream = Save(workbook);
+			MemoryStream stream = XlsxSaveTests.Save(workbook);
 			using (Package package = Package.Open(stream, FileMode.Open, FileAccess.Read))
 			{
 				Assert.True(package.PartExists(new Uri("/xl/drawings/drawing1.xml", UriKind.Relative)));
@@ -103,7 +95,7 @@ namespace Documents.Excel.Tests
 		{
 			var workbook = new Workbook(WorkbookFormat.Excel2007);
 			AddPicture(workbook.Worksheets.Add("Sheet1"), Color.Red, ShapePositioningMode.MoveAndSizeWithCells, "A1", "B2");
-			MemoryStream stream = Save(workbook);
+			MemoryStream stream = XlsxSaveTests.Save(workbook);
 
 			string picture = "<xdr:pic><xdr:nvPicPr><xdr:cNvPr id=\"1\" name=\"P\"/><xdr:cNvPicPr/></xdr:nvPicPr>" +
 				"<xdr:blipFill><a:blip r:embed=\"rId1\"/></xdr:blipFill><xdr:spPr/></xdr:pic>";
@@ -200,7 +192,7 @@ namespace Documents.Excel.Tests
 			sheet.Shapes.Add(one);
 
 			string drawing;
-			using (Package package = Package.Open(Save(workbook), FileMode.Open, FileAccess.Read))
+			using (Package package = Package.Open(XlsxSaveTests.Save(workbook), FileMode.Open, FileAccess.Read))
 			using (var reader = new StreamReader(package.GetPart(new Uri("/xl/drawings/drawing1.xml", UriKind.Relative)).GetStream()))
 				drawing = reader.ReadToEnd();
 
